@@ -1,0 +1,16 @@
+using DRAVEVIO.Connectivity.SDK.Core.Contracts;
+using DRAVEVIO.Connectivity.SDK.Core.Model;
+
+namespace DRAVEVIO.Connectivity.SDK.Core.Connection
+{
+    /// <summary>
+    /// Device command contract
+    /// </summary>
+    public interface IDeviceCommand
+    {
+        /// <summary>
+        /// Indicates if this command requires an opened connection
+        /// </summary>
+        bool IsConnectionRequired { get; }
+    }
+}

@@ -1,0 +1,79 @@
+namespace DRAVEVIO.Connectivity.SDK.Core.Utils
+{
+    using System;
+    using System.Threading;
+    using System.Threading.Tasks;
+
+    /// <summary>
+    /// Calls the tick after each interval until stopped; the first tick comes one interval after
+    /// Start, not at once.
+    /// </summary>
+    internal class PeriodicTask
+    {
+        private readonly TimeSpan _interval;
+        private readonly Action _tick;
+        private CancellationTokenSource _cancellation;
+        public bool IsRunning { get; private set; }
+
+        public PeriodicTask(TimeSpan interval, Action tick = null)
+        {
+            _interval = interval;
+            _tick = tick;
+        }
+
+        public void Start()
+        {
+            if (IsRunning == false)
+            {
+                IsRunning = true;
+                _cancellation = new CancellationTokenSource();
+                // Runs without being awaited; the loop continues in the background.
+                RunTimer();
+            }
+        }
+
+        /// <summary>
+        /// Only cancels; IsRunning stays true until the running loop ends in its finally block.
+        /// </summary>
+        public void Stop()
+        {
+            _cancellation?.Cancel();
+        }
+
+        /// <summary>
+        /// Start right after Stop is skipped while the old loop has not yet cleared IsRunning, so
+        /// this may not restart the timer.
+        /// </summary>
+        public void Restart()
+        {
+            Stop();
+            Start();
+        }
+
+        private async Task RunTimer()
+        {
+            try
+            {
+                while (_cancellation.IsCancellationRequested == false)
+                {
+                    await Task.Delay(_interval, _cancellation.Token);
+                    // Checked again so a cancellation that comes just as the delay finishes skips
+                    // the tick.
+                    if (_cancellation.IsCancellationRequested)
+                    {
+                        break;
+                    }
+
+                    _tick?.Invoke();
+                }
+            }
+            catch (TaskCanceledException)
+            {
+            }
+            finally
+            {
+                IsRunning = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using DRAVEVIO.Connectivity.SDK.Core.Connection;
+using DRAVEVIO.Connectivity.SDK.Core.Connection.Command;
+using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Listeners
+{
+    public interface IReadTrendCurrentListener : IEdwinProcessorListener, IDeviceCommandListener<EdwinError>
+    {
+        void OnReadTrendCurrent(EdwinTrend measurement);
+    }
+}

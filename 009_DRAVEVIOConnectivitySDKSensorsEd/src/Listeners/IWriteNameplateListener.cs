@@ -1,0 +1,12 @@
+using DRAVEVIO.Connectivity.SDK.Core.Connection;
+using DRAVEVIO.Connectivity.SDK.Core.Connection.Command;
+using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Listeners
+{
+    public interface IWriteNameplateListener : IEdwinProcessorListener, IDeviceCommandListener<EdwinError>,
+        IFlowEventListener<object>
+    {
+        void OnNameplateWriteSuccess();
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models
+{
+    public class EdwinFirmware
+    {
+        public byte[] FileContent { get; set; }
+    }
+}

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
+using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
+using DRAVEVIO.SmartSensor.Logic.Model;
+
+namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Ambient.Utils
+{
+	/// <summary>
+	/// Builds the dashboard menu for the ambient sensor.
+	/// </summary>
+	public class MenuBuilderAmbient : IMenuBuilder
+	{
+		private readonly ILocalization _localization;
+
+		public MenuBuilderAmbient(ILocalization localization)
+		{
+			_localization = localization;
+		}
+
+		public IEnumerable<MenuItemModel> BuildDashboardMenuItems()
+		{
+			// List order is display order. Title and subtitle rows use -1 as their id. The
+			// sensor-settings entries are nested under their subtitle rather than placed at top
+			// level. Both the add-to-favorites and remove-from-favorites items are always built;
+			// nothing here chooses between them.
+			var dashboardMenuItems = new List<MenuItemModel>
+			{
+				new MenuItemModel(_localization.GetString("Title_SmartSensor"), -1, MenuItemType.TitleLevel0, null, true, true, false),
+				new MenuItemModel(_localization.GetString("Text_Disconnect"), (int) MenuItemId.MenuItemText_Disconnect, MenuItemType.First, "disconnect.png", true, false, false),
+				new MenuItemModel(_localization.GetString("Text_LoadMeasurement"), (int) MenuItemId.MenuItemText_LoadMeasurement, MenuItemType.First, "measurement.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_SensorSettings"), -1, MenuItemType.SubTitle, "sensor_settings.png", true, true, false, items: new List<MenuItemModel>
+				{
+					new MenuItemModel(_localization.GetString("Text_NameplateSettings"), (int)MenuItemId.MenuItemTitle_Nameplate, MenuItemType.First, "nameplate.png", true, true, false),
+					new MenuItemModel(_localization.GetString("Text_ActivateSubscription"), (int) MenuItemId.MenuItemText_ActivateSubscription, MenuItemType.First, "subscription.png", true, true, false),
+					new MenuItemModel(_localization.GetString("Text_TakeResponsibility"), (int)MenuItemId.MenuItemTitle_MenuItemText_TakeResponsibilityFor, MenuItemType.First,
+										"responsible_for.png", true, false, false),
+				}),
+				new MenuItemModel(_localization.GetString("Title_Asset"), -1, MenuItemType.TitleLevel0, null, true, true, false),
+				new MenuItemModel(_localization.GetString("Text_AddToFavorites"), ((int)MenuItemId.AssetFavorites), MenuItemType.First, "favorite.png", true, false, false),
+				new MenuItemModel(_localization.GetString("Text_RemoveFromFavorites"), ((int)MenuItemId.AssetNotFavorites), MenuItemType.First, "favorite.png", true, false, false),
+				new MenuItemModel(_localization.GetString("Text_SparePartsInfo"), ((int)MenuItemId.SparePartsInfo), MenuItemType.First, "sparepart.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_AddEditPhoto"), ((int)MenuItemId.AssetAddEditPhoto), MenuItemType.First, "photo.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_AddLabels"), ((int) MenuItemId.AssetAddLabels), MenuItemType.First, "labels.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_ReplaceSensor"), ((int) MenuItemId.AssetReplaceSensor), MenuItemType.First, "replace_sensor.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_DeleteAsset"), ((int)MenuItemId.AssetDelete), MenuItemType.First, "delete.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_TransferAsset"), ((int)MenuItemId.AssetTransfer), MenuItemType.First, "transfer.png", true, false, false)
+			};
+
+			// Each call returns a new list, so a caller that changes it does not affect other
+			// callers.
+			return dashboardMenuItems;
+		}
+	}
+}

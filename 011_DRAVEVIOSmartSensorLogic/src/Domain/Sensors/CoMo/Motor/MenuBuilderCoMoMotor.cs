@@ -1,0 +1,174 @@
+using System.Collections.Generic;
+using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.Model;
+using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
+
+namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
+{
+    /// <summary>
+    /// Dashboard menu for this sensor type. Items are returned in the order they are added.
+    /// </summary>
+    public class MenuBuilderCoMoMotor : IMenuBuilder
+    {
+        private readonly ILocalization _localization;
+
+        /// <summary>
+        /// Only the localization service is kept. The session store is accepted but not stored.
+        /// </summary>
+        public MenuBuilderCoMoMotor(ILocalization localization, ISessionStore sessionStore)
+        {
+            _localization = localization;
+        }
+
+        /// <summary>
+        /// Builds a new list on every call. Text comes from localization keys, so a key missing
+        /// from the resources affects only that item's label.
+        /// </summary>
+        public IEnumerable<MenuItemModel> BuildDashboardMenuItems()
+        {
+            var result = new List<MenuItemModel>();
+
+            // Section header. The id -1 marks it as not tied to any click action.
+            result.Add(new MenuItemModel(_localization.GetString("Title_SmartSensor"),
+                                         menuItemId: -1,
+                                         menuItemType: MenuItemType.MenuTitle,
+                                         isVisible: true));
+
+            // No isEnabled or isVisible is given here, so the item's state comes from the
+            // MenuItemModel defaults.
+            result.Add(new MenuItemModel(_localization.GetString("Text_Disconnect"),
+                                         menuItemId: (int)MenuClickAction.Disconnect,
+                                         menuItemType: MenuItemType.NavigationItem,
+                                         icon: "disconnect.png"));
+
+            result.Add(new MenuItemModel(_localization.GetString("Text_LoadMeasurement"),
+                menuItemId: (int)MenuClickAction.LoadMeasurement,
+                menuItemType: MenuItemType.NavigationItem,
+                icon: "measurement.png",
+                isEnabled: true,
+                isVisible: true));
+
+            // The expander has no menuItemId of its own. Only its sub-items map to click actions.
+            result.Add(new MenuItemModel(_localization.GetString("Text_SensorSettings"),
+                                         menuItemType: MenuItemType.Expander,
+                                         icon: "sensor_settings.png",
+                                         isEnabled: true,
+                                         isVisible: true,
+                                         subItems: new[]
+                                         {
+                                             new MenuItemModel(
+                                                 _localization.GetString("Text_NameplateSettings"),
+                                                 (int) MenuClickAction.NameplateSettings,
+                                                 MenuItemType.NavigationItem, icon: "nameplate.png",
+                                                 isEnabled: true, isVisible: true),
+                                                
+                                             new MenuItemModel(
+                                                 _localization.GetString("Text_EditInformation"),
+                                                 (int) MenuClickAction.EditAssetInformation,
+                                                 MenuItemType.NavigationItem, icon: "informations.png",
+                                                 isEnabled: true, isVisible: true),
+
+                                             new MenuItemModel(
+                                                _localization.GetString("Text_Regreasing"),
+                                                (int)MenuClickAction.Regreasing,
+                                                MenuItemType.NavigationItem, icon: "regreasing.png",
+                                                isEnabled: true, isVisible: true),
+
+                                              new MenuItemModel(
+                                                _localization.GetString("Text_SensorConfig"),
+                                                (int)MenuClickAction.SensorConfig,
+                                                MenuItemType.NavigationItem,
+                                                icon: "sensor_config.png",
+                                                isEnabled: true,
+                                                isVisible: true),
+
+                                             new MenuItemModel(
+                                             _localization.GetString("Text_ActivateSubscription"),
+                                             (int)MenuClickAction.ActivateSubscription,
+                                             MenuItemType.NavigationItem,
+                                             icon: "subscription.png",
+                                             isEnabled: true,
+                                             isVisible: true),
+
+                                              new MenuItemModel(
+                                                  _localization.GetString("Text_TakeResponsibility"),
+                                                  (int)MenuClickAction.TakeResponsible,
+                                                  icon: "responsible_for.png",
+                                                  menuItemType: MenuItemType.NavigationItem)
+                                                   
+                                         }));
+
+            // Second section header, also with id -1. Everything added after it belongs to the
+            // asset section.
+            result.Add(new MenuItemModel(_localization.GetString("Title_Asset"),
+                                        menuItemId: -1,
+                                        menuItemType: MenuItemType.MenuTitle,
+                                        isVisible: true));
+
+            // Add and remove favorites share an icon and both rely on constructor defaults for
+            // state. Showing only the one that applies is left outside this builder.
+            result.Add(new MenuItemModel(
+                _localization.GetString("Text_AddToFavorites"),
+                (int)MenuClickAction.AddFavorite,
+                MenuItemType.NavigationItem,
+                icon: "favorite.png"));
+
+            result.Add(new MenuItemModel(
+                _localization.GetString("Text_RemoveFromFavorites"),
+                (int)MenuClickAction.RemoveFavorite,
+                MenuItemType.NavigationItem,
+                icon: "favorite.png"));
+
+            result.Add(new MenuItemModel(
+                _localization.GetString("Text_SparePartsInfo"),
+                (int)MenuClickAction.OrderSpareParts,
+                MenuItemType.NavigationItem,
+                icon: "sparepart.png",
+                isEnabled: true,
+                isVisible: true));
+
+            result.Add(new MenuItemModel(
+                _localization.GetString("Text_AddEditPhoto"),
+                (int)MenuClickAction.AddEditPhoto,
+                MenuItemType.NavigationItem,
+                icon: "photo.png",
+                isEnabled: true,
+                isVisible: true));
+
+            result.Add(new MenuItemModel(
+                _localization.GetString("Text_AddLabels"),
+                (int)MenuClickAction.AddMarkersQRCode,
+                MenuItemType.NavigationItem,
+                icon: "labels.png",
+                isEnabled: true,
+                isVisible: true));
+
+             result.Add(new MenuItemModel(
+                _localization.GetString("Text_ReplaceSensor"),
+                (int)MenuClickAction.ReplaceSensor,
+                MenuItemType.NavigationItem,
+                icon: "replace_sensor.png",
+                isEnabled: true,
+                isVisible: true));
+
+            result.Add(new MenuItemModel(
+                _localization.GetString("Text_DeleteAsset"),
+                (int)MenuClickAction.DeleteAsset,
+                MenuItemType.NavigationItem,
+                icon: "delete.png",
+                isEnabled: true,
+                isVisible: true));
+
+            // Like the favorite items, transfer relies on the constructor defaults for enabled and
+            // visible state.
+            result.Add(new MenuItemModel(
+                _localization.GetString("Text_TransferAsset"),
+                (int)MenuClickAction.TransferAsset,
+                MenuItemType.NavigationItem,
+                icon: "transfer.png"));
+
+            return result;
+        }
+    }
+}

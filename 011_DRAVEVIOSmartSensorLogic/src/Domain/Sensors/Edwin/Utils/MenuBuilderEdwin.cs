@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
+using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
+using DRAVEVIO.SmartSensor.Logic.Model;
+
+namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Utils
+{
+    public class MenuBuilderEdwin : IMenuBuilder
+    {
+        private readonly ILocalization _localization;
+
+        public MenuBuilderEdwin(ILocalization localization)
+        {
+            _localization = localization;
+        }
+
+       
+        /// <summary>
+        /// Builds the flat dashboard list in display order: a sensor title with its actions, a
+        /// settings row that expands to sub-items, then an asset title with asset actions.
+        /// </summary>
+        public IEnumerable<MenuItemModel> BuildDashboardMenuItems()
+        {
+            List<MenuItemModel> samplesMenuItems = new List<MenuItemModel>();
+
+            // Title rows use the Undefined mnemonic and no icon, since they are headings rather
+            // than actions.
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Title_SmartSensor"), (int)MenuItemMnemonic.Undefined, MenuItemType.Title, null, true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_Disconnect"), (int)MenuItemMnemonic.Disconnect, MenuItemType.Action, "disconnect.png", true, false, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_LoadMeasurement"), (int)MenuItemMnemonic.LoadMeasurement, MenuItemType.Action, "measurement.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_RetrieveRawData"), (int)MenuItemMnemonic.GetRawData, MenuItemType.Action, "raw_data.png", true, false, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_UpdateFirmware"), (int)MenuItemMnemonic.UpdateFirmware, MenuItemType.Action, "firmware.png", true, false, false, null));
+            // The expandable settings row carries Undefined as its own mnemonic; only its child
+            // items hold the real actions.
+            samplesMenuItems.Add(
+                new MenuItemModel(
+                    _localization.GetString("Text_SensorSettings"),
+                    (int)MenuItemMnemonic.Undefined,
+                    MenuItemType.ActionWithExpansionRow,
+                    "sensor_settings.png",
+                    true,
+                    true,
+                    false,
+                    new MenuItemModel[] {
+                        new MenuItemModel(_localization.GetString("Text_NameplateSettings"), (int)MenuItemMnemonic.EditNameplate, MenuItemType.Action, "nameplate.png", true,true,false,null),
+                        new MenuItemModel(_localization.GetString("Text_SensorConfig"), (int)MenuItemMnemonic.SensorConfig, MenuItemType.Action, "sensor_config.png", true, true, false, null),
+                        new MenuItemModel(_localization.GetString("Text_ActivateSubscription"), (int)MenuItemMnemonic.ActivateSubscription, MenuItemType.Action, "subscription.png", true, true, false, null),
+                        new MenuItemModel(_localization.GetString("Text_ChangePassword"), (int)MenuItemMnemonic.ChangePassword, MenuItemType.Action, "change_password.png", true, false, false, null),
+                        new MenuItemModel(_localization.GetString("Text_TakeResponsibility"), (int)MenuItemMnemonic.TakeResponsible, MenuItemType.Action, "responsible_for.png", true, false, false, null)
+                    }));
+
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Title_Asset"), (int)MenuItemMnemonic.Undefined, MenuItemType.Title, null, true, true, false, null));
+            // Add and remove favourites share one icon and are both always listed.
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_AddToFavorites"), (int)MenuItemMnemonic.AddToFavorites, MenuItemType.Action, "favorite.png", true, false, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_RemoveFromFavorites"), (int)MenuItemMnemonic.RemoveFromFavorites, MenuItemType.Action, "favorite.png", true, false, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_SparePartsInfo"), (int)MenuItemMnemonic.SparePartsInfo, MenuItemType.Action, "sparepart.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_AddEditPhoto"), (int)MenuItemMnemonic.AddEditPhotos, MenuItemType.Action, "photo.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_AddLabels"), (int)MenuItemMnemonic.AddLabels, MenuItemType.Action, "labels.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_ReplaceSensor"), (int)MenuItemMnemonic.ReplaceSensorOnAsset, MenuItemType.Action, "replace_sensor.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_DeleteAsset"), (int)MenuItemMnemonic.DeleteAsset, MenuItemType.Action, "delete.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_TransferAsset"), (int)MenuItemMnemonic.TransferToAsset, MenuItemType.Action, "transfer.png", true, false, false, null));
+
+            return samplesMenuItems;
+        }
+    }
+}

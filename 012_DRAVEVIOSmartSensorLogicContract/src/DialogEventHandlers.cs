@@ -1,0 +1,26 @@
+using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Logic.DataModels.SensorFeatureModels;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
+
+namespace DRAVEVIO.SmartSensor.Logic.Contracts
+{
+    /// <summary>
+    /// Callbacks get the DialogResult together with the value chosen in the dialog.
+    /// </summary>
+    public delegate void RotationDirectionEventHandler(DialogResult dialogResult, SpeedRotationDirection rotationDirection);
+
+    public delegate void PowerSavingClosedEventHandler(DialogResult dialogResult, PowerSavingConfig info);
+
+    /// <summary>
+    /// Returns false to reject the config, with errorMessage set for display.
+    /// </summary>
+    public delegate bool PowerSavingValidator(PowerSavingConfig config, out string errorMessage);
+
+    public delegate void SelectAssetTypeEventHandler(DialogResult dialogResult, ConfigurationProfile configurationProfile);
+
+    /// <summary>
+    /// Receives only the selected language string, with no dialog result.
+    /// </summary>
+    public delegate void PreferedLanguaeClosedEventHandler(string selectedLanguage);
+}

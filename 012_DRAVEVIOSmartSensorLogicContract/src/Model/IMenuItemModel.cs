@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Model
+{
+    /// <summary>
+    /// Menu node; SubItems nest entries, for example under a Group type.
+    /// </summary>
+    public interface IMenuItemModel
+    {
+        int Id { get; set; }
+
+        string UniqueId { get; set; }
+
+        string Label { get; set; }
+
+        string Icon { get; set; }
+
+        MenuItemType Type { get; set; }
+
+        bool IsEnabled { get; set; }
+
+        bool IsVisible { get; set; }
+
+        bool IsSelected { get; set; }
+
+        IEnumerable<IMenuItemModel> SubItems { get; set; }
+    }
+}

@@ -1,0 +1,4 @@
+namespace DRAVEVIO.SmartSensor.Logic.Contracts
+{
+    public delegate void ShockDetectionClosedEventHandler(ShockDetectionResult result);
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
+using Xamarin.Forms;
+
+namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
+{
+    public class SensorRangeConverter : IValueConverter
+    {
+        /// <summary>
+        /// NotSet is deliberately absent, so it produces no image.
+        /// </summary>
+        private static readonly Dictionary<SensorRange, string> _sensorRangeIcons =
+            new Dictionary<SensorRange, string>()
+            {
+                { SensorRange.Bad, "proximity_far" },
+                { SensorRange.Fair, "proximity_medium" },
+                { SensorRange.Good, "proximity_close" },
+            };
+
+        /// <summary>
+        /// Convert sensor range to icon names.
+        /// </summary>
+        /// <param name="value">Sensor range in SensorRange.</param>
+        /// <param name="targetType">Not used.</param>
+        /// <param name="parameter">Not used.</param>
+        /// <param name="culture">Not used.</param>
+        /// <returns></returns>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value is SensorRange sensorRange)
+            {
+                if (_sensorRangeIcons.ContainsKey(sensorRange))
+                {
+                    // Returns an ImageSource, not a name, so bind it to an Image Source directly.
+                    return ImageSource.FromFile(_sensorRangeIcons[sensorRange]);
+                }
+            }
+
+            // Null leaves the image blank for NotSet, null or other types.
+            return null;
+        }
+
+        /// <summary>
+        /// Not used.
+        /// </summary>
+        /// <param name="value"></param>
+        /// <param name="targetType"></param>
+        /// <param name="parameter"></param>
+        /// <param name="culture"></param>
+        /// <returns>Not used.</returns>
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

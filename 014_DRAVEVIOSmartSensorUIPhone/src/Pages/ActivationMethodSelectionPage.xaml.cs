@@ -1,0 +1,42 @@
+using System.ComponentModel;
+using DRAVEVIO.SmartSensor.Logic.ViewModels;
+using DRAVEVIO.SmartSensor.UI.Phone.Pages.Base;
+using Xamarin.Forms.Xaml;
+
+namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ActivationMethodSelectionPage : PageBase, Logic.Contracts.Views.IActivationMethodSelectionPage
+    {
+        public ActivationMethodSelectionPage() : base(typeof(ActivationMethodSelectionViewModel), true) {
+            InitializeComponent();
+            ViewModel.PropertyChanged += OnPropertyChanged;
+        }
+
+        /// <summary>
+        /// Only a change to AvailableActivationMethods moves the selection, so when both methods
+        /// are allowed, flipping is preselected.
+        /// </summary>
+        private void OnPropertyChanged(object sender, PropertyChangedEventArgs e) {
+            var viewModel = ViewModel as ActivationMethodSelectionViewModel;
+            if (e.PropertyName == "AvailableActivationMethods") {
+                // Both and FlippingRequired select flip, VibrationRequired and Neither select
+                // vibration, and any other value clears both buttons so no method looks chosen.
+                if (viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.Both ||
+                    viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.FlippingRequired) {
+                    vibrationButton.IsSelected = false;
+                    flipButton.IsSelected = true;
+                }
+                else if (viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.VibrationRequired ||
+                         viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.Neither) {
+                    flipButton.IsSelected = false;
+                    vibrationButton.IsSelected = true;
+                }
+                else {
+                    flipButton.IsSelected = false;
+                    vibrationButton.IsSelected = false;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace WELLATO.XForms.Controls
+{
+    /// <summary>
+    /// Page orientation value, portrait or landscape.
+    /// </summary>
+    public enum PageOrientation
+    {
+        Portrait, 
+        Landscape
+    }
+}

@@ -1,0 +1,9 @@
+namespace DRAVEVIO.DataTransferObjects
+{
+    /// <summary>
+    /// Base Data Transfer Object.
+    /// </summary>
+    public abstract class BaseDTO
+    {
+    }
+}

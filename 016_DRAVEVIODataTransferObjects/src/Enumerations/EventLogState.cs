@@ -1,0 +1,11 @@
+namespace DRAVEVIO.DataTransferObjects.Enumerations
+{
+    /// <summary>
+    /// Acknowledged follows on as 2.
+    /// </summary>
+    public enum EventLogState
+    {
+        Ignored = 1,
+        Acknowledged
+    }
+}

@@ -1,0 +1,9 @@
+namespace DRAVEVIO.DataTransferObjects.Firmware
+{
+    /// <summary>
+    /// Response form that carries the value too.
+    /// </summary>
+    public class FirmwarePropertyValueResponseDTO : FirmwarePropertyRequestDTO
+    {
+    }
+}

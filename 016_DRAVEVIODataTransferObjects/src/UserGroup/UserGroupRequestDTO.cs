@@ -1,0 +1,9 @@
+namespace DRAVEVIO.DataTransferObjects.UserGroup
+{
+    /// <summary>
+    /// request dto for user group
+    /// </summary>
+    public class UserGroupRequestDTO : UserGroupBaseDTO
+    {
+    }
+}

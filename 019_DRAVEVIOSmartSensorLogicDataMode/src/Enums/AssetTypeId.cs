@@ -1,0 +1,16 @@
+namespace DRAVEVIO.SmartSensor.Logic.DataModels.Enums
+{
+    /// <summary>
+    /// Values 4 to 6 are skipped; keep existing numbers because they are persisted.
+    /// </summary>
+    public enum AssetTypeId
+    {
+        Unknown = 0,
+        Motor = 1,
+        Pump = 2,
+        Bearing = 3,
+        Ambient = 7,
+        EcmDrive = 8,
+        GenericMachine = 9
+    }
+}
