@@ -23,4 +23,21 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts
     /// Receives only the selected language string, with no dialog result.
     /// </summary>
     public delegate void PreferedLanguaeClosedEventHandler(string selectedLanguage);
+
+    public delegate void DialogClosedEventHandler(DialogResult dialogResult);
+
+    public delegate void DeleteAssetClosedEventHandler(DialogResult dialogResult, string comment, int reasonId, bool resetSensor);
+
+    public delegate void AddLabelClosedEventHandler(DialogResult dialogResult, string label);
+
+    public delegate void AddEventLogClosedEventHandler(DialogResult dialogResult, string description, int eventLogSubTypeId);
+
+    /// <summary>
+    /// Returns false to keep the popup open when the entered passwords are not valid.
+    /// </summary>
+    public delegate bool ChangePasswordValidator(string oldPassword, string newPassword, string confirmPassword);
+
+    public delegate void ChangePasswordClosedEventHandler(DialogResult dialogResult, string oldPassword, string newPassword);
+
+    public delegate void EnterPasswordClosedEventHandler(DialogResult dialogResult, string password);
 }

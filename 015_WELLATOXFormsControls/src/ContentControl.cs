@@ -1,6 +1,7 @@
 using System;
 using Xamarin.Forms;
 using WELLATO.XForms.Controls.Models;
+using CornerRadius = WELLATO.XForms.Controls.Models.CornerRadius;
 using System.Windows.Input;
 
 namespace WELLATO.XForms.Controls

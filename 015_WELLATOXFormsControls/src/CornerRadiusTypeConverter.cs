@@ -1,4 +1,5 @@
 using WELLATO.XForms.Controls.Models;
+using CornerRadius = WELLATO.XForms.Controls.Models.CornerRadius;
 using System;
 using Xamarin.Forms;
 using System.Globalization;

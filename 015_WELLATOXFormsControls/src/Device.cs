@@ -23,5 +23,13 @@ namespace WELLATO.XForms.Controls
         }
 
         public static Size ScreenSize { get; set; }
+
+        /// <summary>
+        /// The platform the app runs on, as Xamarin.Forms reports it.
+        /// </summary>
+        public static TargetPlatform OS
+        {
+            get { return Xamarin.Forms.Device.OS; }
+        }
     }
 }

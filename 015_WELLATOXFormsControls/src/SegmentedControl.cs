@@ -1,4 +1,5 @@
 using WELLATO.XForms.Controls.Models;
+using CornerRadius = WELLATO.XForms.Controls.Models.CornerRadius;
 using Xamarin.Forms;
 using System;
 using System.Collections;

@@ -42,6 +42,16 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Communication
     }
 
     /// <summary>
+    /// A command processor whose listener receives errors of the command's own error type.
+    /// </summary>
+    internal interface ICommandProcessor<TInput, TOutput, TListener, TError>
+        : ICommandProcessor<TInput, TOutput, TListener>
+        where TListener : IDeviceCommandListener<TError>
+        where TError : CommandErrorBase
+    {
+    }
+
+    /// <summary>
     /// Provides access to a transports, which is common for command execution.
     /// Not all transport layers are supported by some device, but this interface defines, what transport is used for exact command.
     /// </summary>

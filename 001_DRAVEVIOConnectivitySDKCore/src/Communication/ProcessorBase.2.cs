@@ -13,7 +13,7 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Communication
     /// Runs a command and reports failures to registered listeners instead of throwing, unless the
     /// caller asks for exceptions.
     /// </summary>
-    internal abstract class ProcessorBase<TInput, TOutput, TListener, TError> : ICommandProcessor<TInput, TOutput, TListener>
+    internal abstract class ProcessorBase<TInput, TOutput, TListener, TError> : ICommandProcessor<TInput, TOutput, TListener, TError>
         where TListener : IDeviceCommandListener<TError>
         where TError : CommandErrorBase
     {

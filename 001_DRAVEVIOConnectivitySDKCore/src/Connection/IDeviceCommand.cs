@@ -13,4 +13,13 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Connection
         /// </summary>
         bool IsConnectionRequired { get; }
     }
+
+    /// <summary>
+    /// Device command aimed at one device type, with its listener, input and output types.
+    /// </summary>
+    public interface IDeviceCommand<TDeviceType, TListener, TInput, TOutput> : IDeviceCommand
+        where TDeviceType : DeviceType
+        where TListener : IDeviceCommandListener
+    {
+    }
 }

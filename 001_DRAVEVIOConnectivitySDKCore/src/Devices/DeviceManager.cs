@@ -90,13 +90,6 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Devices
 
 		private void CheckOutOfRangeDevices()
 		{
-			// The task stops during the sweep and restarts only if devices remain, so an empty
-			// list leaves it idle until the next report.
-			if (_periodicTask.IsRunning)
-			{
-				_periodicTask.Stop();
-			}
-
 			// Iterates over a copy because devices are removed inside the loop.
 			foreach (var nearbyDevice in _nearbyDevices.ToList())
 			{
@@ -111,9 +104,11 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Devices
 				}
 			}
 
-			if (_nearbyDevices.Any())
+			// The task goes on while devices remain; an empty list leaves it idle until the next
+			// report starts it again.
+			if (!_nearbyDevices.Any())
 			{
-				_periodicTask.Start();
+				_periodicTask.Stop();
 			}
 		}
 

@@ -1,6 +1,4 @@
 using System;
-using DRAVEVIO.Connectivity.SDK.Core.PredefinedTypes;
-using DRAVEVIO.Connectivity.SDK.Core.PredefinedTypes.SmartSensor;
 
 namespace DRAVEVIO.Connectivity.SDK.Core.Model
 {

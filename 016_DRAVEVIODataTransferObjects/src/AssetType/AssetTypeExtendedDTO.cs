@@ -1,0 +1,9 @@
+namespace DRAVEVIO.DataTransferObjects.AssetType
+{
+    /// <summary>
+    /// An asset type as a KPI template item names it.
+    /// </summary>
+    public class AssetTypeExtendedDTO : AssetTypeDTO
+    {
+    }
+}
