@@ -19,7 +19,7 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Utils
             return value?.Replace("-", "");
         }
 
-        internal static string ToSanitizedString(byte[] source)
+        internal static string ToSanitizedString(this byte[] source)
         {
             return SubstringToNull(ToString(source));
         }

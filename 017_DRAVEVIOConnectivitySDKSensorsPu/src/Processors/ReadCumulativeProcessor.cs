@@ -60,7 +60,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
             // Skips the 3-byte frame header and keeps the 6-byte cumulative payload.
             var realData = data.Skip(3).Take(6).ToArray();
 
-            var computedChecksum = SensorUtils.ComputeChecksum(realData.Take(4).ToArray());
+            var computedChecksum = Utils.SensorUtils.ComputeChecksum(realData.Take(4).ToArray());
             var cumulative = PumpSensorDecoder.BuildCumulative(realData);
 
             if (computedChecksum == cumulative.Crc)

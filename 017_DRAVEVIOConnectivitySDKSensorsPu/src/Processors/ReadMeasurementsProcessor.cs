@@ -13,6 +13,8 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
+using IReadMeasurementsListener = DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Listeners.IReadMeasurementsListener;
+using IReadTrendListener = DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Listeners.IReadTrendListener;
 
 namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
 {

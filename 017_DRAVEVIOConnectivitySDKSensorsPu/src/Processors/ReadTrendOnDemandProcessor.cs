@@ -11,6 +11,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
+using Errors = DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Errors;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

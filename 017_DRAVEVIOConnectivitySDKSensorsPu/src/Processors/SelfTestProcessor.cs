@@ -97,9 +97,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
                 SmartSensorSelfTest result = PumpSensorDecoder.BuildSelfTest(_collector.GetData());
 
                 // Compute the checksum and validate it
-                byte[] computedChecksum = _collector.GetData().Take(_collector.GetData().Length - 2).ToArray().ComputeChecksum();
-                // This is a reference comparison of two arrays, so it holds only if Checksum is
-                // the same array instance.
+                ushort computedChecksum = Utils.SensorUtils.ComputeChecksum(_collector.GetData().Take(_collector.GetData().Length - 2).ToArray());
                 if (computedChecksum == result.Checksum)
                 {
                     _result = result;

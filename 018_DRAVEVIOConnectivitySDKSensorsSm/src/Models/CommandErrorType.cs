@@ -40,6 +40,21 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models
         /// <summary>
         /// This error code signifies that the sensor state is maintenance mode.
         /// </summary>
-        Maintenance
+        Maintenance,
+
+        /// <summary>
+        /// This error code signifies an error without a more specific type, such as a checksum mismatch.
+        /// </summary>
+        Generic,
+
+        /// <summary>
+        /// This error code signifies that the data exchange with the sensor broke off or went out of order.
+        /// </summary>
+        CommunicationError,
+
+        /// <summary>
+        /// This error code signifies that a command could not be completed.
+        /// </summary>
+        CommandFailed
     }
 }

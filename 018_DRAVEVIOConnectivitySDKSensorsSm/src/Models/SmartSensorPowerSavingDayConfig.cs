@@ -42,6 +42,14 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models
         }
 
         /// <summary>
+        /// Copies another day's configuration, with a list of its own.
+        /// </summary>
+        public SmartSensorPowerSavingDayConfig(SmartSensorPowerSavingDayConfig dayConfig)
+            : this(new List<SmartSensorPowerSavingPeriod>(dayConfig.TimePeriods), dayConfig.EnablePowerSaving, dayConfig.IsRepeating)
+        {
+        }
+
+        /// <summary>
         ///     <para>Gets the power saving time periods of the day.</para>
         /// </summary>
         public IList<SmartSensorPowerSavingPeriod> TimePeriods { get; }

@@ -10,6 +10,11 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models
     public class SmartSensorSelfTest
     {
         /// <summary>
+        ///     <para>Length in bytes of a self-test result with a processed microphone summary.</para>
+        /// </summary>
+        public const int ExpectedDataLength = 58;
+
+        /// <summary>
         /// Processed microphone statistics from the self-test. Min and Max are integers, while Rms
         /// and Mean are floats.
         /// </summary>

@@ -31,7 +31,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 
         private async Task<bool> OnReadyAsync(byte[] data)
         {
-            if (SmartSensorDecoder.DecodeAuthReason(data[0]) == SmartSensorAuthReason.SUCCESS)
+            if (SmartSensorDecoder.DecodeAuthReason(data[0]) == Constants.Auth.ResponseAuth.AckReasonSuccess)
             {
                 DispatchGeneratedAid(data.Skip(1).ToArray());
                 DispatchSuccess();

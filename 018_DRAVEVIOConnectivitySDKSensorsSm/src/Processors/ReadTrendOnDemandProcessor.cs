@@ -129,7 +129,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             _collector.Collect(data.Skip(3).Take(length).ToArray(), senquenceNumber);
             if (_collector.IsSequenceStart())
             {
-                _measurement = SmartSensorDecoder.BuildTrend(_collector.GetLastTrend(), _nameplate.GetSelectedMotorConfig(), _firmwareVersion);
+                _measurement = SmartSensorDecoder.BuildTrend(_collector.GetLastTrend(), SensorUtils.GetSelectedMotorConfig(_nameplate), _firmwareVersion);
             }
 
             // Returning true keeps the listen open for more frames; false stops it.

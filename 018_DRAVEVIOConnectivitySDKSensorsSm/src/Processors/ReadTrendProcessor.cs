@@ -131,7 +131,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             // once per record, not per frame.
             if (_collector.IsSequenceStart())
             {
-                var m = SmartSensorDecoder.BuildTrend(_collector.GetLastTrend(), _nameplate.GetSelectedMotorConfig(), _firmwareVersion);
+                var m = SmartSensorDecoder.BuildTrend(_collector.GetLastTrend(), SensorUtils.GetSelectedMotorConfig(_nameplate), _firmwareVersion);
                 _measurements.Add(m);
                 Listeners.DispatchEvents(p => p.OnTrendProgress(m, rxSequenceNumber, _expectedCount));
             }

@@ -41,7 +41,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
         private async Task WritePowerSavingDayConfig(DayOfWeek day, SmartSensorPowerSavingDayConfig dayConfig)
         {
             var req = SmartSensorRequestFactory.BuildSetPowerSavingDayConfig((int)day, dayConfig);
-            await Transporter.WriteAndListenSingleNotifyAsync(req, OnAckAsync, this);
+            await Transporter.WriteAndListenSingleNotifyAsync(req, OnAckAsync, this, 0);
         }
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             // The start request announces the total size so the sensor can expect the data that
             // follows.
             var requestData = SmartSensorRequestFactory.BuilWriteFirmwareStart(_firmwareWriter.Size);
-            await Transporter.WriteAndListenSingleNotifyAsync(requestData, OnInitializedAsync, this, TimeoutInMs.Medium);
+            await Transporter.WriteAndListenSingleNotifyAsync(requestData, OnInitializedAsync, this, 2);
         }
 
         private async Task<bool> OnInitializedAsync(byte[] data)
@@ -111,7 +111,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 
             byte[] requestData = SmartSensorRequestFactory.BuildWriteFirmwareVerify();
             // The update step waits for the sensor's reply to the verify request.
-            await Transporter.WriteAndListenSingleNotifyAsync(requestData, OnUpdateAsync, this, TimeoutInMs.Medium);
+            await Transporter.WriteAndListenSingleNotifyAsync(requestData, OnUpdateAsync, this, 2);
         }
 
         private async Task<bool> OnUpdateAsync(byte[] data)

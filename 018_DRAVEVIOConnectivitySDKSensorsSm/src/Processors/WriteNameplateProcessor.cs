@@ -32,7 +32,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             // The sensor's single notification to this start request triggers the whole chunked
             // write.
             var requestData = SmartSensorRequestFactory.BuildStartProcessed(5, 0);
-            await Transporter.WriteAndListenSingleNotifyAsync(requestData, OnRequestAsync, this, TimeoutInMs.Medium);
+            await Transporter.WriteAndListenSingleNotifyAsync(requestData, OnRequestAsync, this, 2);
             // Stays false unless the stop request was sent, including when the start gets no
             // reply.
             return _result;

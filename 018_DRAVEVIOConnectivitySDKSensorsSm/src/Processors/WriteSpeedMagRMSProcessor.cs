@@ -27,7 +27,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             byte[] requestData = SmartSensorRequestFactory.BuildSpeedMagRMSRequest(speedMagRms);
             // Success is set only when a notification arrives; without a reply _success stays
             // false and listeners are told the write failed.
-            await Transporter.WriteAndListenSingleNotifyAsync(requestData, OnAckAsync, this);
+            await Transporter.WriteAndListenSingleNotifyAsync(requestData, OnAckAsync, this, 0);
 
             Listeners.DispatchEvents(p => p.OnSpeedMagRMSWriteComplete(_success));
             return _success;

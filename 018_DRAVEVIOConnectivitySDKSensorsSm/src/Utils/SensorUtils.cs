@@ -140,15 +140,15 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils
         /// </summary>
         internal static short GetHealth(SmartSensorTrend trendData)
         {
-            short health = (short)SmartSensorTrend.HealthCondition.Good;
+            short health = Constants.SensorParameters.Health.Ok;
 
-            if (trendData.InputPower > 110 || trendData.BrokenRotor > 50 || trendData.Eccentricity > 50 || trendData.SkinTemperature > 80)
+            if (trendData.Overload > 110 || trendData.BrokenRotor > 50 || trendData.Eccentricity > 50 || trendData.SkinTemperature > 80)
             {
-                health = (short)SmartSensorTrend.HealthCondition.Bad;
+                health = Constants.SensorParameters.Health.Alarm;
             }
-            else if (trendData.InputPower > 100 || trendData.BrokenRotor > 25 || trendData.Eccentricity > 25 || trendData.SkinTemperature > 70)
+            else if (trendData.Overload > 100 || trendData.BrokenRotor > 25 || trendData.Eccentricity > 25 || trendData.SkinTemperature > 70)
             {
-                health = (short)SmartSensorTrend.HealthCondition.Warning;
+                health = Constants.SensorParameters.Health.Warning;
             }
             return health;
         }

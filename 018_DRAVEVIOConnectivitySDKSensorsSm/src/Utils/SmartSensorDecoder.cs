@@ -303,9 +303,10 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils
                 // CrcCopy is computed locally so it can be compared with the Crc read from the
                 // payload.
                 trend.CrcCopy = SensorUtils.ComputeChecksum(trendWithoutCrc);
-                // Slip depends on RunningSpeed, and the power, overload and health values are
-                // derived from it in turn, so this order must be kept.
-                trend.OperatingSlip = SensorUtils.GetOperatingSlip(trend.LineFrequency, trend.RunningSpeed);
+                // Slip compares RunningSpeed (rpm, turned back into revolutions per second) with
+                // the line frequency, and the power, overload and health values are derived from
+                // it in turn, so this order must be kept.
+                trend.OperatingSlip = SensorUtils.GetOperatingSlip(trend.LineFrequency, trend.RunningSpeed / SmartSensorConstants.SecondsToMinutesCoefficient);
                 trend.InputPower = SensorUtils.GetOperatingPower(smartSensorMotorConfig, trend.OperatingSlip);
                 trend.Overload = SensorUtils.GetOverload(trend.InputPower, smartSensorMotorConfig);
                 trend.Health = SensorUtils.GetHealth(trend);

@@ -187,12 +187,12 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils
                     binWriter.Write(syncCommand.Enable);
                     binWriter.Write((byte) syncCommand.SensorType);
                     // Timestamp and MAC are sent only when enabling; the MAC only for a
-                    // smart-sensor speed source.
+                    // pump's sensor, which takes its speed from the motor's sensor.
                     if (syncCommand.Enable)
                     {
                         binWriter.Write(ByteUtils.ToLittleEndian(syncCommand.Timestamp));
 
-                        if (syncCommand.SensorType == SmartSensorSpeedSensorType.SmartSensor)
+                        if (syncCommand.SensorType == SpeedSyncSensorType.Pump)
                         {
                             // Colons are removed so the MAC parses as 12 hex digits into 6 bytes.
                             var mac = syncCommand.MotorSensorMAC.Replace(":", "");
@@ -328,6 +328,11 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils
                     return ms.ToArray();
                 }
             }
+        }
+
+        internal static byte[] BuildStartProcessed(byte id)
+        {
+            return BuildStartProcessed(id, 0);
         }
 
         internal static byte[] BuildStartProcessed(byte id, int value)

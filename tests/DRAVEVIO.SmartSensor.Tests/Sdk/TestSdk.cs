@@ -1,47 +1,81 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core;
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth.Contracts;
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth.Contracts.Args;
-using DRAVEVIO.Connectivity.SDK.Core.Contracts;
+using DRAVEVIO.Connectivity.SDK.Core.Connection;
+using DRAVEVIO.Connectivity.SDK.Core.Devices;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
+using DRAVEVIO.Connectivity.SDK.Core.Scanner;
+using DRAVEVIO.SmartSensor.Host.Sdk;
+using Xunit;
 
 namespace DRAVEVIO.SmartSensor.Tests.Sdk
 {
     /// <summary>
-    /// Initialises the SDK core with platform services that only list the loaded assemblies.
+    /// The SDK set up as the host sets it up, over the simulated sensors of the BLE stand-in.
     /// </summary>
-    internal class TestSdk : SdkSetup, IPlatformServices
+    internal static class TestSdk
     {
-        private static readonly object Gate = new object();
-        private static bool _initialized;
-
-        public static void Init()
+        private static readonly Lazy<bool> Initialized = new Lazy<bool>(() =>
         {
-            lock (Gate)
+            ConnectivitySdk.Init();
+            return true;
+        });
+
+        public static void Init() => _ = Initialized.Value;
+
+        /// <summary>
+        /// Scans until the named sensor is seen and connects to it.
+        /// </summary>
+        public static async Task<IDeviceConnection> ConnectAsync(DeviceType type, string name)
+        {
+            var device = await DiscoverAsync(type, name);
+            return await ConnectivityCoreSdk.ConnectionManager.GetConnectionAsync(device);
+        }
+
+        public static async Task<Device> DiscoverAsync(DeviceType type, string name)
+        {
+            Init();
+            var listener = new Discovery(name);
+            var scanner = ConnectivityCoreSdk.ScannerManager;
+            scanner.AddDiscoveryListener(listener);
+            _ = scanner.StartDiscoveryAsync(type);
+            try
             {
-                if (!_initialized)
-                {
-                    ConnectivityCoreSdk.Init(new TestSdk());
-                    _initialized = true;
-                }
+                return await listener.Found.Task.WaitAsync(TimeSpan.FromSeconds(30));
+            }
+            finally
+            {
+                scanner.RemoveDiscoveryListener(listener);
+                await scanner.StopDiscoveryAsync(type);
             }
         }
 
-        internal override IPlatformServices ResolvePlatformServices() => this;
+        private class Discovery : IDiscoveryListener
+        {
+            private readonly string _name;
 
-        public PlatformType Platform => PlatformType.Android;
-        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
-        public PermissionsState CheckBluetoothPermissions() => throw new NotSupportedException();
-        public IBleManager ResolveBluetoothLE() => throw new NotSupportedException();
-        public bool IsBluetoothOn() => false;
-        public Task<T> InvokeOnMainThreadAsync<T>(Func<Task<T>> func) => func();
-        public int? ResolveMtuSize(DeviceType deviceType) => null;
-        public byte[] DecryptEdwinAdvertisementData(byte[] data, byte[] key) => throw new NotSupportedException();
-        public bool IsReadNotPermittedException(Exception exception) => false;
+            public Discovery(string name) => _name = name;
+
+            public TaskCompletionSource<Device> Found { get; } = new TaskCompletionSource<Device>();
+
+            public void OnDeviceEntersRange(Device device) => OnDeviceUpdate(device);
+
+            public void OnDeviceUpdate(Device device)
+            {
+                if (device.Name == _name)
+                {
+                    Found.TrySetResult(device);
+                }
+            }
+
+            public void OnDeviceExitsRange(Device device) { }
+
+            public void OnError(ScanError error) => Found.TrySetException(new InvalidOperationException(error.ToString()));
+        }
     }
 
     /// <summary>
@@ -65,5 +99,10 @@ namespace DRAVEVIO.SmartSensor.Tests.Sdk
         public Task<IBleService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default) => throw new NotSupportedException();
         public Task<IList<IBleService>> GetServicesAsync(CancellationToken cancellationToken = default) => throw new NotSupportedException();
         public Task<int> RequestMtuAsync(int requestValue) => throw new NotSupportedException();
+    }
+
+    [CollectionDefinition("Simulated sensors", DisableParallelization = true)]
+    public class SimulatedSensorsCollection
+    {
     }
 }

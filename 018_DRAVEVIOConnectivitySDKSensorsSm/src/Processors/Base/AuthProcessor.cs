@@ -53,7 +53,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base
             byte statusCode = SmartSensorDecoder.DecodeAuthStatus(data[1]);
             byte reasonCode = SmartSensorDecoder.DecodeAuthReason(data[1]);
 
-            if (statusCode == Constants.Auth.STATUS_INVALID)
+            if (statusCode == Constants.Auth.ResponseAuth.StatusNack)
             {
                 CommandError error = ErrorAuth.From(reasonCode);
                 if (!HandleCommandError(error, data))

@@ -1,0 +1,42 @@
+// Stand-in for Plugin.BLE: which simulated sensors are in range. The environment variable
+// BLE_SIMULATED_SENSORS lists them as Family:AdvertisedName, separated by commas, for example
+// "SmartSensor:S1234ABCD,PumpSensor:P1234ABCD" (the default). An empty value means none.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Plugin.BLE.Simulation
+{
+    internal static class SimulatedSensors
+    {
+        public const string Setting = "BLE_SIMULATED_SENSORS";
+        private const string Default = "SmartSensor:S1234ABCD,PumpSensor:P1234ABCD";
+
+        public static IReadOnlyList<SimulatedDevice> FromSetting()
+        {
+            var setting = Environment.GetEnvironmentVariable(Setting) ?? Default;
+            return setting.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                .Select(Create)
+                .ToList();
+        }
+
+        private static SimulatedDevice Create(string entry)
+        {
+            var parts = entry.Split(':');
+            if (parts.Length != 2)
+            {
+                throw new FormatException(Setting + ": expected Family:Name, got " + entry);
+            }
+
+            switch (parts[0])
+            {
+                case "SmartSensor":
+                    return new SimulatedSmartSensor(parts[1]);
+                case "PumpSensor":
+                    return new SimulatedPumpSensor(parts[1]);
+                default:
+                    throw new FormatException(Setting + ": unknown sensor family " + parts[0]);
+            }
+        }
+    }
+}
