@@ -98,6 +98,14 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Utils
             return BitConverter.IsLittleEndian ? value : BitConverter.ToInt16(BitConverter.GetBytes(value).GetReversedBytes(), 0);
         }
 
+        /// <summary>
+        /// A single byte has no byte order; the value is returned unchanged.
+        /// </summary>
+        internal static SByte ToLittleEndian(this SByte value)
+        {
+            return value;
+        }
+
         internal static UInt16 ToLittleEndian(this UInt16 value)
         {
             return BitConverter.IsLittleEndian ? value : BitConverter.ToUInt16(BitConverter.GetBytes(value).GetReversedBytes(), 0);
@@ -166,7 +174,7 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Utils
             return (bytes == null || bytes.Length != 4) ? 0u : BitConverter.ToUInt32(bytes, 0).ToLittleEndian();
         }
 
-        internal static byte[] ByteArrayAppend(byte[] firstArray, byte[] secondArray)
+        internal static byte[] ByteArrayAppend(this byte[] firstArray, byte[] secondArray)
         {
             using (var memoryStream = new MemoryStream())
             {

@@ -4,6 +4,9 @@ namespace Plugin.BLE.Abstractions
 {
     public enum AdvertisementRecordType
     {
-        UuidsComplete128Bit = 0x07
+        CompleteListOf16BitServiceClassUuids = 0x03,
+        UuidsComplete128Bit = 0x07,
+        ServiceData = 0x16,
+        ManufacturerSpecificData = 0xFF
     }
 }
