@@ -48,7 +48,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync
                 },
                 new ChangeLog
                 {
-                    Type = EntityType.Event,
+                    Type = EntityType.Events,
                     Method = ChangeMethod.Get
                 }
             };

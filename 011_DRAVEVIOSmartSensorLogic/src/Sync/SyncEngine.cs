@@ -94,8 +94,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync
         {
             var crashChangelog = new ChangeLog
             {
-                Method = ChangeMethod.Create,
-                Type = EntityType.AppLog,
+                Method = ChangeMethod.Add,
+                Type = EntityType.LogReport,
                 Parameter = new AppLogRequestBase
                 {
                     LogLevel = LogLevelType.Error,

@@ -12,5 +12,7 @@ namespace DRAVEVIO.DataTransferObjects.Asset
         public string serialNumber { get; set; }
 
         public string description { get; set; }
+
+        public int? configurationProfileID { get; set; }
     }
 }

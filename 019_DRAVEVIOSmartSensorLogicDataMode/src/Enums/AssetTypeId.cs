@@ -5,6 +5,10 @@ namespace DRAVEVIO.SmartSensor.Logic.DataModels.Enums
     /// </summary>
     public enum AssetTypeId
     {
+        /// <summary>
+        /// Not chosen yet, e.g. for a sensor known only by its type.
+        /// </summary>
+        Uninitialized = -1,
         Unknown = 0,
         Motor = 1,
         Pump = 2,

@@ -30,8 +30,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
                 return true;
             }, new ChangeLog
             {
-                Method = ChangeMethod.Post,
-                Type = EntityType.AppLog,
+                Method = ChangeMethod.Add,
+                Type = EntityType.LogReport,
                 Parameter = new AppLogRequestBase
                 {
                     AttachLogFile = request.AttachLogFile,

@@ -20,7 +20,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
     /// Methods built with CreateSyncableApiCall also pass a ChangeLog, a fallback result and a flag
     /// that is true when the involved entity has no server id (0).
     /// </summary>
-    public class AssetApi : BaseApi<IAssetApi>
+    public class AssetApi : BaseApi<Network.Service.Apis.IAssetApi>
     {
         public static IApiCall<List<AssetExtendedResponse>> GetAssets(int? organizationId)
         {
@@ -81,7 +81,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
                     return true;
                 }, new ChangeLog
                 {
-                    Method = ChangeMethod.Edit,
+                    Method = ChangeMethod.Update,
                     Type = EntityType.Favorite,
                     EntityId = asset.UniqueID
                 }, newFavouriteState, asset.AssetID == 0);
@@ -138,7 +138,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
                 },
                 new ChangeLog
                 {
-                    Method = ChangeMethod.Edit,
+                    Method = ChangeMethod.Update,
                     Type = EntityType.Asset,
                     EntityId = asset.UniqueID,
                     Parameter = editRequest.PlantUniqueID
@@ -163,7 +163,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
                 new ChangeLog
                 {
                     Method = ChangeMethod.Add,
-                    Type = EntityType.AssetPicture,
+                    Type = EntityType.Picture,
                     EntityId = picture.UniqueId,
                     Parameter = assetUniqueId
                 }, new AssetPictureResponse
@@ -191,7 +191,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
                 new ChangeLog
                 {
                     Method = ChangeMethod.Delete,
-                    Type = EntityType.AssetPicture,
+                    Type = EntityType.Picture,
                     EntityId = picture.UniqueId,
                     Parameter = assetUniqueId
                 }, true, assetId == 0);

@@ -10,7 +10,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
     /// <summary>
     /// Provides all the methods of AssetType Related api's calling
     /// </summary>
-    public class AssetTypeApi : BaseApi<IAssetTypeApi>
+    public class AssetTypeApi : BaseApi<Network.Service.Apis.IAssetTypeApi>
     {
         /// <summary>
         /// Gets a listing of asset types setup in the app database.

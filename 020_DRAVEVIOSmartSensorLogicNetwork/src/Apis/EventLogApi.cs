@@ -107,8 +107,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
                 },
                 new ChangeLog
                 {
-                    Method = ChangeMethod.Create,
-                    Type = EntityType.EventLog,
+                    Method = ChangeMethod.Add,
+                    Type = EntityType.Events,
                     Parameter = assetUniqueId,
                     EntityId = eventLog.EventLogId.ToString()
                 },

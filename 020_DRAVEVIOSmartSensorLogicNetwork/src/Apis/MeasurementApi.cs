@@ -43,7 +43,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
                 await Api.PostMeasurementDataAsync(req);
 
                 return true;
-            }, new ChangeLog { Method = ChangeMethod.Create, Type = EntityType.Measurement, EntityId = request.AssetUniqueID },
+            }, new ChangeLog { Method = ChangeMethod.Add, Type = EntityType.Measurement, EntityId = request.AssetUniqueID },
             true, request.AssetID == 0);
         }
         public static IApiCall<List<MeasurementsResponse>> GetMeasurementsValue(int assetId, string measurementTypes, DateTime from, DateTime to)

@@ -65,7 +65,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
                 var result = Map<PlantResponse>(plant);
 
                 return result;
-            }, new ChangeLog { Method = ChangeMethod.Create, Type = EntityType.Plant, EntityId = model.UniqueID }, model);
+            }, new ChangeLog { Method = ChangeMethod.Add, Type = EntityType.Plant, EntityId = model.UniqueID }, model);
         }
 
 

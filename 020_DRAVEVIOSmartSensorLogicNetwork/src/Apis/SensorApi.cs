@@ -88,8 +88,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
 
             }, new ChangeLog
             {
-                Method = ChangeMethod.Create,
-                Type = EntityType.Sensorinformation,
+                Method = ChangeMethod.Add,
+                Type = EntityType.SensorFeature,
                 EntityId = request.UniqueId
             }, isolated: true);
         }
@@ -130,7 +130,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
             }, new ChangeLog
             {
                 Method = ChangeMethod.Update,
-                Type = EntityType.SensorAid,
+                Type = EntityType.AuthenticationID,
                 EntityId = sensorIdentifier
             }, isolated: true);
         }
@@ -178,7 +178,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
                 new ChangeLog
                 {
                     Method = ChangeMethod.Update,
-                    Type = EntityType.SensorPassKey,
+                    Type = EntityType.Passkey,
                     EntityId = sensorIdentifier,
                     Parameter = sensor
                 },

@@ -55,7 +55,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
                 var t = Map<UserProfileRequestDTO>(request);
                 await Api.UpdateUserProfileAsync(t);
                 return true;
-            }, new ChangeLog { Method = ChangeMethod.Update, Type = EntityType.UserProfile }, true);
+            }, new ChangeLog { Method = ChangeMethod.Update, Type = EntityType.Profile }, true);
         }
 
         /// <summary>

@@ -55,7 +55,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
                 return;
             }
 
-            if (_changeLog.Method == ChangeMethod.POST)
+            if (_changeLog.Method == ChangeMethod.Add)
             {
                 // A picture with no stored bytes can't be uploaded, so the job is closed instead.
                 var pictureBytes = await PictureUtils.GetPictureBytesAsync(null, asset, pictureResponse.UniqueId);
@@ -70,7 +70,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
                 var request = PictureUtils.CreatePictureRequest(pictureResponse.PictureType, pictureBytes, pictureResponse.UniqueId);
                 await this.InvokeApiAsync(jobName, AssetApi.AddPicture(asset.AssetID, asset.UniqueID, request));
             }
-            else if (_changeLog.Method == ChangeMethod.DELETE)
+            else if (_changeLog.Method == ChangeMethod.Delete)
             {
                 var jobName = string.Format(_localization.GetString("Sync_DeletePicture"), asset.AssetName);
 

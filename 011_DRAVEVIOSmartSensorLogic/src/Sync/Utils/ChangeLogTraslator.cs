@@ -14,18 +14,18 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Utils
     {
         static readonly Dictionary<ChangeLogTask, ChangeLog> _changeLogTasks = new Dictionary<ChangeLogTask, ChangeLog>()
         {
-            { ChangeLogTask.AddPlant, new ChangeLog() {Method = ChangeMethod.Create, Type = EntityType.Plant} },
-            { ChangeLogTask.AddEvent, new ChangeLog() {Method = ChangeMethod.Create, Type = EntityType.Event} },
-            { ChangeLogTask.AddAsset, new ChangeLog() {Method = ChangeMethod.Create, Type = EntityType.Asset} },
-            { ChangeLogTask.AddSensorFeature, new ChangeLog() {Method = ChangeMethod.Create, Type = EntityType.SensorFeature} },
-            { ChangeLogTask.AddMeasurement, new ChangeLog() {Method = ChangeMethod.Create, Type = EntityType.Measurement} },
-            { ChangeLogTask.AddLogReport, new ChangeLog() {Method = ChangeMethod.Create, Type = EntityType.AppLog} },
-            { ChangeLogTask.AddPicture, new ChangeLog() {Method = ChangeMethod.Create, Type = EntityType.Picture} },
+            { ChangeLogTask.AddPlant, new ChangeLog() {Method = ChangeMethod.Add, Type = EntityType.Plant} },
+            { ChangeLogTask.AddEvent, new ChangeLog() {Method = ChangeMethod.Add, Type = EntityType.Events} },
+            { ChangeLogTask.AddAsset, new ChangeLog() {Method = ChangeMethod.Add, Type = EntityType.Asset} },
+            { ChangeLogTask.AddSensorFeature, new ChangeLog() {Method = ChangeMethod.Add, Type = EntityType.SensorFeature} },
+            { ChangeLogTask.AddMeasurement, new ChangeLog() {Method = ChangeMethod.Add, Type = EntityType.Measurement} },
+            { ChangeLogTask.AddLogReport, new ChangeLog() {Method = ChangeMethod.Add, Type = EntityType.LogReport} },
+            { ChangeLogTask.AddPicture, new ChangeLog() {Method = ChangeMethod.Add, Type = EntityType.Picture} },
 
             { ChangeLogTask.UpdateAsset, new ChangeLog() {Method = ChangeMethod.Update, Type = EntityType.Asset} },
             { ChangeLogTask.UpdateFavorite, new ChangeLog() {Method = ChangeMethod.Update, Type = EntityType.Favorite} },
             { ChangeLogTask.UpdateProfile, new ChangeLog() {Method = ChangeMethod.Update, Type = EntityType.Profile} },
-            { ChangeLogTask.UpdateAID, new ChangeLog() {Method = ChangeMethod.Update, Type = EntityType.AidImei} },
+            { ChangeLogTask.UpdateAID, new ChangeLog() {Method = ChangeMethod.Update, Type = EntityType.AuthenticationID} },
             { ChangeLogTask.UpdatePasskey, new ChangeLog() {Method = ChangeMethod.Update, Type = EntityType.Passkey} },
 
             { ChangeLogTask.DeleteAsset, new ChangeLog() {Method = ChangeMethod.Delete, Type = EntityType.Asset} },
@@ -35,7 +35,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Utils
             { ChangeLogTask.GetAssets, new ChangeLog() {Method = ChangeMethod.Get, Type = EntityType.Asset} },
             { ChangeLogTask.GetAssetGroups, new ChangeLog() {Method = ChangeMethod.Get, Type = EntityType.AssetGroup} },
             { ChangeLogTask.GetAssetTypes, new ChangeLog() {Method = ChangeMethod.Get, Type = EntityType.AssetType} },
-            { ChangeLogTask.GetEvents, new ChangeLog() {Method = ChangeMethod.Get, Type = EntityType.Event} }
+            { ChangeLogTask.GetEvents, new ChangeLog() {Method = ChangeMethod.Get, Type = EntityType.Events} }
         };
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Service.Apis
             // Each interface method name is a key mapped to a request delegate, so a method name
             // missing from the interface makes its lookup below throw KeyNotFoundException on
             // first call rather than here.
-            methodImpls = requestBuilder.InterfaceHttpMethods.ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
+            methodImpls = typeof(IAuthApi).GetMethods().Where(m => !m.IsSpecialName).Select(m => m.Name).ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
             Client = client;
         }
 

@@ -24,7 +24,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Service.Apis
         {
             // The dictionary keys are method names, so overloads on the interface would collide
             // here and throw while building the dictionary.
-            methodImpls = requestBuilder.InterfaceHttpMethods.ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
+            methodImpls = typeof(IEventLogApi).GetMethods().Where(m => !m.IsSpecialName).Select(m => m.Name).ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
             Client = client;
         }
 

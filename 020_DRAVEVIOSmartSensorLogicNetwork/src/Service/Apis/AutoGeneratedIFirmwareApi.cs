@@ -23,7 +23,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Service.Apis
         {
             // Built once per instance; every call below indexes this dictionary by the exact
             // method name string.
-            methodImpls = requestBuilder.InterfaceHttpMethods.ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
+            methodImpls = typeof(IFirmwareApi).GetMethods().Where(m => !m.IsSpecialName).Select(m => m.Name).ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
             Client = client;
         }
 

@@ -33,7 +33,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Service.Apis
         {
             // Every name in InterfaceHttpMethods gets a delegate, so adding an interface method
             // without a matching wrapper leaves an unused entry rather than an error.
-            methodImpls = requestBuilder.InterfaceHttpMethods.ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
+            methodImpls = typeof(IMeasurementApi).GetMethods().Where(m => !m.IsSpecialName).Select(m => m.Name).ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
             Client = client;
         }
 

@@ -23,7 +23,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Service.Apis
         {
             // Method names are keys, so renaming an interface method requires the lookup strings
             // below to match.
-            methodImpls = requestBuilder.InterfaceHttpMethods.ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
+            methodImpls = typeof(IPlantApi).GetMethods().Where(m => !m.IsSpecialName).Select(m => m.Name).ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
             Client = client;
         }
 

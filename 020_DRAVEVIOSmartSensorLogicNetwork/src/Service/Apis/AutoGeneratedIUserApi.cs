@@ -23,7 +23,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Service.Apis
         {
             // One delegate per interface method name; a second method with the same name would
             // make ToDictionary throw here.
-            methodImpls = requestBuilder.InterfaceHttpMethods.ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
+            methodImpls = typeof(IUserApi).GetMethods().Where(m => !m.IsSpecialName).Select(m => m.Name).ToDictionary(k => k, v => requestBuilder.BuildRestResultFuncForMethod(v));
             Client = client;
         }
 

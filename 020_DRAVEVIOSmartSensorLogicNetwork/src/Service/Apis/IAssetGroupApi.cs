@@ -2,10 +2,8 @@
 
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Network.Configuration.Apis;
 using DRAVEVIO.DataTransferObjects.Asset;
 using DRAVEVIO.DataTransferObjects.Enumerations;
-using DRAVEVIO.DataTransferObjects.Filter;
 using Refit;
 using System.Net.Http;
 
@@ -16,9 +14,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Service.Apis
     /// <summary>
     /// Refit interface for asset group endpoints.
     /// </summary>
+    [Headers("Authorization: Bearer")]
     public interface IAssetGroupApi
     {
         System.Net.Http.HttpClient Client { get; }
+        [Get("/AssetGroups")]
         Task<List<AssetGroupWithCountResponseDTO>> GetAssetGroupAsync(int organizationId);
     }
 }

@@ -2,7 +2,6 @@
 
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Network.Configuration.Apis;
 using DRAVEVIO.DataTransferObjects.AssetType;
 using Refit;
 using System.Net.Http;
@@ -14,11 +13,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Service.Apis
     /// <summary>
     /// Refit interface for asset type endpoints.
     /// </summary>
+    [Headers("Authorization: Bearer")]
     public interface IAssetTypeApi
     {
         System.Net.Http.HttpClient Client { get; }
+        [Get("/AssetTypes")]
         Task<List<AssetTypeDTO>> GetAssetTypesAsync();
 
+        [Get("/AssetPackageDrop")]
         Task<PackageDropDTO> GetPackageDropAsync();
     }
 }

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace DRAVEVIO.DataTransferObjects.AssetType
+{
+    /// <summary>
+    /// The shaft heights offered for an asset property value.
+    /// </summary>
+    public class ShaftHeightDTO : BaseDTO
+    {
+        public string assetPropertyType { get; set; }
+
+        public object assetPropertyValue { get; set; }
+
+        public IList<string> shaftHeightValues { get; set; }
+    }
+}
