@@ -3,7 +3,6 @@ using DRAVEVIO.DataTransferObjects.Asset;
 using DRAVEVIO.DataTransferObjects.Sensor;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
-using DRAVEVIO.SmartSensor.Logic.DataModels.SensorFeatureModels;
 using DRAVEVIO.SmartSensor.Logic.Network.Mapping.Converters;
 using AutoMapper;
 
@@ -30,10 +29,6 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
             CreateMap<SensorDetailsResponseDTO, SensorDetailsResponse>();
             CreateMap<HardwareRevisionResponseDTO, HardwareRevisionResponse>();
             CreateMap<SensorFeatureValueSimpleResponseDTO, SensorFeatureValueRequest>().ConvertUsing(new SensorFeatureValueResponseConverter());
-            // Feature values that SensorFeatureValueResponseConverter reads into their own DTO
-            // types are mapped on to the app models.
-            CreateMap<PowerSavingConfigurationModel, PowerSavingConfig>().ConvertUsing(new Mapping.Converters.PowerSavingConfigurationConverter());
-            CreateMap<SmartSensorBLEConnectionImproveValueModel, BleConnectionImproveSmartSensorModel>();
             CreateMap<DataTransferObjects.Enumerations.AssetHealthStatus, DataModels.Enums.AssetHealthStatus>();
             CreateMap<KeyValueResponseDTO, KeyValueResponse>();
             CreateMap<SparePartItemDTO, SparePartResponse>();

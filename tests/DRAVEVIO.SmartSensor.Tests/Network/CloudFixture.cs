@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using CloudService;
+using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Logic.Network;
+using DRAVEVIO.SmartSensor.Logic.Network.Apis;
+using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
+using DRAVEVIO.SmartSensor.Logic.Network.Error;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace DRAVEVIO.SmartSensor.Tests.Network
+{
+    /// <summary>
+    /// Starts the stand-in cloud server on a free 127.0.0.1 port, points the app's API URL at it,
+    /// and wires the app's client as DependencyManager does: one ApiInvoker over the session store
+    /// and the localization, with the logger, localization and connectivity manager that the
+    /// client's classes take from DependencyService.
+    /// </summary>
+    public class CloudFixture : IAsyncLifetime
+    {
+        public const string UserName = "demo@example.com";
+        public const string Password = "demo1234";
+        public const string DeviceUid = "test-device";
+
+        public WebApplication Server { get; private set; }
+        public CloudState State => Server.Services.GetRequiredService<CloudState>();
+        public TestSessionStore Session { get; } = new TestSessionStore();
+        public TestConnectivity Connectivity { get; } = new TestConnectivity();
+        public IApiInvoker Invoker { get; private set; }
+
+        public async Task InitializeAsync()
+        {
+            Device.PlatformServices = DispatchProxy.Create<IPlatformServices, TestPlatform>();
+            DependencyService.RegisterSingleton<ILogger>(new TestLogger());
+            DependencyService.RegisterSingleton<ILocalization>(new TestLocalization());
+            DependencyService.RegisterSingleton<IConnectivityManager>(Connectivity);
+
+            Server = Program.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            await Server.StartAsync();
+            Environment.SetEnvironmentVariable("DRAVEVIO_API_URL", Server.Urls.First());
+
+            Invoker = new ApiInvoker(Session, DependencyService.Get<ILocalization>());
+        }
+
+        public async Task DisposeAsync()
+        {
+            await Server.StopAsync();
+        }
+
+        /// <summary>
+        /// Signs in as LoginUseCase does: the session goes to the session store on success.
+        /// </summary>
+        public async Task<ApiError> LoginAsync(string password = Password)
+        {
+            ApiError failure = null;
+            await Invoker.InvokeAsync(AuthApi.Login(new DeviceLoginRequest { Username = UserName, Password = password, DeviceUid = DeviceUid })
+                .OnSucces(response =>
+                {
+                    Session.EmailAddress = UserName;
+                    Session.DeviceUid = DeviceUid;
+                    Session.AuthSession = response;
+                })
+                .OnFailure(error => failure = error));
+            return failure;
+        }
+
+        /// <summary>
+        /// Runs a call and returns its result and the error its failure handler got, if any.
+        /// </summary>
+        public async Task<(T Result, ApiError Error)> InvokeAsync<T>(IApiCall<T> call)
+        {
+            ApiError failure = null;
+            var result = await Invoker.InvokeAsync(call.OnFailure(error => failure = error));
+            return (result, failure);
+        }
+    }
+
+    [CollectionDefinition("Cloud")]
+    public class CloudCollection : ICollectionFixture<CloudFixture>
+    {
+    }
+
+    /// <summary>
+    /// The Xamarin.Forms platform part the client uses: the UI thread is the caller's, and the
+    /// assemblies are those loaded.
+    /// </summary>
+    public class TestPlatform : DispatchProxy
+    {
+        protected override object Invoke(MethodInfo targetMethod, object[] args)
+        {
+            switch (targetMethod.Name)
+            {
+                case nameof(IPlatformServices.BeginInvokeOnMainThread):
+                    ((Action)args[0])();
+                    return null;
+                case nameof(IPlatformServices.GetAssemblies):
+                    return AppDomain.CurrentDomain.GetAssemblies();
+                case "get_" + nameof(IPlatformServices.IsInvokeRequired):
+                    return false;
+            }
+            throw new NotSupportedException(targetMethod.Name);
+        }
+    }
+
+    public class TestSessionStore : ISessionStore
+    {
+        private LoginResponse _authSession;
+
+        public LoginResponse AuthSession
+        {
+            get => _authSession;
+            set
+            {
+                _authSession = value;
+                OnSessionChanged?.Invoke(value);
+            }
+        }
+
+        public string EmailAddress { get; set; }
+        public string DeviceUid { get; set; }
+        public void ClearSession() => _authSession = null;
+        public event SessionChangeEventHandler OnSessionChanged;
+    }
+
+    public class TestConnectivity : IConnectivityManager
+    {
+        public bool IsOnline { get; set; } = true;
+        public bool IsNetworkAvailable() => IsOnline;
+    }
+
+    public class TestLocalization : ILocalization
+    {
+        public string GetString(string key) => key;
+    }
+
+    public class TestLogger : ILogger
+    {
+        public void Log(string message, LogLevel logLevel = LogLevel.Debug, string callerClass = "", string callerMethod = "")
+        {
+        }
+    }
+
+    public class TestChangeLogListener : IChangeLogListener
+    {
+        public List<ChangeLog> ChangeLogs { get; } = new List<ChangeLog>();
+        public void OnChangeLog(ChangeLog changeLog) => ChangeLogs.Add(changeLog);
+    }
+}
