@@ -27,14 +27,14 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb
     /// </summary>
     public static async void InitializeDatabase()
     {
+      // Created before the background task starts, so a query issued right after this call waits
+      // for the tables instead of throwing.
+      _isInitializationComplete = new TaskCompletionSource<bool>();
+
       await Task.Factory.StartNew(async () =>
       {
         var sw = new System.Diagnostics.Stopwatch();
         sw.Start();
-
-        // Created inside the background task, so a call to GetConnectionAsync made before this
-        // line runs still sees null and throws.
-        _isInitializationComplete = new TaskCompletionSource<bool>();
 
         DbMapper.Initialize();
 
@@ -52,7 +52,7 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb
     {
       if (_isInitializationComplete == null)
       {
-        throw new NotSupportedException("InitializeDatabaseAsync must be called");
+        throw new NotSupportedException("InitializeDatabase must be called");
       }
 
       // Waits until the tables exist, so queries issued during startup block instead of hitting a

@@ -17,7 +17,7 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb.Mapping
                 Assembly assembly = typeof(DbMapper).GetTypeInfo().Assembly;
                 // Every AutoMapper profile in this assembly is registered, so new profiles are
                 // picked up without changes here.
-                cfg.AddProfiles(new[] { assembly });
+                cfg.AddMaps(assembly);
 
             }).CreateMapper();
         }

@@ -189,13 +189,9 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories
     {
         public AssetMapProfile()
         {
-            // Features use a dedicated converter in both directions instead of member-by-member
-            // mapping.
-            this.CreateMapExt<SensorFeatureValueRequest, SensorFeatureValueRequestDb>(false).ConvertUsing(new Mapping.Converters.SensorFeatureValueConverter());
-            this.CreateMapExt<SensorFeatureValueRequestDb, SensorFeatureValueRequest>(false).ConvertUsing(new Mapping.Converters.SensorFeatureValueConverter());
+            // Features are mapped by SensorFeatureMapProfile, through a dedicated converter.
             this.CreateMapExt<SensorPropertyValueResponse, SensorPropertyValueResponseDb>(true);
             this.CreateMapExt<AssetExtendedResponse, AssetDb>(true);
-            this.CreateMapExt<AssetPropertyResponse, AssetPropertyResponseDb>(true);
             this.CreateMapExt<AssetPropertyResponse, AssetPropertyResponseDb>(true);
             this.CreateMapExt<AssetMeasurementResponse, AssetMeasurementResponseDb>(true);
             this.CreateMapExt<SensorDetailsResponse, SensorDetailsResponseDb>(true);

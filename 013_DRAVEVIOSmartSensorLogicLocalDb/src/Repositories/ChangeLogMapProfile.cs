@@ -1,4 +1,3 @@
-using DRAVEVIO.SmartSensor.Logic.Contracts.Inbound.LocalDb;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Mapping.Extensions;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Models;

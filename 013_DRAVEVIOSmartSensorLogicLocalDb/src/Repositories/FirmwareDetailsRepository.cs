@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Inbound.LocalDb;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;

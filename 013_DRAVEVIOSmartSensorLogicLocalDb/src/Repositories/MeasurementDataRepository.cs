@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Inbound.LocalDb;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Mapping.Extensions;

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Inbound.LocalDb;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Mapping.Extensions;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Models;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Utils.GeneralModels;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
@@ -11,7 +10,6 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Mapping.Extensions;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Models;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Utils;
-using DRAVEVIO.SmartSensor.Logic.Utils;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using AutoMapper;
 

@@ -25,12 +25,12 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories
         }
 
         /// <summary>
-        /// Reduced size yields Medium; no stored profile or the flag off yields Original.
+        /// Reduced size yields ReducedSize; no stored profile or the flag off yields FullSize.
         /// </summary>
         public async Task<PictureSize> GetPreferredPictureSizeAsync()
         {
             var userProfile = await GetAllAsync();
-            return (userProfile.FirstOrDefault()?.UseReducedSizeForPictures ?? false) ? PictureSize.Medium: PictureSize.Original;
+            return (userProfile.FirstOrDefault()?.UseReducedSizeForPictures ?? false) ? PictureSize.ReducedSize: PictureSize.FullSize;
         }
     }
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Xamarin.Forms.Internals;
 
 namespace DRAVEVIO.SmartSensor.Logic.LocalDb.Mapping.Extensions
 {
@@ -45,7 +44,7 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb.Mapping.Extensions
 
                     // The attribute's type tells the deserializer what object to rebuild from the
                     // stored bytes.
-                    mapping.ForMember(prop.Name, config => config.ResolveUsing(source => Deserialize(source, prop.Name, attr.Type)));
+                    mapping.ForMember(prop.Name, config => config.MapFrom(source => Deserialize(source, prop.Name, attr.Type)));
                 }
             }
             else
