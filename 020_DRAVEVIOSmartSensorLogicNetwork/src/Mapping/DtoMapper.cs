@@ -1,4 +1,5 @@
 using AutoMapper;
+using AutoMapper.Internal;
 using System.Linq;
 using System.Reflection;
 
@@ -19,7 +20,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Mapping
                 var assembly = typeof(DtoMapper).GetTypeInfo().Assembly;
                 // Each converter has to be registered in a Profile in this assembly, or its
                 // mapping is missing.
-                cfg.AddProfiles(assembly);
+                cfg.AddMaps(assembly);
             });
             _autoMapper = config.CreateMapper();
         }
@@ -43,6 +44,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Mapping
                 // depends on configuration order.
                 var destType = _autoMapper
                     .ConfigurationProvider?
+                    .Internal()
                     .GetAllTypeMaps()?
                     .FirstOrDefault(p => p.SourceType == sourceType)?.DestinationType;
                 if (destType != null)
