@@ -8,6 +8,15 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Constants
         internal const byte Eot = 0x01;
     }
 
+    /// <summary>
+    /// The two-bit sequence number of the header: packets count 0 to 3, then start again at 0.
+    /// </summary>
+    class CoMoSequenceNumber
+    {
+        internal const int Number0 = 0;
+        internal const int MaxNumber = 4;
+    }
+
     class SensorParameters
     {
         /// <summary>

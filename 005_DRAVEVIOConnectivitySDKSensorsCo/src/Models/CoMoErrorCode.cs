@@ -5,6 +5,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models
     /// </summary>
     public enum CoMoErrorCode
     {
+        NoError = 0x00,
         NotPermitted = 0x01,
         NotAuthenticated = 0x0D,
         Busy = 0x10,

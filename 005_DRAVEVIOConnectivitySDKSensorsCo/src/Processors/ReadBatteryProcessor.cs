@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Constants;
-using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Exceptions;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
@@ -50,7 +49,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Processors
             // error and leaves _batteryVoltage unchanged.
             if (payload.Length != 2)
             {
-                ThrowErrorEvents(new CoMoError(CoMoErrorType.InvalidResponse, CoMoErrorCode.None));
+                ThrowErrorEvents(new CoMoError(CoMoErrorType.InvalidResponse, CoMoErrorCode.NoError));
                 return Task.FromResult(false);
             }
 

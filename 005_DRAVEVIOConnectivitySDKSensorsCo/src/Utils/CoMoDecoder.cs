@@ -75,6 +75,14 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Utils
             }
             return passkeyResponse;
         }
+        /// <summary>
+        /// The firmware version is text, cut at the first NUL.
+        /// </summary>
+        internal static String GetFirmwareVersion(Byte[] data)
+        {
+            return data.ToSanitizedString();
+        }
+
         internal static Single BuildBatteryVoltage(Byte[] data)
         {
             // The two payload bytes hold millivolts, so 3600 gives 3.6 volts.

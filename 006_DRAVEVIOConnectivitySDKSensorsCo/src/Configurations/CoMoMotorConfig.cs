@@ -27,7 +27,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Configurations
             return base.IsDeviceTypeMatching(discoveredDevice) &&
                    bleDevice?
                        .AdvertisementRecords?
-                       .FirstOrDefault(a => a.Type == AdvertisementRecordType.ManufacturerSpecific)?
+                       .FirstOrDefault(a => a.Type == BleAdvertisementRecordType.ManufacturerSpecificData)?
                        .Data[2] is 1;
         }
     }

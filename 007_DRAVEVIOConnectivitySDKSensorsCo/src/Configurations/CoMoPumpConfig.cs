@@ -1,5 +1,6 @@
 using System.Linq;
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth.Contracts;
+using DRAVEVIO.Connectivity.SDK.Core.Bluetooth.Contracts.Args;
 using DRAVEVIO.Connectivity.SDK.Core.Config;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Configurations;
@@ -20,8 +21,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Configurations
             var bleAdvertisement = discoveredDevice as IBleDevice;
             // A missing device or record makes the comparison null, which does not match.
             return base.IsDeviceTypeMatching(discoveredDevice) &&
-                   (bleAdvertisement?.AdvertisementRecords?.FirstOrDefault(a => a.Type == ManufacturerSpecificDataType)
-                        ?.Data[2]) == SensorModelId;
+                   (bleAdvertisement?.AdvertisementRecords?.FirstOrDefault(a => a.Type == BleAdvertisementRecordType.ManufacturerSpecificData)
+                        ?.Data[2]) == PumpType;
         }
     }
 }

@@ -77,9 +77,9 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Processors
             // The listener must be registered before the task runs, or start and progress
             // notifications are lost.
             processor.RegisterListener(this);
-            // A NoHistoricalMeasurementAvailable error is treated as a non-failure, so Trends
-            // stays unset and the result is reported as up to date.
-            return ProcessorTask.New<int, List<CoMoPumpTrendData>, IReadTrendListener, CoMoError>(processor).SetParameter(() => _request.LastMeasurementUnixTimeSeconds).IgnoreError(error => error.CommandErrorCode == CoMoErrorCode.NoHistoricalMeasurementAvailable).OnBegin(() => DispatchState(CoMoReadMeasurementEvents.ReadingTrendEvent)).OnSuccess(result =>
+            // A NoTrendData error is treated as a non-failure, so Trends stays unset and the result
+            // is reported as up to date.
+            return ProcessorTask.New<int, List<CoMoPumpTrendData>, IReadTrendListener, CoMoError>(processor).SetParameter(() => _request.LastMeasurementUnixTimeSeconds).IgnoreError(error => error.CommandErrorCode == CoMoErrorCode.NoTrendData).OnBegin(() => DispatchState(CoMoReadMeasurementEvents.ReadingTrendEvent)).OnSuccess(result =>
             {
                 _result.Trends = result;
                 Listeners.DispatchEvents(p => p.OnResult(_result));

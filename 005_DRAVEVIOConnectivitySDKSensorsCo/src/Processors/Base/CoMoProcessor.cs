@@ -22,7 +22,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Processors.Base
         public CoMoProcessor(BluetoothTransporter transporter) : base(transporter) { }
 
         public async Task<bool> DispatchDataReceivedAsync(byte[] data,
-            OnDataReceivedHandler dataHandler)
+            Extensions.OnDataReceivedHandler dataHandler)
         {
             // Replies shorter than two bytes cannot hold a header and are reported as an invalid
             // response.
