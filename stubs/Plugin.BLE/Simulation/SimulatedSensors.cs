@@ -1,7 +1,7 @@
 // Stand-in for Plugin.BLE: which simulated sensors are in range. The environment variable
 // BLE_SIMULATED_SENSORS lists them as Family:AdvertisedName, separated by commas, for example
-// "SmartSensor:S1234ABCD,PumpSensor:P1234ABCD,Ambient:0A1B2C3D4E" (the default). An empty value
-// means none.
+// "SmartSensor:S1234ABCD,PumpSensor:P1234ABCD,Ambient:0A1B2C3D4E,CoMoMotor:CM1234ABCD,
+// CoMoPump:CP1234ABCD" (the default). An empty value means none.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,7 @@ namespace Plugin.BLE.Simulation
     internal static class SimulatedSensors
     {
         public const string Setting = "BLE_SIMULATED_SENSORS";
-        private const string Default = "SmartSensor:S1234ABCD,PumpSensor:P1234ABCD,Ambient:0A1B2C3D4E";
+        private const string Default = "SmartSensor:S1234ABCD,PumpSensor:P1234ABCD,Ambient:0A1B2C3D4E,CoMoMotor:CM1234ABCD,CoMoPump:CP1234ABCD";
 
         public static IReadOnlyList<SimulatedDevice> FromSetting()
         {
@@ -37,6 +37,10 @@ namespace Plugin.BLE.Simulation
                     return new SimulatedPumpSensor(parts[1]);
                 case "Ambient":
                     return new SimulatedAmbientSensor(parts[1]);
+                case "CoMoMotor":
+                    return new CoMoSensor(parts[1], new SimulatedCoMoMotor());
+                case "CoMoPump":
+                    return new CoMoSensor(parts[1], new SimulatedCoMoPump());
                 default:
                     throw new FormatException(Setting + ": unknown sensor family " + parts[0]);
             }
