@@ -51,9 +51,25 @@ namespace DRAVEVIO.SmartSensor.Host.Sdk
             return requestedMtuSize.HasValue ? Math.Min(requestedMtuSize.Value, MaxSupportedMtuSize) : (int?)null;
         }
 
+        /// <summary>
+        /// The 24 bytes after the manufacturer id: 8 plain bytes, then one AES-128 (ECB) block whose
+        /// first half completes the first block. Data whose bytes 8 to 15 are all zero is not
+        /// encrypted and comes back as it is.
+        /// </summary>
         public byte[] DecryptEdwinAdvertisementData(byte[] data, byte[] key)
         {
-            throw new NotSupportedException();
+            if (data.Skip(8).Take(8).All(b => b == 0))
+            {
+                return data;
+            }
+
+            using (var aes = Aes.Create())
+            {
+                aes.Key = key;
+                var secondBlock = aes.DecryptEcb(data.AsSpan(8, 16), PaddingMode.None);
+                var firstBlock = aes.DecryptEcb(data.Take(8).Concat(secondBlock.Take(8)).ToArray(), PaddingMode.None);
+                return firstBlock.Concat(secondBlock.Skip(8)).ToArray();
+            }
         }
 
         public bool IsReadNotPermittedException(Exception exception) => false;

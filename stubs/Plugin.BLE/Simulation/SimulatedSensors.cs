@@ -1,6 +1,7 @@
 // Stand-in for Plugin.BLE: which simulated sensors are in range. The environment variable
 // BLE_SIMULATED_SENSORS lists them as Family:AdvertisedName, separated by commas, for example
-// "SmartSensor:S1234ABCD,PumpSensor:P1234ABCD" (the default). An empty value means none.
+// "SmartSensor:S1234ABCD,PumpSensor:P1234ABCD,EcmDrive:DRAVEVIO12345678901,Edwin:10004711" (the
+// default). An empty value means none.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +11,7 @@ namespace Plugin.BLE.Simulation
     internal static class SimulatedSensors
     {
         public const string Setting = "BLE_SIMULATED_SENSORS";
-        private const string Default = "SmartSensor:S1234ABCD,PumpSensor:P1234ABCD";
+        private const string Default = "SmartSensor:S1234ABCD,PumpSensor:P1234ABCD,EcmDrive:DRAVEVIO12345678901,Edwin:10004711";
 
         public static IReadOnlyList<SimulatedDevice> FromSetting()
         {
@@ -34,6 +35,10 @@ namespace Plugin.BLE.Simulation
                     return new SimulatedSmartSensor(parts[1]);
                 case "PumpSensor":
                     return new SimulatedPumpSensor(parts[1]);
+                case "EcmDrive":
+                    return new SimulatedEcmDrive(parts[1]);
+                case "Edwin":
+                    return new SimulatedEdwin(parts[1]);
                 default:
                     throw new FormatException(Setting + ": unknown sensor family " + parts[0]);
             }
