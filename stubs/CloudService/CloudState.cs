@@ -1,15 +1,24 @@
 // Stand-in for the cloud service the app talks to (see the README): the server's state, held in
-// memory. It starts from the seed file; devices and sessions are added as the app calls.
+// memory. It starts from the seed file; devices, sessions, assets, events, measurements and the
+// rest change as the app calls.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using DRAVEVIO.DataTransferObjects;
+using DRAVEVIO.DataTransferObjects.AppLog;
+using DRAVEVIO.DataTransferObjects.Asset;
 using DRAVEVIO.DataTransferObjects.AssetType;
 using DRAVEVIO.DataTransferObjects.Device;
 using DRAVEVIO.DataTransferObjects.Enumerations;
+using DRAVEVIO.DataTransferObjects.EventLog;
 using DRAVEVIO.DataTransferObjects.Firmware;
 using DRAVEVIO.DataTransferObjects.Measurement;
+using DRAVEVIO.DataTransferObjects.Plant;
+using DRAVEVIO.DataTransferObjects.Sensor;
+using DRAVEVIO.DataTransferObjects.Subscription;
 using DRAVEVIO.DataTransferObjects.User;
 
 namespace CloudService
@@ -34,6 +43,30 @@ namespace CloudService
 
         public List<Firmware> Firmware { get; set; }
 
+        public List<Plant> Plants { get; set; }
+
+        public List<AssetGroup> AssetGroups { get; set; }
+
+        public List<Asset> Assets { get; set; }
+
+        public List<Sensor> Sensors { get; set; }
+
+        public List<ActivationCode> ActivationCodes { get; set; }
+
+        public List<EventLogResponseDTO> EventLogs { get; set; }
+
+        public List<Measurement> Measurements { get; set; }
+
+        /// <summary>
+        /// Product data by serial number: product information, spare parts and nameplate defaults.
+        /// </summary>
+        public List<Product> Products { get; set; }
+
+        /// <summary>
+        /// Bearing geometry by bearing part number.
+        /// </summary>
+        public Dictionary<string, BearingDataResponseDTO> Bearings { get; set; }
+
         #endregion
 
         #region Added while running
@@ -42,11 +75,31 @@ namespace CloudService
 
         public List<Session> Sessions { get; } = new List<Session>();
 
+        public List<(Asset Asset, AssetDeleteRequestDTO Reason)> DeletedAssets { get; } = new List<(Asset, AssetDeleteRequestDTO)>();
+
+        public List<AppLogRequestDTO> AppLogs { get; } = new List<AppLogRequestDTO>();
+
         #endregion
+
+        private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions(JsonSerializerDefaults.Web);
 
         public static CloudState Load(string seedPath)
         {
-            return JsonSerializer.Deserialize<CloudState>(File.ReadAllText(seedPath), new JsonSerializerOptions(JsonSerializerDefaults.Web));
+            return JsonSerializer.Deserialize<CloudState>(File.ReadAllText(seedPath), JsonOptions);
+        }
+
+        /// <summary>
+        /// A copy of a stored object as another type of the same shape (e.g. a derived DTO), so a
+        /// response can be changed without changing the state.
+        /// </summary>
+        public static T Copy<T>(object value)
+        {
+            return JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(value, JsonOptions), JsonOptions);
+        }
+
+        public static int NextId(IEnumerable<int> ids)
+        {
+            return ids.DefaultIfEmpty(0).Max() + 1;
         }
 
         /// <summary>
@@ -75,6 +128,63 @@ namespace CloudService
                 organizationName = organization.OrganizationName,
                 isPrivateOrgarnization = organization.IsPrivate
             };
+        }
+
+        public Asset FindAsset(int assetID)
+        {
+            return Assets.FirstOrDefault(a => a.AssetID == assetID);
+        }
+
+        public Sensor FindSensor(string sensorIdentifier, int sensorTypeID)
+        {
+            return Sensors.FirstOrDefault(s => string.Equals(s.SensorIdentifier, sensorIdentifier, StringComparison.OrdinalIgnoreCase) && s.SensorTypeID == sensorTypeID);
+        }
+
+        /// <summary>
+        /// The measurement types of all sensor types' configuration profiles, each once.
+        /// </summary>
+        public IEnumerable<MeasurementTypeDTO> MeasurementTypes(int? configurationProfileID = null)
+        {
+            return PackageDrop.sensorTypes.SelectMany(t => t.configurationProfiles)
+                .Where(p => configurationProfileID == null || p.configurationProfileID == configurationProfileID)
+                .SelectMany(p => p.measurementTypes)
+                .GroupBy(t => t.measurementTypeID).Select(g => g.First());
+        }
+
+        /// <summary>
+        /// Worst state of the assets: an open alarm is critical, an open alert weak.
+        /// </summary>
+        public HealthStatusDTO Health(IEnumerable<int> assetIDs)
+        {
+            var open = EventLogs.Where(e => assetIDs.Contains(e.assetID) && e.isClosed != true).Select(e => e.eventTypeID).ToList();
+            return new HealthStatusDTO
+            {
+                healthCode = open.Contains(EventLogType.Alarms) ? AssetHealthStatus.Critical
+                    : open.Contains(EventLogType.Alerts) ? AssetHealthStatus.Weak : AssetHealthStatus.Healthy
+            };
+        }
+
+        /// <summary>
+        /// Property values of an asset type, described as its package drop describes them.
+        /// </summary>
+        public List<AssetPropertyValueResponseDTO> PropertyValues(int assetTypeID, IEnumerable<AssetPropertyValueRequestDTO> values)
+        {
+            var properties = PackageDrop.assetTypes.FirstOrDefault(t => t.assetTypeID == assetTypeID)?.assetProperties ?? new List<PackageDropAssetPropertyDTO>();
+            return values.Select(value =>
+            {
+                var property = properties.FirstOrDefault(p => p.assetPropertyType == value.assetPropertyType) ?? new PackageDropAssetPropertyDTO { assetPropertyType = value.assetPropertyType };
+                return new AssetPropertyValueResponseDTO
+                {
+                    assetPropertyType = property.assetPropertyType,
+                    assetPropertyName = property.assetPropertyName,
+                    assetPropertyPrecision = property.assetPropertyPrecision,
+                    measurementUnitGroup = property.measurementUnitGroup,
+                    assetPropertySequenceNr = property.assetPropertySequenceNr,
+                    assetPropertyDataType = property.assetPropertyDataType,
+                    isEnabled = property.isEnabled,
+                    assetPropertyValue = value.assetPropertyValue
+                };
+            }).OrderBy(p => p.assetPropertySequenceNr).ToList();
         }
     }
 
@@ -147,5 +257,264 @@ namespace CloudService
         public string RefreshToken { get; set; }
 
         public DateTime Expiration { get; set; }
+    }
+    public class Plant
+    {
+        public int PlantID { get; set; }
+
+        public string UniqueID { get; set; }
+
+        public int OrganizationID { get; set; }
+
+        public string PlantName { get; set; }
+
+        public string PinNumber { get; set; }
+
+        public int? IndustryTypeID { get; set; }
+
+        public string Country { get; set; }
+
+        public string City { get; set; }
+
+        public string Address { get; set; }
+
+        public string LocationLatitude { get; set; }
+
+        public string LocationLongitude { get; set; }
+
+        public string SiteIdentifier { get; set; }
+
+        public T ToResponse<T>(CloudState state) where T : PlantResponseDTO, new()
+        {
+            return new T
+            {
+                plantID = PlantID,
+                uniqueID = UniqueID,
+                organization = state.GetOrganization(OrganizationID),
+                plantName = PlantName,
+                pinNumber = PinNumber,
+                industryTypeID = IndustryTypeID,
+                industryTypeName = state.PackageDrop.industryTypes.FirstOrDefault(i => i.industryTypeID == IndustryTypeID)?.industryTypeName,
+                country = Country,
+                city = City,
+                address = Address,
+                locationLatitude = LocationLatitude,
+                locationLongitude = LocationLongitude,
+                siteIdentifier = SiteIdentifier
+            };
+        }
+    }
+
+    public class AssetGroup
+    {
+        public int AssetGroupID { get; set; }
+
+        public string AssetGroupName { get; set; }
+
+        public int AssetGroupParentID { get; set; }
+
+        public int OrganizationID { get; set; }
+    }
+
+    public class Asset
+    {
+        public int AssetID { get; set; }
+
+        public string UniqueID { get; set; }
+
+        public string AssetName { get; set; }
+
+        public string SerialNumber { get; set; }
+
+        public string Description { get; set; }
+
+        public int AssetTypeID { get; set; }
+
+        public int? ConfigurationProfileID { get; set; }
+
+        public int? PlantID { get; set; }
+
+        public int? AssetGroupID { get; set; }
+
+        public int OrganizationID { get; set; }
+
+        public string LocationLatitude { get; set; }
+
+        public string LocationLongitude { get; set; }
+
+        public DateTime CreatedOn { get; set; }
+
+        public DateTime LastUpdatedOn { get; set; }
+
+        /// <summary>
+        /// When the newest measurement upload was taken; older uploads are refused.
+        /// </summary>
+        public DateTime? LastMeasurementOn { get; set; }
+
+        public int? AssetResponsibleID { get; set; }
+
+        public List<AssetPropertyValueRequestDTO> Properties { get; set; } = new List<AssetPropertyValueRequestDTO>();
+
+        public List<AssetLabelResponseDTO> Labels { get; set; } = new List<AssetLabelResponseDTO>();
+
+        public List<AssetPictureResponseDTO> Pictures { get; set; } = new List<AssetPictureResponseDTO>();
+
+        /// <summary>
+        /// Users who have the asset among their favourites.
+        /// </summary>
+        public List<int> FavouriteOf { get; set; } = new List<int>();
+
+        /// <summary>
+        /// The asset as the user sees it, with its plant, group, sensor, health and newest
+        /// measurement of each type.
+        /// </summary>
+        public AssetExtendedResponseDTO ToResponse(CloudState state, User user)
+        {
+            var sensor = state.Sensors.FirstOrDefault(s => s.AssetID == AssetID);
+            var plant = state.Plants.FirstOrDefault(p => p.PlantID == PlantID);
+            var assetType = state.PackageDrop.assetTypes.First(t => t.assetTypeID == AssetTypeID);
+            return new AssetExtendedResponseDTO
+            {
+                assetID = AssetID,
+                uniqueID = UniqueID,
+                assetName = AssetName,
+                serialNumber = SerialNumber,
+                description = Description,
+                configurationProfileID = ConfigurationProfileID,
+                assetType = new AssetTypeDTO { assetTypeID = assetType.assetTypeID, assetTypeName = assetType.assetTypeName },
+                plantID = PlantID,
+                plantName = plant?.PlantName,
+                siteIdentifier = plant?.SiteIdentifier,
+                isFavourite = FavouriteOf.Contains(user.UserID),
+                createdOn = CreatedOn,
+                lastUpdatedOn = LastUpdatedOn,
+                organization = state.GetOrganization(OrganizationID),
+                locationLatitude = LocationLatitude,
+                locationLongitude = LocationLongitude,
+                healthStatus = state.Health(new[] { AssetID }),
+                lastSyncTimeStamp = LastMeasurementOn,
+                sensorTypeID = sensor?.SensorTypeID ?? 0,
+                sensorIdentifier = sensor?.SensorIdentifier,
+                assetGroupID = AssetGroupID,
+                assetGroupName = state.AssetGroups.FirstOrDefault(g => g.AssetGroupID == AssetGroupID)?.AssetGroupName,
+                assetResponsibleID = AssetResponsibleID,
+                assetResponsibleName = state.Users.FirstOrDefault(u => u.UserID == AssetResponsibleID)?.UserName,
+                assetProperties = state.PropertyValues(AssetTypeID, Properties),
+                labels = Labels,
+                assetPictures = Pictures,
+                measurements = state.MeasurementTypes(ConfigurationProfileID)
+                    .Select(type => (type, last: state.Measurements.Where(m => m.AssetID == AssetID && m.MeasurementTypeCode == type.measurementTypeCode).OrderBy(m => m.Created).LastOrDefault()))
+                    .Where(t => t.last != null)
+                    .Select(t => new AssetMeasurementResponseDTO
+                    {
+                        measurementTypeID = t.type.measurementTypeID,
+                        measurementTypeCode = t.type.measurementTypeCode,
+                        measurementTypeName = t.type.measurementTypeName,
+                        measurementTypePrecision = t.type.measurementTypePrecision,
+                        measurementTypeSequenceNo = t.type.measurementTypeSequenceNo,
+                        measurementTypeUnitGroupID = t.type.measurementUnitGroup?.measurementUnitGroupID,
+                        measurementTypeUnitGroupName = t.type.measurementUnitGroup?.measurementUnitGroupName,
+                        timeStamp = t.last.Created,
+                        measurementValue = t.last.TypedValue,
+                        isVisible = true
+                    }).ToList(),
+                sensor = sensor?.ToDetails() ?? new SensorDetailsResponseDTO()
+            };
+        }
+    }
+
+    public class Sensor
+    {
+        public string SensorIdentifier { get; set; }
+
+        public int SensorTypeID { get; set; }
+
+        public string FirmwareVersion { get; set; }
+
+        public string Revision { get; set; }
+
+        /// <summary>
+        /// The asset the sensor is commissioned to, if any.
+        /// </summary>
+        public int? AssetID { get; set; }
+
+        public DateTime? CommissioningDate { get; set; }
+
+        public List<SensorPropertyValueResponseDTO> Properties { get; set; } = new List<SensorPropertyValueResponseDTO>();
+
+        public List<SensorFeatureValueSimpleResponseDTO> Features { get; set; } = new List<SensorFeatureValueSimpleResponseDTO>();
+
+        public SensorActiveSubscriptionResponseDTO Subscription { get; set; }
+
+        /// <summary>
+        /// As the app sends it (encrypted).
+        /// </summary>
+        public string PassKey { get; set; }
+
+        public SensorDetailsResponseDTO ToDetails()
+        {
+            return new SensorDetailsResponseDTO
+            {
+                sensorIdentifier = SensorIdentifier,
+                firmwareVersion = FirmwareVersion,
+                commissioningDate = CommissioningDate,
+                features = Features,
+                properties = Properties,
+                subscription = Subscription
+            };
+        }
+
+        public void Decommission()
+        {
+            AssetID = null;
+            CommissioningDate = null;
+        }
+    }
+
+    public class ActivationCode
+    {
+        public string Code { get; set; }
+
+        public SubscriptionLevelDTO SubscriptionLevel { get; set; }
+
+        public int Months { get; set; }
+
+        /// <summary>
+        /// The sensor the code was used for; a code is good once.
+        /// </summary>
+        public string UsedFor { get; set; }
+    }
+
+    /// <summary>
+    /// One value of one measurement type of an asset.
+    /// </summary>
+    public class Measurement
+    {
+        public int AssetID { get; set; }
+
+        public string MeasurementTypeCode { get; set; }
+
+        public string Value { get; set; }
+
+        public DateTime Created { get; set; }
+
+        /// <summary>
+        /// The value as a number where it is one.
+        /// </summary>
+        public object TypedValue => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var number) ? number : Value;
+    }
+
+    public class Product
+    {
+        public string SerialNumber { get; set; }
+
+        public List<KeyValueResponseDTO> ProductInfo { get; set; } = new List<KeyValueResponseDTO>();
+
+        public List<SparePartItemDTO> SpareParts { get; set; } = new List<SparePartItemDTO>();
+
+        /// <summary>
+        /// Nameplate values an asset with this serial number starts with.
+        /// </summary>
+        public List<AssetPropertyValueRequestDTO> Nameplate { get; set; } = new List<AssetPropertyValueRequestDTO>();
     }
 }

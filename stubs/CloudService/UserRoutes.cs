@@ -1,5 +1,9 @@
 // Stand-in for the cloud service the app talks to (see the README): the signed-in user, their
-// organizations and their profile (language, measurement units, notification and picture settings).
+// organizations and their profile (language, measurement units, notification and picture settings),
+// joining, creating and converting organizations, and deleting the account. The refusals are the
+// status codes the app's JoinOrganizationUseCase reads: 406 no such organization, 409 the name is
+// taken or an administrator asks for a private organization, 412 the organization isn't private or
+// the e-mail address is no member's of an organization.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,6 +56,96 @@ namespace CloudService
             signedIn.MapGet("/Users/OrganizationHistory", (HttpContext context, CloudState state) =>
                 SecurityRoutes.CurrentUser(context).OrganizationHistory.Select(state.GetOrganization).ToList());
 
+            signedIn.MapPost("/Users/Organization/Join", (UserOrganizationRequestDTO request, HttpContext context, CloudState state) =>
+            {
+                lock (state)
+                {
+                    var organization = state.Organizations.FirstOrDefault(o => !o.IsPrivate && NameIs(o, request.organizationName));
+                    return organization == null
+                        ? SecurityRoutes.Error(StatusCodes.Status406NotAcceptable, "There is no such organization.")
+                        : Join(state, SecurityRoutes.CurrentUser(context), organization);
+                }
+            });
+
+            signedIn.MapPost("/Users/Organization/JoinByEmail", (UserOrganizationReferenceRequestDTO request, HttpContext context, CloudState state) =>
+            {
+                lock (state)
+                {
+                    var member = state.Users.FirstOrDefault(u => string.Equals(u.Email, request.emailAddress, StringComparison.OrdinalIgnoreCase));
+                    var organization = state.Organizations.FirstOrDefault(o => o.OrganizationID == member?.OrganizationID && !o.IsPrivate);
+                    return organization == null
+                        ? SecurityRoutes.Error(StatusCodes.Status412PreconditionFailed, "The e-mail address is no member's of an organization.")
+                        : Join(state, SecurityRoutes.CurrentUser(context), organization);
+                }
+            });
+
+            signedIn.MapPost("/Users/Organization", (UserOrganizationRequestDTO request, HttpContext context, CloudState state) =>
+            {
+                lock (state)
+                {
+                    if (string.IsNullOrWhiteSpace(request.organizationName) || state.Organizations.Any(o => NameIs(o, request.organizationName)))
+                    {
+                        return NameTaken();
+                    }
+                    var organization = new Organization { OrganizationID = CloudState.NextId(state.Organizations.Select(o => o.OrganizationID)), OrganizationName = request.organizationName };
+                    state.Organizations.Add(organization);
+                    return Join(state, SecurityRoutes.CurrentUser(context), organization);
+                }
+            });
+
+            // The user's private organization becomes a public one of that name, assets and all.
+            signedIn.MapPut("/Users/Organization/ConvertPrivate", (UserOrganizationRequestDTO request, HttpContext context, CloudState state) =>
+            {
+                lock (state)
+                {
+                    var user = SecurityRoutes.CurrentUser(context);
+                    var organization = state.Organizations.First(o => o.OrganizationID == user.OrganizationID);
+                    if (!organization.IsPrivate)
+                    {
+                        return SecurityRoutes.Error(StatusCodes.Status412PreconditionFailed, "The organization is not private.");
+                    }
+                    if (string.IsNullOrWhiteSpace(request.organizationName) || state.Organizations.Any(o => o != organization && NameIs(o, request.organizationName)))
+                    {
+                        return NameTaken();
+                    }
+                    organization.OrganizationName = request.organizationName;
+                    organization.IsPrivate = false;
+                    return Results.Ok(state.GetOrganization(organization.OrganizationID));
+                }
+            });
+
+            // The user's own private organization, made the first time.
+            signedIn.MapPost("/Users/Organization/JoinPrivate", (HttpContext context, CloudState state) =>
+            {
+                lock (state)
+                {
+                    var user = SecurityRoutes.CurrentUser(context);
+                    if (user.IsSuperAdmin)
+                    {
+                        return SecurityRoutes.Error(StatusCodes.Status409Conflict, "An administrator cannot use a private organization.");
+                    }
+                    var organization = state.Organizations.FirstOrDefault(o => o.IsPrivate && user.OrganizationHistory.Contains(o.OrganizationID));
+                    if (organization == null)
+                    {
+                        organization = new Organization { OrganizationID = CloudState.NextId(state.Organizations.Select(o => o.OrganizationID)), OrganizationName = $"{user.FirstName} {user.LastName} (private)", IsPrivate = true };
+                        state.Organizations.Add(organization);
+                    }
+                    return Join(state, user, organization);
+                }
+            });
+
+            // The account and its sessions end.
+            signedIn.MapDelete("/Users", (HttpContext context, CloudState state) =>
+            {
+                lock (state)
+                {
+                    var user = SecurityRoutes.CurrentUser(context);
+                    state.Users.Remove(user);
+                    state.Sessions.RemoveAll(s => s.User == user);
+                    return Results.Ok();
+                }
+            });
+
             signedIn.MapGet("/UserProfile", (HttpContext context) => SecurityRoutes.CurrentUser(context).Profile);
 
             // Only what the request carries changes; a unit group is set to the unit of the asked
@@ -92,6 +186,27 @@ namespace CloudService
                     return Results.Ok();
                 }
             });
+        }
+
+        private static bool NameIs(Organization organization, string name)
+        {
+            return string.Equals(organization.OrganizationName, name?.Trim(), StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static IResult NameTaken()
+        {
+            return SecurityRoutes.Error(StatusCodes.Status409Conflict, "An organization of this name exists already.");
+        }
+
+        /// <summary>
+        /// The user moves to the organization, which becomes the newest of their history.
+        /// </summary>
+        private static IResult Join(CloudState state, User user, Organization organization)
+        {
+            user.OrganizationID = organization.OrganizationID;
+            user.OrganizationHistory.Remove(organization.OrganizationID);
+            user.OrganizationHistory.Add(organization.OrganizationID);
+            return Results.Ok(state.GetOrganization(organization.OrganizationID));
         }
 
         private static void SetUnit(CloudState state, UserProfileResponseDTO profile, int measurementUnitGroupID, MeasurementUnitStandard standard)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -21,10 +22,11 @@ using Xunit;
 namespace DRAVEVIO.SmartSensor.Tests.Network
 {
     /// <summary>
-    /// Starts the stand-in cloud server on a free 127.0.0.1 port, points the app's API URL at it,
-    /// and wires the app's client as DependencyManager does: one ApiInvoker over the session store
-    /// and the localization, with the logger, localization and connectivity manager that the
-    /// client's classes take from DependencyService.
+    /// Starts the blob storage emulator (azurite, see the README) and the stand-in cloud server on
+    /// free 127.0.0.1 ports, points the app's API URL and storage connection string at them, and
+    /// wires the app's client as DependencyManager does: one ApiInvoker over the session store and
+    /// the localization, with the logger, localization and connectivity manager that the client's
+    /// classes take from DependencyService.
     /// </summary>
     public class CloudFixture : IAsyncLifetime
     {
@@ -38,8 +40,33 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
         public TestConnectivity Connectivity { get; } = new TestConnectivity();
         public IApiInvoker Invoker { get; private set; }
 
+        /// <summary>
+        /// The emulator's own well-known account, the one its documentation gives.
+        /// </summary>
+        private const string StorageAccount = "AccountName=devstoreaccount1;AccountKey=Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw==";
+
+        private Process _storage;
+
         public async Task InitializeAsync()
         {
+            // The shell ends the emulator when its input closes, which it does when the tests end,
+            // however they end.
+            _storage = Process.Start(new ProcessStartInfo("sh", new[] { "-c", "command -v azurite-blob >/dev/null || exit 1; azurite-blob --silent --inMemoryPersistence --disableTelemetry --blobHost 127.0.0.1 --blobPort 0 & read _; kill $!" })
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            });
+            string line;
+            while ((line = await _storage.StandardOutput.ReadLineAsync().WaitAsync(TimeSpan.FromMinutes(1))) != null && !line.Contains(" listens on "))
+            {
+            }
+            if (line == null)
+            {
+                throw new InvalidOperationException("azurite-blob did not start: install it with npm (see the README).");
+            }
+            var blobEndpoint = line.Substring(line.IndexOf("http://", StringComparison.Ordinal)).Trim();
+            Environment.SetEnvironmentVariable("DRAVEVIO_STORAGE_CONNECTION_STRING", $"DefaultEndpointsProtocol=http;{StorageAccount};BlobEndpoint={blobEndpoint}/devstoreaccount1;");
+
             Device.PlatformServices = DispatchProxy.Create<IPlatformServices, TestPlatform>();
             DependencyService.RegisterSingleton<ILogger>(new TestLogger());
             DependencyService.RegisterSingleton<ILocalization>(new TestLocalization());
@@ -55,6 +82,8 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
         public async Task DisposeAsync()
         {
             await Server.StopAsync();
+            _storage.StandardInput.Close();
+            await _storage.WaitForExitAsync();
         }
 
         /// <summary>

@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Logic.Network.Apis;
+using DRAVEVIO.SmartSensor.Logic.Network.Error;
+using Xunit;
+
+namespace DRAVEVIO.SmartSensor.Tests.Network
+{
+    /// <summary>
+    /// Assets, pictures, measurements, events and sensors through the app's own client against the
+    /// stand-in cloud server and its seed data.
+    /// </summary>
+    [Collection("Cloud")]
+    public class AssetTests
+    {
+        private const int CoolingMotorId = 1;
+        private const string CoolingMotorUniqueId = "asset-cooling-motor";
+
+        private readonly CloudFixture _cloud;
+
+        public AssetTests(CloudFixture cloud)
+        {
+            _cloud = cloud;
+            _cloud.Connectivity.IsOnline = true;
+        }
+
+        [Fact]
+        public async Task AddedAsset_IsListedEditedAndDeleted()
+        {
+            await _cloud.LoginAsync();
+            var asset = new AssetExtendedResponse
+            {
+                UniqueID = Guid.NewGuid().ToString(),
+                AssetName = "Conveyor motor",
+                SerialNumber = "NM-26-000042",
+                PlantID = 1,
+                OrganizationID = 1,
+                DeviceID = "S5678-EFGH",
+                SensorType = SensorType.SmartSensor,
+                AssetType = AssetTypeId.Motor,
+                ConfigurationProfileID = 1,
+                CreatedOn = DateTime.UtcNow,
+                AssetProperties = new List<AssetPropertyResponse> { new AssetPropertyResponse { AssetPropertyType = "Nameplate_Power", AssetPropertyValue = "11" } }
+            };
+
+            var added = await _cloud.InvokeAsync(AssetApi.AddAsset(asset, "plant-riverside"));
+            var listed = await _cloud.InvokeAsync(AssetApi.GetAssets(1));
+            var edited = await _cloud.InvokeAsync(AssetApi.EditAsset(added.Result, new EditAssetRequest(added.Result, added.Result.AssetProperties) { AssetName = "Belt conveyor motor" }));
+            var deleted = await _cloud.InvokeAsync(AssetApi.DeleteAsset(new DeleteAssetRequest { AssetId = added.Result.AssetID, ReasonID = (int)DeletetionReason.AssetUpgrade, Comment = "Replaced by a larger motor" }));
+            var remaining = await _cloud.InvokeAsync(AssetApi.GetAssets(1));
+
+            var listedAsset = listed.Result.Single(a => a.UniqueID == asset.UniqueID);
+            Assert.Equal("S5678-EFGH", listedAsset.DeviceID);
+            Assert.Equal("Riverside pump station", listedAsset.PlantName);
+            Assert.Equal("Power", listedAsset.AssetProperties.Single().AssetPropertyName);
+            Assert.Equal("Belt conveyor motor", edited.Result.AssetName);
+            Assert.Equal("11", edited.Result.AssetProperties.Single().AssetPropertyValue);
+            Assert.True(deleted.Result);
+            Assert.DoesNotContain(remaining.Result, a => a.UniqueID == asset.UniqueID);
+            Assert.Equal("Replaced by a larger motor", _cloud.State.DeletedAssets.Single(d => d.Asset.UniqueID == asset.UniqueID).Reason.comment);
+            Assert.Null(_cloud.State.Sensors.Single(s => s.SensorIdentifier == "S5678-EFGH").AssetID);
+        }
+
+        [Fact]
+        public async Task AddedPicture_IsDownloadedFromBlobStorage_UntilDeleted()
+        {
+            await _cloud.LoginAsync();
+            var bytes = Encoding.ASCII.GetBytes("nameplate picture of the cooling water motor");
+            var picture = new AssetPictureRequest { UniqueId = Guid.NewGuid().ToString(), PictureType = AssetPictureType.NameplateImage, FileContent = Convert.ToBase64String(bytes) };
+
+            var added = await _cloud.InvokeAsync(AssetApi.AddPicture(CoolingMotorId, CoolingMotorUniqueId, picture));
+            var path = added.Result.PicturePath.Single(p => p.Size == PictureSize.FullSize).Path;
+            var downloaded = await _cloud.InvokeAsync(AssetApi.DownloadPicture(path));
+            await _cloud.InvokeAsync(AssetApi.DeletePicture(CoolingMotorId, CoolingMotorUniqueId, picture));
+            var afterDelete = await _cloud.InvokeAsync(AssetApi.DownloadPicture(path));
+            var asset = await _cloud.InvokeAsync(AssetApi.GetAsset(CoolingMotorId));
+
+            Assert.StartsWith("http://127.0.0.1:", path);
+            Assert.Equal(bytes, downloaded.Result);
+            Assert.NotNull(afterDelete.Error);
+            Assert.DoesNotContain(asset.Result.AssetPictures, p => p.UniqueId == picture.UniqueId);
+        }
+
+        [Fact]
+        public async Task MeasurementOlderThanStored_IsRefused_NewerIsTrended()
+        {
+            await _cloud.LoginAsync();
+            var now = DateTime.UtcNow;
+            MeasurementData Measurement(DateTime takenOn, string temperature) => new MeasurementData
+            {
+                UniqueID = Guid.NewGuid().ToString(),
+                AssetID = 3,
+                AssetUniqueID = "asset-fan-motor",
+                MeasurementTakenOn = takenOn,
+                CumulativeData = new List<MeasurementDataField> { new MeasurementDataField { MeasurementTypeCode = "SkinTemperature", Value = temperature } }
+            };
+
+            var newer = await _cloud.InvokeAsync(MeasurementApi.PostMeasurementData(Measurement(now, "38.5")));
+            var older = await _cloud.InvokeAsync(MeasurementApi.PostMeasurementData(Measurement(now.AddHours(-1), "37.0")));
+            var trend = await _cloud.InvokeAsync(MeasurementApi.GetMeasurementsValue(3, "1", now.AddDays(-1), now.AddDays(1)));
+
+            Assert.Null(newer.Error);
+            Assert.Equal(ApiErrorCode.PreconditionFailed, older.Error.ErrorCode);
+            Assert.Equal("Text_NewerMeasurementsCloud", older.Error.Message);
+            Assert.Equal(38.5, Convert.ToDouble(Assert.Single(Assert.Single(trend.Result).Measurements).MeasurementValue));
+        }
+
+        /// <summary>
+        /// Seed: two open vibration alerts of the cooling motor, a closed maintenance event of it,
+        /// an open alarm of the intake pump.
+        /// </summary>
+        [Fact]
+        public async Task Events_AreFilteredAndGrouped()
+        {
+            await _cloud.LoginAsync();
+
+            var open = await _cloud.InvokeAsync(EventLogApi.GetEventLogs(EventLogType.All, 1, groupEvents: true, filterClosed: true));
+            var alarms = await _cloud.InvokeAsync(EventLogApi.GetEventLogsByAssetId(EventLogType.Alarms, new List<int> { CoolingMotorId, 2 }, groupEvents: false));
+
+            Assert.Equal(new[] { new long[] { 4 }, new long[] { 1, 2 } }, open.Result.Select(e => e.EventLogIDList.ToArray()));
+            Assert.Equal(2, open.Result[1].CountOfEventLogs);
+            Assert.Equal("Intake pump", Assert.Single(alarms.Result).AssetName);
+        }
+
+        [Fact]
+        public async Task UnknownSensor_IsSensorNotFound()
+        {
+            await _cloud.LoginAsync();
+
+            var sensor = await _cloud.InvokeAsync(SensorApi.GetSensor("X9999-ZZZZ", SensorType.SmartSensor));
+
+            Assert.Null(sensor.Result);
+            Assert.Equal(ApiErrorCode.SensorNotFound, sensor.Error.ErrorCode);
+        }
+    }
+}
