@@ -6,5 +6,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts
     public interface IConnectivityManager
     {
         bool IsNetworkAvailable();
+
+        /// <summary>
+        /// The callback runs when the network comes back; null removes it.
+        /// </summary>
+        void SetNetworkAvailableListener(NetworkAvailableEventHandler callback);
     }
 }

@@ -8,12 +8,12 @@ namespace DRAVEVIO.SmartSensor.Logic.Constants
         /// A single limit that applies to both width and height.
         /// </summary>
         public const int MaxSupportedWidthHeight = 1920; 
-        public static readonly PictureInformations AssetPicture = new PictureInformations { Type = AssetPictureType.asset, Width = 300, Height = 300};
+        public static readonly PictureInformations AssetPicture = new PictureInformations { Type = AssetPictureType.AssetImage, Width = 300, Height = 300};
         /// <summary>
         /// The nameplate picture is 2:1 (600 by 300), while the other pictures are square at 300.
         /// </summary>
-        public static readonly PictureInformations NameplatePicture = new PictureInformations { Type = AssetPictureType.asset_sensor, Width = 600, Height = 300 };
-        public static readonly PictureInformations AttachmentPicture = new PictureInformations { Type = AssetPictureType.asset_attachment, Width = 300, Height = 300 };
+        public static readonly PictureInformations NameplatePicture = new PictureInformations { Type = AssetPictureType.NameplateImage, Width = 600, Height = 300 };
+        public static readonly PictureInformations AttachmentPicture = new PictureInformations { Type = AssetPictureType.Attachment, Width = 300, Height = 300 };
     }
 
     public class PictureInformations

@@ -36,7 +36,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Log
         private TaskCompletionSource<bool> _isSavingTask;
         private bool _hasUnsavedData;
 
-        public void Log(string message, LogLevel logLevel = LogLevel.DEBUG, [CallerFilePath] string callerClass = "", [CallerMemberName] string callerMethod = "")
+        public void Log(string message, LogLevel logLevel = LogLevel.Debug, [CallerFilePath] string callerClass = "", [CallerMemberName] string callerMethod = "")
         {
             DateTime now = DateTime.Now;
             string date = $"{now.Day}/{now.Month}/{now.Year} {now.Hour}:{now.Minute}:{now.Second}:{now.Millisecond}";
@@ -45,14 +45,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Log
             // "C:\src\Foo.cs" becomes "Foo".
             string text = "[" + level + "] [" + date + "] " + callerClass?.Split('/', '\\')?.LastOrDefault()?.Replace(".cs", "") + ": " + callerMethod + "() => " + message + " \n";
             Log(text);
-            if (logLevel == LogLevel.EXCEPTION)
+            if (logLevel == LogLevel.Fatal)
             {
-                // An EXCEPTION entry also triggers a crash log, whose result is not awaited.
+                // A Fatal entry also triggers a crash log, whose result is not awaited.
                 SaveCrash();
             }
         }
 
-        public void Log(string message, object parameter, LogLevel logLevel = LogLevel.DEBUG, [CallerFilePath] string callerClass = "", [CallerMemberName] string callerMethod = "")
+        public void Log(string message, object parameter, LogLevel logLevel = LogLevel.Debug, [CallerFilePath] string callerClass = "", [CallerMemberName] string callerMethod = "")
         {
             Log(message + " " + JsonConvert.SerializeObject(parameter), logLevel, callerClass, callerMethod);
         }
@@ -134,19 +134,19 @@ namespace DRAVEVIO.SmartSensor.Logic.Log
             return FileUtils.GetFilePath(ZippedLogFileName);
         }
 
-        public void Log(string message, DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel logLevel = DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel.DEBUG, [CallerFilePath] string callerClass = "", [CallerMemberName] string callerMethod = "")
+        public void Log(string message, DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel logLevel = DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel.Debug, [CallerFilePath] string callerClass = "", [CallerMemberName] string callerMethod = "")
         {
             // Both LogLevel enums are cast by number, so their values must stay in step.
             Log(message, (LogLevel) logLevel, callerClass, callerMethod);
         }
 
-        public void Log(string message, byte[] data, DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel logLevel = DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel.DEBUG, [CallerFilePath] string callerClass = "", [CallerMemberName] string callerMethod = "")
+        public void Log(string message, byte[] data, DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel logLevel = DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel.Debug, [CallerFilePath] string callerClass = "", [CallerMemberName] string callerMethod = "")
         {
             string dataStr = data != null ? BitConverter.ToString(data) : "[]";
             Log(message + " " + dataStr, (LogLevel) logLevel, callerClass, callerMethod);
         }
 
-        public void Log(string message, object parameter, DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel logLevel = DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel.DEBUG, [CallerFilePath] string callerClass = "", [CallerMemberName] string callerMethod = "")
+        public void Log(string message, object parameter, DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel logLevel = DRAVEVIO.Connectivity.SDK.Core.Contracts.LogLevel.Debug, [CallerFilePath] string callerClass = "", [CallerMemberName] string callerMethod = "")
         {
             Log(message, parameter, (LogLevel) logLevel, callerClass, callerMethod);
         }
@@ -211,7 +211,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Log
 
         private void SaveCrash()
         {
-            _ = DependencyManager.Resolve<ISyncEngine>().CreateCrashLog();
+            DependencyManager.Resolve<ISyncEngine>().CreateCrashLog();
         }
     }
 }

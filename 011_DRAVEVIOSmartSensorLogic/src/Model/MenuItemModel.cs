@@ -38,7 +38,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Model
         public MenuItemModel(
             string label, 
             int id = -1, 
-            MenuItemType type = MenuItemType.MenuButton, 
+            MenuItemType type = MenuItemType.Item, 
             string icon = null, 
             bool isEnabled = true, 
             bool isVisible = true, 
@@ -63,7 +63,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Model
         public MenuItemModel(
             string label, 
             string uniqueId, 
-            MenuItemType type = MenuItemType.MenuButton, 
+            MenuItemType type = MenuItemType.Item, 
             string icon = null, 
             IEnumerable<IMenuItemModel> subItems = null
         )

@@ -1,5 +1,4 @@
 using DRAVEVIO.SmartSensor.Logic.Constants;
-using DRAVEVIO.SmartSensor.Logic.DataModels.CommonObjects;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.DataModels.MvvmHelpers;
 using Xamarin.Forms;

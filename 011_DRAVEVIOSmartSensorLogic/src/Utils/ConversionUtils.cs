@@ -44,7 +44,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
          // Rates are relative to SI: going from SI divides by the target unit's rate, otherwise
          // the value is multiplied by the source unit's rate. With a rate of 2.54, 10 SI gives
          // 3.937 and 10 source gives 25.4 SI.
-         if (sourceStandard == MeasurementUnitStandard.SI)
+         if (sourceStandard == MeasurementUnitStandard.Metric)
          {
             var si = unitGroup?.MeasurementUnits?.FirstOrDefault(
                p => p.MeasurementUnitStandard == targetStandard);
@@ -79,7 +79,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
 
          // Only two standards are handled: anything other than SI is treated as Fahrenheit. For
          // example, 212 gives 100 and 100 gives 212.
-         if (targetStandard == MeasurementUnitStandard.SI)
+         if (targetStandard == MeasurementUnitStandard.Metric)
             return (value - 32) * 5 / 9;
          return (value * 9 / 5) + 32;
       }

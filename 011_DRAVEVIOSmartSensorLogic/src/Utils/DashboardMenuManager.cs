@@ -11,7 +11,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
     using Contracts.Utils;
     using DataModels.Enums;
     using DataModels.MvvmHelpers;
-    using Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+    using static Domain.Sensors.Contracts.Jobs.LoadMeasurements;
     using Domain.Sensors.Contracts.Utils;
     using Domain.UseCases;
     using DataModels.Responses;

@@ -16,7 +16,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
             };
 
         /// <summary>
-        /// Keys are case-sensitive; null or unknown keys map to Object.
+        /// Keys are case-sensitive; null or unknown keys map to Undefined.
         /// </summary>
         public static NameplateDataType ToNameplateDataType(string dataTypeKey)
         {
@@ -25,7 +25,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                 return _assetIcons[dataTypeKey];
             }
             
-            return NameplateDataType.Object;
+            return NameplateDataType.Undefined;
         }
     }
 }

@@ -98,8 +98,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 {
                     continue;
                 }
-                var metric = group.MeasurementUnits.FirstOrDefault(p => p.MeasurementUnitStandard == MeasurementUnitStandard.SI)?.MeasurementUnitSymbol;
-                var imperial = group.MeasurementUnits.FirstOrDefault(p => p.MeasurementUnitStandard == MeasurementUnitStandard.Imperial_US)?.MeasurementUnitSymbol;
+                var metric = group.MeasurementUnits.FirstOrDefault(p => p.MeasurementUnitStandard == MeasurementUnitStandard.Metric)?.MeasurementUnitSymbol;
+                var imperial = group.MeasurementUnits.FirstOrDefault(p => p.MeasurementUnitStandard == MeasurementUnitStandard.Imperial)?.MeasurementUnitSymbol;
                 // A group is listed only when it has both an SI and a US imperial unit with
                 // different symbols, because the row is a choice between two distinct units.
                 if (metric == imperial || metric == null || imperial == null)
@@ -112,7 +112,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     MeasurementUnitName = Localization.GetString("MeasurementUnit_" + groupSelected.MeasurementUnitGroupID) ?? groupSelected.MeasurementUnitGroupName,
                     MeasurementUnitMetric = metric,
                     MeasurementUnitImperial = imperial,
-                    IsImperialSelected = groupSelected.MeasurementUnitStandard != MeasurementUnitStandard.SI
+                    IsImperialSelected = groupSelected.MeasurementUnitStandard != MeasurementUnitStandard.Metric
                 });
             }
         }
@@ -163,7 +163,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     {
                         MeasurementUnitGroupID = p.MeasurementUnitID,
                         MeasurementUnitSymbol = p.IsImperialSelected ? p.MeasurementUnitImperial : p.MeasurementUnitMetric,
-                        MeasurementUnitStandard = p.IsImperialSelected ? MeasurementUnitStandard.Imperial_US : MeasurementUnitStandard.SI
+                        MeasurementUnitStandard = p.IsImperialSelected ? MeasurementUnitStandard.Imperial : MeasurementUnitStandard.Metric
                     }).ToList(),
                     SelectedLanguageCode = selectedLang,
                     UseReducedSizeForPictures = !UseHighResolutionPicture

@@ -183,8 +183,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                                             _measurementUnitUtils.GetConvertedValue(
                                                 item?.MeasurementValue?.ToString(),
                                                 fromMeasurementGroupID: measurementUnitGroupID,
-                                                fromMeasurementUnitStandard: MeasurementUnitStandard.USCS,
-                                                toMeasurementUnitStandard: MeasurementUnitStandard.SI))
+                                                fromMeasurementUnitStandard: MeasurementUnitStandard.Imperial,
+                                                toMeasurementUnitStandard: MeasurementUnitStandard.Metric))
                                             + ParseUtils.ParseDouble(item.MeasurementCalibration?.ToString());
 
                             // The value is rounded to the type's precision, with midpoints away

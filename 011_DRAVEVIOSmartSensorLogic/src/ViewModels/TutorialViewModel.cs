@@ -24,7 +24,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             // Cleared so the session checks in the base class never show the session-expired popup
             // here.
             IsAuthenticationRequired = false;
-            _selectedUnitStandard = MeasurementUnitStandard.SI;
+            _selectedUnitStandard = MeasurementUnitStandard.Metric;
             _tutorialSteps = new ObservableCollection<TutorialStepModel>();
             Commands["DoneCommand"] = new Command(CmdDone);
             Commands["SkipCommand"] = new Command(CmdSkip);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace DRAVEVIO.SmartSensor.Logic.Contracts.Utils
@@ -29,6 +30,49 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts.Utils
             {
                 await action(item);
             }
+        }
+
+        /// <summary>
+        /// Both sequences one after the other; a null sequence counts as empty.
+        /// </summary>
+        public static IEnumerable<T> Concat<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            return (first ?? Enumerable.Empty<T>()).Concat(second ?? Enumerable.Empty<T>());
+        }
+
+        public static void AddAll<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+            {
+                collection.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// Removes every item that matches.
+        /// </summary>
+        public static void Remove<T>(this ICollection<T> collection, Func<T, bool> match)
+        {
+            foreach (var item in collection.Where(match).ToList())
+            {
+                collection.Remove(item);
+            }
+        }
+
+        public static void EnqueueRange<T>(this Queue<T> queue, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+            {
+                queue.Enqueue(item);
+            }
+        }
+
+        /// <summary>
+        /// The value under the key, or the type's default when the key is missing.
+        /// </summary>
+        public static TValue ValueOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary.TryGetValue(key, out var value) ? value : default(TValue);
         }
     }
 }

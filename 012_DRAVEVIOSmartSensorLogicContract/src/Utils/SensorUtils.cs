@@ -33,6 +33,15 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts.Utils
         }
 
         /// <summary>
+        /// The distance class of a received signal strength (RSSI, dBm): -65 and stronger is Close,
+        /// down to -80 Medium, weaker Far.
+        /// </summary>
+        public static SensorRange GetSensorRangeFrom(int signalStrength)
+        {
+            return signalStrength >= -65 ? SensorRange.Close : signalStrength >= -80 ? SensorRange.Medium : SensorRange.Far;
+        }
+
+        /// <summary>
         /// The sensor's authentication id is kept among its properties under the AuthenticationID
         /// key, for every sensor type; null when the sensor has none.
         /// </summary>

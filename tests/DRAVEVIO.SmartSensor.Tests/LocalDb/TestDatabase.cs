@@ -26,7 +26,7 @@ namespace DRAVEVIO.SmartSensor.Tests.LocalDb
         {
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             Device.PlatformServices = new TestPlatformServices();
-            DependencyService.Register<ILogger, TestLogger>();
+            DependencyService.Register<ILogger, Network.TestLogger>();
             DependencyService.Register<ISqlitePlatformProvider, TestDatabase>();
             DatabaseHelper.InitializeDatabase();
         }
@@ -50,13 +50,6 @@ namespace DRAVEVIO.SmartSensor.Tests.LocalDb
         }
 
         public string GetDatabasePath() => FilePath;
-    }
-
-    internal class TestLogger : ILogger
-    {
-        public void Log(string message, LogLevel logLevel = LogLevel.Debug, string callerClass = "", string callerMethod = "")
-        {
-        }
     }
 
     /// <summary>

@@ -136,11 +136,14 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
     {
         public bool IsOnline { get; set; } = true;
         public bool IsNetworkAvailable() => IsOnline;
+        public void SetNetworkAvailableListener(NetworkAvailableEventHandler callback) { }
     }
 
     public class TestLocalization : ILocalization
     {
         public string GetString(string key) => key;
+        public string GetUserAgreementText() => null;
+        public void ChangeLanguage(string languageCode) { }
     }
 
     public class TestLogger : ILogger
@@ -148,6 +151,14 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
         public void Log(string message, LogLevel logLevel = LogLevel.Debug, string callerClass = "", string callerMethod = "")
         {
         }
+
+        public void Log(string message, object parameter, LogLevel logLevel = LogLevel.Debug, string callerClass = "", string callerMethod = "")
+        {
+        }
+
+        public Task SaveLogsAsync() => Task.CompletedTask;
+        public Task<byte[]> GetZippedLogFileContentAsync() => Task.FromResult(new byte[0]);
+        public Task<string> GetProtectedZippedLogFilePathAsync() => Task.FromResult<string>(null);
     }
 
     public class TestChangeLogListener : IChangeLogListener

@@ -1,6 +1,6 @@
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using System;
 using System.Threading.Tasks;

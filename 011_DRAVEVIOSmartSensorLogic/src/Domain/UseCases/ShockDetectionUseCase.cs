@@ -1,4 +1,4 @@
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ShockDetection;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ShockDetection;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using System.Threading.Tasks;

@@ -1,5 +1,5 @@
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;

@@ -1,5 +1,4 @@
 using DRAVEVIO.SmartSensor.Logic.DataModels.Contracts;
-using DRAVEVIO.SmartSensor.Logic.DataModels.InternalObjects;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;

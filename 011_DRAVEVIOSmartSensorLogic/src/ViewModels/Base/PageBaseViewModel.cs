@@ -30,7 +30,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.Base
 
         public virtual void OnCreate(object navigationData)
         {
-            Logger.Log("Page OnCreate", LogLevel.DEBUG, GetType().Name, nameof(OnCreate));
+            Logger.Log("Page OnCreate", LogLevel.Debug, GetType().Name, nameof(OnCreate));
             // Checked both at creation and at each start, because the session may expire while the
             // page is in the background.
             CheckSessionValid();
@@ -38,7 +38,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.Base
 
         public virtual void OnStart()
         {
-            Logger.Log("Page OnStart", LogLevel.DEBUG, GetType().Name, nameof(OnStart));
+            Logger.Log("Page OnStart", LogLevel.Debug, GetType().Name, nameof(OnStart));
             CheckSessionValid();
             IsPageActive = true;
             // Subscribes only while the page is active; OnStop must remove the handler, or stopped
@@ -48,29 +48,29 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.Base
 
         public virtual void OnResume()
         {
-            Logger.Log("Page OnResume", LogLevel.DEBUG, GetType().Name, nameof(OnResume));
+            Logger.Log("Page OnResume", LogLevel.Debug, GetType().Name, nameof(OnResume));
         }
 
         public virtual void OnPause()
         {
-            Logger.Log("Page OnPause", LogLevel.DEBUG, GetType().Name, nameof(OnPause));
+            Logger.Log("Page OnPause", LogLevel.Debug, GetType().Name, nameof(OnPause));
         }
 
         public virtual void OnStop()
         {
-            Logger.Log("Page OnStop", LogLevel.DEBUG, GetType().Name, nameof(OnStop));
+            Logger.Log("Page OnStop", LogLevel.Debug, GetType().Name, nameof(OnStop));
             IsPageActive = false;
             SessionStore.OnSessionChanged -= OnSessionChanged;
         }
 
         public virtual void OnDestroy()
         {
-            Logger.Log("Page OnDestroy", LogLevel.DEBUG, GetType().Name, nameof(OnDestroy));
+            Logger.Log("Page OnDestroy", LogLevel.Debug, GetType().Name, nameof(OnDestroy));
         }
 
         public virtual async void OnBackRequested()
         {
-            Logger.Log("Page OnBackRequested", LogLevel.DEBUG, GetType().Name, nameof(OnBackRequested));
+            Logger.Log("Page OnBackRequested", LogLevel.Debug, GetType().Name, nameof(OnBackRequested));
             await Navigation.GoBackAsync();
         }
 

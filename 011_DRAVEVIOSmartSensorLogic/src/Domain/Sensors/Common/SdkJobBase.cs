@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using DRAVEVIO.Connectivity.SDK.Core.Connection;
 using DRAVEVIO.Connectivity.SDK.Core.Connection.Command;
-using DRAVEVIO.Connectivity.SDK.Core.ConnectivityCore;
+using DRAVEVIO.Connectivity.SDK.Core;
 using DRAVEVIO.Connectivity.SDK.Core.Exceptions;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.SmartSensor.Logic.Constants;
@@ -13,6 +13,7 @@ using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Helpers;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Utils;
+using Device = DRAVEVIO.Connectivity.SDK.Core.Model.Device;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common
 {
@@ -112,7 +113,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common
                 if (!string.IsNullOrEmpty(deviceId))
                 {
                     var btStatus = await BluetoothUtils.PrepareBluetoothAsync(true);
-                    if (btStatus == BluetoothPreparation.Success)
+                    if (btStatus == BluetoothUtils.BluetoothState.On)
                     {
                         // free up bluetooth radio
                         await _scannerManager.StopDiscoveryAsync(DeviceConstants.SupportedDeviceTypes);

@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using Parameter = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate.Parameter;
 using SdkJob = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate;

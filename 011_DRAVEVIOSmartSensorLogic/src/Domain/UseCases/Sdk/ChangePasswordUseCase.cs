@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangePassword;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangePassword;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Network.Apis;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;

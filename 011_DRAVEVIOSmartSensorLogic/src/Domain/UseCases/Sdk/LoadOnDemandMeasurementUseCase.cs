@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadOnDemandMeasurement;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadOnDemandMeasurement;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using JobParameter = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadOnDemandMeasurement;

@@ -1,7 +1,7 @@
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeAssetType;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeAssetType;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,7 @@ using DRAVEVIO.SmartSensor.Logic.Configurations;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SetSynchronization;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SetSynchronization;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using System.Threading.Tasks;
 

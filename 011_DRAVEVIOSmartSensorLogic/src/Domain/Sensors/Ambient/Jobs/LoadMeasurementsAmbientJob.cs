@@ -12,7 +12,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models.Exceptions;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Ambient.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using Autofac.Util;

@@ -66,7 +66,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils
                     // with no matching entry are ignored, and a null nameplate returns null.
                     var assetProp = nameplate?.FirstOrDefault(p => p.AssetPropertyType == nameplateModel.PropertyType);
                     if (assetProp != null)
-                        assetProp.AssetPropertyValue = GetConvertedItemValue(nameplateModel, MeasurementUnitStandard.DummyUnit);
+                        assetProp.AssetPropertyValue = GetConvertedItemValue(nameplateModel, MeasurementUnitStandard.Metric);
                 }
             }
             return nameplate;
@@ -201,7 +201,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils
             {
                 AssetPropertyName = nameplateModel.TypeTitle,
                 AssetPropertyType = nameplateModel.PropertyType,
-                AssetPropertyValue = GetConvertedItemValue(nameplateModel, MeasurementUnitStandard.DummyUnit),
+                AssetPropertyValue = GetConvertedItemValue(nameplateModel, MeasurementUnitStandard.Metric),
                 MeasurementUnitGroup = nameplateModel.UnitGroup
             };
             return assetProperty;
@@ -247,9 +247,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils
         {
             if (templateProp.AssetPropertyDataType == "Decimal")
             {
-                // The conversion goes from DummyUnit into targetStandard. When targetStandard is
+                // The conversion goes from Metric into targetStandard. When targetStandard is
                 // null, the default standard of the unit group is used.
-                string convertedValue = _measurementUnitUtils.GetConvertedValue(assetProp?.AssetPropertyValue, templateProp.MeasurementUnitGroup?.MeasurementUnitGroupID, targetStandard, MeasurementUnitStandard.DummyUnit);
+                string convertedValue = _measurementUnitUtils.GetConvertedValue(assetProp?.AssetPropertyValue, templateProp.MeasurementUnitGroup?.MeasurementUnitGroupID, targetStandard, MeasurementUnitStandard.Metric);
                 // A null conversion result becomes an empty string, so a blank decimal shows as
                 // empty instead of null.
                 return GetFormatedValue(convertedValue ?? string.Empty, templateProp?.AssetPropertyDataType ?? string.Empty, templateProp?.AssetPropertyPrecision ?? 0);

@@ -1,6 +1,5 @@
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
-using DRAVEVIO.SmartSensor.Logic.DataModels.ServiceTool;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {

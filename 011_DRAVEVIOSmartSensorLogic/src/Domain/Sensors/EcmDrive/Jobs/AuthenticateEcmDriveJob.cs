@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.EcmDrive.Jobs
 {

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Constants;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangePassword;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangePassword;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs

@@ -5,7 +5,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
 using DRAVEVIO.SmartSensor.Logic.Utils;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.FactoryReset;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.FactoryReset;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs

@@ -6,7 +6,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Helpers;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.Base.Common;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Utils;

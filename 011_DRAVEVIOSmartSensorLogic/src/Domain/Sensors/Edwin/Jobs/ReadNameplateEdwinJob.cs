@@ -6,7 +6,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Listeners.Common;
 using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Utils;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Commands;

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Helpers;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.Base.Common;
 using ICallback = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest.ICallback;

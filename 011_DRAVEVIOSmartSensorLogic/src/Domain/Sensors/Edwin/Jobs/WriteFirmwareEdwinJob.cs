@@ -5,7 +5,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Configurations;
 using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Utils;
 using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Commands;
 using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Listeners;

@@ -8,7 +8,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Commands;
 
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Utils;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Exceptions;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.PowerSaving;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.PowerSaving;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs

@@ -8,7 +8,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Helpers;

@@ -5,7 +5,7 @@ using DRAVEVIO.Connectivity.SDK.Exceptions;
 using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Utils;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 

@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Helpers;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs

@@ -1,4 +1,4 @@
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Helpers;

@@ -5,7 +5,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteConfig;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteConfig;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 

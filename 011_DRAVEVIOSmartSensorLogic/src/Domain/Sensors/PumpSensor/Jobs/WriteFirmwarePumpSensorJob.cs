@@ -5,7 +5,7 @@ using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs
 {

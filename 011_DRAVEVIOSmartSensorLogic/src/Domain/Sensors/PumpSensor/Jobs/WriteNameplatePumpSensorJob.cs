@@ -4,7 +4,7 @@ using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Utils;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs

@@ -4,7 +4,7 @@ using DRAVEVIO.Connectivity.SDK.Modbus.Iwis;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadCalibratedData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadCalibratedData;
 using DRAVEVIO.SmartSensor.Logic.Network.Clients.Params;
 using DRAVEVIO.SmartSensor.Logic.Network.Clients.Responses;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;

@@ -3,7 +3,7 @@ using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 

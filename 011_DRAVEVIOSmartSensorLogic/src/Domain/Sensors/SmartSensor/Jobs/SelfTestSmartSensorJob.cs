@@ -3,7 +3,7 @@ using DRAVEVIO.Connectivity.SDK.Modbus.Iwis;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Helpers;
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;

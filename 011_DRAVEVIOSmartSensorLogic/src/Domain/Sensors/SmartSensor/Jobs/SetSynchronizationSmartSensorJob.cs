@@ -4,7 +4,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SetSynchronization;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SetSynchronization;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Helpers;
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;

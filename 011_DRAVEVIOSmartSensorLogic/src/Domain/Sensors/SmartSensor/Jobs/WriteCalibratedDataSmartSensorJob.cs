@@ -5,7 +5,7 @@ using DRAVEVIO.Connectivity.SDK.Packing.Chunk;
 using Newtonsoft.Json;
 using DRAVEVIO.Connectivity.SDK.Modbus.Iwis;
 using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteCalibratedData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteCalibratedData;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Network.Clients.Responses;
 using DRAVEVIO.SmartSensor.Logic.Network.Clients.Params;

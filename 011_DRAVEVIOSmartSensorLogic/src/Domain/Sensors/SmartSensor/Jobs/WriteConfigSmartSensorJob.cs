@@ -5,7 +5,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using static DRAVEVIO.Connectivity.SDK.Core.Helper.AtrScriptFunctions;
 using static DRAVEVIO.Connectivity.SDK.Core.Helper.IpScriptFunctions;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteConfig;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteConfig;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;

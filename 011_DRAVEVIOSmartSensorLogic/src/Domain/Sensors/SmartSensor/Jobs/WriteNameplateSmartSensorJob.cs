@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs

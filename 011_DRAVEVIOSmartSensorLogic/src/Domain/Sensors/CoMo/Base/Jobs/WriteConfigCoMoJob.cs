@@ -2,7 +2,7 @@ using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteConfig;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteConfig;
 using System.Threading.Tasks;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Base.Jobs

@@ -7,7 +7,7 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Helpers;
 using System.Threading.Tasks;
 

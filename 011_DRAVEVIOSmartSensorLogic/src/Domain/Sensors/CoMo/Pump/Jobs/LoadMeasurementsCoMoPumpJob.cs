@@ -4,7 +4,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Pump.Utils;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 

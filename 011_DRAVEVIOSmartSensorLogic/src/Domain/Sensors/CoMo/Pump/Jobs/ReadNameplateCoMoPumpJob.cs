@@ -1,6 +1,6 @@
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Pump.Utils;
 using System;
 using System.Threading.Tasks;

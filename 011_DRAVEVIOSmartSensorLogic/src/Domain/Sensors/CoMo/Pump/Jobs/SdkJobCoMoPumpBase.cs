@@ -6,7 +6,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Listeners.Common;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.CustomFlowEvents;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.CustomFlowEvents;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Base.Jobs;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Pump.Utils;
 using System.Threading.Tasks;
 
