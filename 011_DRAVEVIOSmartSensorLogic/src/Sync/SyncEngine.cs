@@ -175,7 +175,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync
         void ISyncJobCallback.OnSyncJobStart(ChangeLog changeLog, string message)
         {
             // Get jobs show as syncing; writes show as pending until they succeed.
-            JobStatus status = changeLog.Method == ChangeMethod.Get ? JobStatus.Syncing : JobStatus.Pending;
+            JobStatus status = changeLog.Method == ChangeMethod.Get ? JobStatus.Downloading : JobStatus.Uploading;
             _callback?.OnSyncJobEvent(changeLog, message, status);
         }
 
@@ -194,11 +194,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync
             if (error.ErrorCode == ApiErrorCode.ClientError &&
                 changeLog.Method != ChangeMethod.Get)
             {
-                _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {error.Message}", JobStatus.Pending);
+                _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {error.Message}", JobStatus.Uploading);
             }
             else
             {
-                _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {error.Message}", JobStatus.Failed);
+                _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {error.Message}", JobStatus.Fail);
             }
         }
 
@@ -207,7 +207,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync
         /// </summary>
         void ISyncJobCallback.OnSyncJobStop(ChangeLog changeLog, string message, ApiError error)
         {
-            _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {error.Message}", JobStatus.Failed);
+            _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {error.Message}", JobStatus.Fail);
             _callback?.OnSyncProcessFinish();
             _isSyncing = false;
         }

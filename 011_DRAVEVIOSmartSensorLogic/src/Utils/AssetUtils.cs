@@ -188,7 +188,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                 AssetTypeName = assetTypeName,
                 SerialNumber = parameters.SerialNumber,
                 Description = parameters.Description,
-                FirmwareVersion = parameters.FirmwareVersion ?? (parameters.SensorTypeKey.SensorType == SensorType.CoMoMotor ? "1.2.99" : "1.0"),
+                FirmwareVersion = parameters.FirmwareVersion ?? (parameters.SensorTypeKey.SensorType == SensorType.CoMoSensor ? "1.2.99" : "1.0"),
                 LocationLatitude = parameters.Plant.LocationLatitude,
                 LocationLongitude = parameters.Plant.LocationLongitude,
                 Sensor = new SensorDetailsResponse
@@ -228,7 +228,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
         /// </returns>
         public static bool IsAssetSerialNumberSupported(AssetTypeId assetType)
         {
-            return (assetType == AssetTypeId.SmartSensor || assetType == AssetTypeId.CoMo);
+            return (assetType == AssetTypeId.Motor || assetType == AssetTypeId.Pump);
         }
     }
 }

@@ -120,7 +120,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                         _localization.GetString("Text_BluetoothOff"), neutralButtonText, positiveButtonText,
                         result =>
                         {
-                            if (result == DialogResult.Positive)
+                            if (result == DialogResult.Ok)
                             {
                                 if (_platformFeatures.ActivateBluetooth())
                                 {
@@ -155,7 +155,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                             _localization.GetString("Text_LocationOff"), _localization.GetString("Button_Cancel"), _localization.GetString("Button_Ok"),
                             result =>
                             {
-                                if (result == DialogResult.Positive)
+                                if (result == DialogResult.Ok)
                                 {
                                     _platformFeatures.ActivateLocation();
                                 }

@@ -60,7 +60,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
          var hostLocation = Configuration.HostLocation;
          // Push registration only happens for cloud hosting; any other host location leaves
          // registration untouched.
-         if (hostLocation == HostingLocation.Cloud)
+         if (hostLocation == HostingLocation.Global)
          {
             var deviceUid = DeviceParameterUtils.GetDeviceUid();
             var userId = _sessionStore.Value.AuthSession?.UserId;
@@ -78,7 +78,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
       public static void Unregister()
       {
          var hostLocation = Configuration.HostLocation;
-         if (hostLocation == HostingLocation.Cloud)
+         if (hostLocation == HostingLocation.Global)
             _remoteNotification.Value.Unregister();
       }
 

@@ -607,7 +607,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             await Popup.ShowMessageAsync(null, Localization.GetString("Dialog_Add_Asset_Abort"), Localization.GetString("Button_No"), Localization.GetString("Button_Yes"), async dialogResult =>
             {
-                if (dialogResult == DialogResult.Yes)
+                if (dialogResult == DialogResult.Ok)
                 {
                     await Navigation.GoBackAsync();
                 }

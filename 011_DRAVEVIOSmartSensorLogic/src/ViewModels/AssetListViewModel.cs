@@ -126,7 +126,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             SyncEngine.SetSyncEngineCallback(this);
             Connectivity.SetNetworkAvailableListener(OnNetworkConnectionAvailable);
 
-            // The subscription must precede any load. An InitialLoaded event builds _allAssets,
+            // The subscription must precede any load. An Initialize event builds _allAssets,
             // and later events keep it current.
             _assetRepo.Modified += OnAssetRepositoryModified;
 
@@ -190,9 +190,9 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private async void OnAssetRepositoryModified(RepositoryModifyAction action, IEnumerable<AssetExtendedResponse> elements)
         {
-            // InitialLoaded appends to the cached list and then rebuilds everything. A list that
+            // Initialize appends to the cached list and then rebuilds everything. A list that
             // is already loaded gets these elements added on top of it.
-            if (action == RepositoryModifyAction.InitialLoaded)
+            if (action == RepositoryModifyAction.Initialize)
             {
                 if (_allAssets == null)
                     _allAssets = new List<AssetExtendedResponse>();
@@ -204,7 +204,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 var isAssetCountChanged = false;
 
-                if (action == RepositoryModifyAction.NewInserted)
+                if (action == RepositoryModifyAction.AddOrUpdate)
                 {
                     // Pictures are fetched only for inserted assets that have none yet, including
                     // ones already in the list.
@@ -222,7 +222,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                         isAssetCountChanged = true;
                     }
                 }
-                else if (action == RepositoryModifyAction.Deleted)
+                else if (action == RepositoryModifyAction.Remove)
                 {
                     // Each deleted asset is removed from both the cache and the visible list, so
                     // the two stay in step without a full refilter.
@@ -238,9 +238,9 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     // or the current filter result.
                     UpdateFilterResultPageVisibility(Assets);
                 }
-                else if (action == RepositoryModifyAction.DeletedAll)
+                else if (action == RepositoryModifyAction.Clear)
                 {
-                    // DeletedAll does not set isAssetCountChanged, so group and type counts keep
+                    // Clear does not set isAssetCountChanged, so group and type counts keep
                     // their previous values.
                     _allAssets.Clear();
                     Assets.Clear();

@@ -293,7 +293,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private async void OnOptionalParameters(DialogResult dialogResult)
         {
-            if (dialogResult == DialogResult.Positive)
+            if (dialogResult == DialogResult.Ok)
             {
                 // The current count is the index of the first appended optional item, so the pager
                 // jumps straight to the new fields.
@@ -364,7 +364,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 await Popup.ShowAddAssetSuccessPopupAsync(dialogResult =>
                 {
-                    if (dialogResult == DialogResult.Positive)
+                    if (dialogResult == DialogResult.Yes)
                     {
                         var transferAssetParameters = new TransferAssetParameters
                         {
@@ -748,7 +748,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 async result =>
                 {
                     _isPopupShown = false;
-                    if (result == DialogResult.Positive)
+                    if (result == DialogResult.Ok)
                     {
                         motorTypeNameplate.AssetPropertyValue = "Synchronous";
                     }
@@ -850,7 +850,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 Localization.GetString("Button_Abort"), Localization.GetString("Button_Retry"),
                 async dialogResult =>
                 {
-                    if (dialogResult == DialogResult.Positive)
+                    if (dialogResult == DialogResult.Ok)
                     {
                         retryAction();
                     }

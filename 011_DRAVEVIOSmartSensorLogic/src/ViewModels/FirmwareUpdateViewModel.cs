@@ -10,6 +10,7 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.FactoryReset;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
@@ -139,7 +140,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     Localization.GetString("Button_No"), Localization.GetString("Button_Yes"),
                     delegate(DialogResult result)
                     {
-                        if (result == DialogResult.Positive)
+                        if (result == DialogResult.Ok)
                         {
                             _isCancelled = true;
                             base.OnBackRequested();
@@ -603,7 +604,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 await Popup.ShowMessageAsync(Localization.GetString(titleLocalKey), message ?? Localization.GetString("Dialog_Description_Retry_Write_Nameplate"), Localization.GetString("Button_Abort"), Localization.GetString("Button_Retry"), delegate(DialogResult dialogResult)
                 {
-                    if (dialogResult == DialogResult.Positive)
+                    if (dialogResult == DialogResult.Ok)
                     {
                         _firmwareUpdateFlow.Retry();
                     }

@@ -127,8 +127,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             await Popup.ShowMessageAsync(null, Localization.GetString("Text_NoOrganization"), Localization.GetString("Text_Proceed"), Localization.GetString("Text_Exit"), r =>
             {
-                // Cancel is the Exit button; any other result keeps the user on this page.
-                if (r == DialogResult.Cancel)
+                // Ok is the Exit button; any other result keeps the user on this page.
+                if (r == DialogResult.Ok)
                 {
                     Navigation.ExitApp();
                 }

@@ -207,7 +207,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 // Only the right-hand button, labelled "Yes", logs out; any other result keeps the
                 // session.
-                if (result == DialogResult.Right)
+                if (result == DialogResult.Ok)
                 {
                     // The session is cleared before the login page becomes root, so nothing still
                     // attached to the old session can reach it.

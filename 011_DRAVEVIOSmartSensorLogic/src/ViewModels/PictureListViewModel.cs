@@ -202,7 +202,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     AssetPicture = PictureUtils.CreatePictureRequest(
                         pictureModel.Type.AssetPictureType,
                         pictureModel.UnsavedFullSizePictureContent),
-                    PictureSize = DataModels.Enums.PictureSize.Full
+                    PictureSize = DataModels.Enums.PictureSize.FullSize
                 };
 
                 // The generated id is copied back so the thumbnail saved later uses the same id as

@@ -91,7 +91,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             // Each modification overwrites the flag, so a later non-delete change clears an
             // earlier delete before OnStart checks it.
-            _isAssetDeleted = (action == LocalDb.RepositoryModifyAction.Delete);
+            _isAssetDeleted = (action == LocalDb.RepositoryModifyAction.Remove);
         }
 
         /// <summary>

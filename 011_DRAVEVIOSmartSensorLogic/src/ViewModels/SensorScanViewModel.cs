@@ -9,6 +9,7 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Constants;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Helpers;
+using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ShockDetection;

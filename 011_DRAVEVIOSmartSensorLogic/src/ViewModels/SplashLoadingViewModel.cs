@@ -103,8 +103,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 await Popup.ShowChinaLawPopupAsync(
                     (result) =>
                     {
-                        // Any result other than Confirmed is treated as choosing outside China.
-                        var chinaSelected = result == DialogResult.Confirmed;
+                        // Any result other than Yes is treated as choosing outside China.
+                        var chinaSelected = result == DialogResult.Yes;
                         ShowChinaConfirmPopup(chinaSelected);
                     });
             }
@@ -122,10 +122,10 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     Localization.GetString("Button_No"), Localization.GetString("Button_Yes"),
                     (result) =>
                     {
-                        var yesSelected = result == DialogResult.Confirmed;
+                        var yesSelected = result == DialogResult.Ok;
                         if (yesSelected)
                         {
-                            SaveHostingLocation(HostingLocation.CHINA);
+                            SaveHostingLocation(HostingLocation.China);
                             ChinaLawPassed();
                             return;
                         }
@@ -136,7 +136,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             }
             else
             {
-                SaveHostingLocation(HostingLocation.OUTSIDE_CHINA);
+                SaveHostingLocation(HostingLocation.Global);
                 ChinaLawPassed();
             }
         }
@@ -185,7 +185,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 await Popup.ShowMessageAsync(Localization.GetString("Title_NewAppVersion"), Localization.GetString("Text_NewAppVersion"),
                     Localization.GetString("Button_Skip"), okBtn, async (dialogResult) =>
                     {
-                        if (dialogResult == DialogResult.Confirmed)
+                        if (dialogResult == DialogResult.Ok)
                         {
                             if (!String.IsNullOrEmpty(appUpdate?.ApplicationUrl))
                             {

@@ -15,7 +15,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
         private static readonly Dictionary<JobStatus, string> _assetIcons = new Dictionary<JobStatus, string>
         {
             {JobStatus.Downloading, ApiCallStatusDownloading},
-            {JobStatus.InQueue, ApiCallStatusUploading},
+            {JobStatus.Uploading, ApiCallStatusUploading},
             {JobStatus.Success, ApiCallStatusSuccess},
             {JobStatus.Fail, ApiCallStatusFail}
         };

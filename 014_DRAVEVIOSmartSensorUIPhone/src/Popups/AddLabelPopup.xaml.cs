@@ -42,7 +42,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
             // Closes only with text, so OK always arrives with a non-empty label.
             if (!string.IsNullOrEmpty(labelEntry.Text))
             {
-                _result = DialogResult.OK;
+                _result = DialogResult.Ok;
                 Close();
             }
         }

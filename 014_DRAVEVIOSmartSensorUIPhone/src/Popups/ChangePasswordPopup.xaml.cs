@@ -100,7 +100,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
             // user is up to the validator.
             if (_validator(oldPassword.Text, newPassword.Text, confirmPassword.Text))
             {
-                _result = DialogResult.OK;
+                _result = DialogResult.Ok;
                 Close();
             }
         }

@@ -52,7 +52,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
             var selectedAssetTypeItem = (ConfigurationProfile)assetTypeItemsControl.Children.OfType<SelectableControl>().FirstOrDefault(p => p.IsSelected == true)?.BindingContext;
             if (selectedAssetTypeItem != null)
             {
-                OnPopupClosed?.Invoke(DialogResult.OK, selectedAssetTypeItem);
+                OnPopupClosed?.Invoke(DialogResult.Ok, selectedAssetTypeItem);
                 Close();
             }
         }

@@ -43,7 +43,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
       // result is raised, so a blank or zero entry blocks confirmation.
       if (_calibratedData.MeasuredCurrent != 0)
       {
-        PopupClosed?.Invoke(DialogResult.OK);
+        PopupClosed?.Invoke(DialogResult.Ok);
         Close();
       }
     }

@@ -56,13 +56,13 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
             // interval.
             ParseMeasurementInterval();
 
-            PopupClosed?.Invoke(DialogResult.OK);
+            PopupClosed?.Invoke(DialogResult.Ok);
             Close();
         }
 
         private void OnCancelTapped(object sender, EventArgs e)
         {
-            PopupClosed?.Invoke(DialogResult.CANCEL);
+            PopupClosed?.Invoke(DialogResult.Cancel);
             Close();
         }
 

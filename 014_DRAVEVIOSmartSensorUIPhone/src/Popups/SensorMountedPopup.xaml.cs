@@ -33,7 +33,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
             // the callback does so after this one is dismissed.
             Close();
 
-            _closedCallback?.Invoke(DialogResult.OK);
+            _closedCallback?.Invoke(DialogResult.Ok);
         }
 
         private void OnNoTapped(object sender, EventArgs e)

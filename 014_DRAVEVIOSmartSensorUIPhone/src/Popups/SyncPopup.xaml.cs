@@ -40,9 +40,9 @@
              // OK is shown whether or not the countdown starts, so the user can always close the
              // popup.
              okButton.IsVisible = true;
-             // Auto-close only when no step is still InProgress and the user has not tapped the
-             // popup.
-             if (!SyncList.Any(p => p.State == JobStatus.InProgress) && !_popupTapped)
+             // Auto-close only when no step is still uploading or downloading and the user has
+             // not tapped the popup.
+             if (!SyncList.Any(p => p.State == JobStatus.Uploading || p.State == JobStatus.Downloading) && !_popupTapped)
              {
                  autoDismiss.IsVisible = true;
                  autoDismiss.Start(AutoDismissDuration, () => Close());

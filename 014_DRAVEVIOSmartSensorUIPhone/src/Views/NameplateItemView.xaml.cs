@@ -174,14 +174,14 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
             string no = _localization.GetString("Button_No");
             string yes = _localization.GetString("Button_Yes");
 
-            // Only Cancel and Confirm change IsSealed; any other result leaves it untouched.
+            // Only Cancel and Ok change IsSealed; any other result leaves it untouched.
             await PopupManager.Current.ShowMessageAsync(null, message, no, yes, (DialogResult result) => 
             {
                 if (result == DialogResult.Cancel)
                 {
                     model.IsSealed = false;
                 }
-                else if (result == DialogResult.Confirm)
+                else if (result == DialogResult.Ok)
                 {
                     model.IsSealed = true;
                 }

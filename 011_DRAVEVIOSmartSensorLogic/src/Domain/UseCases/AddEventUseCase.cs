@@ -57,7 +57,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
             await _popup.ShowAddEventPopupAsync(_subtypes, async(DialogResult result, string eventLogDescription, int eventLogSubTypeId) =>
             {
-                if (result == DialogResult.OK)
+                if (result == DialogResult.Ok)
                 {
                     await _popup.ShowProgressAsync();
                     await AddEventAsync(eventLogDescription, eventLogSubTypeId);

@@ -46,7 +46,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             {
                 await _popup.ShowAddLabelPopupAsync(async (DialogResult result, string label) =>
                 {
-                    if (result == DialogResult.OK)
+                    if (result == DialogResult.Ok)
                     {
                         // Comparing with false also treats a null label list as "already defined",
                         // so no label is added when the list is null.

@@ -55,7 +55,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                                                                     action:
                                                                     (DialogResult result) =>
                                                                     {
-                                                                        if (result == DialogResult.Positive)
+                                                                        if (result == DialogResult.Ok)
                                                                         {
                                                                             _navigation.OpenPhoneTimeSettings();
                                                                         }

@@ -57,7 +57,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             var canResetSensor = await _resetSensorUseCase.IsSupportedAsync(parameter.Asset.SensorTypeKey, parameter.Asset.FirmwareVersion);
             await _popup.ShowDeleteAssetPopupAsync(parameter.Asset.AssetName, canResetSensor, deleteReasons, async (result, comment, reasonId, resetSensor) =>
             {
-                if (result == DialogResult.Primary)
+                if (result == DialogResult.Ok)
                 {
                     _comment = comment;
                     _deleteReasonId = reasonId;

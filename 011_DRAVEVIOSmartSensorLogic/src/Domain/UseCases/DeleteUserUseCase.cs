@@ -38,7 +38,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             await _popup.ShowMessageAsync(title, content, negative, positive, async result =>
             {
                 // Execute delete user
-                if (result == DialogResult.Primary)
+                if (result == DialogResult.Ok)
                 {
                     // The progress indicator is hidden only on success; the failure path shows the
                     // error message without hiding it.

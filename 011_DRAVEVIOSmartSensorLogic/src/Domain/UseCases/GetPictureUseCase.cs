@@ -52,7 +52,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
 			// When the original is asked for, a cached thumbnail is reported first so a caller can
 			// show something while the original loads; the callback may then fire twice.
-			if (_parameter.PictureSize == PictureSize.Original)
+			if (_parameter.PictureSize == PictureSize.FullSize)
 			{
 				var isThumbnailExit = await PictureUtils.IsPictureExistAsync(parameter.UniqueId, PictureSize.Thumbnail);
 				if (isThumbnailExit)
@@ -136,7 +136,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 			public AssetExtendedResponse Asset { get; set; }
 			public AssetPictureType PictureType { get; set; }
 			public string UniqueId { get; set; }
-			public PictureSize PictureSize { get; set; } = PictureSize.Original;
+			public PictureSize PictureSize { get; set; } = PictureSize.FullSize;
 		}
 
 		public interface ICallback

@@ -208,7 +208,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                             _localization.GetString("Text_Ok"),
                             result =>
                             {
-                                if (result == DialogResult.Positive)
+                                if (result == DialogResult.Ok)
                                 {
                                     CreateNewOrganization(_input.RequestString, false);
                                 }
@@ -283,7 +283,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                             _localization.GetString("Text_Ok"),
                             async result =>
                             {
-                                if (result == DialogResult.Positive)
+                                if (result == DialogResult.Ok)
                                 {
                                     await _popup.ShowProgressAsync();
                                     confirmCallback?.Invoke();

@@ -16,7 +16,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
     /// that saved nameplate back.
     /// </summary>
     public class ReadNameplateUseCase
-        : SdkBaseUseCase<ISdkJob, ReadNameplateUseCase.Parameter, ReadNameplateUseCase.ICallback>, Sensors.Contracts.Jobs.ReadNameplate.ICallback, Sensors.Contracts.Jobs.ISdkJobCallback, WriteNameplateUseCase.ICallback
+        : SdkBaseUseCase<ReadNameplate.ISdkJob, ReadNameplateUseCase.Parameter, ReadNameplateUseCase.ICallback>, Sensors.Contracts.Jobs.ReadNameplate.ICallback, Sensors.Contracts.Jobs.ISdkJobCallback, WriteNameplateUseCase.ICallback
     {
         public class Parameter : Sensors.Contracts.Jobs.ReadNameplate.Parameter
         {

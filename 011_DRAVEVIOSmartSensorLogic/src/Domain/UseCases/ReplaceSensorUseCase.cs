@@ -765,7 +765,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 _localization.GetString("Button_Continue"),
                 dialogResult =>
                 {
-                    if (dialogResult == DialogResult.Accepted)
+                    if (dialogResult == DialogResult.Ok)
                     {
                         OnMeasurementsSuccess(null);
                     }
@@ -791,7 +791,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 _localization.GetString("Button_Retry"),
                 dialogResult =>
                 {
-                    if (dialogResult == DialogResult.Accepted)
+                    if (dialogResult == DialogResult.Ok)
                     {
                         retryAction();
                     }

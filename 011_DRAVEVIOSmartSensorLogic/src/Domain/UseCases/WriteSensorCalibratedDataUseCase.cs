@@ -90,7 +90,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         {
             await _popup.ShowSensorCalibratedDataPopupAsync(calibratedData, async result =>
             {
-                if (result == DialogResult.Write)
+                if (result == DialogResult.Ok)
                 {
                     await WriteCalibratedDataToSensorAsync(calibratedData);
                 }

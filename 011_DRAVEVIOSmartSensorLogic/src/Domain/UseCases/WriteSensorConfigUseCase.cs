@@ -112,7 +112,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             sensorConfig.IsModifiedFlag = false;
             await _popup.ShowSensorConfigPopupAsync(sensorConfig, async result =>
             {
-                if (result == DialogResult.Write)
+                if (result == DialogResult.Ok)
                 {
                     if (sensorConfig.IsModifiedFlag)
                     {

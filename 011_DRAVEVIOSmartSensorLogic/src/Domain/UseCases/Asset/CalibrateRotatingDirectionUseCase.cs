@@ -80,7 +80,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Asset
                 _localization.GetString("Button_OK"),
                 (result) =>
                 {
-                    if (result == DialogResult.Positive)
+                    if (result == DialogResult.Ok)
                     {
                         LoadMeasurementForSpeedCalibration();
                     }
@@ -120,7 +120,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Asset
             {
                 // Dismissing the direction popup ends the flow without calling either callback
                 // method.
-                if (dialogResult == DialogResult.Positive)
+                if (dialogResult == DialogResult.Ok)
                 {
                     PostSpeedCalibration(direction);
                 }

@@ -46,9 +46,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 
 		private void OnPopupClosed(DialogResult dialogResult)
 		{
-			// Cancel clears the popup reference. Any later OnJobEnd then returns early, so the
+			// Abort clears the popup reference. Any later OnJobEnd then returns early, so the
 			// caller is notified only once.
-			if (dialogResult == DialogResult.Cancel)
+			if (dialogResult == DialogResult.Abort)
 			{
 				_rawDataPopup = null;
 				Callback?.OnRetrieveRawDataNotCompleted();

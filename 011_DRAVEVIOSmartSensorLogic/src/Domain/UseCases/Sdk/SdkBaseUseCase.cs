@@ -97,7 +97,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
         {
             await Popup.ShowEnterPasswordPopupAsync(async (result, password) =>
             {
-                if (result == DialogResult.Positive)
+                if (result == DialogResult.Ok)
                 {
                     if (_isProgressShown)
                     {

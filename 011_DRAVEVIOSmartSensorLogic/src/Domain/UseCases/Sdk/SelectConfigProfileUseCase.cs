@@ -49,7 +49,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
                 {
                     await _popup.ShowSelectConfigProfilePopupAsync(supportedConfigProfiles, async (dialogResult, configProfile) =>
                      {
-                         if (dialogResult == DialogResult.Positive)
+                         if (dialogResult == DialogResult.Ok)
                          {
                              await _popup.ShowProgressAsync();
                              _selectedProfile = configProfile;

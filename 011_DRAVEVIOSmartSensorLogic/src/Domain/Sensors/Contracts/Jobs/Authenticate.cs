@@ -12,6 +12,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
             public string Passkey { get; set; }
         }
 
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         public interface ICallback : ISdkJobCallback
         {
             void OnJobEnd(bool isSuccessful, string message);

@@ -17,6 +17,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
             new public bool AutoConnectionClose => true;
         }
 
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         public interface ICallback : ISdkJobCallback
         {
             void OnJobEnd(bool isSuccessful, string message);

@@ -15,6 +15,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
             public MeasurementData MeasurementData { get; set; }
         }
 
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         public interface ICallback : ISdkJobCallback
         {
             void OnJobEnd(bool isSuccessful, LoadOnDemandMeasurement.Result result, string message);

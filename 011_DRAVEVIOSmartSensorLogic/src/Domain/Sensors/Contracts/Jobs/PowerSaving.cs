@@ -15,6 +15,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
             public PowerSavingConfig PowerSavingConfig { get; set; }
         }
 
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         public interface ICallback : ISdkJobCallback
         {
             void OnJobEnd(bool isSuccessful, string message);

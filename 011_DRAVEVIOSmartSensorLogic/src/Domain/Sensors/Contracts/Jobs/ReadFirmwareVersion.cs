@@ -9,6 +9,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
     {
         public class Parameter : SdkJobParameterBase { }
 
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         public interface ICallback : ISdkJobCallback
         {
             void OnEnd( bool isSuccessful, string message, string firmwareVersion);

@@ -19,6 +19,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
             public SensorFeatureRequest SelfTestFeature { get; set; }
         }
 
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         public interface ICallback : ISdkJobCallback
         {
             void OnJobEnd(bool isSuccessful, string message, Result result);

@@ -78,7 +78,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs
                     // EndAsync only when a response came back; results themselves are delivered
                     // through OnResult.
                     if (results != null)
-                        await EndAsync();
+                        await EndAsync(true);
                 }
             }
         }

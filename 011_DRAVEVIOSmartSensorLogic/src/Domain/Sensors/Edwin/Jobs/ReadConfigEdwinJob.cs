@@ -64,7 +64,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs
                         // The mapped config must be stored before EndAsync, because OnEnd reads it
                         // from this field.
                         _result.SensorConfig = _configMapper.Map(settings);
-                        await EndAsync();
+                        await EndAsync(true);
                     }
                 }
             }

@@ -43,7 +43,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs
                     // skips EndAsync.
                     _firmwareVersion = await ReadFirmwareRevisionAsync();
                     if (_firmwareVersion != null)
-                        await EndAsync();
+                        await EndAsync(true);
                 }
             }
         }

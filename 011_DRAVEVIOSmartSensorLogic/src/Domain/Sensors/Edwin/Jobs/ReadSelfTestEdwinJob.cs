@@ -52,7 +52,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs
                             parameter.Asset,
                             selfTestData
                         );
-                        await EndAsync();
+                        await EndAsync(true);
                     }
                 }
             }

@@ -46,7 +46,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs
                 {
                     _result = await ReadRawDataAsync();
                     if (_result != null)
-                        await EndAsync();
+                        await EndAsync(true);
                 }
             }
         }

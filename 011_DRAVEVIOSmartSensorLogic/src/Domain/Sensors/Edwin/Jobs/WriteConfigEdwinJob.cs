@@ -59,7 +59,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs
                     // connection fails.
                     EdwinSettings edwinSettings = _configMapper.Map(parameter?.SensorConfig);
                     if (await WriteSettingsAsync(edwinSettings))
-                        await EndAsync();
+                        await EndAsync(true);
                 }
             }
         }

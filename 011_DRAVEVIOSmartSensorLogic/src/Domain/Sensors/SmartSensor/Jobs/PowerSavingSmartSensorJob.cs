@@ -68,7 +68,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					        var setConfigResult = await this.SetPowerSavingConfigAsync(powerSavingConfig);
 					        if (setConfigResult)
 					        {
-					            await this.EndAsync();
+					            await this.EndAsync(true);
 					        }
 					    }
 					}

@@ -67,7 +67,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					if (calibratedData != null)
 					{
 						this._result.CalibratedData = this._calibratedDataMapper.Map(calibratedData);
-				        await EndAsync();
+				        await EndAsync(true);
 					}
 				}
 			}

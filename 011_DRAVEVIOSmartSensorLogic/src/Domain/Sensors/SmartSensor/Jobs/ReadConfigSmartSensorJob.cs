@@ -65,7 +65,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
                     if (config != null)
                     {
                         this._result.SensorConfig = this._configMapper.Map(config);
-                        await EndAsync();
+                        await EndAsync(true);
                     }
                 }
             }

@@ -56,7 +56,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					// A null version skips EndAsync.
 					if (this._firmwareVersion != null)
 					{
-						await EndAsync();
+						await EndAsync(true);
 					}
 				}
 			}

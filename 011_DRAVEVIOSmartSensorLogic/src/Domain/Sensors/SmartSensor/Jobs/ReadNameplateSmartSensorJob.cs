@@ -72,7 +72,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 
             var maper = new NameplateMapperSmartSensor();
             _result.Nameplate = maper.Map(nameplate);
-            await EndAsync();
+            await EndAsync(true);
         }
 
         protected override void OnStatusChanged(Device device, string status)

@@ -61,7 +61,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					this._result = await this.ReadRawDataAsync();
 					if (this._result != null)
 					{
-				        await EndAsync();
+				        await EndAsync(true);
 					}
 				}
 			}

@@ -59,7 +59,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					{
 						this._result.SelfTestFeature = FeatureFactorySmartSensor.BuildSelfTestFeature(parameter.Asset, selfTest);
 
-						await EndAsync();
+						await EndAsync(true);
 					}
 				}
 			}

@@ -72,7 +72,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					var result = await this.SetSyncSpeedAsync(speedSync);
 					if (result)
 					{
-				        await EndAsync();
+				        await EndAsync(true);
 					}
 				}
 			}

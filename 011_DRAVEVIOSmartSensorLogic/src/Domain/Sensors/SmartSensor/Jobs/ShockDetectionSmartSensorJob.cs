@@ -65,7 +65,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 							this._result.ShockDetectionFeature = FeatureFactorySmartSensor.BuildShockDetectionFeature(parameter.Asset, damageReport);
 						}
 
-						await EndAsync();
+						await EndAsync(true);
 					}
 				}
 			}

@@ -71,7 +71,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					if (calibratedData != null)
 					{
 						this._result = this._calibratedDataMapper.Map(calibratedData);
-				        await EndAsync();
+				        await EndAsync(true);
 					}
 				}
 			}

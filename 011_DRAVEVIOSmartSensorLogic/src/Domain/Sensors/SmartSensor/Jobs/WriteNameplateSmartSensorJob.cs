@@ -41,7 +41,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
                 return;
             }
 
-            await EndAsync();
+            await EndAsync(true);
         }
 
         protected override void OnEnd(Device device, bool isSuccessful, string message)

@@ -53,7 +53,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Jobs
                     if (measurementsResponse != null)
                     {
                         // EndAsync is reached only when a response came back.
-                        await EndAsync();
+                        await EndAsync(true);
                     }
                 }
             }

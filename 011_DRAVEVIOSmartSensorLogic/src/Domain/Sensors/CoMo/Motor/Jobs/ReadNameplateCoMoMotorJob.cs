@@ -47,7 +47,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Jobs
                                 var nameplateMapper = new NameplateMapperCoMoMotor();
                                 _result.Nameplate = nameplateMapper.Map(nameplate);
 
-                                await EndAsync();
+                                await EndAsync(true);
                             }
                         }
                     }

@@ -30,7 +30,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Jobs
                     var nameplate = nameplateMapper.Map(parameter.Nameplate) as CoMoMotorNameplate;
                     if (await WriteNamplateAsync(nameplate))
                     {
-                        await EndAsync();
+                        await EndAsync(true);
                     }
                 }
             }

@@ -46,7 +46,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Pump.Jobs
                     // A null response skips EndAsync, so this job never calls EndAsync for it.
                     if (await ReadMeasurementsAsync(request) != null) 
                     {
-                        await EndAsync();
+                        await EndAsync(true);
                     }
                 }
             }

@@ -44,7 +44,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Pump.Jobs
                                 var mapper = new NameplateMapperCoMoPump();
                                 _result.Nameplate = mapper.Map(nameplate);
 
-                                await EndAsync();
+                                await EndAsync(true);
                             }
                         }
                     }

@@ -30,7 +30,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Pump.Jobs
 
                     if (await WriteNamplateAsync(nameplate)) 
                     {
-                        await EndAsync();
+                        await EndAsync(true);
                     }
                 }
             }
