@@ -152,7 +152,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                     var completionSource = new TaskCompletionSource<bool>();
                     await
                         _popup.ShowMessageAsync(_localization.GetString("Title_LocationOff"),
-                            _localization.GetString("Text_LocationOff"), _localization.GetString("Button_Cancel"), _localization.GetString("Button_Ok"),
+                            _localization.GetString("Text_LocationOff"), _localization.GetString("Button_Cancel"), _localization.GetString("Button_OK"),
                             result =>
                             {
                                 if (result == DialogResult.Ok)

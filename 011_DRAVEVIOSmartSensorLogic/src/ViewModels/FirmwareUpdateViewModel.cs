@@ -132,7 +132,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             if (!IsCancelAllowed())
             {
-                await Popup.ShowMessageAsync(null, Localization.GetString("FirmwareUpdate_CancelNotAllowed"), null, Localization.GetString("Button_Ok"));
+                await Popup.ShowMessageAsync(null, Localization.GetString("FirmwareUpdate_CancelNotAllowed"), null, Localization.GetString("Button_OK"));
             }
             else
             {

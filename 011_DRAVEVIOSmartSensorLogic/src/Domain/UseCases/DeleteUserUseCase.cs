@@ -34,7 +34,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             var title = _localization.GetString("Title_DeleteAccount");
             var content = _localization.GetString("Text_DeleteUserMessage");
             var negative = _localization.GetString("Button_Cancel");
-            var positive = _localization.GetString("Button_Ok");
+            var positive = _localization.GetString("Button_OK");
             await _popup.ShowMessageAsync(title, content, negative, positive, async result =>
             {
                 // Execute delete user
