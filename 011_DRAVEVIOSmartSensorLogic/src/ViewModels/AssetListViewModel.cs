@@ -544,21 +544,21 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             MenuItems.AddAll(new IMenuItemModel[]
                 {
-                    new MenuItemModel(Localization.GetString("Text_Filter"), -1, MenuItemType.Label),
-                    new MenuItemModel(Localization.GetString("Text_AllAssets"), (int) MenuFilterAction.AllAssets, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_Filter"), -1, MenuItemType.Header),
+                    new MenuItemModel(Localization.GetString("Text_AllAssets"), (int) MenuFilterAction.AllAssets, MenuItemType.Selectable,
                         "filter_all_assets.png", true, true, true),
-                    new MenuItemModel(Localization.GetString("Text_Favorites"), (int) MenuFilterAction.Favorites, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_Favorites"), (int) MenuFilterAction.Favorites, MenuItemType.Selectable,
                         "filter_favorites.png"),
-                    new MenuItemModel(Localization.GetString("Text_NeedsAttention"), (int) MenuFilterAction.NeedsAttention, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_NeedsAttention"), (int) MenuFilterAction.NeedsAttention, MenuItemType.Selectable,
                         "filter_attention.png"),
-                    new MenuItemModel(Localization.GetString("Text_InRange"), (int) MenuFilterAction.InRange, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_InRange"), (int) MenuFilterAction.InRange, MenuItemType.Selectable,
                         "filter_in_range.png"),
-                    new MenuItemModel(Localization.GetString("Text_WithOldData"), (int) MenuFilterAction.OldData, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_WithOldData"), (int) MenuFilterAction.OldData, MenuItemType.Selectable,
                         "filter_old_data.png"),
-                    new MenuItemModel(Localization.GetString("Text_WithFreshData"), (int) MenuFilterAction.FreshData, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_WithFreshData"), (int) MenuFilterAction.FreshData, MenuItemType.Selectable,
                         "filter_fresh_data.png"),
                     new MenuItemModel(Localization.GetString("Text_IAmResponsibleFor"), (int) MenuFilterAction.ResponsibleFor,
-                        MenuItemType.Text,
+                        MenuItemType.Selectable,
                         "responsible_for.png")
                 });
         }

@@ -83,7 +83,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             // Stays null when the repository returns null. Distinct relies on the response type's
             // own equality, and the query runs lazily each time the list is enumerated. A missing
             // OrganizationID becomes 0.
-            OrganizationHistory = organizationHistory?.Distinct().OrderBy(p => p.OrganizationName).Select(p => new MenuItemModel(p.OrganizationName, p.OrganizationID.GetValueOrDefault(), MenuItemType.Asset));
+            OrganizationHistory = organizationHistory?.Distinct().OrderBy(p => p.OrganizationName).Select(p => new MenuItemModel(p.OrganizationName, p.OrganizationID.GetValueOrDefault(), MenuItemType.Item));
         }
 
         public override void OnBackRequested()

@@ -78,7 +78,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             var unitMeasures = userProfile?.UserMeasurementUnits;
             var languageSelected = userProfile?.UserLanguage;
             
-            Languages = Configuration.SupportedLanguagesTitles.Select<string, IMenuItemModel>(p => new MenuItemModel(p, -1, MenuItemType.Text)).ToList();
+            Languages = Configuration.SupportedLanguagesTitles.Select<string, IMenuItemModel>(p => new MenuItemModel(p, -1, MenuItemType.Item)).ToList();
             SelectedLanguage = languageSelected?.LanguageName;
             UseHighResolutionPicture = !(userProfile?.UseReducedSizeForPictures ?? false);
             // The language shown on entry is kept so that leaving the page can tell whether the

@@ -72,7 +72,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             if (LocalStorage.GetData<string>("PreferredLanguage") == null)
             {
-                var supportedLangItems = Configuration.SupportedLanguagesTitles.Select<string, IMenuItemModel>(p => new MenuItemModel(p, -1, MenuItemType.Text)).ToList();
+                var supportedLangItems = Configuration.SupportedLanguagesTitles.Select<string, IMenuItemModel>(p => new MenuItemModel(p, -1, MenuItemType.Item)).ToList();
                 await Popup.ShowLanguageSelectorPopupAsync(supportedLangItems, (selectedLanguage) =>
                 {
                     // Both the flag and the preferred language are stored, and the language

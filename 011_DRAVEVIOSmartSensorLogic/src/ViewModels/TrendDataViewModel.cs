@@ -224,7 +224,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 {
                     // The localized name for the type code is used when one exists; otherwise the
                     // server-provided type name is shown.
-                    MeasurementTypes.Add(new MenuItemModel(Localization.GetString(measurement.MeasurementTypeCode) ?? measurement.MeasurementTypeName, measurement.MeasurementTypeID, MenuItemType.MeasurementType));
+                    MeasurementTypes.Add(new MenuItemModel(Localization.GetString(measurement.MeasurementTypeCode) ?? measurement.MeasurementTypeName, measurement.MeasurementTypeID, MenuItemType.Item));
                 }
             }
         }

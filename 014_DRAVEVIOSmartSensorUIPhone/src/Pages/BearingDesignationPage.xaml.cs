@@ -18,12 +18,12 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 
             // Each bearing type item carries its own text key, built from the lower-case value, so
             // a value "X" uses the key "bearing_type_x".
-            bearingType.ItemList = BearingDesignationUtils.BearingTypeValues.Select(p => new MenuItemModel(p, -1, MenuItemType.Label, $"bearing_type_{p.ToLowerInvariant()}"));
-            dimension.ItemList = BearingDesignationUtils.BearingDimensionValues.Select(p  => new MenuItemModel(p, -1, MenuItemType.Label));
+            bearingType.ItemList = BearingDesignationUtils.BearingTypeValues.Select(p => new MenuItemModel(p, -1, MenuItemType.Item, $"bearing_type_{p.ToLowerInvariant()}"));
+            dimension.ItemList = BearingDesignationUtils.BearingDimensionValues.Select(p  => new MenuItemModel(p, -1, MenuItemType.Item));
             // The diameter list starts with a "-" entry ahead of the real diameter values, so it
             // can be left empty.
-            var diameterItemList = new List<MenuItemModel> { new MenuItemModel("-", -1, MenuItemType.Label) };
-            diameterItemList.AddRange(BearingDesignationUtils.BearingDiameterValues.Select(p => new MenuItemModel(p, -1, MenuItemType.Label)));
+            var diameterItemList = new List<MenuItemModel> { new MenuItemModel("-", -1, MenuItemType.Item) };
+            diameterItemList.AddRange(BearingDesignationUtils.BearingDiameterValues.Select(p => new MenuItemModel(p, -1, MenuItemType.Item)));
             diameter.ItemList = diameterItemList;
 
             // This prevent autocomplete from happenning in the bearing textboxes

@@ -124,7 +124,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
 			// Throws if subtypes is null; an empty sequence yields a popup with the dropdown
 			// hidden.
 			foreach (var val in subtypes)
-				list.Add(new MenuItemModel(_localization.GetString(val.EventLogSubTypeName), val.EventLogSubTypeID, MenuItemType.ListItem));
+				list.Add(new MenuItemModel(_localization.GetString(val.EventLogSubTypeName), val.EventLogSubTypeID, MenuItemType.Item));
 
 			AddEventPopup popup = new AddEventPopup(list);
 			if (closedCallback != null)

@@ -93,7 +93,6 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
             switch (tappedItem.Type)
             {
                 case MenuItemType.Item:
-                case MenuItemType.Separator:
                     // Setting the flag before closing makes any later item tap during the close
                     // animation return early.
                     this._isClosed = true;

@@ -37,7 +37,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 
 		async void OnIndustrySelected(IMenuItemModel selectedItem)
 		{
-			if (selectedItem.Type == MenuItemType.Plant)
+			if (selectedItem.Type == MenuItemType.Item)
 			{
 				plantName.IsVisible = true;
 				hint.IsVisible = false;

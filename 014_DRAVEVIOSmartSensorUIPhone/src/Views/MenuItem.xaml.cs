@@ -71,16 +71,16 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
                 Opacity = 0.5;
             }
 
-            IsSelectable = DataSource.Type != MenuItemType.NonSelectable;
+            IsSelectable = DataSource.Type != MenuItemType.Header;
             // Only expandable entries may be left with nothing selected.
-            AllowNoSelection = DataSource.Type == MenuItemType.Expandable;
+            AllowNoSelection = DataSource.Type == MenuItemType.Group;
 
             var itemType = DataSource.Type;
 
             // Headers never get the highlight fill, even when their model says selected.
             if (DataSource.IsSelected)
             {
-                if (itemType == MenuItemType.Selectable || itemType == MenuItemType.Expandable)
+                if (itemType == MenuItemType.Selectable || itemType == MenuItemType.Group)
                 {
                     FillColor = (Color)Application.Current.Resources["SelectedFilterBackgroundColor"];
                 }
@@ -88,12 +88,12 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 
             switch (DataSource.Type)
             {
-                case MenuItemType.NonSelectable:
+                case MenuItemType.Header:
                 {
                     title.Style = Resources["HeaderStyle"] as Style;
                     break;
                 }
-                case MenuItemType.Expandable:
+                case MenuItemType.Group:
                 {
                     arrow.IsVisible = true;
                     await UpdateGroupArrowIconAsync();

@@ -48,7 +48,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
         {
             // Only plant items change the label and hide the hint; other item types still reach
             // the command below.
-            if (selectedItem.Type == MenuItemType.Plant)
+            if (selectedItem.Type == MenuItemType.Item)
             {
                 plantName.IsVisible = true;
                 hint.IsVisible = false;

@@ -32,26 +32,26 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
             // Section header. The id -1 marks it as not tied to any click action.
             result.Add(new MenuItemModel(_localization.GetString("Title_SmartSensor"),
                                          menuItemId: -1,
-                                         menuItemType: MenuItemType.MenuTitle,
+                                         menuItemType: MenuItemType.Header,
                                          isVisible: true));
 
             // No isEnabled or isVisible is given here, so the item's state comes from the
             // MenuItemModel defaults.
             result.Add(new MenuItemModel(_localization.GetString("Text_Disconnect"),
                                          menuItemId: (int)MenuClickAction.Disconnect,
-                                         menuItemType: MenuItemType.NavigationItem,
+                                         menuItemType: MenuItemType.Item,
                                          icon: "disconnect.png"));
 
             result.Add(new MenuItemModel(_localization.GetString("Text_LoadMeasurement"),
                 menuItemId: (int)MenuClickAction.LoadMeasurement,
-                menuItemType: MenuItemType.NavigationItem,
+                menuItemType: MenuItemType.Item,
                 icon: "measurement.png",
                 isEnabled: true,
                 isVisible: true));
 
             // The expander has no menuItemId of its own. Only its sub-items map to click actions.
             result.Add(new MenuItemModel(_localization.GetString("Text_SensorSettings"),
-                                         menuItemType: MenuItemType.Expander,
+                                         menuItemType: MenuItemType.Group,
                                          icon: "sensor_settings.png",
                                          isEnabled: true,
                                          isVisible: true,
@@ -60,25 +60,25 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
                                              new MenuItemModel(
                                                  _localization.GetString("Text_NameplateSettings"),
                                                  (int) MenuClickAction.NameplateSettings,
-                                                 MenuItemType.NavigationItem, icon: "nameplate.png",
+                                                 MenuItemType.Item, icon: "nameplate.png",
                                                  isEnabled: true, isVisible: true),
                                                 
                                              new MenuItemModel(
                                                  _localization.GetString("Text_EditInformation"),
                                                  (int) MenuClickAction.EditAssetInformation,
-                                                 MenuItemType.NavigationItem, icon: "informations.png",
+                                                 MenuItemType.Item, icon: "informations.png",
                                                  isEnabled: true, isVisible: true),
 
                                              new MenuItemModel(
                                                 _localization.GetString("Text_Regreasing"),
                                                 (int)MenuClickAction.Regreasing,
-                                                MenuItemType.NavigationItem, icon: "regreasing.png",
+                                                MenuItemType.Item, icon: "regreasing.png",
                                                 isEnabled: true, isVisible: true),
 
                                               new MenuItemModel(
                                                 _localization.GetString("Text_SensorConfig"),
                                                 (int)MenuClickAction.SensorConfig,
-                                                MenuItemType.NavigationItem,
+                                                MenuItemType.Item,
                                                 icon: "sensor_config.png",
                                                 isEnabled: true,
                                                 isVisible: true),
@@ -86,7 +86,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
                                              new MenuItemModel(
                                              _localization.GetString("Text_ActivateSubscription"),
                                              (int)MenuClickAction.ActivateSubscription,
-                                             MenuItemType.NavigationItem,
+                                             MenuItemType.Item,
                                              icon: "subscription.png",
                                              isEnabled: true,
                                              isVisible: true),
@@ -95,7 +95,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
                                                   _localization.GetString("Text_TakeResponsibility"),
                                                   (int)MenuClickAction.TakeResponsible,
                                                   icon: "responsible_for.png",
-                                                  menuItemType: MenuItemType.NavigationItem)
+                                                  menuItemType: MenuItemType.Item)
                                                    
                                          }));
 
@@ -103,7 +103,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
             // asset section.
             result.Add(new MenuItemModel(_localization.GetString("Title_Asset"),
                                         menuItemId: -1,
-                                        menuItemType: MenuItemType.MenuTitle,
+                                        menuItemType: MenuItemType.Header,
                                         isVisible: true));
 
             // Add and remove favorites share an icon and both rely on constructor defaults for
@@ -111,19 +111,19 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_AddToFavorites"),
                 (int)MenuClickAction.AddFavorite,
-                MenuItemType.NavigationItem,
+                MenuItemType.Item,
                 icon: "favorite.png"));
 
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_RemoveFromFavorites"),
                 (int)MenuClickAction.RemoveFavorite,
-                MenuItemType.NavigationItem,
+                MenuItemType.Item,
                 icon: "favorite.png"));
 
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_SparePartsInfo"),
                 (int)MenuClickAction.OrderSpareParts,
-                MenuItemType.NavigationItem,
+                MenuItemType.Item,
                 icon: "sparepart.png",
                 isEnabled: true,
                 isVisible: true));
@@ -131,7 +131,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_AddEditPhoto"),
                 (int)MenuClickAction.AddEditPhoto,
-                MenuItemType.NavigationItem,
+                MenuItemType.Item,
                 icon: "photo.png",
                 isEnabled: true,
                 isVisible: true));
@@ -139,7 +139,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_AddLabels"),
                 (int)MenuClickAction.AddMarkersQRCode,
-                MenuItemType.NavigationItem,
+                MenuItemType.Item,
                 icon: "labels.png",
                 isEnabled: true,
                 isVisible: true));
@@ -147,7 +147,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
              result.Add(new MenuItemModel(
                 _localization.GetString("Text_ReplaceSensor"),
                 (int)MenuClickAction.ReplaceSensor,
-                MenuItemType.NavigationItem,
+                MenuItemType.Item,
                 icon: "replace_sensor.png",
                 isEnabled: true,
                 isVisible: true));
@@ -155,7 +155,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_DeleteAsset"),
                 (int)MenuClickAction.DeleteAsset,
-                MenuItemType.NavigationItem,
+                MenuItemType.Item,
                 icon: "delete.png",
                 isEnabled: true,
                 isVisible: true));
@@ -165,7 +165,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_TransferAsset"),
                 (int)MenuClickAction.TransferAsset,
-                MenuItemType.NavigationItem,
+                MenuItemType.Item,
                 icon: "transfer.png"));
 
             return result;

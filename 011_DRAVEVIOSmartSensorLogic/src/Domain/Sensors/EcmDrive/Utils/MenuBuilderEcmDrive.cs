@@ -23,15 +23,15 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.EcmDrive.Utils
         {
             var items = new List<MenuItemModel>();
             //header
-            items.Add(new MenuItemModel(_localization.GetString("Title_SmartSensor"), -1, MenuItemType.Text,
+            items.Add(new MenuItemModel(_localization.GetString("Title_SmartSensor"), -1, MenuItemType.Header,
                 isEnabled: true, isVisible: true));
 
             // No isVisible argument is passed, so the default visibility of MenuItemModel applies.
-            items.Add(new MenuItemModel(_localization.GetString("Text_Disconnect"), 1, MenuItemType.Button, "disconnect.png",
+            items.Add(new MenuItemModel(_localization.GetString("Text_Disconnect"), 1, MenuItemType.Item, "disconnect.png",
                 isEnabled: true));
 
             items.Add(new MenuItemModel(_localization.GetString("Text_LoadMeasurement"), 2,
-                MenuItemType.Button, "measurement.png", isEnabled: true, isVisible: true));
+                MenuItemType.Item, "measurement.png", isEnabled: true, isVisible: true));
 
             // The settings group carries its actions as child items rather than as top-level
             // entries.
@@ -39,28 +39,28 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.EcmDrive.Utils
                 "sensor_settings.png", isEnabled: true, isVisible: true, items: new List<MenuItemModel>()
                 {
                 new MenuItemModel(_localization.GetString("Text_ActivateSubscription"), 15,
-                    MenuItemType.Button,"subscription.png", isEnabled: true, isVisible: true),
+                    MenuItemType.Item,"subscription.png", isEnabled: true, isVisible: true),
                 new MenuItemModel(_localization.GetString("Text_NameplateSettings"), 3,
-                    MenuItemType.Button,"nameplate.png", isEnabled: true, isVisible: true),
+                    MenuItemType.Item,"nameplate.png", isEnabled: true, isVisible: true),
                 new MenuItemModel(_localization.GetString("Text_TakeResponsibility"), 22,
-                    MenuItemType.Button, "responsible_for.png", isEnabled: true)
+                    MenuItemType.Item, "responsible_for.png", isEnabled: true)
                 }));
 
             //asset
             items.Add(new MenuItemModel(_localization.GetString("Title_Asset"), -1,
-                MenuItemType.Text, isEnabled: true, isVisible: true));
+                MenuItemType.Header, isEnabled: true, isVisible: true));
             // Both favorite actions are added, so whatever shows the menu has to choose which one
             // is visible.
-            items.Add(new MenuItemModel(_localization.GetString("Text_AddToFavorites"), 6, MenuItemType.Button, "favorite.png", isEnabled: true));
-            items.Add(new MenuItemModel(_localization.GetString("Text_RemoveFromFavorites"), 7, MenuItemType.Button, "favorite.png", isEnabled: true));
+            items.Add(new MenuItemModel(_localization.GetString("Text_AddToFavorites"), 6, MenuItemType.Item, "favorite.png", isEnabled: true));
+            items.Add(new MenuItemModel(_localization.GetString("Text_RemoveFromFavorites"), 7, MenuItemType.Item, "favorite.png", isEnabled: true));
 
-            items.Add(new MenuItemModel(_localization.GetString("Text_AddEditPhoto"), 9, MenuItemType.Button, "photo.png", isEnabled: true, isVisible: true));
-            items.Add(new MenuItemModel(_localization.GetString("Text_AddLabels"), 10, MenuItemType.Button, "labels.png", isEnabled: true, isVisible: true));
+            items.Add(new MenuItemModel(_localization.GetString("Text_AddEditPhoto"), 9, MenuItemType.Item, "photo.png", isEnabled: true, isVisible: true));
+            items.Add(new MenuItemModel(_localization.GetString("Text_AddLabels"), 10, MenuItemType.Item, "labels.png", isEnabled: true, isVisible: true));
 
-            items.Add(new MenuItemModel(_localization.GetString("Text_DeleteAsset"), 12, MenuItemType.Button, "delete.png", isEnabled: true, isVisible: true));
+            items.Add(new MenuItemModel(_localization.GetString("Text_DeleteAsset"), 12, MenuItemType.Item, "delete.png", isEnabled: true, isVisible: true));
             // Items appear in insertion order, so the id numbers do not decide where an item is
             // placed.
-            items.Add(new MenuItemModel(_localization.GetString("Text_TransferAsset"), 11, MenuItemType.Button, "transfer.png", isEnabled: true));
+            items.Add(new MenuItemModel(_localization.GetString("Text_TransferAsset"), 11, MenuItemType.Item, "transfer.png", isEnabled: true));
             return items;
         }
     }

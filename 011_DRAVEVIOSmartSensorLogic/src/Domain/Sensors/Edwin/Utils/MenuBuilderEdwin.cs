@@ -26,40 +26,40 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Utils
 
             // Title rows use the Undefined mnemonic and no icon, since they are headings rather
             // than actions.
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Title_SmartSensor"), (int)MenuItemMnemonic.Undefined, MenuItemType.Title, null, true, true, false, null));
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_Disconnect"), (int)MenuItemMnemonic.Disconnect, MenuItemType.Action, "disconnect.png", true, false, false, null));
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_LoadMeasurement"), (int)MenuItemMnemonic.LoadMeasurement, MenuItemType.Action, "measurement.png", true, true, false, null));
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_RetrieveRawData"), (int)MenuItemMnemonic.GetRawData, MenuItemType.Action, "raw_data.png", true, false, false, null));
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_UpdateFirmware"), (int)MenuItemMnemonic.UpdateFirmware, MenuItemType.Action, "firmware.png", true, false, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Title_SmartSensor"), (int)MenuItemMnemonic.Undefined, MenuItemType.Header, null, true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_Disconnect"), (int)MenuItemMnemonic.Disconnect, MenuItemType.Item, "disconnect.png", true, false, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_LoadMeasurement"), (int)MenuItemMnemonic.LoadMeasurement, MenuItemType.Item, "measurement.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_RetrieveRawData"), (int)MenuItemMnemonic.GetRawData, MenuItemType.Item, "raw_data.png", true, false, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_UpdateFirmware"), (int)MenuItemMnemonic.UpdateFirmware, MenuItemType.Item, "firmware.png", true, false, false, null));
             // The expandable settings row carries Undefined as its own mnemonic; only its child
             // items hold the real actions.
             samplesMenuItems.Add(
                 new MenuItemModel(
                     _localization.GetString("Text_SensorSettings"),
                     (int)MenuItemMnemonic.Undefined,
-                    MenuItemType.ActionWithExpansionRow,
+                    MenuItemType.Group,
                     "sensor_settings.png",
                     true,
                     true,
                     false,
                     new MenuItemModel[] {
-                        new MenuItemModel(_localization.GetString("Text_NameplateSettings"), (int)MenuItemMnemonic.EditNameplate, MenuItemType.Action, "nameplate.png", true,true,false,null),
-                        new MenuItemModel(_localization.GetString("Text_SensorConfig"), (int)MenuItemMnemonic.SensorConfig, MenuItemType.Action, "sensor_config.png", true, true, false, null),
-                        new MenuItemModel(_localization.GetString("Text_ActivateSubscription"), (int)MenuItemMnemonic.ActivateSubscription, MenuItemType.Action, "subscription.png", true, true, false, null),
-                        new MenuItemModel(_localization.GetString("Text_ChangePassword"), (int)MenuItemMnemonic.ChangePassword, MenuItemType.Action, "change_password.png", true, false, false, null),
-                        new MenuItemModel(_localization.GetString("Text_TakeResponsibility"), (int)MenuItemMnemonic.TakeResponsible, MenuItemType.Action, "responsible_for.png", true, false, false, null)
+                        new MenuItemModel(_localization.GetString("Text_NameplateSettings"), (int)MenuItemMnemonic.EditNameplate, MenuItemType.Item, "nameplate.png", true,true,false,null),
+                        new MenuItemModel(_localization.GetString("Text_SensorConfig"), (int)MenuItemMnemonic.SensorConfig, MenuItemType.Item, "sensor_config.png", true, true, false, null),
+                        new MenuItemModel(_localization.GetString("Text_ActivateSubscription"), (int)MenuItemMnemonic.ActivateSubscription, MenuItemType.Item, "subscription.png", true, true, false, null),
+                        new MenuItemModel(_localization.GetString("Text_ChangePassword"), (int)MenuItemMnemonic.ChangePassword, MenuItemType.Item, "change_password.png", true, false, false, null),
+                        new MenuItemModel(_localization.GetString("Text_TakeResponsibility"), (int)MenuItemMnemonic.TakeResponsible, MenuItemType.Item, "responsible_for.png", true, false, false, null)
                     }));
 
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Title_Asset"), (int)MenuItemMnemonic.Undefined, MenuItemType.Title, null, true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Title_Asset"), (int)MenuItemMnemonic.Undefined, MenuItemType.Header, null, true, true, false, null));
             // Add and remove favourites share one icon and are both always listed.
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_AddToFavorites"), (int)MenuItemMnemonic.AddToFavorites, MenuItemType.Action, "favorite.png", true, false, false, null));
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_RemoveFromFavorites"), (int)MenuItemMnemonic.RemoveFromFavorites, MenuItemType.Action, "favorite.png", true, false, false, null));
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_SparePartsInfo"), (int)MenuItemMnemonic.SparePartsInfo, MenuItemType.Action, "sparepart.png", true, true, false, null));
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_AddEditPhoto"), (int)MenuItemMnemonic.AddEditPhotos, MenuItemType.Action, "photo.png", true, true, false, null));
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_AddLabels"), (int)MenuItemMnemonic.AddLabels, MenuItemType.Action, "labels.png", true, true, false, null));
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_ReplaceSensor"), (int)MenuItemMnemonic.ReplaceSensorOnAsset, MenuItemType.Action, "replace_sensor.png", true, true, false, null));
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_DeleteAsset"), (int)MenuItemMnemonic.DeleteAsset, MenuItemType.Action, "delete.png", true, true, false, null));
-            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_TransferAsset"), (int)MenuItemMnemonic.TransferToAsset, MenuItemType.Action, "transfer.png", true, false, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_AddToFavorites"), (int)MenuItemMnemonic.AddToFavorites, MenuItemType.Item, "favorite.png", true, false, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_RemoveFromFavorites"), (int)MenuItemMnemonic.RemoveFromFavorites, MenuItemType.Item, "favorite.png", true, false, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_SparePartsInfo"), (int)MenuItemMnemonic.SparePartsInfo, MenuItemType.Item, "sparepart.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_AddEditPhoto"), (int)MenuItemMnemonic.AddEditPhotos, MenuItemType.Item, "photo.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_AddLabels"), (int)MenuItemMnemonic.AddLabels, MenuItemType.Item, "labels.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_ReplaceSensor"), (int)MenuItemMnemonic.ReplaceSensorOnAsset, MenuItemType.Item, "replace_sensor.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_DeleteAsset"), (int)MenuItemMnemonic.DeleteAsset, MenuItemType.Item, "delete.png", true, true, false, null));
+            samplesMenuItems.Add(new MenuItemModel(_localization.GetString("Text_TransferAsset"), (int)MenuItemMnemonic.TransferToAsset, MenuItemType.Item, "transfer.png", true, false, false, null));
 
             return samplesMenuItems;
         }

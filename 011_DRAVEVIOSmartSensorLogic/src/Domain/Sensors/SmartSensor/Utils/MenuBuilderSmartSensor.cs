@@ -34,7 +34,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils
             menuItems.Add(new MenuItemModel(_localization.GetString("Text_UpdateFirmware"), (int)DashboardMenu.UpdateFirmware, MenuItemType.Item, "firmware.png", true, false));
             // The settings header uses id -1 because it is not an action itself; its nested array
             // holds the selectable settings entries.
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_SensorSettings"), -1, MenuItemType.SensorSettingHeader, "sensor_settings.png", true, true, false, 
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_SensorSettings"), -1, MenuItemType.Group, "sensor_settings.png", true, true, false, 
                 new[] {
                     new MenuItemModel(_localization.GetString("Text_NameplateSettings"), (int)DashboardMenu.SetNameplateInformations, MenuItemType.Item, "nameplate.png", true, true), 
                     new MenuItemModel(_localization.GetString("Text_EditInformation"), (int)DashboardMenu.SetAssetInformations, MenuItemType.Item, "informations.png", true, true),

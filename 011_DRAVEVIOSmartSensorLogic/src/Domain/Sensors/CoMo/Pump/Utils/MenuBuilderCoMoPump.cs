@@ -28,34 +28,34 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Pump.Utils
 
             // Section headers use -1 as their id, as does the expandable settings group, which is
             // opened in place.
-            menuItems.Add(new MenuItemModel(_localization.GetString("Title_SmartSensor"), -1, MenuItemType.HeaderSection, null, true, true, false));
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_Disconnect"), 1, MenuItemType.Button, "disconnect.png", true, false, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Title_SmartSensor"), -1, MenuItemType.Header, null, true, true, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_Disconnect"), 1, MenuItemType.Item, "disconnect.png", true, false, false));
 
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_LoadMeasurement"), 2, MenuItemType.Button, "measurement.png", true, true, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_LoadMeasurement"), 2, MenuItemType.Item, "measurement.png", true, true, false));
 
             // The children of this group are the only nested items; their ids sit in the same
             // numbering as the top-level buttons.
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_SensorSettings"), -1, MenuItemType.Expandable, "sensor_settings.png", true, true, false,
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_SensorSettings"), -1, MenuItemType.Group, "sensor_settings.png", true, true, false,
                 new[]
                 {
-                    new MenuItemModel(_localization.GetString("Text_NameplateSettings"), 3, MenuItemType.Button, "nameplate.png", true, true, false),
-                    new MenuItemModel(_localization.GetString("Text_EditInformation"), 8, MenuItemType.Button, "informations.png", true, true, false),
-                    new MenuItemModel(_localization.GetString("Text_SensorConfig"), 16, MenuItemType.Button, "sensor_config.png", true, true, false),
-                    new MenuItemModel(_localization.GetString("Text_ActivateSubscription"), 15, MenuItemType.Button, "subscription.png", true, true, false),
-                    new MenuItemModel(_localization.GetString("Text_TakeResponsibility"), 22, MenuItemType.Button, "responsible_for.png", true, false, false)
+                    new MenuItemModel(_localization.GetString("Text_NameplateSettings"), 3, MenuItemType.Item, "nameplate.png", true, true, false),
+                    new MenuItemModel(_localization.GetString("Text_EditInformation"), 8, MenuItemType.Item, "informations.png", true, true, false),
+                    new MenuItemModel(_localization.GetString("Text_SensorConfig"), 16, MenuItemType.Item, "sensor_config.png", true, true, false),
+                    new MenuItemModel(_localization.GetString("Text_ActivateSubscription"), 15, MenuItemType.Item, "subscription.png", true, true, false),
+                    new MenuItemModel(_localization.GetString("Text_TakeResponsibility"), 22, MenuItemType.Item, "responsible_for.png", true, false, false)
                 }));
 
-            menuItems.Add(new MenuItemModel(_localization.GetString("Title_Asset"), -1, MenuItemType.HeaderSection, null, true, true, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Title_Asset"), -1, MenuItemType.Header, null, true, true, false));
 
             // Add and remove favourites share one icon and differ only by id and text.
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_AddToFavorites"), 6, MenuItemType.Button, "favorite.png", true, false, false));
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_RemoveFromFavorites"), 7, MenuItemType.Button, "favorite.png", true, false, false));
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_SparePartsInfo"), 20, MenuItemType.Button, "sparepart.png", true, true, false));
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_AddEditPhoto"), 9, MenuItemType.Button, "photo.png", true, true, false));
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_AddLabels"), 10, MenuItemType.Button, "labels.png", true, true, false));
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_ReplaceSensor"), 19, MenuItemType.Button, "replace_sensor.png", true, true, false));
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_DeleteAsset"), 12, MenuItemType.Button, "delete.png", true, true, false));
-            menuItems.Add(new MenuItemModel(_localization.GetString("Text_TransferAsset"), 11, MenuItemType.Button, "transfer.png", true, false, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_AddToFavorites"), 6, MenuItemType.Item, "favorite.png", true, false, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_RemoveFromFavorites"), 7, MenuItemType.Item, "favorite.png", true, false, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_SparePartsInfo"), 20, MenuItemType.Item, "sparepart.png", true, true, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_AddEditPhoto"), 9, MenuItemType.Item, "photo.png", true, true, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_AddLabels"), 10, MenuItemType.Item, "labels.png", true, true, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_ReplaceSensor"), 19, MenuItemType.Item, "replace_sensor.png", true, true, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_DeleteAsset"), 12, MenuItemType.Item, "delete.png", true, true, false));
+            menuItems.Add(new MenuItemModel(_localization.GetString("Text_TransferAsset"), 11, MenuItemType.Item, "transfer.png", true, false, false));
 
             return menuItems;
         }
