@@ -357,7 +357,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 						{
 							// Only the "does not exist" error blocks commissioning. Other API
 							// failures leave the sensor allowed.
-							if (error.ErrorCode == ErrorCode.SensorDoesNotExist)
+							if (error.ErrorCode == ApiErrorCode.SensorNotFound)
 							{
 								isRegistered = false;
 							}

@@ -136,7 +136,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             // A missing subscription closes the page after the message is acknowledged. Other
             // errors leave the page open.
-            if (error.ErrorCode == ErrorCode.NotSubscribedException)
+            if (error.ErrorCode == ApiErrorCode.InvalidSubscription)
             {
                 Popup.ShowMessageAsync(Localization.GetString("Title_TrendData"),
                     Localization.GetString("Text_InvalidSubscription"),
