@@ -120,7 +120,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                         _localization.GetString("Text_BluetoothOff"), neutralButtonText, positiveButtonText,
                         result =>
                         {
-                            if (result == DialogResult.Positive)
+                            if (result == DialogResult.Ok)
                             {
                                 if (_platformFeatures.ActivateBluetooth())
                                 {
@@ -152,10 +152,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                     var completionSource = new TaskCompletionSource<bool>();
                     await
                         _popup.ShowMessageAsync(_localization.GetString("Title_LocationOff"),
-                            _localization.GetString("Text_LocationOff"), _localization.GetString("Button_Cancel"), _localization.GetString("Button_Ok"),
+                            _localization.GetString("Text_LocationOff"), _localization.GetString("Button_Cancel"), _localization.GetString("Button_OK"),
                             result =>
                             {
-                                if (result == DialogResult.Positive)
+                                if (result == DialogResult.Ok)
                                 {
                                     _platformFeatures.ActivateLocation();
                                 }

@@ -126,7 +126,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             SyncEngine.SetSyncEngineCallback(this);
             Connectivity.SetNetworkAvailableListener(OnNetworkConnectionAvailable);
 
-            // The subscription must precede any load. An InitialLoaded event builds _allAssets,
+            // The subscription must precede any load. An Initialize event builds _allAssets,
             // and later events keep it current.
             _assetRepo.Modified += OnAssetRepositoryModified;
 
@@ -190,9 +190,9 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private async void OnAssetRepositoryModified(RepositoryModifyAction action, IEnumerable<AssetExtendedResponse> elements)
         {
-            // InitialLoaded appends to the cached list and then rebuilds everything. A list that
+            // Initialize appends to the cached list and then rebuilds everything. A list that
             // is already loaded gets these elements added on top of it.
-            if (action == RepositoryModifyAction.InitialLoaded)
+            if (action == RepositoryModifyAction.Initialize)
             {
                 if (_allAssets == null)
                     _allAssets = new List<AssetExtendedResponse>();
@@ -204,7 +204,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 var isAssetCountChanged = false;
 
-                if (action == RepositoryModifyAction.NewInserted)
+                if (action == RepositoryModifyAction.AddOrUpdate)
                 {
                     // Pictures are fetched only for inserted assets that have none yet, including
                     // ones already in the list.
@@ -222,7 +222,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                         isAssetCountChanged = true;
                     }
                 }
-                else if (action == RepositoryModifyAction.Deleted)
+                else if (action == RepositoryModifyAction.Remove)
                 {
                     // Each deleted asset is removed from both the cache and the visible list, so
                     // the two stay in step without a full refilter.
@@ -238,9 +238,9 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     // or the current filter result.
                     UpdateFilterResultPageVisibility(Assets);
                 }
-                else if (action == RepositoryModifyAction.DeletedAll)
+                else if (action == RepositoryModifyAction.Clear)
                 {
-                    // DeletedAll does not set isAssetCountChanged, so group and type counts keep
+                    // Clear does not set isAssetCountChanged, so group and type counts keep
                     // their previous values.
                     _allAssets.Clear();
                     Assets.Clear();
@@ -544,21 +544,21 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             MenuItems.AddAll(new IMenuItemModel[]
                 {
-                    new MenuItemModel(Localization.GetString("Text_Filter"), -1, MenuItemType.Label),
-                    new MenuItemModel(Localization.GetString("Text_AllAssets"), (int) MenuFilterAction.AllAssets, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_Filter"), -1, MenuItemType.Header),
+                    new MenuItemModel(Localization.GetString("Text_AllAssets"), (int) MenuFilterAction.AllAssets, MenuItemType.Selectable,
                         "filter_all_assets.png", true, true, true),
-                    new MenuItemModel(Localization.GetString("Text_Favorites"), (int) MenuFilterAction.Favorites, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_Favorites"), (int) MenuFilterAction.Favorites, MenuItemType.Selectable,
                         "filter_favorites.png"),
-                    new MenuItemModel(Localization.GetString("Text_NeedsAttention"), (int) MenuFilterAction.NeedsAttention, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_NeedsAttention"), (int) MenuFilterAction.NeedsAttention, MenuItemType.Selectable,
                         "filter_attention.png"),
-                    new MenuItemModel(Localization.GetString("Text_InRange"), (int) MenuFilterAction.InRange, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_InRange"), (int) MenuFilterAction.InRange, MenuItemType.Selectable,
                         "filter_in_range.png"),
-                    new MenuItemModel(Localization.GetString("Text_WithOldData"), (int) MenuFilterAction.OldData, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_WithOldData"), (int) MenuFilterAction.OldData, MenuItemType.Selectable,
                         "filter_old_data.png"),
-                    new MenuItemModel(Localization.GetString("Text_WithFreshData"), (int) MenuFilterAction.FreshData, MenuItemType.Text,
+                    new MenuItemModel(Localization.GetString("Text_WithFreshData"), (int) MenuFilterAction.FreshData, MenuItemType.Selectable,
                         "filter_fresh_data.png"),
                     new MenuItemModel(Localization.GetString("Text_IAmResponsibleFor"), (int) MenuFilterAction.ResponsibleFor,
-                        MenuItemType.Text,
+                        MenuItemType.Selectable,
                         "responsible_for.png")
                 });
         }

@@ -10,10 +10,11 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.FactoryReset;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware;
+using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.FactoryReset;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Models;
@@ -131,7 +132,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             if (!IsCancelAllowed())
             {
-                await Popup.ShowMessageAsync(null, Localization.GetString("FirmwareUpdate_CancelNotAllowed"), null, Localization.GetString("Button_Ok"));
+                await Popup.ShowMessageAsync(null, Localization.GetString("FirmwareUpdate_CancelNotAllowed"), null, Localization.GetString("Button_OK"));
             }
             else
             {
@@ -139,7 +140,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     Localization.GetString("Button_No"), Localization.GetString("Button_Yes"),
                     delegate(DialogResult result)
                     {
-                        if (result == DialogResult.Positive)
+                        if (result == DialogResult.Ok)
                         {
                             _isCancelled = true;
                             base.OnBackRequested();
@@ -603,7 +604,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 await Popup.ShowMessageAsync(Localization.GetString(titleLocalKey), message ?? Localization.GetString("Dialog_Description_Retry_Write_Nameplate"), Localization.GetString("Button_Abort"), Localization.GetString("Button_Retry"), delegate(DialogResult dialogResult)
                 {
-                    if (dialogResult == DialogResult.Positive)
+                    if (dialogResult == DialogResult.Ok)
                     {
                         _firmwareUpdateFlow.Retry();
                     }

@@ -83,7 +83,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             // Stays null when the repository returns null. Distinct relies on the response type's
             // own equality, and the query runs lazily each time the list is enumerated. A missing
             // OrganizationID becomes 0.
-            OrganizationHistory = organizationHistory?.Distinct().OrderBy(p => p.OrganizationName).Select(p => new MenuItemModel(p.OrganizationName, p.OrganizationID.GetValueOrDefault(), MenuItemType.Asset));
+            OrganizationHistory = organizationHistory?.Distinct().OrderBy(p => p.OrganizationName).Select(p => new MenuItemModel(p.OrganizationName, p.OrganizationID.GetValueOrDefault(), MenuItemType.Item));
         }
 
         public override void OnBackRequested()
@@ -127,8 +127,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             await Popup.ShowMessageAsync(null, Localization.GetString("Text_NoOrganization"), Localization.GetString("Text_Proceed"), Localization.GetString("Text_Exit"), r =>
             {
-                // Cancel is the Exit button; any other result keeps the user on this page.
-                if (r == DialogResult.Cancel)
+                // Ok is the Exit button; any other result keeps the user on this page.
+                if (r == DialogResult.Ok)
                 {
                     Navigation.ExitApp();
                 }

@@ -9,9 +9,10 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Constants;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Helpers;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ShockDetection;
+using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ShockDetection;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sensor;
@@ -356,7 +357,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 						{
 							// Only the "does not exist" error blocks commissioning. Other API
 							// failures leave the sensor allowed.
-							if (error.ErrorCode == ErrorCode.SensorDoesNotExist)
+							if (error.ErrorCode == ApiErrorCode.SensorNotFound)
 							{
 								isRegistered = false;
 							}

@@ -136,7 +136,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             // A missing subscription closes the page after the message is acknowledged. Other
             // errors leave the page open.
-            if (error.ErrorCode == ErrorCode.NotSubscribedException)
+            if (error.ErrorCode == ApiErrorCode.InvalidSubscription)
             {
                 Popup.ShowMessageAsync(Localization.GetString("Title_TrendData"),
                     Localization.GetString("Text_InvalidSubscription"),
@@ -183,8 +183,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                                             _measurementUnitUtils.GetConvertedValue(
                                                 item?.MeasurementValue?.ToString(),
                                                 fromMeasurementGroupID: measurementUnitGroupID,
-                                                fromMeasurementUnitStandard: MeasurementUnitStandard.USCS,
-                                                toMeasurementUnitStandard: MeasurementUnitStandard.SI))
+                                                fromMeasurementUnitStandard: MeasurementUnitStandard.Imperial,
+                                                toMeasurementUnitStandard: MeasurementUnitStandard.Metric))
                                             + ParseUtils.ParseDouble(item.MeasurementCalibration?.ToString());
 
                             // The value is rounded to the type's precision, with midpoints away
@@ -224,7 +224,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 {
                     // The localized name for the type code is used when one exists; otherwise the
                     // server-provided type name is shown.
-                    MeasurementTypes.Add(new MenuItemModel(Localization.GetString(measurement.MeasurementTypeCode) ?? measurement.MeasurementTypeName, measurement.MeasurementTypeID, MenuItemType.MeasurementType));
+                    MeasurementTypes.Add(new MenuItemModel(Localization.GetString(measurement.MeasurementTypeCode) ?? measurement.MeasurementTypeName, measurement.MeasurementTypeID, MenuItemType.Item));
                 }
             }
         }

@@ -34,11 +34,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             var title = _localization.GetString("Title_DeleteAccount");
             var content = _localization.GetString("Text_DeleteUserMessage");
             var negative = _localization.GetString("Button_Cancel");
-            var positive = _localization.GetString("Button_Ok");
+            var positive = _localization.GetString("Button_OK");
             await _popup.ShowMessageAsync(title, content, negative, positive, async result =>
             {
                 // Execute delete user
-                if (result == DialogResult.Primary)
+                if (result == DialogResult.Ok)
                 {
                     // The progress indicator is hidden only on success; the failure path shows the
                     // error message without hiding it.

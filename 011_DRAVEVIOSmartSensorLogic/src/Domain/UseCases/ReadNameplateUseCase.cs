@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Utils;
@@ -16,7 +16,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
     /// that saved nameplate back.
     /// </summary>
     public class ReadNameplateUseCase
-        : SdkBaseUseCase<ISdkJob, ReadNameplateUseCase.Parameter, ReadNameplateUseCase.ICallback>, Sensors.Contracts.Jobs.ReadNameplate.ICallback, Sensors.Contracts.Jobs.ISdkJobCallback, WriteNameplateUseCase.ICallback
+        : SdkBaseUseCase<ReadNameplate.ISdkJob, ReadNameplateUseCase.Parameter, ReadNameplateUseCase.ICallback>, Sensors.Contracts.Jobs.ReadNameplate.ICallback, Sensors.Contracts.Jobs.ISdkJobCallback, WriteNameplateUseCase.ICallback
     {
         public class Parameter : Sensors.Contracts.Jobs.ReadNameplate.Parameter
         {

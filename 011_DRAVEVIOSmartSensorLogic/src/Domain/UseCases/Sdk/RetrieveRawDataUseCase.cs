@@ -3,7 +3,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sensor;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Network.Error;
@@ -46,9 +46,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 
 		private void OnPopupClosed(DialogResult dialogResult)
 		{
-			// Cancel clears the popup reference. Any later OnJobEnd then returns early, so the
+			// Abort clears the popup reference. Any later OnJobEnd then returns early, so the
 			// caller is notified only once.
-			if (dialogResult == DialogResult.Cancel)
+			if (dialogResult == DialogResult.Abort)
 			{
 				_rawDataPopup = null;
 				Callback?.OnRetrieveRawDataNotCompleted();

@@ -1,6 +1,5 @@
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
-using DRAVEVIO.SmartSensor.Logic.DataModels.ServiceTool;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {
@@ -18,6 +17,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 
             public string Firmware { get; set; }
         }
+
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
 
         public interface ICallback : ISdkJobCallback
         {

@@ -7,7 +7,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Helpers;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils;
 using DRAVEVIO.SmartSensor.Logic.Utils;
@@ -79,7 +79,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
                 return;
             }
 
-            await EndAsync();
+            await EndAsync(true);
         }
 
         protected override void OnEnd(Device device, bool isSuccessful, string message)

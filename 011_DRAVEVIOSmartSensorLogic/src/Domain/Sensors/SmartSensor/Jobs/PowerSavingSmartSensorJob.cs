@@ -5,7 +5,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.PowerSaving;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.PowerSaving;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils;
 using DRAVEVIO.SmartSensor.Logic.Network.Clients.Params;
@@ -68,7 +68,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					        var setConfigResult = await this.SetPowerSavingConfigAsync(powerSavingConfig);
 					        if (setConfigResult)
 					        {
-					            await this.EndAsync();
+					            await this.EndAsync(true);
 					        }
 					    }
 					}

@@ -4,7 +4,7 @@ using DRAVEVIO.Connectivity.SDK.Modbus.Iwis;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadCalibratedData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadCalibratedData;
 using DRAVEVIO.SmartSensor.Logic.Network.Clients.Params;
 using DRAVEVIO.SmartSensor.Logic.Network.Clients.Responses;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
@@ -67,7 +67,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					if (calibratedData != null)
 					{
 						this._result.CalibratedData = this._calibratedDataMapper.Map(calibratedData);
-				        await EndAsync();
+				        await EndAsync(true);
 					}
 				}
 			}

@@ -5,7 +5,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Helpers;
 using DRAVEVIO.SmartSensor.Logic.Network.Clients.Params;
 using DRAVEVIO.SmartSensor.Logic.Network.Clients.Responses;
@@ -61,7 +61,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					this._result = await this.ReadRawDataAsync();
 					if (this._result != null)
 					{
-				        await EndAsync();
+				        await EndAsync(true);
 					}
 				}
 			}

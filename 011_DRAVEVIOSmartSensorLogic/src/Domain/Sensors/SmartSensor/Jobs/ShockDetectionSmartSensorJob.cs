@@ -3,7 +3,7 @@ using DRAVEVIO.Connectivity.SDK.Modbus.Iwis;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ShockDetection;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ShockDetection;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Helpers;
 using System.Threading.Tasks;
 using System.Linq;
@@ -65,7 +65,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 							this._result.ShockDetectionFeature = FeatureFactorySmartSensor.BuildShockDetectionFeature(parameter.Asset, damageReport);
 						}
 
-						await EndAsync();
+						await EndAsync(true);
 					}
 				}
 			}

@@ -5,7 +5,7 @@ using DRAVEVIO.Connectivity.SDK.Packing.Chunk;
 using Newtonsoft.Json;
 using DRAVEVIO.Connectivity.SDK.Modbus.Iwis;
 using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteCalibratedData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteCalibratedData;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Network.Clients.Responses;
 using DRAVEVIO.SmartSensor.Logic.Network.Clients.Params;
@@ -71,7 +71,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					if (calibratedData != null)
 					{
 						this._result = this._calibratedDataMapper.Map(calibratedData);
-				        await EndAsync();
+				        await EndAsync(true);
 					}
 				}
 			}

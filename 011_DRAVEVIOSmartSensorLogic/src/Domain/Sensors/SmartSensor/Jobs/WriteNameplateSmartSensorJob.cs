@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
@@ -41,7 +41,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
                 return;
             }
 
-            await EndAsync();
+            await EndAsync(true);
         }
 
         protected override void OnEnd(Device device, bool isSuccessful, string message)

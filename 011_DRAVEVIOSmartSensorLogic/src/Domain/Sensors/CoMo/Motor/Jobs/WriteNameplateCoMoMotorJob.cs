@@ -2,7 +2,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
 using System.Threading.Tasks;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Jobs
@@ -30,7 +30,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Jobs
                     var nameplate = nameplateMapper.Map(parameter.Nameplate) as CoMoMotorNameplate;
                     if (await WriteNamplateAsync(nameplate))
                     {
-                        await EndAsync();
+                        await EndAsync(true);
                     }
                 }
             }

@@ -4,7 +4,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Pump.Utils;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 
@@ -46,7 +46,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Pump.Jobs
                     // A null response skips EndAsync, so this job never calls EndAsync for it.
                     if (await ReadMeasurementsAsync(request) != null) 
                     {
-                        await EndAsync();
+                        await EndAsync(true);
                     }
                 }
             }
