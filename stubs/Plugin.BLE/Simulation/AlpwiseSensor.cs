@@ -109,9 +109,31 @@ namespace Plugin.BLE.Simulation
         protected abstract Transfer StartOwnProcessed(byte id, byte[] parameter, out byte error);
 
         /// <summary>
-        /// Bytes of the self-test result: flags, deflections, temperatures, microphone, CRC.
+        /// Bytes of the self-test result of a healthy sensor: flags (magnetometer X, Y and Z seen,
+        /// no errors), accelerometer deflections, temperatures, microphone summary, CRC.
         /// </summary>
-        protected abstract byte[] RunSelfTest();
+        private static byte[] RunSelfTest()
+        {
+            var result = new byte[58];
+            using (var writer = new BinaryWriter(new MemoryStream(result)))
+            {
+                writer.Write((byte)0b11100000);
+                writer.Write(new short[] { 410, 405, 398, -402, -399, -407 }.SelectMany(BitConverter.GetBytes).ToArray());
+                writer.Write((short)((25 + 46.85) * 65536 / 175.72));
+                writer.Write((byte)4);
+                writer.Write(0.12f);
+                writer.Write(0.01f);
+                writer.Write(-1200);
+                writer.Write(1250);
+                foreach (var snr in new[] { 31.5f, 30.2f, 29.8f, 32.1f, 30.9f, 31.0f })
+                {
+                    writer.Write(snr);
+                }
+            }
+
+            Crc16.Append(result, 56);
+            return result;
+        }
 
         protected override void OnConnected()
         {

@@ -85,28 +85,5 @@ namespace Plugin.BLE.Simulation
             Crc16.Append(cumulative, 4);
             return cumulative;
         }
-
-        protected override byte[] RunSelfTest()
-        {
-            var result = new byte[58];
-            using (var writer = new BinaryWriter(new MemoryStream(result)))
-            {
-                writer.Write((byte)0b11100000);
-                writer.Write(new short[] { 402, 398, 411, -396, -404, -401 }.SelectMany(BitConverter.GetBytes).ToArray());
-                writer.Write((short)((24 + 46.85) * 65536 / 175.72));
-                writer.Write((byte)2);
-                writer.Write(0.1f);
-                writer.Write(0.02f);
-                writer.Write(-1100);
-                writer.Write(1180);
-                foreach (var snr in new[] { 30.5f, 31.2f, 29.1f, 30.7f, 31.9f, 30.3f })
-                {
-                    writer.Write(snr);
-                }
-            }
-
-            Crc16.Append(result, 56);
-            return result;
-        }
     }
 }

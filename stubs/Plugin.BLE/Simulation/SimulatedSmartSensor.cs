@@ -134,30 +134,6 @@ namespace Plugin.BLE.Simulation
             return cumulative;
         }
 
-        protected override byte[] RunSelfTest()
-        {
-            var result = new byte[58];
-            using (var writer = new BinaryWriter(new MemoryStream(result)))
-            {
-                // Magnetometer X, Y and Z seen, no errors.
-                writer.Write((byte)0b11100000);
-                writer.Write(new short[] { 410, 405, 398, -402, -399, -407 }.SelectMany(BitConverter.GetBytes).ToArray());
-                writer.Write((short)((25 + 46.85) * 65536 / 175.72));
-                writer.Write((byte)4);
-                writer.Write(0.12f);
-                writer.Write(0.01f);
-                writer.Write(-1200);
-                writer.Write(1250);
-                foreach (var snr in new[] { 31.5f, 30.2f, 29.8f, 32.1f, 30.9f, 31.0f })
-                {
-                    writer.Write(snr);
-                }
-            }
-
-            Crc16.Append(result, 56);
-            return result;
-        }
-
         /// <summary>
         /// The motor of the selected configuration of the stored nameplate; without one, a 15 kW
         /// four-pole motor on 50 Hz.
