@@ -11,6 +11,16 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models
         CharacteristicNotFound,
         NoResponse,
         FirmwareCouldNotBeRead,
-        FeatureNotSupported
+        FeatureNotSupported,
+
+        /// <summary>
+        /// An exception was caught while the command ran.
+        /// </summary>
+        ExceptionCaught,
+
+        /// <summary>
+        /// The sensor reported a hardware fault; Code holds its error code.
+        /// </summary>
+        Hardware
     }
 }

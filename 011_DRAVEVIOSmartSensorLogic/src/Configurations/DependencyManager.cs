@@ -201,9 +201,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Configurations
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs.WriteConfigPumpSensorJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteConfig.ISdkJob>(sensorTypeKey);
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs.AuthenticatePumpSensorJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate.ISdkJob>(sensorTypeKey);
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs.SelfTestPumpSensorJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest.ISdkJob>(sensorTypeKey);
-            // The pump change-password job type lives in the SmartSensor jobs namespace but is
-            // registered only under the Pump key.
-            builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs.ChangePasswordPumpSensorJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangePassword.ISdkJob>(sensorTypeKey);
+            builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs.ChangePasswordPumpSensorJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangePassword.ISdkJob>(sensorTypeKey);
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs.RetrieveRawDataPumpSensorJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData.ISdkJob>(sensorTypeKey);
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs.ReadFirmwareVersionPumpSensorJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion.ISdkJob>(sensorTypeKey);
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs.SetSynchronizationPumpSensorJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SetSynchronization.ISdkJob>(sensorTypeKey);
@@ -236,10 +234,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Configurations
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.WriteNameplateEdwinJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate.ISdkJob>(sensorTypeKey);
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.AuthenticateEdwinJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate.ISdkJob>(sensorTypeKey);
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.WriteFirmwareEdwinJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware.ISdkJob>(sensorTypeKey);
-            // The WriteTime job type comes from the SmartSensor jobs namespace, but WriteTime is
-            // registered only for the Edwin key. For any other family, ResolveKeyed returns null
-            // for this job.
-            builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs.WriteTimeEdwinJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteTime.ISdkJob>(sensorTypeKey);
+            // WriteTime is registered only for the Edwin key. For any other family, ResolveKeyed
+            // returns null for this job.
+            builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.WriteTimeEdwinJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteTime.ISdkJob>(sensorTypeKey);
             // Edwin registers its self-test reader under the shared SelfTest job contract, so
             // callers use the same contract as the other families.
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.ReadSelfTestEdwinJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest.ISdkJob>(sensorTypeKey);
@@ -319,7 +316,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Configurations
             // default.
             RegisterCoMoBaseDependencies(builder, sensorTypeKey);
 
-            builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Utils.MenuBuilderCoMoMotor>().Keyed<IMenuBuilder>(sensorTypeKey).SingleInstance();
+            builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.MenuBuilderCoMoMotor>().Keyed<IMenuBuilder>(sensorTypeKey).SingleInstance();
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Utils.NameplateModelBuilderCoMoMotor>().Keyed<INameplateModelBuilder>(sensorTypeKey);
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Utils.NameplateValidatorCoMoMotor>().Keyed<INameplateValidator>(sensorTypeKey);
             builder.RegisterType<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Jobs.LoadMeasurementsCoMoMotorJob>().Keyed<DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements.ISdkJob>(sensorTypeKey).SingleInstance();

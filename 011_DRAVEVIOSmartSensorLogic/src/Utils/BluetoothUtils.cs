@@ -32,7 +32,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
         }
 
         /// <summary>
-        /// Runs func only when Bluetooth is on and the sensor range is not NotAvailable; returns
+        /// Runs func only when Bluetooth is on and the sensor range is not OutOfRange; returns
         /// false otherwise, showing the matching error when showMessages is true.
         /// </summary>
         public static async Task<bool> InvokeBleOperationAsync(Func<Task> func, SensorRange sensorRange = SensorRange.Far, bool showMessages = true)
@@ -40,7 +40,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
             BluetoothState state = await PrepareBluetoothAsync(showMessages);
             if (state == BluetoothState.On)
             {
-                if (sensorRange != SensorRange.NotAvailable)
+                if (sensorRange != SensorRange.OutOfRange)
                 {
                     await func();
                     return true;

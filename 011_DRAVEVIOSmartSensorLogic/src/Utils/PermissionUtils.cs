@@ -13,7 +13,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
 
 		public static async Task<bool> CheckPermissionAsync(PermissionType permissionType)
 		{
-			var permission = permissionType;
+			var permission = (Permission)permissionType;
 			var status = await Plugin.Permissions.CrossPermissions.Current.CheckPermissionStatusAsync(permission);
 			// The user is asked only when the permission is not already granted.
 			if (status != PermissionStatus.Granted)

@@ -17,7 +17,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
 	{
 		public static async Task<ImageSource> GetAssetImageAsync(IApiInvoker apiInvoker, AssetExtendedResponse asset)
 		{
-			var filename = await new GetPictureUseCase(apiInvoker).ExecuteAsync(new GetPictureUseCase.Parameter { Asset = asset, PictureType = AssetPictureType.Asset, PictureSize = PictureSize.Thumbnail });
+			var filename = await new GetPictureUseCase(apiInvoker).ExecuteAsync(new GetPictureUseCase.Parameter { Asset = asset, PictureType = AssetPictureType.AssetImage, PictureSize = PictureSize.Thumbnail });
 			// A null file name means no picture could be had, so the caller gets no image rather
 			// than an exception.
 			return filename != null ? ImageSource.FromFile(filename) : null;
@@ -25,7 +25,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
 
 		public static async Task<ImageSource> GetNameplateImageAsync(IApiInvoker apiInvoker, AssetExtendedResponse asset)
 		{
-			var filename = await new GetPictureUseCase(apiInvoker).ExecuteAsync(new GetPictureUseCase.Parameter { Asset = asset, PictureType = AssetPictureType.Nameplate, PictureSize = PictureSize.Thumbnail });
+			var filename = await new GetPictureUseCase(apiInvoker).ExecuteAsync(new GetPictureUseCase.Parameter { Asset = asset, PictureType = AssetPictureType.NameplateImage, PictureSize = PictureSize.Thumbnail });
 			return filename != null ? ImageSource.FromFile(filename) : null;
 		}
 

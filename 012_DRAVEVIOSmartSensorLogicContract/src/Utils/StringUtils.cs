@@ -47,5 +47,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts.Utils
         {
             return value.ToString(CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// A flag as the cloud service takes it: "1" or "0".
+        /// </summary>
+        public static string GetNumberAnalogueFromBool(this bool value)
+        {
+            return value ? "1" : "0";
+        }
     }
 }

@@ -8,7 +8,6 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
-using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories.Utils;
 using DRAVEVIO.SmartSensor.Logic.Network.Apis;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Network.Error;
@@ -110,7 +109,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             {
                 // Non-gallery picture types keep only one picture each, so the new one replaces
                 // any earlier picture of the same type; gallery pictures accumulate.
-                if (picture.PictureType != AssetPictureType.Gallery)
+                if (picture.PictureType != AssetPictureType.Attachment)
                     asset.AssetPictures.RemoveAll(p => p.PictureType == picture.PictureType);
                 asset.AssetPictures.Add(picture);
                 await _assetRepo.PutAsync(asset);

@@ -58,7 +58,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
             if (_changeLog.Method == ChangeMethod.Add)
             {
                 // A picture with no stored bytes can't be uploaded, so the job is closed instead.
-                var pictureBytes = await PictureUtils.GetPictureBytesAsync(null, asset, pictureResponse.UniqueId);
+                var pictureBytes = await PictureUtils.GetPictureBytesAsync(null, asset, pictureResponse.UniqueId, PictureSize.FullSize);
                 if (pictureBytes == null)
                 {
                     this._syncJobCallback?.OnSyncJobDone(_changeLog);

@@ -31,10 +31,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
         {
             var jobName = _localization.GetString("Sync_GetEvents");
 
-            // EventLogType.None is passed as the type filter. The stored list is cleaned before
-            // the response is written.
+            // All types of the open events are fetched. The stored list is cleaned before the
+            // response is written.
             await this.InvokeApiAsync(jobName,
-            EventLogApi.GetEventLogs(EventLogType.None, _organizationID, returnActualEvents: true, returnSystemEvents: false)
+            EventLogApi.GetEventLogs(EventLogType.All, _organizationID, filterClosed: true)
             .OnSuccesAsync(async response =>
                await _eventRepository.PutAfterCleanAsync(response)));
         }

@@ -38,7 +38,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
             // failure or no network the local plants are left as they were.
             await InvokeApiAsync(jobName,
                 PlantApi.GetPlantList(_organizationID)
-                    .OnSuccesAsync<List<PlantResponse>>(async response =>
+                    .OnSuccesAsync(async response =>
                     {
                         await _plantRepository.PutAfterCleanAsync(response);
                     }));

@@ -40,14 +40,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
                 : await _logger.GetZippedLogFileContentAsync();
 
             // Request
-            const BuildConfigurationType appBuildType = BuildConfigurationType.Release;
+            const BuildConfigurationType appBuildType = BuildConfigurationType.Production;
             var appLogreq = new AppLogRequest()
             {
                 OsVersion = DeviceParameterUtils.GetOsVersion(),
                 AppVersion = DeviceParameterUtils.GetAppVersion(),
                 DeviceUID = DeviceParameterUtils.GetDeviceUid(),
                 AppBuildType = appBuildType.ToString(),
-                LogType = LogType.Feedback,
+                LogType = LogType.App,
                 LogFile = zippedLogData == null
                     ? null
                     : new AppLogFileContent()

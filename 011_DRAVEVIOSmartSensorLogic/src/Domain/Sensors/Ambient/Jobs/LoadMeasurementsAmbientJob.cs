@@ -1,15 +1,12 @@
 using System;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Connection;
-using DRAVEVIO.Connectivity.SDK.Core.Entities;
-using DRAVEVIO.Connectivity.SDK.Core.Jobs;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.Ambient.Configurations;
 using DRAVEVIO.Connectivity.SDK.Sensors.Ambient.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.Ambient.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
-using DRAVEVIO.SmartSensor.Logic.DataModels.Models.Exceptions;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Ambient.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;

@@ -27,24 +27,24 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Ambient.Utils
 			var dashboardMenuItems = new List<MenuItemModel>
 			{
 				new MenuItemModel(_localization.GetString("Title_SmartSensor"), -1, MenuItemType.Header, null, true, true, false),
-				new MenuItemModel(_localization.GetString("Text_Disconnect"), (int) MenuItemId.MenuItemText_Disconnect, MenuItemType.Item, "disconnect.png", true, false, false),
-				new MenuItemModel(_localization.GetString("Text_LoadMeasurement"), (int) MenuItemId.MenuItemText_LoadMeasurement, MenuItemType.Item, "measurement.png", true, true, false),
-				new MenuItemModel(_localization.GetString("Text_SensorSettings"), -1, MenuItemType.Group, "sensor_settings.png", true, true, false, items: new List<MenuItemModel>
+				new MenuItemModel(_localization.GetString("Text_Disconnect"), (int) MenuDashboardAction.Disconnect, MenuItemType.Item, "disconnect.png", true, false, false),
+				new MenuItemModel(_localization.GetString("Text_LoadMeasurement"), (int) MenuDashboardAction.LoadMeasurements, MenuItemType.Item, "measurement.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_SensorSettings"), -1, MenuItemType.Group, "sensor_settings.png", true, true, false, subItems: new List<MenuItemModel>
 				{
-					new MenuItemModel(_localization.GetString("Text_NameplateSettings"), (int)MenuItemId.MenuItemTitle_Nameplate, MenuItemType.Item, "nameplate.png", true, true, false),
-					new MenuItemModel(_localization.GetString("Text_ActivateSubscription"), (int) MenuItemId.MenuItemText_ActivateSubscription, MenuItemType.Item, "subscription.png", true, true, false),
-					new MenuItemModel(_localization.GetString("Text_TakeResponsibility"), (int)MenuItemId.MenuItemTitle_MenuItemText_TakeResponsibilityFor, MenuItemType.Item,
+					new MenuItemModel(_localization.GetString("Text_NameplateSettings"), (int)MenuDashboardAction.NameplateSettings, MenuItemType.Item, "nameplate.png", true, true, false),
+					new MenuItemModel(_localization.GetString("Text_ActivateSubscription"), (int) MenuDashboardAction.ActivateSubscription, MenuItemType.Item, "subscription.png", true, true, false),
+					new MenuItemModel(_localization.GetString("Text_TakeResponsibility"), (int)MenuDashboardAction.TakeResponsibility, MenuItemType.Item,
 										"responsible_for.png", true, false, false),
 				}),
 				new MenuItemModel(_localization.GetString("Title_Asset"), -1, MenuItemType.Header, null, true, true, false),
-				new MenuItemModel(_localization.GetString("Text_AddToFavorites"), ((int)MenuItemId.AssetFavorites), MenuItemType.Item, "favorite.png", true, false, false),
-				new MenuItemModel(_localization.GetString("Text_RemoveFromFavorites"), ((int)MenuItemId.AssetNotFavorites), MenuItemType.Item, "favorite.png", true, false, false),
-				new MenuItemModel(_localization.GetString("Text_SparePartsInfo"), ((int)MenuItemId.SparePartsInfo), MenuItemType.Item, "sparepart.png", true, true, false),
-				new MenuItemModel(_localization.GetString("Text_AddEditPhoto"), ((int)MenuItemId.AssetAddEditPhoto), MenuItemType.Item, "photo.png", true, true, false),
-				new MenuItemModel(_localization.GetString("Text_AddLabels"), ((int) MenuItemId.AssetAddLabels), MenuItemType.Item, "labels.png", true, true, false),
-				new MenuItemModel(_localization.GetString("Text_ReplaceSensor"), ((int) MenuItemId.AssetReplaceSensor), MenuItemType.Item, "replace_sensor.png", true, true, false),
-				new MenuItemModel(_localization.GetString("Text_DeleteAsset"), ((int)MenuItemId.AssetDelete), MenuItemType.Item, "delete.png", true, true, false),
-				new MenuItemModel(_localization.GetString("Text_TransferAsset"), ((int)MenuItemId.AssetTransfer), MenuItemType.Item, "transfer.png", true, false, false)
+				new MenuItemModel(_localization.GetString("Text_AddToFavorites"), ((int)MenuDashboardAction.AddFavorite), MenuItemType.Item, "favorite.png", true, false, false),
+				new MenuItemModel(_localization.GetString("Text_RemoveFromFavorites"), ((int)MenuDashboardAction.RemoveFavorite), MenuItemType.Item, "favorite.png", true, false, false),
+				new MenuItemModel(_localization.GetString("Text_SparePartsInfo"), ((int)MenuDashboardAction.SpareParts), MenuItemType.Item, "sparepart.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_AddEditPhoto"), ((int)MenuDashboardAction.AddEditPhoto), MenuItemType.Item, "photo.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_AddLabels"), ((int) MenuDashboardAction.AddLabel), MenuItemType.Item, "labels.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_ReplaceSensor"), ((int) MenuDashboardAction.ReplaceSensor), MenuItemType.Item, "replace_sensor.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_DeleteAsset"), ((int)MenuDashboardAction.Delete), MenuItemType.Item, "delete.png", true, true, false),
+				new MenuItemModel(_localization.GetString("Text_TransferAsset"), ((int)MenuDashboardAction.Transfer), MenuItemType.Item, "transfer.png", true, false, false)
 			};
 
 			// Each call returns a new list, so a caller that changes it does not affect other

@@ -31,27 +31,27 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
 
             // Section header. The id -1 marks it as not tied to any click action.
             result.Add(new MenuItemModel(_localization.GetString("Title_SmartSensor"),
-                                         menuItemId: -1,
-                                         menuItemType: MenuItemType.Header,
+                                         id: -1,
+                                         type: MenuItemType.Header,
                                          isVisible: true));
 
             // No isEnabled or isVisible is given here, so the item's state comes from the
             // MenuItemModel defaults.
             result.Add(new MenuItemModel(_localization.GetString("Text_Disconnect"),
-                                         menuItemId: (int)MenuClickAction.Disconnect,
-                                         menuItemType: MenuItemType.Item,
+                                         id: (int)MenuDashboardAction.Disconnect,
+                                         type: MenuItemType.Item,
                                          icon: "disconnect.png"));
 
             result.Add(new MenuItemModel(_localization.GetString("Text_LoadMeasurement"),
-                menuItemId: (int)MenuClickAction.LoadMeasurement,
-                menuItemType: MenuItemType.Item,
+                id: (int)MenuDashboardAction.LoadMeasurements,
+                type: MenuItemType.Item,
                 icon: "measurement.png",
                 isEnabled: true,
                 isVisible: true));
 
-            // The expander has no menuItemId of its own. Only its sub-items map to click actions.
+            // The expander has no id of its own. Only its sub-items map to click actions.
             result.Add(new MenuItemModel(_localization.GetString("Text_SensorSettings"),
-                                         menuItemType: MenuItemType.Group,
+                                         type: MenuItemType.Group,
                                          icon: "sensor_settings.png",
                                          isEnabled: true,
                                          isVisible: true,
@@ -59,25 +59,25 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
                                          {
                                              new MenuItemModel(
                                                  _localization.GetString("Text_NameplateSettings"),
-                                                 (int) MenuClickAction.NameplateSettings,
+                                                 (int) MenuDashboardAction.NameplateSettings,
                                                  MenuItemType.Item, icon: "nameplate.png",
                                                  isEnabled: true, isVisible: true),
                                                 
                                              new MenuItemModel(
                                                  _localization.GetString("Text_EditInformation"),
-                                                 (int) MenuClickAction.EditAssetInformation,
+                                                 (int) MenuDashboardAction.EditInformation,
                                                  MenuItemType.Item, icon: "informations.png",
                                                  isEnabled: true, isVisible: true),
 
                                              new MenuItemModel(
                                                 _localization.GetString("Text_Regreasing"),
-                                                (int)MenuClickAction.Regreasing,
+                                                (int)MenuDashboardAction.RegreasingAdvice,
                                                 MenuItemType.Item, icon: "regreasing.png",
                                                 isEnabled: true, isVisible: true),
 
                                               new MenuItemModel(
                                                 _localization.GetString("Text_SensorConfig"),
-                                                (int)MenuClickAction.SensorConfig,
+                                                (int)MenuDashboardAction.SetMeasurementInterval,
                                                 MenuItemType.Item,
                                                 icon: "sensor_config.png",
                                                 isEnabled: true,
@@ -85,7 +85,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
 
                                              new MenuItemModel(
                                              _localization.GetString("Text_ActivateSubscription"),
-                                             (int)MenuClickAction.ActivateSubscription,
+                                             (int)MenuDashboardAction.ActivateSubscription,
                                              MenuItemType.Item,
                                              icon: "subscription.png",
                                              isEnabled: true,
@@ -93,36 +93,36 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
 
                                               new MenuItemModel(
                                                   _localization.GetString("Text_TakeResponsibility"),
-                                                  (int)MenuClickAction.TakeResponsible,
+                                                  (int)MenuDashboardAction.TakeResponsibility,
                                                   icon: "responsible_for.png",
-                                                  menuItemType: MenuItemType.Item)
+                                                  type: MenuItemType.Item)
                                                    
                                          }));
 
             // Second section header, also with id -1. Everything added after it belongs to the
             // asset section.
             result.Add(new MenuItemModel(_localization.GetString("Title_Asset"),
-                                        menuItemId: -1,
-                                        menuItemType: MenuItemType.Header,
+                                        id: -1,
+                                        type: MenuItemType.Header,
                                         isVisible: true));
 
             // Add and remove favorites share an icon and both rely on constructor defaults for
             // state. Showing only the one that applies is left outside this builder.
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_AddToFavorites"),
-                (int)MenuClickAction.AddFavorite,
+                (int)MenuDashboardAction.AddFavorite,
                 MenuItemType.Item,
                 icon: "favorite.png"));
 
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_RemoveFromFavorites"),
-                (int)MenuClickAction.RemoveFavorite,
+                (int)MenuDashboardAction.RemoveFavorite,
                 MenuItemType.Item,
                 icon: "favorite.png"));
 
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_SparePartsInfo"),
-                (int)MenuClickAction.OrderSpareParts,
+                (int)MenuDashboardAction.SpareParts,
                 MenuItemType.Item,
                 icon: "sparepart.png",
                 isEnabled: true,
@@ -130,7 +130,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
 
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_AddEditPhoto"),
-                (int)MenuClickAction.AddEditPhoto,
+                (int)MenuDashboardAction.AddEditPhoto,
                 MenuItemType.Item,
                 icon: "photo.png",
                 isEnabled: true,
@@ -138,7 +138,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
 
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_AddLabels"),
-                (int)MenuClickAction.AddMarkersQRCode,
+                (int)MenuDashboardAction.AddLabel,
                 MenuItemType.Item,
                 icon: "labels.png",
                 isEnabled: true,
@@ -146,7 +146,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
 
              result.Add(new MenuItemModel(
                 _localization.GetString("Text_ReplaceSensor"),
-                (int)MenuClickAction.ReplaceSensor,
+                (int)MenuDashboardAction.ReplaceSensor,
                 MenuItemType.Item,
                 icon: "replace_sensor.png",
                 isEnabled: true,
@@ -154,7 +154,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
 
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_DeleteAsset"),
-                (int)MenuClickAction.DeleteAsset,
+                (int)MenuDashboardAction.Delete,
                 MenuItemType.Item,
                 icon: "delete.png",
                 isEnabled: true,
@@ -164,7 +164,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor
             // visible state.
             result.Add(new MenuItemModel(
                 _localization.GetString("Text_TransferAsset"),
-                (int)MenuClickAction.TransferAsset,
+                (int)MenuDashboardAction.Transfer,
                 MenuItemType.Item,
                 icon: "transfer.png"));
 

@@ -45,7 +45,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.EcmDrive.Jobs
         /// Only measurements newer than the given timestamp are requested; no custom flow event is
         /// passed, unlike the other two commands.
         /// </summary>
-        protected async Task<EcmDriveMeasurementsResponse> ReadMeasurementsAsync(uint timestamp) => await ExecuteCommandAsync<EcmDriveDeviceType, IReadMeasurementsListener, uint, EcmDriveMeasurementsResponse>(EcmDriveCommands.ReadMeasurements, listenerInstance:this, parameter: timestamp);
+        protected async Task<EcmDriveMeasurementsResponse> ReadMeasurementsAsync(uint timestamp) => await ExecuteCommandAsync<EcmDriveDeviceType, IReadMeasurementsListener, uint, EcmDriveMeasurementsResponse>(EcmDriveCommands.ReadMeasurements, listener: this, parameter: timestamp);
 
         /// <summary>
         /// Empty listener hooks; subclasses override only the events they need.

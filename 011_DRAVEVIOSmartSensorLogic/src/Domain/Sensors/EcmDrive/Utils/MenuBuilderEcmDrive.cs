@@ -36,7 +36,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.EcmDrive.Utils
             // The settings group carries its actions as child items rather than as top-level
             // entries.
             items.Add(new MenuItemModel(_localization.GetString("Text_SensorSettings"), -1, MenuItemType.Group,
-                "sensor_settings.png", isEnabled: true, isVisible: true, items: new List<MenuItemModel>()
+                "sensor_settings.png", isEnabled: true, isVisible: true, subItems: new List<MenuItemModel>()
                 {
                 new MenuItemModel(_localization.GetString("Text_ActivateSubscription"), 15,
                     MenuItemType.Item,"subscription.png", isEnabled: true, isVisible: true),

@@ -38,7 +38,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs
                         settings.Flags = (byte)(settings.Flags + 1);
                     }
                     else
-                        if (parameter.ResetType == ResetType.Default)
+                        if (parameter.ResetType == ResetType.FactoryReset)
                     {
                         settings.Flags = (byte)(settings.Flags + 2);
                     }
@@ -61,7 +61,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs
         /// </summary>
         public bool IsResetTypeSupported(ResetType resetType)
         {
-            return resetType == ResetType.Default || resetType == ResetType.TrendReset;
+            return resetType == ResetType.FactoryReset || resetType == ResetType.TrendReset;
         }
 
         /// <summary>

@@ -8,7 +8,6 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Helpers;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.Base.Common;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Utils;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Network.Apis;

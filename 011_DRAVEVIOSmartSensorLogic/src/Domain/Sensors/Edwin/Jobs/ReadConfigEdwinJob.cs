@@ -5,7 +5,6 @@ using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.Base.Common;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using ICallback = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig.ICallback;
 using ISdkJob = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig.ISdkJob;

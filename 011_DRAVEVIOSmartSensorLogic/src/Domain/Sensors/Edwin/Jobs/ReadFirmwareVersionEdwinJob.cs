@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.Base.Common;
 using ICallback = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion.ICallback;
 using ISdkJob = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion.ISdkJob;
 using Parameter = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion.Parameter;

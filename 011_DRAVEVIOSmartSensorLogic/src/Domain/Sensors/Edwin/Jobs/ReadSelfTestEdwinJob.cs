@@ -3,7 +3,6 @@ using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Helpers;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.Base.Common;
 using ICallback = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest.ICallback;
 using ISdkJob = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest.ISdkJob;
 using Parameter = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest.Parameter;

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs.Base.Common;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Helpers;
 using ICallback = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData.ICallback;
 using ISdkJob = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData.ISdkJob;

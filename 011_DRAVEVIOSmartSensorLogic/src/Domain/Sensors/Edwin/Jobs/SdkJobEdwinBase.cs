@@ -350,7 +350,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs
                         await ShowMessageAsync(message);
                         break;
                     }
-                case EdwinErrorType.Authentication:
+                case EdwinErrorType.Auth:
                     {
                         // Authentication failure skips the popup and the end event. Only
                         // OnAuthError tells the caller, so the job's OnEnd is not invoked with a

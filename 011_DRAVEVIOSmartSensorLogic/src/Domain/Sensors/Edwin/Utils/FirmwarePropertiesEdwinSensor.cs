@@ -20,7 +20,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Utils
             flags.Add(FirmwareUpdateClearFlag.Time);
             // firmwareDetails and its FirmwareProperties must not be null, because they are used
             // without a check.
-            if (firmwareDetails.FirmwareProperties.FirstOrDefault(p => p.PropertyType == FirmwarePropertyType.DataManagerMessageVersion) != null)
+            if (firmwareDetails.FirmwareProperties.FirstOrDefault(p => p.PropertyType == FirmwarePropertyType.ClearFlashData) != null)
             {
                 flags.Add(FirmwareUpdateClearFlag.FlashData);
             }

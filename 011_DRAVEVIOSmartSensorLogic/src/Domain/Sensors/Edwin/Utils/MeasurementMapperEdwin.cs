@@ -127,7 +127,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Utils
             return new MeasurementDataField()
             {
                 MeasurementTypeCode = key,
-                Value = value.FormatDecimalsNoScientific()
+                Value = StringUtils.FormatDecimalsNoScientific(value)
             };
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
-using DRAVEVIO.Connectivity.SDK.Exceptions;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.PowerSaving;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
-using DRAVEVIO.Connectivity.SDK.Exceptions;
 using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;

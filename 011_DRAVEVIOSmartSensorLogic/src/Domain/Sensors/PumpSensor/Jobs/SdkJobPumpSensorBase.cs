@@ -8,7 +8,6 @@ using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
-using Plugin.Geolocator.Abstractions;
 using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 
@@ -309,7 +308,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs
 
             switch (error.Type)
             {
-                case CommandErrorType.SensorReturnError:
+                case CommandErrorType.Hardware:
                     message = string.Format(Localization.GetString("Text_HardwareError"), error.Code);
                     await ShowMessageAsync(message);
                     break;
@@ -317,14 +316,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs
                     message = string.Format(Localization.GetString("Text_MaintenanceError"), error.Code);
                     await ShowMessageAsync(message);
                     break;
-                case CommandErrorType.AuthenticationFailed:
+                case CommandErrorType.Auth:
                     // An authentication failure goes to the callback instead of a popup, and the
                     // job ends without dispatching the end event; the return skips the general
                     // failure end below.
                     Callback?.OnAuthError();
                     await EndAsync(false, null, true, DispatchEndEvent.Never);
                     return;
-                case CommandErrorType.InvalidInputParameters:
+                case CommandErrorType.Lvdau:
                     // Codes 319 and 321 map to specific texts; any other code falls back to the
                     // generic communication error.
                     if (error.Code == 319)

@@ -40,7 +40,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Jobs
             var syncSpeed = new SmartSensorSpeedSync
                             {
                                 Enable = parameter.Enable,
-                                SensorType = SpeedSyncSensorType.MotorVFD,
+                                SensorType = SpeedSyncSensorType.Pump,
                                 Timestamp = (int)DateUtils.GetUtcEpochSecondsNow() + TwoMinutesDelaySecs,
                                 MotorSensorMAC = parameter.MasterSensorMAC
                             };

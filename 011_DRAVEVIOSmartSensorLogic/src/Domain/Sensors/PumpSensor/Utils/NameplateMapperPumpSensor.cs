@@ -18,14 +18,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.PumpSensor.Utils
         /// </summary>
         private static readonly Dictionary<PumpType, string> PumpTypeMap = new Dictionary<PumpType, string>
         {
-            { PumpType.ChannelPumps, "Channel pump" },
-            { PumpType.VortexPumps, "Vortex pump" }
+            { PumpType.ChannelPump, "Channel pump" },
+            { PumpType.VortexPump, "Vortex pump" }
         };
 
         private static readonly Dictionary<SpeedControlType, string> SpeedControlMap = new Dictionary<SpeedControlType, string>
         {
-            { SpeedControlType.FixedSpeed, "Fixed" },
-            { SpeedControlType.VariableSpeed, "Variable" }
+            { SpeedControlType.Fixed, "Fixed" },
+            { SpeedControlType.Variable, "Variable" }
         };
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
-using DRAVEVIO.Connectivity.SDK.Modbus.Iwis;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
@@ -8,8 +7,6 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.PowerSaving;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils;
-using DRAVEVIO.SmartSensor.Logic.Network.Clients.Params;
-using DRAVEVIO.SmartSensor.Logic.Network.Clients.Responses;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using System.Threading.Tasks;
 

@@ -11,14 +11,10 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Framework.Utils;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using Plugin.Permissions.Abstractions;
 using Xamarin.Forms;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Models;
-using DRAVEVIO.SmartSensor.Logic.Contracts.PopUps;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Services;
 using DRAVEVIO.Connectivity.SDK.Core.Contracts;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
@@ -482,14 +478,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 
             switch (error.Type)
             {
-                case CommandErrorType.HardwareFault:
+                case CommandErrorType.Hardware:
                     // The localized text is a format string whose placeholder receives the device
                     // error code.
                     errorMsg = string.Format(Localization.GetString("Text_HardwareError"), error.Code);
                     await ShowMessageAsync(errorMsg);
 				    break;
 
-                case CommandErrorType.MaintenanceFault:
+                case CommandErrorType.Maintenance:
                     errorMsg = string.Format(Localization.GetString("Text_MaintenanceError"), error.Code);
                     await ShowMessageAsync(errorMsg);
 				    break;
@@ -497,7 +493,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
                 // An authentication failure skips the message popup and the final EndAsync below:
                 // the callback is told through OnAuthError, and the job ends without a message and
                 // with DispatchEndEvent.Never.
-                case CommandErrorType.NotAuthenticated:
+                case CommandErrorType.Auth:
                     // The callback is checked for null here only; OnAidGenerated uses it without a
                     // check.
                     if (Callback != null)
@@ -509,7 +505,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
                     // after the switch.
                     return;
 
-                case CommandErrorType.NotAuthorized:
+                case CommandErrorType.Lvdau:
                     // Code 319 on a NotAuthorized error gets its own motor-off message; any other
                     // code falls back to the generic communication error.
                     if (error.Code == 319)

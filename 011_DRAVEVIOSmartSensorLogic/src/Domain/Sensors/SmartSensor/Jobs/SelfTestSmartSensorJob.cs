@@ -1,5 +1,4 @@
 using DRAVEVIO.Connectivity.SDK.Core.Model;
-using DRAVEVIO.Connectivity.SDK.Modbus.Iwis;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;

@@ -1,5 +1,4 @@
 using DRAVEVIO.Connectivity.SDK.Core.Model;
-using DRAVEVIO.Connectivity.SDK.Modbus.Iwis;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
@@ -66,7 +65,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 					{
 						Enable = parameter.Enable,
 						Timestamp = (int)DateUtils.GetUtcEpochSecondsNow() + TwoMinutesDelaySecs,
-						SensorType = SpeedSyncSensorType.SmartSensor
+						SensorType = SpeedSyncSensorType.Motor
 					};
 
 					var result = await this.SetSyncSpeedAsync(speedSync);

@@ -1,5 +1,4 @@
 using DRAVEVIO.Connectivity.SDK.Core.Model;
-using DRAVEVIO.Connectivity.SDK.Modbus.Iwis;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
@@ -57,7 +56,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
 						// A null or empty report list counts as no damage.
 						this._result.Status = damageReport.DamageReport?.Any() ?? false
 							? ResultStatus.DamageDetected
-							: ResultStatus.NoDamageDetected;
+							: ResultStatus.NoDamage;
 
 						// A feature is built only when damage is found.
 						if (this._result.Status == ResultStatus.DamageDetected)

@@ -1,14 +1,10 @@
 using System;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
-using DRAVEVIO.Connectivity.SDK.Packing.Chunk;
 using Newtonsoft.Json;
-using DRAVEVIO.Connectivity.SDK.Modbus.Iwis;
 using System.Threading.Tasks;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteCalibratedData;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Network.Clients.Responses;
-using DRAVEVIO.SmartSensor.Logic.Network.Clients.Params;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;

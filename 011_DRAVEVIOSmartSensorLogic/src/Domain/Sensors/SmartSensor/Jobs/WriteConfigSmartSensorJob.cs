@@ -1,10 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using DRAVEVIO.Connectivity.SDK.Device.Enum;
 using DRAVEVIO.Connectivity.SDK.Sensors;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
-using static DRAVEVIO.Connectivity.SDK.Core.Helper.AtrScriptFunctions;
-using static DRAVEVIO.Connectivity.SDK.Core.Helper.IpScriptFunctions;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteConfig;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;

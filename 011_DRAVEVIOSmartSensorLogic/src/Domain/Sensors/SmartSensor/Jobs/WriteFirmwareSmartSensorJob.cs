@@ -1,16 +1,10 @@
 using System;
 using System.Threading.Tasks;
-using DRAVEVIO.Connectivity.SDK.Device.Enum;
 using DRAVEVIO.Connectivity.SDK.Sensors;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
-using static DRAVEVIO.Connectivity.SDK.Core.Helper.AtrScriptFunctions;
-using static DRAVEVIO.Connectivity.SDK.Core.Helper.IpScriptFunctions;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.Connectivity.SDK.Scripting.Defined;
-using DRAVEVIO.Connectivity.SDK.Scripting;
-using DRAVEVIO.Connectivity.SDK.Core.Helper;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs

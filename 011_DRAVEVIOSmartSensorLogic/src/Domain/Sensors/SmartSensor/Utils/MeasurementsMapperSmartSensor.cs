@@ -68,6 +68,30 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils
             return measurementData;
         }
 
+        /// <summary>
+        /// Maps a trend read on demand into a measurement that holds only that trend.
+        /// </summary>
+        public MeasurementData MapOnDemand(AssetExtendedResponse asset, SmartSensorTrend trend)
+        {
+            return new MeasurementData
+            {
+                AssetID = asset.AssetID,
+                AssetUniqueID = asset.UniqueID,
+                MeasurementTakenOn = DateUtils.ToEpochDateTimeFrom(trend.TimestampSeconds),
+                UniqueID = DbUtils.GenerateUid(asset.UniqueID, trend.TimestampSeconds),
+                ApplicationVersion = _deviceParameters.GetAppVersionName(),
+                TrendData = new List<MeasurementTrendData>
+                {
+                    new MeasurementTrendData
+                    {
+                        UniqueID = DbUtils.GenerateUid(asset.UniqueID, trend.TimestampSeconds),
+                        MeasurementCreatedOn = DateUtils.ToEpochDateTimeFrom(trend.TimestampSeconds),
+                        TrendValues = MapTrend(trend)
+                    }
+                }
+            };
+        }
+
         #endregion
 
         private IList<MeasurementTrendData> BuildTrendList(AssetExtendedResponse asset, IEnumerable<SmartSensorTrend> trends , string assetUniqueId)
@@ -79,13 +103,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils
             {
                 // The asset's trend sampling period is used only when a predecessor has timestamp
                 // 0.
-                var newTrendSamplingTime = asset.GetTrendDataSamplingInSeconds();
+                var newTrendSamplingTime = AssetUtils.GetTrendDataSamplingInSeconds(asset);
                 var smartTrends = new List<SmartSensorTrend>(trends);
                 // A placeholder trend holding the last stored measurement time is put first, so
                 // the first real trend has a predecessor to measure its start/stop span from. The
                 // loop starts at 1, so the placeholder never becomes a record. The list is copied
                 // first, so the caller's sequence is left unchanged.
-                smartTrends.Insert(0,new SmartSensorTrend { TimestampSeconds = (long)asset.GetLastMeasurementTimestamp() });
+                smartTrends.Insert(0,new SmartSensorTrend { TimestampSeconds = (long)AssetUtils.GetLastMeasurementTimestamp(asset) });
                 for (int i = 1; i < smartTrends.Count;i++)
                 {
                     var currentTrend = smartTrends[i];

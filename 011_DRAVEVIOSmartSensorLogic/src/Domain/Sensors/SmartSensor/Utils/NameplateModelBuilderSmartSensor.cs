@@ -8,13 +8,7 @@ using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils;
-using DRAVEVIO.SmartSensor.Logic.LocalDatabase;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
-using DRAVEVIO.SmartSensor.Logic.DataModels.Models.Alerts;
-using DRAVEVIO.SmartSensor.Logic.Domain.UiContext;
-using DRAVEVIO.SmartSensor.Logic.DataModels.Enum;
-using DRAVEVIO.SmartSensor.Logic.Domain.DataGathering;
-using DRAVEVIO.SmartSensor.Logic.DataModels.Models.MeasurementPointData;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils
 {

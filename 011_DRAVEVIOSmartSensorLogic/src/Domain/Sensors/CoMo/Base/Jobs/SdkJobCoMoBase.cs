@@ -106,7 +106,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Base.Jobs
         public virtual async void OnError(CoMoError error)
         {
             string message = "";
-            if (error.Type == CoMoErrorType.HardwareError)
+            if (error.Type == CoMoErrorType.ResponseError)
             {
                 // Shows both the numeric code and the enum name, for example "3 (Timeout)" if the
                 // code's value were 3 with that name.

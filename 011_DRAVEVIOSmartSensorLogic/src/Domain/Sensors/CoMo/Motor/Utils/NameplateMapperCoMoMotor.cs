@@ -14,8 +14,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Utils
         /// </summary>
         private static readonly Dictionary<MotorType, string> MotorTypeMap = new Dictionary<MotorType, string>
         {
-            { MotorType.SYNCHRONOUS, "Synchronous" },
-            { MotorType.INDUCTION, "Induction" }
+            { MotorType.Synchronous, "Synchronous" },
+            { MotorType.Induction, "Induction" }
         };
 
         /// <summary>
@@ -35,8 +35,6 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Utils
             // values are lost on write.
             var nameplate = new NameplateData
             {
-                NameplateProperties =
-                {
                     // motor config
                     NameplateMapperHelpers.CreateProperty("Nameplate_Voltage", config?.Voltage),
                     NameplateMapperHelpers.CreateProperty("Nameplate_Current", config?.Current),
@@ -49,9 +47,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Utils
                     NameplateMapperHelpers.CreateProperty("ShaftRotationType", sensorNameplate.MotorType, MotorTypeMap),
                     NameplateMapperHelpers.CreateProperty("Nameplate_DSBearing", sensorNameplate.DsBearing),
                     NameplateMapperHelpers.CreateProperty("Nameplate_NDSBearing", sensorNameplate.NdsBearing),
-                },
-                SensorData = sensorNameplate,
             };
+            nameplate.SensorData = sensorNameplate;
 
             return nameplate;
         }

@@ -9,7 +9,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Utils
     public class NameplateValidatorCoMoMotor : NameplateValidatorSmartSensor
     {
         public NameplateValidatorCoMoMotor()
-            : base(SensorType.CoMoMotor)
+            : base(SensorType.CoMoSensor)
         {
         }
     }

@@ -37,14 +37,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Pump.Jobs
             return await ExecuteCommandAsync<CoMoPumpDeviceType, IReadMeasurementsListener, CoMoMeasurementsRequest, CoMoPumpMeasurementsResponse>(
                 CoMoPumpCommands.ReadMeasurements,
                 listener: this,
-                param: request);
+                parameter: request);
         }
 
         protected async Task<CoMoPumpNameplate> ReadNameplateAsync() 
         {
             return await ExecuteCommandAsync<CoMoPumpDeviceType, IReadNameplateListener, object, CoMoPumpNameplate>(
                 command: CoMoPumpCommands.ReadNameplate,
-                flowEvent: ReadingNamplateEvent.Default,
+                eventType: ReadingNamplateEvent,
                 listener: this);
         }
 
@@ -55,9 +55,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Pump.Jobs
         {
             return await ExecuteCommandAsync<CoMoPumpDeviceType, IWriteNameplateListener, CoMoPumpNameplate, bool>(
                 command: CoMoPumpCommands.WriteNameplate,
-                flowEvent: WriteNameplateEvent.Default,
+                eventType: WriteNameplateEvent,
                 listener: this,
-                param: nameplate);
+                parameter: nameplate);
         }
 
         #region ICoMoPumpListener
