@@ -46,7 +46,7 @@ namespace DRAVEVIO.Connectivity.SDK.Mobile
         {
             // Unwrapping returns the plugin device held by the wrapper, so disconnect acts on the
             // same plugin instance.
-            cfg.CreateMap<Bluetooth.BleDevice, Plugin.BLE.Abstractions.Contracts.IDevice>().ConstructUsing(p => p.PluginDevice);
+            cfg.CreateMap<Bluetooth.BleDevice, Plugin.BLE.Abstractions.Contracts.IDevice>().ConvertUsing(p => p.PluginDevice);
             // Wrapping always makes a new wrapper, so two wrappers of one device are distinct
             // objects.
             cfg.CreateMap<Plugin.BLE.Abstractions.Contracts.IDevice, Core.Bluetooth.Contracts.IBleDevice>().ConstructUsing(p => new Bluetooth.BleDevice(p));

@@ -55,7 +55,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             return new LocalizationManager();
         }
 
-        private class MemoryStorage : Dictionary<string, object>, ILocalStorage
+        internal class MemoryStorage : Dictionary<string, object>, ILocalStorage
         {
             public T GetData<T>(string key) => TryGetValue(key, out var value) ? (T)value : default(T);
             public void PutData<T>(string key, T data) => this[key] = data;
