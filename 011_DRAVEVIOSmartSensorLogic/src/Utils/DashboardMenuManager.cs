@@ -173,7 +173,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                 this.SetVisibility(MenuDashboardAction.ActivateSubscription, showSubscriptionMenu, menuItems);
 
                 //Only for CoMo
-                if (this._asset.AssetType == AssetTypeId.CoMo)
+                if (this._asset.SensorType == SensorType.CoMoSensor)
                 {
                     // The password entry is evaluated only for CoMo assets. For other types it
                     // keeps the builder's state.
@@ -183,7 +183,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
 
                 var packageRepository = new PackageDropRepository();
                 // Because of the short circuit, the repository is queried only for managed users.
-                var canReadFromSNS = _sessionStore.AuthSession.IsManagedUser && await packageRepository.IsAppConfigurationEnabled(AppConfigKey.SparePartBackend);
+                var canReadFromSNS = _sessionStore.AuthSession.IsManagedUser && await packageRepository.IsAppConfigurationEnabled(AppConfigKey.EnableQuerySparePartInformation);
                 SetVisibility(MenuDashboardAction.SpareParts, canReadFromSNS, menuItems);
 
                 var calibrateSpeedDirection = await SensorFeatureUtils.HasFeatureAsync(this._asset.SensorType, this._asset.FirmwareVersion, "SpeedDirectionCalibration");

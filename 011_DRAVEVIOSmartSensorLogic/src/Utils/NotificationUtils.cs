@@ -91,13 +91,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
 
          switch (notificationData.Type)
          {
-            case NotificationType.UserDeactivated:
+            case NotificationType.UserOrganizationChange:
                // Clearing the session here signs out the deactivated user on this device.
                _sessionStore.Value.AuthSession = null;
                break;
-            case NotificationType.Alert:
-            case NotificationType.Notify:
-            case NotificationType.AssetSubscriptionRevoked:
+            case NotificationType.LoadMeasurementsAlert:
+            case NotificationType.LoadMeasurementsAlarm:
+            case NotificationType.LoadMeasurementsReminder:
                //Check the asset is available or not, if yes, navigate to the asset dashboard
                var asset = await new AssetRepository().GetAssetById(notificationData.AssetId);
                // An asset missing from the local repository means no navigation happens for the

@@ -43,7 +43,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             // A code of the wrong length is rejected before any network call, and in that branch
             // the progress indicator shown above is not hidden here.
             if (input.ActivationCode.Length != InputConstraintConstants.ActivationCodeLength)
-                await _popup.ShowMessageAsync(_localization.GetString("Error_ActivationCodeLength"), isError: true);
+                await _popup.ShowMessageAsync(_localization.GetString("Error_ActivationCodeLength"));
 
             else
             {
@@ -64,7 +64,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                    })
                     .OnFailure((ApiError apierror)=>
                     {
-                        _popup.ShowMessageAsync(apierror.Message,isError:true);
+                        _popup.ShowMessageAsync(apierror.Message);
                     }
                     ));
 

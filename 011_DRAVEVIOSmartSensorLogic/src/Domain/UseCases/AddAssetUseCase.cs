@@ -125,7 +125,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         /// </summary>
         private void AddAffectedSensorFeaturesByAddAsset(AddAssetParameters request)
         {
-            SensorFeatureRequest affectedSensorFeature = _sensorUtils?.GetAffectedSensorFeaturesByEditAsset(request.AddAssetRequest);
+            SensorFeatureRequest affectedSensorFeature = _sensorUtils?.GetAffectedSensorFeaturesByEditAsset(_asset, null);
             if (affectedSensorFeature != null)
             {
                 if (request.FeatureRequests == null)

@@ -53,7 +53,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             // Subtypes are loaded once per instance and reused; an empty result is fetched again
             // on the next run.
             if (_subtypes == null || _subtypes?.Count() < 1)
-                _subtypes =await _packageDropRepo.GetEventSubTypes(_parameter.Asset.AssetType, EventLogType.Custom);
+                _subtypes =await _packageDropRepo.GetEventSubTypes(_parameter.Asset.AssetType, EventLogType.Maintenance);
 
             await _popup.ShowAddEventPopupAsync(_subtypes, async(DialogResult result, string eventLogDescription, int eventLogSubTypeId) =>
             {
@@ -75,7 +75,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             {
                 EventLogId = id,
                 AssetID = _parameter.Asset.AssetID,
-                EventTypeID = EventLogType.Custom,
+                EventTypeID = EventLogType.Maintenance,
                 EventDescription = eventLogDescription,
                 EventLogSubtypeID = eventLogSubTypeID,
                 EventLogSubtypeName = GetEventLogSubTypeNameById(eventLogSubTypeID),

@@ -39,8 +39,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             // A null label list passes this check and is allowed to open the popup.
             if (input.Labels?.Count >= 3)
             {
-                await _popup.ShowMessageAsync(_localization.GetString("Error_AddLabel_MoreThan3"),
-                    isError: true);
+                await _popup.ShowMessageAsync(_localization.GetString("Error_AddLabel_MoreThan3"));
             }
             else
             {
@@ -52,8 +51,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                         // so no label is added when the list is null.
                         if (input.Labels?.Contains(label,StringComparer.OrdinalIgnoreCase) != false)
                         {
-                            await _popup.ShowMessageAsync(_localization.GetString("Error_AddLabel_AlreadyDefined"),
-                                isError: true);
+                            await _popup.ShowMessageAsync(_localization.GetString("Error_AddLabel_AlreadyDefined"));
                         }
                         else
                         {
@@ -82,8 +80,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             }).OnFailure(async(ApiError apiError)=>
             {
                 await _popup.HideProgressAsync();
-                await _popup.ShowMessageAsync(apiError.ErrorCode == ApiErrorCode.AddLabelAssetLabelCountExceeded ? apiError.Message : _localization.GetString("Error_AddLabel"),
-                   isError: true);
+                await _popup.ShowMessageAsync(apiError.ErrorCode == ApiErrorCode.AddLabelAssetLabelCountExceeded ? apiError.Message : _localization.GetString("Error_AddLabel"));
             }));
         }
     }

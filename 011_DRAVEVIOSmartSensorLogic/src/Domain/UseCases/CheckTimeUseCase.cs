@@ -51,8 +51,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                                                   // The dialog is kept so Stop can close it.
                                                   _dialogPopup = await _popup.ShowMessageAsync(_localization.GetString("Title_Attention"),
                                                                     _localization.GetString("Message_TimeNZoneMissmatch"),
-                                                                    buttonPositiveText: _localization.GetString("Button_ChangeTime"),
-                                                                    action:
+                                                                    confirmText: _localization.GetString("Button_ChangeTime"),
+                                                                    closedCallback:
                                                                     (DialogResult result) =>
                                                                     {
                                                                         if (result == DialogResult.Ok)

@@ -1,5 +1,4 @@
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Factories;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
@@ -7,7 +6,6 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
-using DRAVEVIO.SmartSensor.Logic.LocalDb.Utilities;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Network.Apis;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
@@ -145,8 +143,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             await _popup.HideProgressAsync();
             await _popup.ShowMessageAndAutoHideAsync(
                 title: null, 
-                content: _localization.GetString("Text_DeleteAssetSuccess"),
-                onDialogClosed: async result =>
+                message: _localization.GetString("Text_DeleteAssetSuccess"),
+                closedCallback: async result =>
                 {
                     await _navigation.GoBackAsync();
                 }
@@ -173,31 +171,31 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         {
             return new List<MenuItemModel>
             {
-                new MenuItemModel(GetLocalizedReason(DeletetionReason.Sold), (int)DeletetionReason.Sold),
-                new MenuItemModel(GetLocalizedReason(DeletetionReason.Defected), (int)DeletetionReason.Defected),
-                new MenuItemModel(GetLocalizedReason(DeletetionReason.Damaged), (int)DeletetionReason.Damaged),
-                new MenuItemModel(GetLocalizedReason(DeletetionReason.NeverUsed), (int)DeletetionReason.NeverUsed),
-                new MenuItemModel(GetLocalizedReason(DeletetionReason.Replaced), (int)DeletetionReason.Replaced)
+                new MenuItemModel(GetLocalizedReason(DeletetionReason.AssetUpgrade), (int)DeletetionReason.AssetUpgrade),
+                new MenuItemModel(GetLocalizedReason(DeletetionReason.SensorChange), (int)DeletetionReason.SensorChange),
+                new MenuItemModel(GetLocalizedReason(DeletetionReason.BrokenAsset), (int)DeletetionReason.BrokenAsset),
+                new MenuItemModel(GetLocalizedReason(DeletetionReason.Other), (int)DeletetionReason.Other),
+                new MenuItemModel(GetLocalizedReason(DeletetionReason.Maintenance), (int)DeletetionReason.Maintenance)
             };
         }
 
         private string GetLocalizedReason(DeletetionReason reasonType)
         {
-            // The resource key is built from the enum name, e.g. Sold gives "DeleteReason_Sold",
+            // The resource key is built from the enum name, e.g. Other gives "DeleteReason_Other",
             // so renaming an enum member needs a matching resource.
             var resourceName = "DeleteReason_" + reasonType.ToString();
             var reasonName = _localization.GetString(resourceName);
 
             switch (reasonType)
             {
-                case DeletetionReason.Sold:
+                case DeletetionReason.AssetUpgrade:
+                case DeletetionReason.Maintenance:
                 // These texts take the asset type as format argument {0}; this reads _parameter,
                 // so it must be set before CreateDeleteReasons runs.
-                case DeletetionReason.Damaged: return string.Format(reasonName, _parameter.Asset.AssetType.ToString());
+                case DeletetionReason.BrokenAsset: return string.Format(reasonName, _parameter.Asset.AssetType.ToString());
 
-                case DeletetionReason.NeverUsed:
-                case DeletetionReason.Defected:
-                case DeletetionReason.Replaced: return reasonName;
+                case DeletetionReason.Other:
+                case DeletetionReason.SensorChange: return reasonName;
 
                 // Unlisted reasons get an empty label.
                 default: return "";

@@ -1,4 +1,5 @@
 using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.Network.Apis;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;

@@ -330,11 +330,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
         private static class Errors
         {
-            public const int OrganizationDoesNotExist = 406;
-            public const int OrganizationAlreadyExist = 409;
-            public const int AdminCannotJoinPrivate = 409;
-            public const int OrganizationNotPrivate = 412;
-            public const int InvalidEmailAddress = 412;
+            public const ApiErrorCode OrganizationDoesNotExist = ApiErrorCode.NotAcceptable;
+            public const ApiErrorCode OrganizationAlreadyExist = ApiErrorCode.SensorNotFound;
+            public const ApiErrorCode AdminCannotJoinPrivate = ApiErrorCode.SensorNotFound;
+            public const ApiErrorCode OrganizationNotPrivate = ApiErrorCode.PreconditionFailed;
+            public const ApiErrorCode InvalidEmailAddress = ApiErrorCode.PreconditionFailed;
         }
     }
 }

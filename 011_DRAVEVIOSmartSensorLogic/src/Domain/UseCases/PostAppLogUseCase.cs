@@ -34,7 +34,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 OsVersion = DeviceParameterUtils.GetOsVersion(),
                 AppVersion = DeviceParameterUtils.GetAppVersion(),
                 DeviceUID = DeviceParameterUtils.GetDeviceUid(),
-                AppBuildType = BuildConfigurationType.Release.ToString(),
+                AppBuildType = BuildConfigurationType.Production.ToString(),
                 FeedbackMessage = parameters.FeedbackMessage,
                 LogLevel = parameters.LogLevel,
                 LogType = LogType.App,

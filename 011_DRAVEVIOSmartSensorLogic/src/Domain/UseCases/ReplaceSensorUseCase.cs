@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;

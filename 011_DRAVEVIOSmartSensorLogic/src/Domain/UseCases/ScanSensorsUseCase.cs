@@ -78,7 +78,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             // operation fail.
             if(!isScanned)
             {
-                _callback?.OnScanError(new ScanError(ScanErrorType.AdapterDisabled));
+                _callback?.OnScanError(new ScanError(ScanErrorType.ConnectionIsNotEnabled));
             }
         }
 

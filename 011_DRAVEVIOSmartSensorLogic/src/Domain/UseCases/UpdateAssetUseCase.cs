@@ -84,7 +84,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         {
             var assetIds = new List<int>() { _selectedAsset.AssetID };
 
-            return await _apiInvoker.InvokeAsync(EventLogApi.GetEventLogsByAssetId(EventLogType.Unread, assetIds)
+            return await _apiInvoker.InvokeAsync(EventLogApi.GetEventLogsByAssetId(EventLogType.All, assetIds)
                 .OnSuccesAsync(async (response) =>
                 {
                     await _eventRepository.PutAsync(response);

@@ -71,7 +71,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Event
         private async Task RequestSupportAsync()
         {
             await _apiInvoker.InvokeAsync(EventLogApi.RequestSupportAsync(_parameters.EventLogComment)
-                                                    .OnSuccesAsync<bool>(async _ => {
+                                                    .OnSuccesAsync(async _ => {
                                                         await FinishWithSuccessAsync();
                                                         ShowSuccess();
                                                     })

@@ -127,7 +127,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 			var sensorType = (int) Parameters.SensorInfo.SensorTypeKey.SensorType;
 			await ApiInvoker.InvokeAsync(SensorApi
 				.PostSensorPassKey(sensorId, sensorType, passkey)
-				.OnSuccesAsync<bool>(async response =>
+				.OnSuccesAsync(async response =>
 				{
 					await SavePasskeyChangeAsync(sensorId, sensorType, passkey);
 					success = true;
@@ -146,7 +146,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 			var sensorType = (int) Parameters.SensorInfo.SensorTypeKey.SensorType;
 			await ApiInvoker.InvokeAsync(SensorApi
 				.RestoreSensorPassKey(sensorId, sensorType, passkey)
-				.OnSuccesAsync<bool>(async response =>
+				.OnSuccesAsync(async response =>
 				{
 					await SavePasskeyChangeAsync(sensorId, sensorType, passkey);
 					success = true;
@@ -180,7 +180,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 				}
 				await ApiInvoker.InvokeAsync(SensorApi
 					.PostSensorAID(sensorId, sensorType, passkey)
-					.OnSucces<bool>(resp =>
+					.OnSucces(resp =>
 					{
 						Parameters.SensorInfo.AuthenticationID = passkey;
 					})

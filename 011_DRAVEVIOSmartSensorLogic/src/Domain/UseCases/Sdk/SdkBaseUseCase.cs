@@ -130,7 +130,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 
             // The asset is saved locally only after the server accepts the AID.
             await ApiInvoker.InvokeAsync(SensorApi.PostSensorAID(deviceId, (int)sensorType, aid)
-                .OnSuccesAsync<bool>(async response =>
+                .OnSuccesAsync(async response =>
                 {
                     if (Parameters.Asset != null)
                     {

@@ -41,7 +41,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
         protected override async Task ExecuteUseCaseAsync()
         {
             // A known asset type skips the picker and runs the job directly.
-            if (Parameters.AssetType == AssetTypeId.Unknow)
+            if (Parameters.AssetType == AssetTypeId.Unknown)
             {
                 var supportedConfigProfiles = await GetSupportedConfigProfilesAsync();
 
