@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
@@ -41,7 +42,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks.Base
             // Stays None if the invoker completes without calling either handler.
             SyncResult result = SyncResult.None;
             _syncJobCallback?.OnSyncJobStart(_changeLog, jobName);
-            await _apiInvoker.InvokeAsync(apiCall.OnSucces((T response) =>
+            // Sent as a queued call, which is sent as it is: a replayed change is not logged
+            // again, and one whose call is always logged (isolated) reaches the server.
+            await _apiInvoker.InvokeQueueAsync(new Queue<IApiCall>(new IApiCall[] { apiCall.OnSucces((T response) =>
             {
                 _syncJobCallback?.OnSyncJobSuccess(_changeLog, jobName);
                 result = SyncResult.Success;
@@ -67,7 +70,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks.Base
                 }
                 _syncJobCallback?.OnSyncJobFail(_changeLog, jobName, apiError);
                 result = SyncResult.Fail;
-            }));
+            }) }));
             return result;
         }
     }
