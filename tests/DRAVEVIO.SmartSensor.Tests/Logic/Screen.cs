@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using DRAVEVIO.SmartSensor.Logic.Contracts;
+using Xunit;
+
+namespace DRAVEVIO.SmartSensor.Tests.Logic
+{
+    /// <summary>
+    /// A screen that only the test looks at, for the popup manager, the navigation and the use
+    /// cases' callbacks: each call is noted with its texts, and a popup's closing callback gets at
+    /// once the answer the test chose, as the user would give it.
+    /// </summary>
+    public class Screen : DispatchProxy
+    {
+        public object[] Answer { get; set; } = { DialogResult.Ok };
+
+        public ConcurrentQueue<string> Calls { get; } = new ConcurrentQueue<string>();
+
+        public static T Of<T>(out Screen screen)
+        {
+            var proxy = DispatchProxy.Create<T, Screen>();
+            screen = proxy as Screen;
+            return proxy;
+        }
+
+        /// <summary>
+        /// Waits for a call that starts with the given text, e.g. "ShowMessageAsync Text_Ok".
+        /// </summary>
+        public async Task Until(string call)
+        {
+            for (var waited = 0; !Calls.Any(c => c.StartsWith(call, StringComparison.Ordinal)); waited += 50)
+            {
+                Assert.True(waited < 30000, $"No {call} in: {string.Join("; ", Calls)}");
+                await Task.Delay(50);
+            }
+        }
+
+        protected override object Invoke(MethodInfo method, object[] args)
+        {
+            Calls.Enqueue(string.Join(" ", args.OfType<string>().Prepend(method.Name)));
+            var closed = args.OfType<Delegate>().LastOrDefault();
+            closed?.DynamicInvoke(Answer.Take(closed.GetType().GetMethod("Invoke").GetParameters().Length).ToArray());
+
+            var type = method.ReturnType;
+            if (type == typeof(Task))
+            {
+                return Task.CompletedTask;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Task<>))
+            {
+                return typeof(Task).GetMethod(nameof(Task.FromResult)).MakeGenericMethod(type.GetGenericArguments()).Invoke(null, new object[] { null });
+            }
+            return type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
+        }
+    }
+}

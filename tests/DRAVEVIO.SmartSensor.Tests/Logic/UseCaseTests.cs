@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Configurations;
+using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
+using DRAVEVIO.SmartSensor.Logic.LocalDb.Models;
+using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
+using DRAVEVIO.SmartSensor.Logic.Model;
+using DRAVEVIO.SmartSensor.Logic.Network.Apis;
+using DRAVEVIO.SmartSensor.Logic.Sync;
+using DRAVEVIO.SmartSensor.Tests.LocalDb;
+using DRAVEVIO.SmartSensor.Tests.Network;
+using DRAVEVIO.SmartSensor.Tests.Sdk;
+using Xamarin.Forms;
+using Xunit;
+
+namespace DRAVEVIO.SmartSensor.Tests.Logic
+{
+    /// <summary>
+    /// The use cases as the pages run them, against the stand-in cloud server (and for the
+    /// measurements, the simulated sensor). They share the server's invoker and session store:
+    /// the app has one invoker, and its one HTTP client takes the token from the store of the
+    /// invoker made before it.
+    /// </summary>
+    [Collection("Cloud")]
+    public class UseCaseTests
+    {
+        private readonly CloudFixture _cloud;
+        private readonly ILocalization _localization = DependencyService.Get<ILocalization>();
+        private readonly ILocalStorage _storage = new LocalizationTests.MemoryStorage();
+
+        public UseCaseTests(CloudFixture cloud)
+        {
+            TestLogic.Init();
+            _cloud = cloud;
+            _cloud.Connectivity.IsOnline = true;
+        }
+
+        [Fact]
+        public async Task Login_StoresTheSessionAndTheConfigurationData()
+        {
+            _cloud.Session.AuthSession = null;
+
+            await SignInAsync();
+
+            Assert.Equal(CloudFixture.UserName, _cloud.Session.EmailAddress);
+            Assert.Equal(CloudFixture.DeviceUid, _cloud.Session.DeviceUid);
+            Assert.Equal("1", _storage.GetData<string>("DeviceRegisteredVersion"));
+            Assert.NotEmpty(TestDatabase.Rows<PackageDropAssetTypeDb>());
+            Assert.NotEmpty(TestDatabase.Rows<FirmwareDetailsDb>());
+            Assert.NotEmpty(TestDatabase.Rows<MeasurementUnitGroupDb>());
+            Assert.NotEmpty(TestDatabase.Rows<UserOrganizationDb>());
+            Assert.Single(TestDatabase.Rows<UserProfileDb>());
+        }
+
+        [Fact]
+        public async Task AddedLabelAndEvent_ReachTheServer()
+        {
+            await SignInAsync();
+            var asset = await ServerAssetAsync("asset-cooling-motor");
+            var popup = Screen.Of<IPopupManager>(out var screen);
+
+            screen.Answer = new object[] { DialogResult.Ok, "needs greasing" };
+            await new AddLabelUseCase(_cloud.Invoker, popup, _localization).ExecuteAsync(asset);
+            await screen.Until("HideProgressAsync");
+            screen.Answer = new object[] { DialogResult.Ok, "Bearings greased again", 1 };
+            await new AddEventUseCase(_cloud.Invoker, popup, _localization).ExecuteAsync(new AddEventUseCase.Parameter { Asset = asset });
+            await screen.Until("ShowMessageAndAutoHideAsync Text_AddEventSuccess");
+
+            Assert.Contains(_cloud.State.Assets.Single(a => a.AssetID == 1).Labels, l => l.labelValue == "needs greasing");
+            Assert.Contains("needs greasing", (await new AssetRepository().GetAssetById(1)).Labels);
+            var added = _cloud.State.EventLogs.Single(e => e.eventDescription == "Bearings greased again");
+            Assert.Equal((1, 8, 1), (added.assetID, (int)added.eventTypeID, added.eventLogSubtypeID));
+        }
+
+        [Fact]
+        public async Task AddedAsset_IsTransferredAndDeletedWithItsReason()
+        {
+            await SignInAsync();
+            var callback = Screen.Of<AddAssetUseCase.ICallback>(out var added);
+            var asset = new AssetExtendedResponse
+            {
+                UniqueID = Guid.NewGuid().ToString(), AssetName = "Mixer motor", PlantID = 1, PlantUniqueID = "plant-riverside", OrganizationID = 1,
+                DeviceID = "S5678-EFGH", SensorType = SensorType.SmartSensor, AssetType = AssetTypeId.Motor, ConfigurationProfileID = 1, FirmwareVersion = "4.1.0",
+                Sensor = new SensorDetailsResponse { SensorIdentifier = "S5678-EFGH", Features = new List<SensorFeatureValueRequest>() }
+            };
+
+            await new AddAssetUseCase(_cloud.Invoker, _cloud.Session, _localization).ExecuteAsync(new AddAssetParameters { AddAssetRequest = asset }, callback);
+            await added.Until("OnAddAssetSuccess");
+            asset = await new AssetRepository().FindAsync(a => a.UniqueID == asset.UniqueID);
+            var transferred = Screen.Of<TransferAssetUseCase.ICallback>(out var transfer);
+            await new TransferAssetUseCase(_cloud.Invoker, _cloud.Session).ExecuteAsync(new TransferAssetUseCase.Parameter { Asset = asset, TransferToGroupId = 2 }, transferred);
+            Assert.Equal(2, (await new AssetRepository().GetAssetById(asset.AssetID)).AssetGroupID);
+            var popup = Screen.Of<IPopupManager>(out var screen);
+            screen.Answer = new object[] { DialogResult.Ok, "Line closed", (int)DeletetionReason.Other, false };
+            await new DeleteAssetUseCase(_cloud.Invoker, Screen.Of<INavigationManager>(out var navigation), popup, _localization).ExecuteAsync(new DeleteAssetUseCase.Parameter { Asset = asset });
+            await navigation.Until("GoBackAsync");
+
+            Assert.Equal(new[] { "OnTransferSucces" }, transfer.Calls);
+            var deleted = _cloud.State.DeletedAssets.Single(d => d.Asset.UniqueID == asset.UniqueID);
+            Assert.Equal((2, "Line closed", (int)DeletetionReason.Other), (deleted.Asset.AssetGroupID, deleted.Reason.comment, deleted.Reason.reasonID));
+            Assert.Null(await new AssetRepository().GetAssetById(asset.AssetID));
+        }
+
+        [Fact]
+        public async Task UnknownOrganization_IsReportedAsNotFound()
+        {
+            await SignInAsync();
+            var popup = Screen.Of<IPopupManager>(out var screen);
+
+            await new JoinOrganizationUseCase(_cloud.Invoker, Screen.Of<INavigationManager>(out _), popup, _localization, _cloud.Session)
+                .ExecuteAsync(new JoinOrganizationUseCase.Parameter { JoinType = JoinOrganizationType.JoinViaName, RequestString = "No Such Works", IsFromWizard = true });
+
+            await screen.Until("ShowMessageAsync Error_OrganizationNotFound");
+        }
+
+        [Fact]
+        public async Task SensorMeasurements_AreUploaded()
+        {
+            await SignInAsync();
+            var asset = await ServerAssetAsync("asset-cooling-motor");
+            asset.AuthenticationPassKey = "0";
+            await TestSdk.DiscoverAsync(SmartSensorDeviceType.Instance, "S1234-ABCD");
+            var callback = Screen.Of<LoadMeasurementsUseCase.ICallback>(out var loaded);
+
+            await new LoadMeasurementsUseCase(_cloud.Invoker, _localization, Screen.Of<IPopupManager>(out var screen))
+                .ExecuteAsync(new LoadMeasurementsUseCase.Parameter { Asset = asset, ShowErrorMessages = false }, callback);
+            await loaded.Until("OnMeasurementsSuccess");
+
+            await screen.Until("ShowMessageAsync Text_MeasurementsAdded");
+            Assert.True(_cloud.State.Assets.Single(a => a.AssetID == 1).LastMeasurementOn > DateTime.UtcNow.AddHours(-2));
+            Assert.Contains(_cloud.State.Measurements, m => m.AssetID == 1 && m.MeasurementTypeCode == "LineFrequency" && m.Created > DateTime.UtcNow.AddHours(-2));
+        }
+
+        [Fact]
+        public async Task ChangesMadeOffline_AreReplayedOnline()
+        {
+            await SignInAsync();
+            var engine = new SyncEngine(_cloud.Invoker, _cloud.Session, _cloud.Connectivity, DependencyService.Get<ILogger>(), _localization);
+            await engine.InitializeAsync();
+            // The first run brings the organization's assets into the local database.
+            await engine.StartAsync();
+            var asset = await new AssetRepository().FindAsync(a => a.UniqueID == "asset-fan-motor");
+            var popup = Screen.Of<IPopupManager>(out var screen);
+            var feature = new SensorFeatureRequest
+            {
+                UniqueId = asset.UniqueID, SensorIdentifier = "S2468-ACEG",
+                Features = new List<SensorFeatureValueRequest> { new SensorFeatureValueRequest { FeatureKey = "PowerSavingConfiguration", FeatureValue = "{}", TimeStamp = DateTime.UtcNow } }
+            };
+
+            _cloud.Connectivity.IsOnline = false;
+            screen.Answer = new object[] { DialogResult.Ok, "Fan belt tightened", 1 };
+            await new AddEventUseCase(_cloud.Invoker, popup, _localization).ExecuteAsync(new AddEventUseCase.Parameter { Asset = asset });
+            await screen.Until("ShowMessageAndAutoHideAsync Text_AddEventSuccess");
+            await new AddFeatureUseCase(_cloud.Invoker).ExecuteAsync(new AddFeatureUseCase.Parameters { Asset = asset, Feature = feature });
+            Assert.DoesNotContain(_cloud.State.EventLogs, e => e.eventDescription == "Fan belt tightened");
+            _cloud.Connectivity.IsOnline = true;
+            await engine.StartAsync();
+
+            Assert.Equal(3, _cloud.State.EventLogs.Single(e => e.eventDescription == "Fan belt tightened").assetID);
+            Assert.Contains(_cloud.State.Sensors.Single(s => s.SensorIdentifier == "S2468-ACEG").Features, f => f.featureKey == "PowerSavingConfiguration");
+            Assert.Empty(TestDatabase.Rows<ChangeLogDb>());
+        }
+
+        /// <summary>
+        /// Registers the device, signs in and fetches the configuration data, as the login page
+        /// does.
+        /// </summary>
+        private async Task SignInAsync()
+        {
+            var callback = Screen.Of<GetConfigDataUseCase.ICallback>(out var screen);
+            await new RegisterDeviceUseCase(_cloud.Invoker, _storage, DependencyService.Get<IDeviceParameters>()).ExecuteAsync(null, Screen.Of<RegisterDeviceUseCase.ICallback>(out var registered));
+            await new LoginUseCase(_cloud.Invoker, _cloud.Session).ExecuteAsync(new LoginData(CloudFixture.UserName, CloudFixture.Password), Screen.Of<LoginUseCase.ICallback>(out var login));
+            await new GetConfigDataUseCase(_cloud.Invoker, _cloud.Session, _storage, _localization).ExecuteAsync(null, callback);
+
+            Assert.Equal(new[] { "OnRegisterSuccess", "OnLoginSuccess", "OnGetConfigSuccess" }, registered.Calls.Concat(login.Calls).Concat(screen.Calls));
+        }
+
+        private async Task<AssetExtendedResponse> ServerAssetAsync(string uniqueId)
+        {
+            return (await _cloud.InvokeAsync(AssetApi.GetAssets(1))).Result.Single(a => a.UniqueID == uniqueId);
+        }
+    }
+}
