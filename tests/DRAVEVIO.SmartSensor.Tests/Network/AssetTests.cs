@@ -123,8 +123,10 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
             var open = await _cloud.InvokeAsync(EventLogApi.GetEventLogs(EventLogType.All, 1, groupEvents: true, filterClosed: true));
             var alarms = await _cloud.InvokeAsync(EventLogApi.GetEventLogsByAssetId(EventLogType.Alarms, new List<int> { CoolingMotorId, 2 }, groupEvents: false));
 
-            Assert.Equal(new[] { new long[] { 4 }, new long[] { 1, 2 } }, open.Result.Select(e => e.EventLogIDList.ToArray()));
-            Assert.Equal(2, open.Result[1].CountOfEventLogs);
+            // The use-case tests add open events of their own.
+            var seeded = open.Result.Where(e => e.EventLogId <= 4).ToList();
+            Assert.Equal(new[] { new long[] { 4 }, new long[] { 1, 2 } }, seeded.Select(e => e.EventLogIDList.ToArray()));
+            Assert.Equal(2, seeded[1].CountOfEventLogs);
             Assert.Equal("Intake pump", Assert.Single(alarms.Result).AssetName);
         }
 
