@@ -121,21 +121,22 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         [Fact]
-        public async Task SensorMeasurements_AreUploaded()
+        public async Task SensorMeasurements_AreUploaded_UnlessTheCloudHasNewerOnes()
         {
             await SignInAsync();
             var asset = await ServerAssetAsync("asset-cooling-motor");
-            asset.AuthenticationPassKey = "0";
+            var stale = await ServerAssetAsync("asset-cooling-motor");
             await TestSdk.DiscoverAsync(SmartSensorDeviceType.Instance, "S1234-ABCD");
-            var callback = Screen.Of<LoadMeasurementsUseCase.ICallback>(out var loaded);
 
-            await new LoadMeasurementsUseCase(_cloud.Invoker, _localization, Screen.Of<IPopupManager>(out var screen))
-                .ExecuteAsync(new LoadMeasurementsUseCase.Parameter { Asset = asset, ShowErrorMessages = false }, callback);
-            await loaded.Until("OnMeasurementsSuccess");
-
-            await screen.Until("ShowMessageAsync Text_MeasurementsAdded");
+            var uploaded = await LoadMeasurementsAsync(asset);
             Assert.True(_cloud.State.Assets.Single(a => a.AssetID == 1).LastMeasurementOn > DateTime.UtcNow.AddHours(-2));
             Assert.Contains(_cloud.State.Measurements, m => m.AssetID == 1 && m.MeasurementTypeCode == "LineFrequency" && m.Created > DateTime.UtcNow.AddHours(-2));
+            // Another phone uploads newer measurements.
+            _cloud.State.Assets.Single(a => a.AssetID == 1).LastMeasurementOn = DateTime.UtcNow.AddHours(1);
+            var refused = await LoadMeasurementsAsync(stale);
+
+            Assert.Contains("OnMeasurementsSuccess", uploaded.Calls);
+            Assert.Contains("OnMeasurementsFail Text_NoMeasurementsUploaded", refused.Calls);
         }
 
         [Fact]
@@ -180,6 +181,16 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             await new GetConfigDataUseCase(_cloud.Invoker, _cloud.Session, _storage, _localization).ExecuteAsync(null, callback);
 
             Assert.Equal(new[] { "OnRegisterSuccess", "OnLoginSuccess", "OnGetConfigSuccess" }, registered.Calls.Concat(login.Calls).Concat(screen.Calls));
+        }
+
+        private async Task<Screen> LoadMeasurementsAsync(AssetExtendedResponse asset)
+        {
+            asset.AuthenticationPassKey = "0";
+            var callback = Screen.Of<LoadMeasurementsUseCase.ICallback>(out var loaded);
+            await new LoadMeasurementsUseCase(_cloud.Invoker, _localization, Screen.Of<IPopupManager>(out var screen))
+                .ExecuteAsync(new LoadMeasurementsUseCase.Parameter { Asset = asset, ShowErrorMessages = false }, callback);
+            await loaded.Until("OnMeasurements");
+            return loaded;
         }
 
         private async Task<AssetExtendedResponse> ServerAssetAsync(string uniqueId)
