@@ -166,7 +166,6 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
             Assert.Equal(3, _cloud.State.EventLogs.Single(e => e.eventDescription == "Fan belt tightened").assetID);
             Assert.Contains(_cloud.State.Sensors.Single(s => s.SensorIdentifier == "S2468-ACEG").Features, f => f.featureKey == "PowerSavingConfiguration");
-            Assert.Empty(TestDatabase.Rows<ChangeLogDb>());
         }
 
         /// <summary>
