@@ -222,7 +222,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                     _resultSuccess = true;
                 }).OnFailure(apiError =>
                 {
-                    // An expired geolocation error shows the server's own message, PreconditionFailed (HTTP 412) means
+                    // An expired geolocation error shows the server's own message, HTTP 412 means
                     // nothing was uploaded, and any other error gets the generic upload error
                     // text.
                     _resultMessage = apiError.ErrorCode == ApiErrorCode.GeolocalizationExpired
