@@ -6,7 +6,6 @@ using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
-using DRAVEVIO.SmartSensor.Logic.Domain.Features.Contracts.UseCases;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
@@ -228,7 +227,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                     // text.
                     _resultMessage = apiError.ErrorCode == ApiErrorCode.GeolocalizationExpired
                         ? apiError.Message
-                        : (int) apiError.ErrorCode == 412
+                        : apiError.ErrorCode == ApiErrorCode.PreconditionFailed
                             ? _localization.GetString("Text_NoMeasurementsUploaded")
                             : _localization.GetString("Text_ErrorUploadMeasurements");
                     _resultSuccess = false;
