@@ -71,7 +71,7 @@ namespace DRAVEVIO.SmartSensor.Logic
             Localization.ChangeLanguage(LocalStorage.GetData<string>("PreferredLanguage"));
             // The cast yields null if Logger does not implement the connectivity SDK's ILogger
             // interface.
-            Connectivity.SDK.Core.ConnectivityCoreSdk.SetLogger(Logger as Connectivity.SDK.Core.Contracts.ILogger);
+            DRAVEVIO.Connectivity.SDK.Core.ConnectivityCoreSdk.SetLogger(Logger as DRAVEVIO.Connectivity.SDK.Core.Contracts.ILogger);
             IsCreated = true;
         }
 

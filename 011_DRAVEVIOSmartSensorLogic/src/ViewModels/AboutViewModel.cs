@@ -54,7 +54,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private async void CmdViewLicenseAgreement(object obj)
         {
-            await Popup.ShowUserAgreementAsync(Localization.GetUserAgreementText());
+            await Popup.ShowUserAgreementAsync(Localization.GetUserAgreementText(), null);
         }
     }
 }

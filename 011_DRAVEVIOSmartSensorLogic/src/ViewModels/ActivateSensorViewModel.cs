@@ -96,7 +96,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         private async Task<ActivationMethod> GetActivationMethodAsync()
         {
             var isVibrationSupported = _platformFeatures.IsVibrationActivationEnabled();
-            var isFlippingSupported = await IsFlippingSupportedAsync(_deviceName, SensorType.Smart);
+            var isFlippingSupported = await IsFlippingSupportedAsync(_deviceName, SensorType.SmartSensor);
             if (isFlippingSupported == null)
             {
                 return isVibrationSupported ? ActivationMethod.VibrationAndFlip : ActivationMethod.ManualFlip;

@@ -110,7 +110,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 				// the message task is not awaited.
 				default:
 					Popup.ShowMessageAsync(Localization.GetString("Text_Error"), Localization.GetString("Error_NoActivationSupported"),
-											buttonText: Localization.GetString("Button_OK"), dialogClosed: async (DialogResult dialogResult) =>
+											confirmText: Localization.GetString("Button_OK"), closedCallback: async (DialogResult dialogResult) =>
                                             {
                                                 await Navigation.GoPageAsRootAsync<IAssetListPage>();
                                             });

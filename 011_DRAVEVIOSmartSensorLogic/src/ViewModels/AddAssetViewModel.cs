@@ -153,7 +153,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 ShowMotorSensorMountingPopup();
             }
 
-            bool isSerialNumberQRCodeAppConfigActivated = await _packageDropRepo.IsAppConfigurationEnabled(AppConfigKey.EnableAssetRegistrationSerialNumberQRCode);
+            bool isSerialNumberQRCodeAppConfigActivated = await _packageDropRepo.IsAppConfigurationEnabled(AppConfigKey.EnableQRCodeSerialNumber);
             // Scanning the serial number is offered only when the app configuration enables it and
             // the asset has no ServIS installation id.
             IsSerialNumberQRCodeEnabled = isSerialNumberQRCodeAppConfigActivated && AssetUtils.GetServisInstallationId(_parameters.Asset) == null;
@@ -333,7 +333,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 string longitude = position.Longitude.ToString(CultureInfo.InvariantCulture);
 
                 // nearbySites stays null if the call fails or no position is available.
-                await ApiInvoker.InvokeAsync(SiteApi.GetNearbySiteList(latitude, longitude).OnSucces<List<PlantResponse>>(sites => nearbySites = sites));
+                await ApiInvoker.InvokeAsync(SiteApi.GetNearbySiteList(latitude, longitude).OnSucces(sites => nearbySites = sites));
             }
 
             return nearbySites;
@@ -566,7 +566,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             await Popup.ShowProgressAsync();
 
-            await ApiInvoker.InvokeAsync(SensorApi.GetSensor(_parameters.SensorIdentifier, _parameters.SensorTypeKey.SensorType, SerialNumber).OnSucces<SensorResponse>(OnDefaultSensorLoaded));
+            await ApiInvoker.InvokeAsync(SensorApi.GetSensor(_parameters.SensorIdentifier, _parameters.SensorTypeKey.SensorType, SerialNumber).OnSucces(OnDefaultSensorLoaded));
             await Popup.HideProgressAsync();
         }
 

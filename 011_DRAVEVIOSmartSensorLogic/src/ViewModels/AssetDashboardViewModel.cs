@@ -7,7 +7,6 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.Constants;
 using System.Collections.Generic;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
-using DRAVEVIO.SmartSensor.Logic.DataModels.Filters;
 using DRAVEVIO.SmartSensor.Logic.DataModels.MvvmHelpers;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
@@ -351,7 +350,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                                }
                            }));
                        }
-                   }, isCancelable: false);
+                   }, isRequired: true);
             }
             else
             {
@@ -464,7 +463,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     ButtonsEnabled = false,
                     Asset = SelectedAsset,
                     PictureModel = pic,
-                    RequestedPictureType = AssetPictureType.AssetType
+                    RequestedPictureType = AssetPictureType.AssetImage
                 };
 
                 await Navigation.GoPageAsync<IPictureDetailPage>(param);
@@ -476,8 +475,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             var measurmentConfig = sensorCardDetail as PowerSavingWeekConfig;
             if (measurmentConfig != null)
             {
-                await Popup.ShowPowerSavingWeekDetailsAsync(measurmentConfig, enableBox: false,
-                    nativeDateCloseEventHandler: (s, e) =>
+                await Popup.ShowPowerSavingWeekDetailsAsync(measurmentConfig, isSuccessfulOperationPopup: false,
+                    editPowerSavingCallback: (s, e) =>
                     {
                         // Closing the week detail popup goes straight into the power-saving write
                         // flow.
@@ -676,7 +675,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             // Note the mapping: true opens mandatory-value editing, while false opens the
             // ReadNameplate action.
             EditNameplateParameters.NameplateAction action = editNameplate ? EditNameplateParameters.NameplateAction.EditMandatoryValues
-               : EditNameplateParameters.NameplateAction.ReadNameplate;
+               : EditNameplateParameters.NameplateAction.EditAssetValues;
 
             _editNameplateParameters = new EditNameplateParameters
             {
@@ -830,7 +829,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                                     PostponeFirmwareUpdateNotification();
                                 }
                             }
-                        }, isCancelable: false);
+                        }, isRequired: true);
                 }
             }
         }
@@ -850,7 +849,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                             await Navigation.GoPageAsync<IFirmwareUpdatePage>(parameters, () =>
                                 OnFirmwareUpdateFinish(parameters));
                         }
-                    }, isCancelable: false);
+                    }, isRequired: true);
             }, SelectedAsset.SensorRange, true);
         }
 
@@ -917,7 +916,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         private async void AddEditPhoto()
         {
             RequestedPictureTypes requestedPictures = EditNameplatePageViewModel.IsSupported(SelectedAsset.SensorTypeKey)
-               ? RequestedPictureTypes.MotorAndAsset : RequestedPictureTypes.Asset;
+               ? RequestedPictureTypes.Both : RequestedPictureTypes.Asset;
 
             await Navigation.GoPageAsync<IPictureListPage>(new AssetPictureParameters()
             {
@@ -969,7 +968,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         public async void OnChangePasswordSuccess()
         {
             await Popup.ShowMessageAndAutoHideAsync(null, Localization.GetString("Text_ChangePasswordSuccess"),
-                autoHideDelay: TimeSpan.FromSeconds(2));
+                autoHideTime: TimeSpan.FromSeconds(2));
         }
 
         public async void OnChangePasswordFail(string message)
@@ -1017,7 +1016,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
                         await Navigation.GoPageAsync<ISensorScanPage>(_scanSensorParameters);
                     }
-                }, isCancelable: true);
+                }, isRequired: false);
         }
 
         private async void OpenSparePartsPage()
@@ -1168,12 +1167,12 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                {
                    Name = Localization.GetString(p.MeasurementTypeCode) ?? p.MeasurementTypeName,
                    Value = _measurementUnitUtils.GetConvertedValue(p.MeasurementValue, p.MeasurementTypeUnitGroupID),
-                   Status = isHealthParameter && p.HealthStatus?.HealthCode != null ? p.HealthStatus.HealthCode : AssetHealthStatus.Offline,
+                   Status = isHealthParameter && p.HealthStatus?.HealthCode != null ? p.HealthStatus.HealthCode : AssetHealthStatus.Undefined,
                    Metric = _measurementUnitUtils.GetUnitSymbol(p.MeasurementTypeUnitGroupID),
                    Format = AssetUtils.CreateFormatForPrecision(p.MeasurementTypePrecision),
                    Calibration = p.IsCalibrationEnabled ? p.MeasurementCalibration : null,
                    QualityFlag = p.QualityFlag,
-                   DataType = NameplateDataType.Number,
+                   DataType = NameplateDataType.Decimal,
                    SequenceNo = p.MeasurementTypeSequenceNo
                })?
                .OrderBy(p => p.SequenceNo).ToList();
@@ -1255,7 +1254,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 Name = Localization.GetString("Text_SensorIdentifier"),
                 Value = SelectedAsset.Sensor?.SensorIdentifier,
-                DataType = NameplateDataType.Text
+                DataType = NameplateDataType.String
             });
 
 
@@ -1264,21 +1263,21 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 Name = Localization.GetString("Text_FirmwareVersion"),
                 Value = SelectedAsset.FirmwareVersion,
                 Format = "F1",
-                DataType = NameplateDataType.Text
+                DataType = NameplateDataType.String
             });
 
             _sensorDataSource.Add(new DashboardDataField
             {
                 Name = Localization.GetString("Text_HardwareRevision"),
                 Value = SelectedAsset.Sensor?.Hardware?.HardwareRevisionName,
-                DataType = NameplateDataType.Text
+                DataType = NameplateDataType.String
             });
 
             _sensorDataSource.Add(new DashboardDataField
             {
                 Name = Localization.GetString("Text_SubscriptionName"),
                 Value = SelectedAsset.Sensor?.Subscription?.SubscriptionLevel?.Description,
-                DataType = NameplateDataType.Text
+                DataType = NameplateDataType.String
             });
 
             // Compared with == false so that a missing sensor or subscription (null) skips the
@@ -1291,7 +1290,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     Value = SelectedAsset.Sensor?.Subscription?.EndDate != null
                             ? SelectedAsset.Sensor?.Subscription?.EndDate.ToLocalTime().ToStringCultureSafe()
                             : string.Empty,
-                    DataType = NameplateDataType.Text
+                    DataType = NameplateDataType.String
                 });
             }
 

@@ -443,7 +443,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
                     // Attention
                     case MenuFilterAction.NeedsAttention:
-                        resultList = resultList.Where(x => x.HealthStatus == AssetHealthStatus.Alarm || x.HealthStatus == AssetHealthStatus.Warning);
+                        resultList = resultList.Where(x => x.HealthStatus == AssetHealthStatus.Critical || x.HealthStatus == AssetHealthStatus.Weak);
                         break;
 
                     // In Range

@@ -8,7 +8,6 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
 using DRAVEVIO.SmartSensor.Logic.Model;
-using DRAVEVIO.SmartSensor.Logic.Model.Implementations;
 using DRAVEVIO.SmartSensor.Logic.Network.Apis;
 using DRAVEVIO.SmartSensor.Logic.Network.Error;
 using DRAVEVIO.SmartSensor.Logic.Utils;

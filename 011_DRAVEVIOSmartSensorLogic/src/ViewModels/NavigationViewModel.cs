@@ -76,7 +76,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 // Both conditions must hold; the repository lookup is awaited only when the user
                 // is managed, because && short-circuits.
                 IsQueryProductInformationEnabled = SessionStore.AuthSession.IsManagedUser &&
-                    (await _packageDropRepo.IsAppConfigurationEnabled(AppConfigKey.SrvUsrQueryProductInformation));
+                    (await _packageDropRepo.IsAppConfigurationEnabled(AppConfigKey.EnableQueryProductInformation));
             }
         }
 

@@ -7,7 +7,6 @@ using System.IO;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Views.Base;
 using DRAVEVIO.SmartSensor.Logic.DataModels.MvvmHelpers;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
@@ -255,10 +254,10 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 _parameters.AssetImageSet.AssetImageSource =
                     DefaultPictures.First(p => p.Type.AssetPictureType == DataModels.Enums.AssetPictureType.AssetImage).ImageSource;
             }
-            if (DefaultPictures.Any(p => p.Type.AssetPictureType == DataModels.Enums.AssetPictureType.Nameplate))
+            if (DefaultPictures.Any(p => p.Type.AssetPictureType == DataModels.Enums.AssetPictureType.NameplateImage))
             {
                 _parameters.AssetImageSet.NameplateImageSource =
-                    DefaultPictures.First(p => p.Type.AssetPictureType == DataModels.Enums.AssetPictureType.Nameplate).ImageSource;
+                    DefaultPictures.First(p => p.Type.AssetPictureType == DataModels.Enums.AssetPictureType.NameplateImage).ImageSource;
             }
         }
 
@@ -446,7 +445,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                         p.IsLoadingFailed = p.ImageSource == null;
                         _parameters.AssetImageSet.AssetImageSource = p.ImageSource;
                     }
-                    else if (p.Type.AssetPictureType == DataModels.Enums.AssetPictureType.Nameplate)
+                    else if (p.Type.AssetPictureType == DataModels.Enums.AssetPictureType.NameplateImage)
                     {
                         p.ImageSource = await PictureUtils.GetNameplateImageAsync(ApiInvoker, _parameters.Asset);
                         p.IsLoadingFailed = p.ImageSource == null;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
-using DRAVEVIO.SmartSensor.Logic.DataModels.Requests.Base;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;

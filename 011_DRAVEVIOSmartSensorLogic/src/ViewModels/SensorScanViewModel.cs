@@ -7,7 +7,6 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.MvvmHelpers;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Constants;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Helpers;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
@@ -222,7 +221,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 			DeviceModel device = NearbyDevices.FirstOrDefault(x => x.Name == sensorDevice.Name);
 			switch (changeType)
 			{
-				case SensorStautusChangeType.Discovery:
+				case SensorStautusChangeType.Enters:
 				case SensorStautusChangeType.Update:
 					if (device != null)
 					{

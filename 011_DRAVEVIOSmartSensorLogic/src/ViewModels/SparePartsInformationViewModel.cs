@@ -34,13 +34,14 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             base.OnCreate(navigationData);
             _serialNumber = navigationData as String;
             _sparePartsList = new List<SparePartResponse>();
+            SparePartsList = new ObservableCollection<SparePartResponse>();
+            // The filter command is registered before the first load, as the search bar can be
+            // typed in while the list is loading.
+            Commands["OnInputTextChanged"] = new Command<string>(CmdInputTextChanged);
             // The progress indicator is hidden at the end of RetrieveSparePartsAsync, after
             // success or failure alike.
             await Popup.ShowProgressAsync();
             await RetrieveSparePartsAsync();
-            // The filter command is registered only after the first load, so typing before the
-            // list arrives has no handler.
-            Commands["OnInputTextChanged"] = new Command<string>(CmdInputTextChanged);
         }
 
         private void CmdInputTextChanged(string searchRule)
@@ -71,8 +72,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                         _sparePartsList.Add(sparePart);
                     }
 
-                    // A new collection is assigned, not filled in place, because SparePartsList is
-                    // null until the first non-empty response; an empty response leaves it null.
+                    // A new collection is assigned, not filled in place; an empty response leaves
+                    // the list empty.
                     SparePartsList = new ObservableCollection<SparePartResponse>();
 
                     SparePartsList.AddAll(_sparePartsList);

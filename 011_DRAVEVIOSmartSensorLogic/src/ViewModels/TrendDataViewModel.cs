@@ -140,8 +140,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 Popup.ShowMessageAsync(Localization.GetString("Title_TrendData"),
                     Localization.GetString("Text_InvalidSubscription"),
-                    ok: Localization.GetString("Button_OK"),
-                    closeHandler: r => Navigation.GoBackAsync());
+                    confirmText: Localization.GetString("Button_OK"),
+                    closedCallback: r => Navigation.GoBackAsync());
             }
             else
             {
@@ -182,9 +182,9 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                             var value = ParseUtils.ParseDouble(
                                             _measurementUnitUtils.GetConvertedValue(
                                                 item?.MeasurementValue?.ToString(),
-                                                fromMeasurementGroupID: measurementUnitGroupID,
-                                                fromMeasurementUnitStandard: MeasurementUnitStandard.Imperial,
-                                                toMeasurementUnitStandard: MeasurementUnitStandard.Metric))
+                                                unitGroupID: measurementUnitGroupID,
+                                                sourceStandard: MeasurementUnitStandard.Imperial,
+                                                targetStandard: MeasurementUnitStandard.Metric))
                                             + ParseUtils.ParseDouble(item.MeasurementCalibration?.ToString());
 
                             // The value is rounded to the type's precision, with midpoints away

@@ -14,7 +14,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts.Utils
         /// <summary>
         /// Sensor names compare equal with or without their dash, e.g. "S1234-ABCD" and "s1234abcd".
         /// </summary>
-        public static bool AreEqualIgnoreDashAndCaps(string first, string second)
+        public static bool AreEqualIgnoreDashAndCaps(this string first, string second)
         {
             return string.Equals(first?.Replace("-", ""), second?.Replace("-", ""), StringComparison.OrdinalIgnoreCase);
         }

@@ -21,11 +21,11 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
             {
                 var valueStr = dataField.Value.ToString() ;
 
-                if (dataField.DataType == NameplateDataType.DateTime)
+                if (dataField.DataType == NameplateDataType.Epochtime)
                 {
                     return DateUtils.EpochDateTimeToString(valueStr);
                 }
-                if (dataField.DataType == NameplateDataType.Date)
+                if (dataField.DataType == NameplateDataType.DateTime)
                 {
                     return DateUtils.DisplayDateTimeStringToDateString(valueStr);
                 }
@@ -33,7 +33,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
                 // For numbers, the calibration offset (0 when unset) is added before formatting
                 // with Format, which defaults to "F". For example, 20.5 with calibration 1.5
                 // formats 22.
-                if (dataField.DataType == NameplateDataType.Number && ParseUtils.TryParseDouble(valueStr, out _val))
+                if (dataField.DataType == NameplateDataType.Decimal && ParseUtils.TryParseDouble(valueStr, out _val))
                 {
                     var valueFormat = dataField.Format ?? "F";
                     _val = _val + dataField.Calibration.GetValueOrDefault();

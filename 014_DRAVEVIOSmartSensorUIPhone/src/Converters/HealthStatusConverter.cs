@@ -17,9 +17,9 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
         private static readonly Dictionary<AssetHealthStatus, string> _healthStatusIcons = new Dictionary<AssetHealthStatus, string>
         {
             { AssetHealthStatus.Undefined,  "undefined"},
-            { AssetHealthStatus.Alert,      "alert"},
+            { AssetHealthStatus.Critical,      "alert"},
             { AssetHealthStatus.Healthy,    "healthy"},
-            { AssetHealthStatus.Warning,    "warning"}
+            { AssetHealthStatus.Weak,    "warning"}
         };
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

@@ -39,17 +39,17 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
                 var nameplateModel = (parameter as BindableObject)?.BindingContext as Logic.Model.NameplateModel;
                 if ((nameplateModel != null) && (value is string strvalue))
                 {
-                    if (nameplateModel.DataType == NameplateDataType.DateTime)
+                    if (nameplateModel.DataType == NameplateDataType.Epochtime)
                     {
                         return DateUtils.EpochDateTimeToString(stringValue);
                     }
-                    if (nameplateModel.DataType == NameplateDataType.Date)
+                    if (nameplateModel.DataType == NameplateDataType.DateTime)
                     {
                         return DateUtils.DateTimeStringToDateString(stringValue);
                     }
                     // Numbers get the local decimal format, and all other data types pass through
                     // unchanged.
-                    if (nameplateModel.DataType == NameplateDataType.Number)
+                    if (nameplateModel.DataType == NameplateDataType.Decimal)
                     {
                         return LocalizeUtils.ToLocalDecimalString(strvalue);
                     }

@@ -63,11 +63,11 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
             {
                 switch (pictureParameter.AssetPictureType)
                 {
-                    case AssetPictureType.Asset:
+                    case AssetPictureType.AssetImage:
                         // A new instance is made on each call, and its icon map is static, so the
                         // instances share it.
                         return new EditImagePlaceholderConverter().Convert(pictureParameter.AssetTypeId, null, null, null);
-                    case AssetPictureType.Nameplate:
+                    case AssetPictureType.NameplateImage:
                         return "picture_nameplate_light.png";
                 }
             }

@@ -9,14 +9,14 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
     public class SensorRangeConverter : IValueConverter
     {
         /// <summary>
-        /// NotSet is deliberately absent, so it produces no image.
+        /// OutOfRange is deliberately absent, so it produces no image.
         /// </summary>
         private static readonly Dictionary<SensorRange, string> _sensorRangeIcons =
             new Dictionary<SensorRange, string>()
             {
-                { SensorRange.Bad, "proximity_far" },
-                { SensorRange.Fair, "proximity_medium" },
-                { SensorRange.Good, "proximity_close" },
+                { SensorRange.Far, "proximity_far" },
+                { SensorRange.Medium, "proximity_medium" },
+                { SensorRange.Close, "proximity_close" },
             };
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
                 }
             }
 
-            // Null leaves the image blank for NotSet, null or other types.
+            // Null leaves the image blank for OutOfRange, null or other types.
             return null;
         }
 

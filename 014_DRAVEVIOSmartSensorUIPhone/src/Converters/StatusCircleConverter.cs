@@ -17,9 +17,9 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
         private static readonly Dictionary<AssetHealthStatus, string> _healthStatusIcons = new Dictionary<AssetHealthStatus, string>
         {
             { AssetHealthStatus.Undefined, "ellipse_gray" },
-            { AssetHealthStatus.Alert, "ellipse_red" },
+            { AssetHealthStatus.Critical, "ellipse_red" },
             { AssetHealthStatus.Healthy, "ellipse_green" },
-            { AssetHealthStatus.Warning, "ellipse_yellow" },
+            { AssetHealthStatus.Weak, "ellipse_yellow" },
         };
 
         /// <summary>

@@ -31,14 +31,14 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
             {
                 switch ((SensorRange)value)
                 {
-                    case SensorRange.Good:
+                    case SensorRange.Close:
                         return "icon_strength_high.png";
-                    case SensorRange.Bad:
+                    case SensorRange.Far:
                         return "icon_strength_low.png";
-                    case SensorRange.Fair:
+                    case SensorRange.Medium:
                         return "icon_strength_medium.png";
-                    // NotSet gives no icon, leaving the image empty.
-                    case SensorRange.NotSet:
+                    // OutOfRange gives no icon, leaving the image empty.
+                    case SensorRange.OutOfRange:
                         return null;
                 }
             }

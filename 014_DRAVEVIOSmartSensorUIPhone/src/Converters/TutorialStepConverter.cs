@@ -13,11 +13,11 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
     {
         private static readonly Dictionary<TutorialStep, string> _tutorialStepIcons = new Dictionary<TutorialStep, string>
         {
-            { TutorialStep.SelectSensor, "select_sensor" },
+            { TutorialStep.DetectSelectSensor, "select_sensor" },
             { TutorialStep.ActivateSensor, "activate_sensor" },
-            { TutorialStep.TakePhoto, "take_photo" },
-            { TutorialStep.SetNameplate, "onboarding_nameplate" },
-            { TutorialStep.MeasureVibrations, "measure" },
+            { TutorialStep.TakeAPhoto, "take_photo" },
+            { TutorialStep.AddEditNameplate, "onboarding_nameplate" },
+            { TutorialStep.Measure, "measure" },
         };
 
         /// <summary>

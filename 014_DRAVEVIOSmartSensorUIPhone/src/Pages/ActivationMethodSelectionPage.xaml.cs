@@ -20,15 +20,15 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
         private void OnPropertyChanged(object sender, PropertyChangedEventArgs e) {
             var viewModel = ViewModel as ActivationMethodSelectionViewModel;
             if (e.PropertyName == "AvailableActivationMethods") {
-                // Both and FlippingRequired select flip, VibrationRequired and Neither select
+                // FlipAndVibration and ManualFlip select flip, Vibration and None select
                 // vibration, and any other value clears both buttons so no method looks chosen.
-                if (viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.Both ||
-                    viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.FlippingRequired) {
+                if (viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.FlipAndVibration ||
+                    viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.ManualFlip) {
                     vibrationButton.IsSelected = false;
                     flipButton.IsSelected = true;
                 }
-                else if (viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.VibrationRequired ||
-                         viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.Neither) {
+                else if (viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.Vibration ||
+                         viewModel.AvailableActivationMethods == Logic.Model.ActivationMethod.None) {
                     flipButton.IsSelected = false;
                     vibrationButton.IsSelected = true;
                 }

@@ -29,9 +29,9 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 
             if (e.PropertyName == nameof(viewModel.UpdateState))
             {
-                // Only Updating and Validating show the progress bar; every other state, including
+                // Only WritingFirmware and WritingFlashLoader show the progress bar; every other state, including
                 // any added later, falls back to the loading icon.
-                bool isProgressVisible = (viewModel.UpdateState == UpdateFirmwareState.Updating || viewModel.UpdateState == UpdateFirmwareState.Validating);
+                bool isProgressVisible = (viewModel.UpdateState == UpdateFirmwareState.WritingFirmware || viewModel.UpdateState == UpdateFirmwareState.WritingFlashLoader);
 
                 // The two visibilities are always set together, so exactly one indicator is shown.
                 progressBar.IsVisible = isProgressVisible;

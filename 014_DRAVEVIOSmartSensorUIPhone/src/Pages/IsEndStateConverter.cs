@@ -5,7 +5,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
     
     
     /// <summary>
-    /// Gives true for any JoinOrganizationType except Wizard. The parameter "Inverse" flips the
+    /// Gives true for any JoinOrganizationType except None (the wizard still asking). The parameter "Inverse" flips the
     /// result.
     /// </summary>
     public class IsEndStateConverter : IValueConverter
@@ -14,7 +14,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
         {
             if (value is JoinOrganizationType)
             {
-                var valueBool = (JoinOrganizationType)value != JoinOrganizationType.Wizard;
+                var valueBool = (JoinOrganizationType)value != JoinOrganizationType.None;
 
                 if (parameter?.ToString() == "Inverse")
                     return !valueBool;

@@ -35,7 +35,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 
         protected override void OnDisappearing() {
             base.OnDisappearing();
-            _orientationService.SetSupportedOrientation(OrientationType.Default);
+            _orientationService.SetSupportedOrientation(OrientationType.Portrait);
         }
 
         /// <summary>

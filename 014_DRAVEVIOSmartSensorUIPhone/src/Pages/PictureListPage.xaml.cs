@@ -15,7 +15,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 
 		private double _galleryItemSize;
 
-        public PictureListPage() : base(typeof(PictureListViewModel), retainViewModelOnDisappearing: true)
+        public PictureListPage() : base(typeof(PictureListViewModel))
 		{
 			InitializeComponent();
 		}

@@ -42,14 +42,14 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
         {
             base.OnAppearing();
 
-            _orientationService.SetSupportedOrientation(Logic.Contracts.Platform.OrientationType.LandscapeAllow);
+            _orientationService.SetSupportedOrientation(Logic.Contracts.Platform.OrientationType.Landscape);
         }
 
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
 
-            _orientationService.SetSupportedOrientation(Logic.Contracts.Platform.OrientationType.PortraitAllow);
+            _orientationService.SetSupportedOrientation(Logic.Contracts.Platform.OrientationType.Portrait);
         }
 
         /// <summary>

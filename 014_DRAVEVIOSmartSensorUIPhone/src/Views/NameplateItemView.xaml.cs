@@ -135,7 +135,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 
 		private void OnSelectedDateChanged(object sender, DateChangedEventArgs e)
 		{
-			if (DataType == NameplateDataType.DateTime)
+			if (DataType == NameplateDataType.Epochtime)
 			{
                 // The DateTime kind stores the picked day as UTC epoch seconds in text form, while
                 // the Date kind stores an ISO 8601 string; UpdateDataType parses each format back,
@@ -206,7 +206,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 				editValue.IsVisible = false;
                 sealedSelector.IsVisible = false;
 			}
-			else if (DataType == NameplateDataType.DateTime)
+			else if (DataType == NameplateDataType.Epochtime)
 			{
 				selectValue.IsVisible = false;
 				datePicker.IsVisible = true;
@@ -230,7 +230,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
                     datePicker.Date = DateUtils.ToEpochDateTimeFrom(dateValue);
 				}
 			}
-			else if (DataType == NameplateDataType.Date)
+			else if (DataType == NameplateDataType.DateTime)
 			{
 				selectValue.IsVisible = false;
 				datePicker.IsVisible = true;

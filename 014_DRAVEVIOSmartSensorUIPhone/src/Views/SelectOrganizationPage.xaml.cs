@@ -24,13 +24,13 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
                 {
                     switch ((JoinOrganizationType)value)
                     {
-                        case JoinOrganizationType.Acepted:
-                        case JoinOrganizationType.Accepting:
-                        case JoinOrganizationType.WaitingForAccept:
+                        case JoinOrganizationType.CreateNew:
+                        case JoinOrganizationType.JoinViaName:
+                        case JoinOrganizationType.JoinViaMail:
                             return ImageSource.FromFile("stateResult_join.png");
-                        case JoinOrganizationType.Blocked:
+                        case JoinOrganizationType.UseWithoutOrganization:
                             return ImageSource.FromFile("stateResult_withoutorg.png");
-                        case JoinOrganizationType.Rejected:
+                        case JoinOrganizationType.RequestMoreInfo:
                             return ImageSource.FromFile("stateResult_moreInfo.png");
                     }
                 }
@@ -38,20 +38,20 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
                 {
                     switch ((JoinOrganizationType) value)
                     {
-                        case JoinOrganizationType.Acepted:
-                        case JoinOrganizationType.Accepting:
+                        case JoinOrganizationType.CreateNew:
+                        case JoinOrganizationType.JoinViaName:
                             return _localization.GetString("Title_OrganizationName");
-                        case JoinOrganizationType.WaitingForAccept:
+                        case JoinOrganizationType.JoinViaMail:
                             return _localization.GetString("Placeholder_EmailAddress");
-                        // Blocked and Rejected have no hint, so the binding receives null.
+                        // UseWithoutOrganization and RequestMoreInfo have no hint, so the binding receives null.
                         default:
                             return null;
                     }
                 }
                 else
                 {
-                    // The resource key is built from the enum member's name, e.g. Rejected gives
-                    // "SelectOrganizationResult_Rejected", so renaming a member changes which
+                    // The resource key is built from the enum member's name, e.g. RequestMoreInfo gives
+                    // "SelectOrganizationResult_RequestMoreInfo", so renaming a member changes which
                     // string is looked up.
                     return _localization.GetString(string.Format("SelectOrganizationResult_{0}", (JoinOrganizationType)value));
                 }

@@ -10,14 +10,14 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
     public partial class WizardFinalView : StackLayout
     {
         /// <summary>
-        /// Changing Result shows or hides the input field; the default Unknown never triggers this,
+        /// Changing Result shows or hides the input field; the default None never triggers this,
         /// so entryStack keeps its XAML visibility until a different value is set.
         /// </summary>
         public static readonly BindableProperty ResultProperty = BindableProperty.Create(
             "Result",
             typeof(JoinOrganizationType),
             typeof(WizardFinalView),
-            defaultValue: JoinOrganizationType.Unknown,
+            defaultValue: JoinOrganizationType.None,
             propertyChanged: (s, o, n) => (s as WizardFinalView).UpdateEntryVisibility((JoinOrganizationType)n),
             defaultBindingMode: BindingMode.OneWay);
 
@@ -65,11 +65,11 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
         {
             switch (selectOrganizationResult)
             {
-                // None, Organization and Site need a typed name or code; every other value hides
+                // CreateNew, JoinViaName and JoinViaMail need a typed name or code; every other value hides
                 // the field and its warning.
-                case JoinOrganizationType.None:
-                case JoinOrganizationType.Organization:
-                case JoinOrganizationType.Site:
+                case JoinOrganizationType.CreateNew:
+                case JoinOrganizationType.JoinViaName:
+                case JoinOrganizationType.JoinViaMail:
                     entryStack.IsVisible = true;
                     break;
                 default:

@@ -16,7 +16,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 	{
 		public static readonly BindableProperty ConfirmCommandProperty = BindableProperty.Create("ConfirmCommand", typeof(System.Windows.Input.ICommand), typeof(WizardQuestionView), null, Xamarin.Forms.BindingMode.OneWay);
 		public static readonly BindableProperty DeclineCommandProperty = BindableProperty.Create("DeclineCommand", typeof(System.Windows.Input.ICommand), typeof(WizardQuestionView), null, Xamarin.Forms.BindingMode.OneWay);
-		public static readonly BindableProperty StateProperty = BindableProperty.Create("State", typeof(JoinOrganizationWizardState), typeof(WizardQuestionView), JoinOrganizationWizardState.Confirmation, Xamarin.Forms.BindingMode.OneWay);
+		public static readonly BindableProperty StateProperty = BindableProperty.Create("State", typeof(JoinOrganizationWizardState), typeof(WizardQuestionView), JoinOrganizationWizardState.None, Xamarin.Forms.BindingMode.OneWay);
 
 		public WizardQuestionView ()
 		{
