@@ -53,7 +53,8 @@ namespace DRAVEVIO.SmartSensor.Tests.LocalDb
     }
 
     /// <summary>
-    /// Runs main-thread work at once and lists the loaded assemblies; nothing else is used here.
+    /// Runs main-thread work at once, runs timers on the thread pool and lists the loaded
+    /// assemblies; nothing else is used here.
     /// </summary>
     internal class TestPlatformServices : IPlatformServices
     {
@@ -70,7 +71,7 @@ namespace DRAVEVIO.SmartSensor.Tests.LocalDb
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
         public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
         public void OpenUriAction(Uri uri) => throw new NotSupportedException();
-        public void StartTimer(TimeSpan interval, Func<bool> callback) => throw new NotSupportedException();
+        public void StartTimer(TimeSpan interval, Func<bool> callback) => Task.Delay(interval).ContinueWith(_ => { if (callback()) StartTimer(interval, callback); });
         public void QuitApplication() => throw new NotSupportedException();
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => throw new NotSupportedException();
     }

@@ -10,14 +10,25 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 {
     /// <summary>
     /// A screen that only the test looks at, for the popup manager, the navigation and the use
-    /// cases' callbacks: each call is noted with its texts, and a popup's closing callback gets at
-    /// once the answer the test chose, as the user would give it.
+    /// cases' callbacks: each call is noted with its texts (and a page with its type), and a popup's
+    /// closing callback gets at once the answer the test chose, as the user would give it; with no
+    /// answer the popup closes unanswered.
     /// </summary>
     public class Screen : DispatchProxy
     {
         public object[] Answer { get; set; } = { DialogResult.Ok };
 
+        /// <summary>
+        /// Answers for one method, by its name, in place of Answer.
+        /// </summary>
+        public ConcurrentDictionary<string, object[]> AnswerTo { get; } = new ConcurrentDictionary<string, object[]>();
+
         public ConcurrentQueue<string> Calls { get; } = new ConcurrentQueue<string>();
+
+        /// <summary>
+        /// The arguments of the last call of each name, e.g. "GoPageAsync<IAssetDashboardPage>".
+        /// </summary>
+        public ConcurrentDictionary<string, object[]> ArgsOf { get; } = new ConcurrentDictionary<string, object[]>();
 
         public static T Of<T>(out Screen screen)
         {
@@ -40,9 +51,15 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
         protected override object Invoke(MethodInfo method, object[] args)
         {
-            Calls.Enqueue(string.Join(" ", args.OfType<string>().Prepend(method.Name)));
+            var name = method.IsGenericMethod ? $"{method.Name}<{method.GetGenericArguments()[0].Name}>" : method.Name;
+            ArgsOf[name] = args;
+            Calls.Enqueue(string.Join(" ", args.OfType<string>().Prepend(name)));
             var closed = args.OfType<Delegate>().LastOrDefault();
-            closed?.DynamicInvoke(Answer.Take(closed.GetType().GetMethod("Invoke").GetParameters().Length).ToArray());
+            var answer = AnswerTo.TryGetValue(method.Name, out var given) ? given : Answer;
+            if (answer != null)
+            {
+                closed?.DynamicInvoke(answer.Take(closed.GetType().GetMethod("Invoke").GetParameters().Length).ToArray());
+            }
 
             var type = method.ReturnType;
             if (type == typeof(Task))

@@ -1,7 +1,5 @@
 using System;
-using System.Reflection;
-using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Configurations;
+using DRAVEVIO.SmartSensor.Logic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using DRAVEVIO.SmartSensor.Tests.LocalDb;
@@ -13,11 +11,18 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 {
     /// <summary>
     /// Plays the host's part for the app logic: the Xamarin.Forms platform and the local database,
-    /// the platform services that DependencyManager and the jobs take from DependencyService, and
-    /// the SDK; then builds the container as AppLogic does.
+    /// the platform services that DependencyManager and the jobs take from DependencyService, a
+    /// screen for the popups and pages, and the SDK; then starts the app logic as the app does.
     /// </summary>
     internal static class TestLogic
     {
+        /// <summary>
+        /// The popups and the pages the app shows; unanswered unless a test answers them.
+        /// </summary>
+        public static Screen Popups { get; private set; }
+
+        public static Screen Pages { get; private set; }
+
         private static readonly Lazy<bool> Initialized = new Lazy<bool>(() =>
         {
             TestDatabase.Init();
@@ -27,9 +32,16 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             DependencyService.RegisterSingleton<ILocalStorage>(new LocalizationTests.MemoryStorage());
             DependencyService.RegisterSingleton<IDeviceParameters>(new TestDeviceParameters());
             DependencyService.RegisterSingleton<IPlatformFeatures>(new TestPlatformFeatures());
-            DependencyService.RegisterSingleton(DispatchProxy.Create<IPopupManager, NoScreenPopups>());
+            DependencyService.RegisterSingleton(Screen.Of<ICrashAnalytics>(out _));
+            DependencyService.RegisterSingleton(Screen.Of<IRemoteNotification>(out _));
+            DependencyService.RegisterSingleton(Screen.Of<IPopupManager>(out var popups));
+            DependencyService.RegisterSingleton(Screen.Of<INavigationManager>(out var pages));
+            Popups = popups;
+            Pages = pages;
+            Popups.Answer = Pages.Answer = null;
             TestSdk.Init();
-            DependencyManager.Initialize();
+            AppLogic.Current.OnConstruct(false);
+            AppLogic.Current.OnCreate();
             return true;
         });
 
@@ -60,24 +72,5 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         public bool IsLocationActive() => true;
         public bool ActivateLocation() => true;
         public bool IsVibrationActivationEnabled() => false;
-    }
-
-    /// <summary>
-    /// There is no screen: a popup closes as soon as it opens.
-    /// </summary>
-    public class NoScreenPopups : DispatchProxy
-    {
-        protected override object Invoke(MethodInfo targetMethod, object[] args)
-        {
-            if (targetMethod.ReturnType == typeof(Task))
-            {
-                return Task.CompletedTask;
-            }
-            if (targetMethod.ReturnType == typeof(bool))
-            {
-                return false;
-            }
-            throw new NotSupportedException(targetMethod.Name);
-        }
     }
 }

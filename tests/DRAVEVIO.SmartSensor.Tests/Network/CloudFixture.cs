@@ -77,6 +77,9 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
             Environment.SetEnvironmentVariable("DRAVEVIO_API_URL", Server.Urls.First());
 
             Invoker = new ApiInvoker(Session, DependencyService.Get<ILocalization>());
+            // The app's one HTTP client is built by the first call, with the session store of the
+            // invoker made last before it: this one, so every call carries this store's token.
+            await InvokeAsync(AuthApi.GetUTCTime());
         }
 
         public async Task DisposeAsync()

@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using DRAVEVIO.SmartSensor.Logic;
+using DRAVEVIO.SmartSensor.Logic.Configurations;
+using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Configurations;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Logic.Model;
+using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
+using DRAVEVIO.SmartSensor.Logic.Utils;
+using DRAVEVIO.SmartSensor.Logic.ViewModels;
+using DRAVEVIO.SmartSensor.Tests.LocalDb;
+using DRAVEVIO.SmartSensor.Tests.Network;
+using Xamarin.Forms;
+using Xunit;
+
+namespace DRAVEVIO.SmartSensor.Tests.Logic
+{
+    /// <summary>
+    /// The view models as their pages drive them (OnCreate, OnStart, OnStop and the commands the
+    /// page binds), with the app's own container, against the stand-in cloud server and the
+    /// simulated sensors; the popups and pages land on the test's screen.
+    /// </summary>
+    [Collection("Cloud")]
+    public class ViewModelTests : IDisposable
+    {
+        private readonly CloudFixture _cloud;
+        private readonly Screen _popups;
+        private readonly Screen _pages;
+        private readonly ISessionStore _session;
+        private readonly LocalizationTests.MemoryStorage _storage;
+
+        public ViewModelTests(CloudFixture cloud)
+        {
+            TestLogic.Init();
+            Device.PlatformServices = new TestPlatformServices();
+            _cloud = cloud;
+            _cloud.Connectivity.IsOnline = true;
+            _popups = TestLogic.Popups;
+            _pages = TestLogic.Pages;
+            foreach (var screen in new[] { _popups, _pages })
+            {
+                screen.Answer = new object[] { DialogResult.Ok };
+                screen.AnswerTo.Clear();
+                screen.Calls.Clear();
+            }
+            _pages.Answer = null;
+            _storage = (LocalizationTests.MemoryStorage)DependencyManager.Resolve<ILocalStorage>();
+            // The app has one session store; the HTTP client it shares with the fixture takes the
+            // fixture's, so that one gets each session the app stores.
+            _session = DependencyManager.Resolve<ISessionStore>();
+            _session.OnSessionChanged += OnSessionChanged;
+        }
+
+        public void Dispose()
+        {
+            _session.OnSessionChanged -= OnSessionChanged;
+            _popups.Answer = null;
+            _popups.AnswerTo.Clear();
+        }
+
+        [Fact]
+        public async Task TheAppStartsOnTheSplashPage_WhereANewUserIsShownTheUserAgreementFirst()
+        {
+            foreach (var key in new[] { "AcceptUserAgreement", "PreferredLanguage", "UserSawChinaLaw", "UserSawTutorial" })
+            {
+                _storage.Remove(key);
+            }
+            _popups.AnswerTo["ShowLanguageSelectorPopupAsync"] = new object[] { "Svenska" };
+            _popups.AnswerTo["ShowChinaLawPopupAsync"] = new object[] { DialogResult.No };
+            // Skips the newer app version the server offers.
+            _popups.AnswerTo["ShowMessageAsync"] = new object[] { DialogResult.Cancel };
+
+            AppLogic.Current.OnConstruct(false);
+            AppLogic.Current.OnCreate();
+            await _pages.Until("SetMainPage<ISplashLoadingPage>");
+            new SplashLoadingViewModel().OnCreate(_pages.ArgsOf["SetMainPage<ISplashLoadingPage>"][0]);
+            await _pages.Until("GoPageAsRootAsync<ITutorialPage>");
+
+            Assert.Equal(new[] { "ShowUserAgreementAsync", "ShowLanguageSelectorPopupAsync", "ShowChinaLawPopupAsync", "ShowMessageAsync Title_NewAppVersion Text_NewAppVersion Button_Skip Button_Update" },
+                _popups.Calls.Where(c => c.StartsWith("Show", StringComparison.Ordinal) && !c.StartsWith("ShowSync", StringComparison.Ordinal)));
+            Assert.Equal(("sv", HostingLocation.Global), (_storage.GetData<string>("PreferredLanguage"), _storage.GetData<HostingLocation>("HostingLocation")));
+        }
+
+        [Fact]
+        public async Task SigningIn_ShowsTheErrorOfAWrongPassword_AndUploadsTheUnitsChosenInTheTutorial()
+        {
+            _storage.Remove("UserSawTutorial");
+            var tutorial = new TutorialViewModel();
+            tutorial.OnCreate(null);
+            tutorial.Commands["SelectUnitStandartCommand"].Execute(MeasurementUnitStandard.Imperial);
+            tutorial.Commands["DoneCommand"].Execute(null);
+            await _pages.Until("GoPageAsRootAsync<ILoginPage>");
+
+            SignIn("wrong password");
+            await _popups.Until("ShowMessageAsync The user name or password is incorrect.");
+            await SignInAsync();
+
+            Assert.All(_cloud.State.Users.Single(u => u.UserName == CloudFixture.UserName).Profile.userMeasurementUnits,
+                u => Assert.Equal(2, (int)u.measurementUnitStandard));
+            Assert.False(_storage.GetData<bool>("SaveTutorialSettings"));
+        }
+
+        [Fact]
+        public async Task LoggingOut_EndsTheSessionOnlyWhenConfirmed()
+        {
+            await SignInAsync();
+            var menu = new NavigationViewModel();
+
+            _popups.Answer = new object[] { DialogResult.Cancel };
+            menu.Commands["Logout"].Execute(null);
+            Assert.NotNull(_session.AuthSession);
+            _popups.Answer = new object[] { DialogResult.Ok };
+            menu.Commands["Logout"].Execute(null);
+            await _pages.Until("GoPageAsRootAsync<ILoginPage>");
+
+            Assert.Null(_session.AuthSession);
+        }
+
+        [Fact]
+        public async Task SavedSettings_ReachTheUsersProfile()
+        {
+            await SignInAsync();
+            var settings = new SettingsViewModel();
+            settings.OnCreate(null);
+            await Eventually(() => settings.Settings.Any());
+            var unit = settings.Settings.First();
+            var imperial = !unit.IsImperialSelected;
+
+            unit.IsImperialSelected = imperial;
+            settings.UseHighResolutionPicture = false;
+            settings.SelectedLanguage = "Deutsch";
+            settings.OnStop();
+
+            var profile = _cloud.State.Users.Single(u => u.UserName == CloudFixture.UserName).Profile;
+            await Eventually(() => profile.useReducedSizeForPictures);
+            Assert.Equal("de", profile.userLanguage.languageCode);
+            Assert.Equal(imperial ? 2 : 1, (int)profile.userMeasurementUnits.Single(u => u.measurementUnitGroupID == unit.MeasurementUnitID).measurementUnitStandard);
+        }
+
+        [Fact]
+        public async Task TheAssetList_ShowsTheSynchronizedAssets_FilteredBySearchAndByHealth()
+        {
+            await SignInAsync();
+            var list = new AssetListViewModel();
+
+            list.OnCreate(null);
+            await Eventually(() => list.Assets.Count >= 3);
+            list.Commands["OnSearchInputChanged"].Execute("motor");
+            var motors = list.Assets.Select(a => a.AssetName).ToList();
+            list.Commands["OnSearchInputChanged"].Execute(null);
+            list.Commands["OnFilterItemSelected"].Execute(list.MenuItems.Single(m => m.Id == (int)MenuFilterAction.NeedsAttention));
+            var needingAttention = list.Assets.Select(a => a.AssetName).ToList();
+            list.OnDestroy();
+
+            Assert.Equal(new[] { "Cooling water motor", "Ventilation fan motor" }, motors);
+            Assert.Equal(new[] { "Cooling water motor", "Intake pump" }, needingAttention);
+        }
+
+        [Fact]
+        public async Task SensorScan_ListsTheNearbySensorsThatNoAssetHas()
+        {
+            await SignInAsync();
+            await DependencyManager.Resolve<ISyncEngine>().StartAsync();
+            var scan = new SensorScanViewModel();
+
+            scan.OnCreate(null);
+            scan.OnStart();
+            await Eventually(() => scan.NearbyDevices.Count >= 5);
+            scan.OnStop();
+
+            Assert.Equal(new[] { "10004711", "12345678901", "A1-0A1B2C3D4E", "CM1234ABCD", "CP1234ABCD" }, scan.NearbyDevices.Select(d => d.Name).OrderBy(n => n));
+        }
+
+        [Fact]
+        public async Task SpareParts_CanBeSearchedFromTheStart()
+        {
+            await SignInAsync();
+            var spareParts = new SparePartsInformationViewModel();
+
+            spareParts.OnCreate("NM-24-000117");
+            // The search bar takes input while the list is loading.
+            spareParts.Commands["OnInputTextChanged"].Execute("bearing");
+            await Eventually(() => spareParts.SparePartsList.Count == 3);
+            spareParts.Commands["OnInputTextChanged"].Execute("bearing");
+
+            Assert.Equal(new[] { "6309-2Z/C3", "6209-2Z/C3" }, spareParts.SparePartsList.Select(p => p.PartCode));
+        }
+
+        [Fact]
+        public async Task AnAlarmNotification_OpensTheAssetsDashboard_OnceTheAppIsCreated()
+        {
+            await SignInAsync();
+            await DependencyManager.Resolve<ISyncEngine>().StartAsync();
+
+            AppLogic.Current.OnConstruct(true);
+            AppLogic.Current.OnCreate();
+            NotificationUtils.RequestNotificationProcess(null, NotificationData.Build(new Dictionary<string, string>
+            {
+                ["type"] = ((int)NotificationType.LoadMeasurementsAlarm).ToString(), ["assetID"] = "2", ["body"] = "Intake pump: alarm"
+            }));
+            await _pages.Until("GoPageAsync<IAssetDashboardPage>");
+
+            Assert.Equal("Intake pump", ((AssetDashboardParameters)_pages.ArgsOf["GoPageAsync<IAssetDashboardPage>"][0]).Asset.AssetName);
+        }
+
+        [Fact]
+        public async Task Feedback_ReachesTheServerWithItsMessage()
+        {
+            await SignInAsync();
+            var help = new HelpViewModel { FeedbackMessage = "The scan finds no sensor." };
+
+            help.Commands["Send"].Execute(null);
+            await _popups.Until("ShowMessageAndAutoHideAsync Feedback_Success");
+
+            Assert.Contains(_cloud.State.AppLogs, l => l.feedbackMessage == "The scan finds no sensor.");
+        }
+
+        /// <summary>
+        /// Signs in on the login page: the device is registered, the user signed in, the
+        /// configuration loaded, and the asset list opened.
+        /// </summary>
+        private async Task SignInAsync()
+        {
+            SignIn(CloudFixture.Password);
+            await _pages.Until("GoPageAsRootAsync<IAssetListPage>");
+        }
+
+        private void SignIn(string password)
+        {
+            var login = new LoginViewModel { Username = CloudFixture.UserName, Password = password };
+            login.OnCreate(null);
+            login.Commands["Login"].Execute(null);
+        }
+
+        private void OnSessionChanged(LoginResponse session)
+        {
+            _cloud.Session.AuthSession = session;
+        }
+
+        private static async Task Eventually(Func<bool> condition)
+        {
+            for (var waited = 0; !condition(); waited += 50)
+            {
+                Assert.True(waited < 30000, "Timed out");
+                await Task.Delay(50);
+            }
+        }
+    }
+}
