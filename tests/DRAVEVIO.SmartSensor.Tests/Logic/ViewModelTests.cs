@@ -6,9 +6,12 @@ using DRAVEVIO.SmartSensor.Logic;
 using DRAVEVIO.SmartSensor.Logic.Configurations;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Configurations;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
 using DRAVEVIO.SmartSensor.Logic.Utils;
@@ -157,15 +160,58 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             var needingAttention = list.Assets.Select(a => a.AssetName).ToList();
             list.OnDestroy();
 
-            Assert.Equal(new[] { "Cooling water motor", "Ventilation fan motor" }, motors);
-            Assert.Equal(new[] { "Cooling water motor", "Intake pump" }, needingAttention);
+            var assets = _cloud.State.Assets.Where(a => a.OrganizationID == 1).OrderBy(a => a.AssetName).ToList();
+            Assert.Equal(assets.Where(a => a.AssetName.Contains("motor")).Select(a => a.AssetName), motors);
+            // An open alarm makes an asset critical, an open alert weak.
+            Assert.Equal(assets.Where(a => _cloud.State.Health(new[] { a.AssetID }).healthCode != DRAVEVIO.DataTransferObjects.Enumerations.AssetHealthStatus.Healthy).Select(a => a.AssetName), needingAttention);
+            Assert.Contains("Intake pump", needingAttention);
+        }
+
+        [Fact]
+        public async Task TheDashboard_MarksTheAssetAFavourite_AndDismissesAnEventOnceConfirmed()
+        {
+            var dashboard = await OpenDashboardAsync("asset-cooling-motor");
+            await Eventually(() => dashboard.MenuItems.Any(m => m.Id == (int)MenuDashboardAction.AddFavorite));
+
+            dashboard.Commands["MenuItemSelected"].Execute(dashboard.MenuItems.Single(m => m.Id == (int)MenuDashboardAction.AddFavorite));
+            _popups.AnswerTo["ShowAddEventPopupAsync"] = new object[] { DialogResult.Ok, "Fan cover rattles", 1 };
+            dashboard.Commands["AddNewEvent"].Execute(null);
+            await _popups.Until("ShowMessageAndAutoHideAsync Text_AddEventSuccess");
+            var added = _cloud.State.EventLogs.Single(e => e.eventDescription == "Fan cover rattles");
+            _popups.AnswerTo["ShowMessageAsync"] = new object[] { DialogResult.Ok };
+            dashboard.Commands["DismissEventLog"].Execute(new EventLogCommentRequest { EventLogID = added.eventLogID, Comment = "Cover fastened" });
+            dashboard.OnStop();
+
+            var asset = _cloud.State.Assets.Single(a => a.UniqueID == "asset-cooling-motor");
+            await Eventually(() => asset.FavouriteOf.Contains(1) && added.isClosed == true);
+            Assert.Contains(added.comments, c => c.comment == "Cover fastened");
+        }
+
+        [Fact]
+        public async Task AnAssetWhoseSensorIsOutOfReach_IsEditedWithoutItsNameplate()
+        {
+            var dashboard = await OpenDashboardAsync("asset-fan-motor");
+            await Eventually(() => dashboard.MenuItems.Any(m => m.Type == MenuItemType.Group));
+
+            dashboard.Commands["MenuItemSelected"].Execute(dashboard.MenuItems.Where(m => m.SubItems != null).SelectMany(m => m.SubItems).Single(m => m.Id == (int)MenuDashboardAction.NameplateSettings));
+            await _pages.Until("GoPageAsync<IAddAssetPage>");
+            dashboard.OnStop();
+            var edit = new AddAssetViewModel();
+            edit.OnCreate(_pages.ArgsOf["GoPageAsync<IAddAssetPage>"][0]);
+            await Eventually(() => edit.PlantList?.Count > 1);
+            edit.Commands["SelectPlant"].Execute(edit.PlantList[edit.SelectedPlantIndex]);
+            edit.AssetName = "Ventilation fan motor, hall B";
+            edit.Commands["Done"].Execute(null);
+            await _popups.Until("ShowMessageAndAutoHideAsync Text_EditAssetSuccess");
+
+            Assert.Equal("Ventilation fan motor, hall B", _cloud.State.Assets.Single(a => a.UniqueID == "asset-fan-motor").AssetName);
         }
 
         [Fact]
         public async Task SensorScan_ListsTheNearbySensorsThatNoAssetHas()
         {
             await SignInAsync();
-            await DependencyManager.Resolve<ISyncEngine>().StartAsync();
+            await SynchronizeAsync();
             var scan = new SensorScanViewModel();
 
             scan.OnCreate(null);
@@ -195,7 +241,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         public async Task AnAlarmNotification_OpensTheAssetsDashboard_OnceTheAppIsCreated()
         {
             await SignInAsync();
-            await DependencyManager.Resolve<ISyncEngine>().StartAsync();
+            await SynchronizeAsync();
 
             AppLogic.Current.OnConstruct(true);
             AppLogic.Current.OnCreate();
@@ -218,6 +264,33 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             await _popups.Until("ShowMessageAndAutoHideAsync Feedback_Success");
 
             Assert.Contains(_cloud.State.AppLogs, l => l.feedbackMessage == "The scan finds no sensor.");
+        }
+
+        /// <summary>
+        /// Signs in, brings the assets into the local database as the asset list does, and opens
+        /// an asset's dashboard; its firmware prompt is put off.
+        /// </summary>
+        private async Task<AssetDashboardViewModel> OpenDashboardAsync(string uniqueId)
+        {
+            await SignInAsync();
+            await SynchronizeAsync();
+            var dashboard = new AssetDashboardViewModel();
+            _popups.AnswerTo["ShowMessageAsync"] = new object[] { DialogResult.Cancel };
+            dashboard.OnCreate(new AssetDashboardParameters(await new AssetRepository().FindAsync(a => a.UniqueID == uniqueId)));
+            dashboard.OnStart();
+            return dashboard;
+        }
+
+        /// <summary>
+        /// Brings the organization's assets and events into the local database, as the asset list
+        /// does, or waits for the run in progress.
+        /// </summary>
+        private static async Task SynchronizeAsync()
+        {
+            var engine = DependencyManager.Resolve<ISyncEngine>();
+            engine.SetSyncEngineCallback(Screen.Of<ISyncEngineCallback>(out var sync));
+            await engine.StartAsync();
+            await sync.Until("OnSyncProcessFinish");
         }
 
         /// <summary>
