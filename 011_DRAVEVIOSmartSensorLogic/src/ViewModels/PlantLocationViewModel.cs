@@ -113,9 +113,9 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         /// </summary>
         private bool IsPlantLocationValid(PlantWithHealthResponse plant)
         {
-            // A plant is kept only when its latitude parses to something other than 0.0, e.g. "0"
-            // or "0.0" is dropped.
-            return ParseUtils.ParseDouble(plant.LocationLatitude) != 0.0 && ParseUtils.ParseDouble(plant.LocationLatitude) != 0.0;
+            // A plant is kept only when its latitude and longitude parse to something other than
+            // 0.0, e.g. "0" or "0.0" is dropped.
+            return ParseUtils.ParseDouble(plant.LocationLatitude) != 0.0 && ParseUtils.ParseDouble(plant.LocationLongitude) != 0.0;
         }
 
         /// <summary>

@@ -266,6 +266,77 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             Assert.Contains(_cloud.State.AppLogs, l => l.feedbackMessage == "The scan finds no sensor.");
         }
 
+        [Fact]
+        public async Task TheTrendData_ShowsBothSeriesOfThePeriodChosen()
+        {
+            var dashboard = await OpenDashboardAsync("asset-cooling-motor");
+            await Eventually(() => dashboard.MenuItems.Any());
+
+            dashboard.Commands["ShowTrendData"].Execute(null);
+            await _pages.Until("GoPageAsync<ITrendDataPage>");
+            dashboard.OnStop();
+            var trend = new TrendDataViewModel();
+            trend.OnCreate(_pages.ArgsOf["GoPageAsync<ITrendDataPage>"][0]);
+            await Eventually(() => trend.HistoricalDataFirst != null);
+            trend.Commands["UpdateTrendPeriod"].Execute(new TimePeriod { StartDate = new DateTime(2026, 11, 30), EndDate = new DateTime(2026, 12, 3) });
+
+            await Eventually(() => trend.HistoricalDataFirst.Count == 2 && trend.HistoricalDataSecond.Count == 2);
+            Assert.Equal(new DateTime(2026, 12, 2, 8, 0, 0), trend.HistoricalDataSecond.Last().CreatedOn.ToUniversalTime());
+        }
+
+        [Fact]
+        public async Task AnAddedPlant_ReachesTheServer_AndOnlyPlantsWithAPositionAreOnTheMap()
+        {
+            await SignInAsync();
+            var parameters = new AddPlantParameters();
+            var addPlant = new AddPlantViewModel();
+            addPlant.OnCreate(parameters);
+            await Eventually(() => addPlant.Industries != null);
+            addPlant.Commands["SelectIndustry"].Execute(addPlant.Industries.Single(i => i.Label == "Water"));
+            addPlant.Plant.Organization = "Quay pumps";
+            addPlant.Plant.Address = "Kajen 2";
+            addPlant.Plant.City = "Västerås";
+            addPlant.Plant.Country = "Sweden";
+            addPlant.Plant.ZipCode = "72130";
+            addPlant.Commands["Done"].Execute(null);
+            await _pages.Until("GoBackAsync");
+            // Another app has stored the plant's latitude alone.
+            _cloud.State.Plants.Single(p => p.UniqueID == parameters.AddedPlantUniqueId).LocationLatitude = "59.6099";
+
+            var map = new PlantLocationViewModel();
+            map.OnCreate(null);
+            await Eventually(() => map.PlantList != null);
+
+            Assert.Equal(("Quay pumps", 3), (_cloud.State.Plants.Single(p => p.UniqueID == parameters.AddedPlantUniqueId).PlantName, _cloud.State.Plants.Single(p => p.UniqueID == parameters.AddedPlantUniqueId).IndustryTypeID));
+            Assert.Equal(new[] { "Riverside pump station" }, map.PlantList.Select(p => p.PlantName));
+        }
+
+        [Fact]
+        public async Task TheProductInfo_OfAScannedSerialNumber_IsListed()
+        {
+            await SignInAsync();
+            new NavigationViewModel().Commands["QueryProductInfo"].Execute(null);
+            await _pages.Until("GoPageAsync<IBarcodeScanPage>");
+
+            ((BarcodeScanParameters)_pages.ArgsOf["GoPageAsync<IBarcodeScanPage>"][0]).ScanEndAction("MA=7&SN=NM-24-000117");
+            var productInfo = new ProductInfoViewModel();
+            productInfo.OnCreate(_pages.ArgsOf["GoPageAsync<IProductInfoPage>"][0]);
+
+            await Eventually(() => productInfo.AssetProperties != null);
+            Assert.Equal(new[] { "NM-160MLA-4", "2024-02-19", "Northwind Motors" }, productInfo.AssetProperties.Select(p => p.Value));
+        }
+
+        [Fact]
+        public void About_ShowsTheServer_AndTheLicenceAgreement()
+        {
+            var about = new AboutViewModel();
+
+            about.Commands["ViewLicenseAgreement"].Execute(null);
+
+            Assert.Equal(Configuration.ApiUrl, about.BackendURL);
+            Assert.Contains("ShowUserAgreementAsync", _popups.Calls);
+        }
+
         /// <summary>
         /// Signs in, brings the assets into the local database as the asset list does, and opens
         /// an asset's dashboard; its firmware prompt is put off.
