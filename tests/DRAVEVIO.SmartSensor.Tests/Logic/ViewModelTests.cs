@@ -125,6 +125,23 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         [Fact]
+        public async Task AnAccount_IsDeletedOnlyWhenConfirmed()
+        {
+            await SignInAsync("robin@example.com", "robin1234");
+            var settings = new SettingsViewModel();
+
+            _popups.Answer = new object[] { DialogResult.Cancel };
+            settings.Commands["DeleteAccount"].Execute(null);
+            Assert.Contains(_cloud.State.Users, u => u.UserName == "robin@example.com");
+            _popups.Answer = new object[] { DialogResult.Ok };
+            settings.Commands["DeleteAccount"].Execute(null);
+            await _pages.Until("GoPageAsRootAsync<ILoginPage>");
+
+            Assert.DoesNotContain(_cloud.State.Users, u => u.UserName == "robin@example.com");
+            Assert.Null(_session.AuthSession);
+        }
+
+        [Fact]
         public async Task SavedSettings_ReachTheUsersProfile()
         {
             await SignInAsync();
@@ -220,6 +237,23 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             scan.OnStop();
 
             Assert.Equal(new[] { "10004711", "12345678901", "A1-0A1B2C3D4E", "CM1234ABCD", "CP1234ABCD" }, scan.NearbyDevices.Select(d => d.Name).OrderBy(n => n));
+        }
+
+        [Fact]
+        public async Task ASensorTheCloudDoesNotKnow_IsNotCommissioned()
+        {
+            await SignInAsync();
+            var scan = new SensorScanViewModel();
+            scan.OnCreate(null);
+            scan.OnStart();
+            await Eventually(() => scan.NearbyDevices.Any(d => d.Name == "CM1234ABCD"));
+
+            scan.Commands["PairCommand"].Execute(scan.NearbyDevices.Single(d => d.Name == "CM1234ABCD"));
+            await _popups.Until("ShowMessageAsync Error_SensorNotFound");
+            await Eventually(() => scan.IsScanning);
+            scan.OnStop();
+
+            Assert.DoesNotContain(_pages.Calls, c => c.StartsWith("GoPageAsync<IAddAssetPage>", StringComparison.Ordinal));
         }
 
         [Fact]
@@ -368,15 +402,15 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         /// Signs in on the login page: the device is registered, the user signed in, the
         /// configuration loaded, and the asset list opened.
         /// </summary>
-        private async Task SignInAsync()
+        private async Task SignInAsync(string userName = CloudFixture.UserName, string password = CloudFixture.Password)
         {
-            SignIn(CloudFixture.Password);
+            SignIn(password, userName);
             await _pages.Until("GoPageAsRootAsync<IAssetListPage>");
         }
 
-        private void SignIn(string password)
+        private void SignIn(string password, string userName = CloudFixture.UserName)
         {
-            var login = new LoginViewModel { Username = CloudFixture.UserName, Password = password };
+            var login = new LoginViewModel { Username = userName, Password = password };
             login.OnCreate(null);
             login.Commands["Login"].Execute(null);
         }
