@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
-using DRAVEVIO.SmartSensor.Logic.DataModels.Requests.Base;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
@@ -114,9 +113,9 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         /// </summary>
         private bool IsPlantLocationValid(PlantWithHealthResponse plant)
         {
-            // A plant is kept only when its latitude parses to something other than 0.0, e.g. "0"
-            // or "0.0" is dropped.
-            return ParseUtils.ParseDouble(plant.LocationLatitude) != 0.0 && ParseUtils.ParseDouble(plant.LocationLatitude) != 0.0;
+            // A plant is kept only when its latitude and longitude parse to something other than
+            // 0.0, e.g. "0" or "0.0" is dropped.
+            return ParseUtils.ParseDouble(plant.LocationLatitude) != 0.0 && ParseUtils.ParseDouble(plant.LocationLongitude) != 0.0;
         }
 
         /// <summary>
