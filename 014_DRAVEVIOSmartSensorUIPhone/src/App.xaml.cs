@@ -8,6 +8,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
     /// <summary>
     ///     Contains logic for Phone application.
     /// </summary>
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : Application
     {
         public App(bool isLaunchedByNotification)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using DRAVEVIO.SmartSensor.Logic.DataModels;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
-using DRAVEVIO.SmartSensor.Logic.Helper;
 using Xamarin.Forms;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 
@@ -19,7 +18,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
             { AssetTypeId.Motor,                "motor_image_placeholder"},
             { AssetTypeId.Pump,                 "pump_image_placeholder"},
             { AssetTypeId.Bearing,              "bearing_image_placeholder"},
-            { AssetTypeId.AmbientEnvironment,   "ambient_image_placeholder" },
+            { AssetTypeId.Ambient,              "ambient_image_placeholder" },
             { AssetTypeId.EcmDrive,             "ecmdrive_image_placeholder" },
         };
 
@@ -28,12 +27,12 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
         /// </summary>
         private static readonly Dictionary<SensorType, string> _sensorTypeIcons = new Dictionary<SensorType, string>
         {
-            { SensorType.Motor,                 "motor_image_placeholder"},
+            { SensorType.SmartSensor,           "motor_image_placeholder"},
             { SensorType.Pump,                  "pump_image_placeholder"},
-            { SensorType.Bearing,               "bearing_image_placeholder"},
-            { SensorType.AmbientEnvironment,    "ambient_image_placeholder" },
+            { SensorType.Edwin,                 "bearing_image_placeholder"},
+            { SensorType.Ambient,               "ambient_image_placeholder" },
             { SensorType.EcmDrive,              "ecmdrive_image_placeholder" },
-            { SensorType.CoMo,                  "como_image_placeholder" },
+            { SensorType.CoMoSensor,            "como_image_placeholder" },
         };
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

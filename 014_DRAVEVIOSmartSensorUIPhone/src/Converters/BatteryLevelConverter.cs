@@ -12,12 +12,12 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
     public class BatteryLevelConverter : IValueConverter
     {
         /// <summary>
-        /// None maps to an empty name so no icon is shown, unlike unknown input which falls back to
+        /// Unknown maps to an empty name so no icon is shown, unlike unknown input which falls back to
         /// the empty battery icon.
         /// </summary>
         private static readonly Dictionary<BatteryLevel, string> _batteryLevelIcons = new Dictionary<BatteryLevel, string>
         {
-            { BatteryLevel.None,    "" },
+            { BatteryLevel.Unknown, "" },
             { BatteryLevel.Empty,   "battery_empty" },
             { BatteryLevel.Low,     "battery_low"},
             { BatteryLevel.Medium,  "battery_medium"},

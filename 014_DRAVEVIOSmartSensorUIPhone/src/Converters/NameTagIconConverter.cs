@@ -18,7 +18,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
             {AssetTypeId.Pump, AssetNameTagPumpImage},
             {AssetTypeId.Bearing, AssetNameTagBearingImage},
             {AssetTypeId.Ambient, AssetNameTagAmbientImage},
-            {AssetTypeId.ECMDrive, AssetNameTagEcmDriveImage},
+            {AssetTypeId.EcmDrive, AssetNameTagEcmDriveImage},
         };
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

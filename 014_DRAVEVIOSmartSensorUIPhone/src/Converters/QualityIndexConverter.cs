@@ -27,7 +27,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Converters
             new Dictionary<QualityIndex, string>()
             {
                 { QualityIndex.OutOfRange, _localization.GetString("Text_OutOfRange") },
-                { QualityIndex.OutOfBoundaries, _localization.GetString("Text_OutOfBoundaries") }
+                { QualityIndex.OutsideBoundaries, _localization.GetString("Text_OutOfBoundaries") }
             };
 
         /// <summary>

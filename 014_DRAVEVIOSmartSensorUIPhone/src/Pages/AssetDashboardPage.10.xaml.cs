@@ -1,9 +1,7 @@
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.DataModels;
 using DRAVEVIO.SmartSensor.UI.Phone.Pages.Base;
-using DRAVEVIO.SmartSensor.UI.Phone.Repository.Helpers;
 using DRAVEVIO.SmartSensor.UI.Phone.Utils;
-using DRAVEVIO.SmartSensor.UI.Phone.ViewModels;
 using Mapsui;
 using Mapsui.Geometries;
 using Xamarin.Forms;

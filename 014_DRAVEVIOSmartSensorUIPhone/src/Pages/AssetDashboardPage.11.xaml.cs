@@ -5,7 +5,6 @@ using DRAVEVIO.SmartSensor.UI.Phone.Pages.Base;
 using DRAVEVIO.SmartSensor.UI.Phone.Views;
 using DRAVEVIO.SmartSensor.UI.Phone.Markups;
 using WELLATO.XForms.Controls;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Assets.Firmware;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
@@ -14,6 +13,9 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
     {
         private sealed partial class SensorSlideTemplate
         {
+            internal object[] parentValues;
+            internal AssetDashboardPage root;
+
             internal object LoadDataTemplate()
             {
                 var layout = new Xamarin.Forms.StackLayout

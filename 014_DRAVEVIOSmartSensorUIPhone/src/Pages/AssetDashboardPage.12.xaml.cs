@@ -1,4 +1,3 @@
-using DRAVEVIO.SmartSensor.Logic.Contracts.Services;
 using DRAVEVIO.SmartSensor.Logic.Contracts.ViewModels;
 using DRAVEVIO.SmartSensor.UI.Phone.Markups;
 using DRAVEVIO.SmartSensor.UI.Phone.Views;
@@ -7,14 +6,16 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
+using Label = WELLATO.XForms.Controls.Label;
+using Image = WELLATO.XForms.Controls.Image;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 {
     public partial class AssetDashboardPage : Base.PageBase, Logic.Contracts.Views.IAssetDashboardPage
     {
-        private sealed partial class SensorListTemplate
+        private sealed partial class SensorSlideTemplate
         {
-            internal sealed partial class SensorParameterTemplate
+            internal sealed partial class SensorParameterItemTemplate
             {
                 /// <summary>
                 /// Builds one list row: name in column 0, value plus detail icon in column 1, and a
@@ -96,7 +97,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
                     // the link both run ShowSensorItemDetail with Detail as the parameter.
                     detailButton.SetBinding(ButtonView.TappedCommandProperty, new Binding(
                         "BindingContext.Commands[ShowSensorItemDetail]",
-                        source: FindByName("assetDashboardPage")));
+                        source: root));
                     detailButton.SetBinding(ButtonView.TappedCommandParameterProperty, "Detail");
                     detailButton.AutomationId = "SensorItemDetailButton";
                     detailButton.Content = new Image
@@ -117,7 +118,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
                         converter: (IValueConverter)FindResource("IsInitialized")));
                     showMoreButton.SetBinding(ButtonView.TappedCommandProperty, new Binding(
                         "BindingContext.Commands[ShowSensorItemDetail]",
-                        source: FindByName("assetDashboardPage")));
+                        source: root));
                     showMoreButton.SetBinding(ButtonView.TappedCommandParameterProperty, "Detail");
                     showMoreButton.HorizontalOptions = LayoutOptions.Start;
                     showMoreButton.AutomationId = "SensorItemShowMoreButton";

@@ -14,6 +14,9 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
     public partial class AssetDashboardPage : PageBase,  IAssetDashboardPage {
 
         private sealed partial class hc {
+            internal object[] parentValues;
+            internal AssetDashboardPage root;
+
             /// <summary>
             /// Builds the closed-events section: a grid holding two stacks bound to
             /// DataSource.HasAny with opposite visibility, so only one shows at a time.
@@ -37,15 +40,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
                 eventsList.ItemSelected += root.OnListItemSelected;
                 eventsList.SetBinding(VisualElement.IsVisibleProperty, "DataSource.HasAny");
 
-                var itemTemplate = new DataTemplate();
-                // The item template loader receives this template's objects ahead of the inherited
-                // parentValues, keeping the parent chain ordered from nearest to outermost.
-                var itemTemplateLoader = new hd {
-                    parentValues = new object[] { itemTemplate, eventsList, eventsLayout, grid }.Concat(parentValues).ToArray(),
-                    root = root
-                };
-                ((IDataTemplate)itemTemplate).LoadTemplate = itemTemplateLoader.LoadDataTemplate;
-                eventsList.ItemTemplate = itemTemplate;
+                eventsList.ItemTemplate = CreateClosedEventTemplate();
 
                 eventsLayout.Children.Add(eventsList);
                 grid.Children.Add(eventsLayout);

@@ -1,29 +1,18 @@
 namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 {
-    using DRAVEVIO.SmartSensor.Common;
     using DRAVEVIO.SmartSensor.Logic;
-    using DRAVEVIO.SmartSensor.Logic.Contracts.Services;
     using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
-    using DRAVEVIO.SmartSensor.UI.Phone.Business;
     using DRAVEVIO.SmartSensor.UI.Phone.Markups;
-    using DRAVEVIO.SmartSensor.UI.Phone.Models;
     using DRAVEVIO.SmartSensor.UI.Phone.Pages.Base;
     using DRAVEVIO.SmartSensor.UI.Phone.Views;
     using WELLATO.XForms.Controls;
     using System;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
+    using ListView = Xamarin.Forms.ListView;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetDashboardPage : PageBase, IAssetDashboardPage
     {
-        #region Constructors
-        public AssetDashboardPage()
-        {
-            this.InitializeComponent();
-        }
-        #endregion
-
         #region Templates
         /// <summary>
         /// Builds the event-log view in code: a title and event list, an empty notice shown in
@@ -77,8 +66,8 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
             // one of them is visible once the data source is set.
             eventsList.SetBinding(VisualElement.IsVisibleProperty, "DataSource.HasAny");
             eventsList.ItemSelected += this.OnListItemSelected;
-            // Each row is built by LoadEventItemTemplate each time the list creates a cell.
-            eventsList.ItemTemplate = new DataTemplate(this.LoadEventItemTemplate);
+            // Each row is built by CreateEventLogCell each time the list creates a cell.
+            eventsList.ItemTemplate = new DataTemplate(this.CreateEventLogCell);
             eventsLayout.Children.Add(eventsList);
 
             grid.Children.Add(eventsLayout);

@@ -1,12 +1,8 @@
-using DRAVEVIO.SmartSensor.Infrastructure;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.ViewModels;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.UI.Phone.Markups;
 using DRAVEVIO.SmartSensor.UI.Phone.Pages.Base;
-using DRAVEVIO.SmartSensor.UI.Phone.Providers;
-using DRAVEVIO.SmartSensor.UI.Phone.Renderers;
-using DRAVEVIO.SmartSensor.UI.Phone.Traits;
 using DRAVEVIO.SmartSensor.UI.Phone.Views;
 
 using Xamarin.Forms;
@@ -17,7 +13,6 @@ using Syncfusion.SfChart.XForms;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetDashboardPage : PageBase, IAssetDashboardPage
     {
         /// <summary>
@@ -65,7 +60,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
             // context this layout receives.
             itemsControl.SetBinding(WELLATO.XForms.Controls.ItemsControl.ItemsSourceProperty, new Binding("DataSource"));
             itemsControl.AutomationId = "HealthParamsList";
-            itemsControl.ItemTemplate = new DataTemplate(CreateHealthParameterItem);
+            itemsControl.ItemTemplate = new DataTemplate(CreateDataField);
 
             var scrollView = new ScrollView();
             scrollView.Content = itemsControl;

@@ -1,10 +1,7 @@
-using DRAVEVIO.SmartSensor.Localization;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Services;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.DataModels;
 using DRAVEVIO.SmartSensor.UI.Phone.Markups;
 using DRAVEVIO.SmartSensor.UI.Phone.Pages.Base;
-using DRAVEVIO.SmartSensor.UI.Phone.Scanner;
 using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;

@@ -1,11 +1,9 @@
 namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 {
     using System;
-    using DRAVEVIO.SmartSensor.Logic.Contracts.Notifications;
     using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
     using DRAVEVIO.SmartSensor.UI.Phone.Markups;
     using DRAVEVIO.SmartSensor.UI.Phone.Pages.Base;
-    using DRAVEVIO.SmartSensor.UI.Phone.ViewModels;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     using Controls = WELLATO.XForms.Controls;
@@ -132,6 +130,11 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
             {
                 internal object[] parentValues;
                 internal AssetDashboardPage root;
+
+                /// <summary>
+                /// The operational parameter row is the page's loadDataTemplate resource.
+                /// </summary>
+                internal object LoadDataTemplate() => ((DataTemplate)root.Resources["loadDataTemplate"]).CreateContent();
             }
         }
     }

@@ -1,40 +1,22 @@
-using DRAVEVIO.SmartSensor.Common;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Presenters;
-using DRAVEVIO.SmartSensor.Logic.Contracts.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.DataModels;
-using DRAVEVIO.SmartSensor.UI.Phone.Helpers;
-using DRAVEVIO.SmartSensor.UI.Phone.Models;
 using DRAVEVIO.SmartSensor.UI.Phone.Pages.Base;
-using DRAVEVIO.SmartSensor.UI.Phone.StyleTemplateSelectors;
 using WELLATO.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 {
-    /// <summary>
-    ///     AssetDashboardPage XAML Page
-    /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetDashboardPage : PageBase, IAssetDashboardPage
     {
-        /// <summary>
-        ///     Initializes a new instance of the <see cref="AssetDashboardPage"/> class.
-        /// </summary>
-        public AssetDashboardPage()
-        {
-            // Resource lookups made during InitializeComponent read the flow direction from
-            // Resources, so it is set before the XAML is loaded.
-            ResourcesHelper.SetFlowDirection(Resources);
-            InitializeComponent();
-        }
-
         /// <summary>
         ///     Builds the asset details view: type, serial number, value lists and description button.
         /// </summary>
         private sealed partial class AssetDetailsTemplate
         {
+            internal object[] parentValues;
+            internal AssetDashboardPage root;
+
             /// <summary>
             /// Called once for each item the template produces. Every call builds a new control
             /// tree, so no control is shared between items.
@@ -101,23 +83,19 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
                 mandatoryValuesControl.ColumnCount = 2;
                 mandatoryValuesControl.RowSpacing = 0d;
                 mandatoryValuesControl.ColumnSpacing = 10d;
-                mandatoryValuesControl.SetValue(Layout.PaddingProperty, new Thickness(12d));
+                mandatoryValuesControl.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(12d));
                 mandatoryValuesControl.BackgroundColor = Color.FromRgb(235, 235, 235);
                 mandatoryValuesControl.AutomationId = "MandatoryParamsList";
-                var mandatoryValueTemplate = new MandatoryValueTemplate();
-                // Each item template needs root so it can resolve resources and page-level
-                // bindings the same way this template does.
-                mandatoryValueTemplate.root = root;
-                mandatoryValuesControl.ItemTemplate = new DataTemplate(mandatoryValueTemplate.LoadDataTemplate);
+                // The item templates come from root, so they resolve resources the same way this
+                // template does.
+                mandatoryValuesControl.ItemTemplate = root.CreateMandatoryParamTemplate();
                 valuesLayout.Children.Add(mandatoryValuesControl);
 
                 var optionalValuesControl = new WELLATO.XForms.Controls.ItemsControl();
                 optionalValuesControl.SetBinding(WELLATO.XForms.Controls.ItemsControl.ItemsSourceProperty, "DataSource.OptionalValues");
                 optionalValuesControl.Margin = new Thickness(0d, 10d);
                 optionalValuesControl.AutomationId = "OptionalParamsList";
-                var optionalValueTemplate = new OptionalValueTemplate();
-                optionalValueTemplate.root = root;
-                optionalValuesControl.ItemTemplate = new DataTemplate(optionalValueTemplate.LoadDataTemplate);
+                optionalValuesControl.ItemTemplate = root.CreateDataFieldTemplate();
                 valuesLayout.Children.Add(optionalValuesControl);
 
                 scrollView.Content = valuesLayout;

@@ -13,7 +13,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
         readonly ILocalStorage _localStorage = DependencyService.Get<ILocalStorage>();
 
         public NavigationMenu()
-            : base(viewModelType: typeof(NavigationViewModel), isNested: true)
+            : base(viewModelType: typeof(NavigationViewModel), hasSystemPadding: true)
         {
             // Must run first: it creates settingsSuffix, which is null until then.
             InitializeComponent();

@@ -4,7 +4,6 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
     
     
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	[global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Pages/ProductInfoPage.xaml")]
 	public partial class ProductInfoPage : global::DRAVEVIO.SmartSensor.UI.Phone.Pages.Base.PageBase, global::DRAVEVIO.SmartSensor.Logic.Contracts.Views.IProductInfoPage, global::DRAVEVIO.SmartSensor.Logic.Contracts.Views.IPage {
         
         /// <summary>

@@ -1,4 +1,3 @@
-using DRAVEVIO.SmartSensor.Logic.Contracts.Services;
 using DRAVEVIO.SmartSensor.UI.Phone.Pages.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

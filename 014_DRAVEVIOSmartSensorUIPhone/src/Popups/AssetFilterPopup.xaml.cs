@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DRAVEVIO.SmartSensor.UI.Phone.Resources.Controls;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
 {

@@ -7,6 +7,7 @@ using DRAVEVIO.SmartSensor.UI.Phone.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DialogResult = DRAVEVIO.SmartSensor.Logic.Contracts.DialogResult;
+using Entry = Xamarin.Forms.Entry;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
 {

@@ -6,6 +6,7 @@ using Xamarin.Forms.Xaml;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChinaLawPopup
     {
         private readonly DialogClosedEventHandler _closedCallback;

@@ -5,12 +5,12 @@ using System.Text;
 using Xamarin.Forms;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
-using DRAVEVIO.SmartSensor.UI.Phone.Resources;
-using SM.UI.Phone;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.UI.Phone.Views;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
 {
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class DeleteAssetPopup : PopupBase
     {
         private static readonly ILocalization _localization = DependencyService.Get<ILocalization>(DependencyFetchTarget.GlobalInstance);
@@ -128,7 +128,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
 
             // Only the Other reason requires free text; for every other reason the editor text is
             // passed on as is, possibly empty.
-            if (this.SelectedReason.Id == (int)AssetDeleteReason.Other && string.IsNullOrEmpty(this.editor.Text))
+            if (this.SelectedReason.Id == (int)DeletetionReason.Other && string.IsNullOrEmpty(this.editor.Text))
             {
                 await PopupManager.Current.ShowMessageAsync(_localization.GetString("Error_DeleteSpecifyReason"));
                 return;

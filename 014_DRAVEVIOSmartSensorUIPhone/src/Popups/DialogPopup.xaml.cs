@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
 {
-    [XamlFilePath("Popups/DialogPopup.xaml")]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DialogPopup : PopupBase
     {
         private DialogResult result;

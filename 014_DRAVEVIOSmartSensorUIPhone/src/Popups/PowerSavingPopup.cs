@@ -3,16 +3,15 @@ using System.Linq;
 using System.Collections.Generic;
 
 using Xamarin.Forms;
-using SM.UI.Phone;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels.SensorFeatureModels;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
-using DRAVEVIO.SmartSensor.UI.Phone.Resources;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
 {
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class PowerSavingPopup : PopupBase, IPopup
     {
         /// <summary>

@@ -6,7 +6,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Utils
 {
     public static class ViewUtils
     {
-        public static ScreenCoordinate GetScreenCoordinates(VisualElement view)
+        public static ScreenCoordinate GetScreenCoordinates(this VisualElement view)
         {
             var x = view.X;
             var y = view.Y;

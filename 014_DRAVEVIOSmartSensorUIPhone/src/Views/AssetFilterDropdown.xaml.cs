@@ -10,12 +10,6 @@ using System.Collections.Specialized;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 {
-    public enum FilterType
-    {
-        AssetGroup,
-        AssetType
-    }
-
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetFilterDropdown : ContentView
     {

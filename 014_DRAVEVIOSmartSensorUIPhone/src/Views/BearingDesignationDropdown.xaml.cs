@@ -11,10 +11,8 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public class BearingDesignationDropdown : WELLATO.XForms.Controls.ContentControl
+    public partial class BearingDesignationDropdown : WELLATO.XForms.Controls.ContentControl
     {
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
-        private Label selectedValue;
         public BearingDesignationDropdown()
         {
             InitializeComponent();
@@ -94,13 +92,6 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
             {
                 SetValue(SelectedItemValueProperty, value);
             }
-        }
-
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
-        private void InitializeComponent()
-        {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(BearingDesignationDropdown));
-            selectedValue = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "selectedValue");
         }
     }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.UI.Phone.Popups;
-using DRAVEVIO.SmartSensor.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

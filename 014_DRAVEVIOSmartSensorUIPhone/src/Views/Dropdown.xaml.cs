@@ -35,7 +35,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
         {
             InitializeComponent();
 
-            Orientation = StackOrientation.Horizontal;
+            base.Orientation = StackOrientation.Horizontal;
             // The whole row is tappable, so a tap on the arrow image or the spacing still focuses
             // the picker and opens its list.
             GestureRecognizers.Add(new TapGestureRecognizer() { Command = new Command(() => picker.Focus()) });

@@ -1,73 +1,18 @@
 using System.Runtime.CompilerServices;
-using DRAVEVIO.SmartSensor.Common.Models;
-using DRAVEVIO.SmartSensor.Common.UI.Model;
 using DRAVEVIO.SmartSensor.UI.Phone.Markups;
-using DRAVEVIO.SmartSensor.UI.Phone.ViewHolders;
 using WELLATO.XForms.Controls;
-using WELLATO.UI.Model;
 using System;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DRAVEVIO.SmartSensor.Logic.Controllers;
+using CornerRadiusTypeConverter = WELLATO.XForms.Controls.CornerRadiusTypeConverter;
+using Device = Xamarin.Forms.Device;
 using DRAVEVIO.SmartSensor.UI.Phone.Converters;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 {
     public partial class EventView : ExpandableControl
     {
-        #region Constructor
-
-        public EventView()
-        {
-            InitializeComponent();
-            BindingContext = this;
-        }
-
-        #endregion
-
-        #region Expansion (IExpandableControl Implementation)
-
-        bool _isSelected;
-
-        /// <summary>
-        /// Gets or sets a value indicating whether this instance is selected.
-        /// </summary>
-        public override bool IsSelected
-        {
-            get
-            {
-                return _isSelected;
-            }
-            set
-            {
-                _isSelected = value;
-                // Expansion follows selection, so selecting a row always opens it and deselecting
-                // always collapses it.
-                ShowExpanded = value;
-                // The arrow-image and description-label triggers bind to "IsSelected" on this
-                // control, so they only update when this notification is raised.
-                OnPropertyChanged("IsSelected");
-            }
-        }
-
-        #endregion
-
-        #region Button Triggered Methods
-
-        public void OnDismissTapped(object sender, EventArgs args)
-        {
-            // With no subscriber, the tap does nothing.
-            Triggered?.Invoke(this, new EventViewEventArgs(EventViewEventArgs.Reasons.Dismiss));
-        }
-
-        public void OnRequestSupportTapped(object sender, EventArgs args)
-        {
-            Triggered?.Invoke(this, new EventViewEventArgs(EventViewEventArgs.Reasons.LogProgress));
-        }
-
-        #endregion
-
         #region Layout
 
         EventView self;

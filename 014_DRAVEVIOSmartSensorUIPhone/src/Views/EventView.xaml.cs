@@ -98,7 +98,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
        {
           // Shown only for alarm or alert events, and only while support requests are enabled; any
           // other event type hides the button even when requests are on.
-          IsAlertOrAlarm = (eventLogResponse.EventTypeID == EventLogType.Alarm || eventLogResponse.EventTypeID == EventLogType.Alert) && Configuration.IsRequestSupportEnabled;
+          IsAlertOrAlarm = (eventLogResponse.EventTypeID == EventLogType.Alarms || eventLogResponse.EventTypeID == EventLogType.Alerts) && Configuration.IsRequestSupportEnabled;
        }
 
        private void UpdateParameters(EventLogResponse eventLogResponse)

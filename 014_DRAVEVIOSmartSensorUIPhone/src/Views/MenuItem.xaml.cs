@@ -4,6 +4,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using WELLATO.XForms.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Device = Xamarin.Forms.Device;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 {

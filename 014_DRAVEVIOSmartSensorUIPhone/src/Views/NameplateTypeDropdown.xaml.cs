@@ -7,8 +7,6 @@ using DRAVEVIO.SmartSensor.UI.Phone.Popups;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 {
-	public delegate void NameplateTypeSelectionEventHandler();
-
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class NameplateTypeDropdown : ContentView
 	{
@@ -18,7 +16,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 		public static readonly BindableProperty TypeListProperty = BindableProperty.Create(
 			"TypeList", typeof(List<IMenuItemModel>), typeof(NameplateTypeDropdown), propertyChanged: (s, o, n) =>
 			{
-				((s as NameplateTypeDropdown).InitList(n as List<IMenuItemModel>));
+				(s as NameplateTypeDropdown).InitList(n as List<IMenuItemModel>);
 			});
 		public List<IMenuItemModel> TypeList
 		{
@@ -47,7 +45,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 
 		public static readonly BindableProperty SelectedTypeProperty = BindableProperty.Create("SelectedType", typeof(string), typeof(NameplateTypeDropdown), propertyChanged: (s, o, n) =>
 		{
-			((s as NameplateTypeDropdown).SetSelection(n as string));
+			(s as NameplateTypeDropdown).SetSelection(n as string);
 		});
 
 		public string SelectedType

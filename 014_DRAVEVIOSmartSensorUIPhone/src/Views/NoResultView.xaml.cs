@@ -9,6 +9,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
     /// <summary>
     /// No result view, for assets
     /// </summary>
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NoResultView
     {
         #region Data Binding

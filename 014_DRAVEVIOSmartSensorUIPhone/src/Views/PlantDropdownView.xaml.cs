@@ -1,6 +1,4 @@
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
-using DRAVEVIO.SmartSensor.UI.Marshaling;
-using DRAVEVIO.SmartSensor.UI.Phone.Globalization;
 using DRAVEVIO.SmartSensor.UI.Phone.Popups;
 using System.Collections.Generic;
 using Xamarin.Forms;

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/RadioButton.xaml")]
     public partial class RadioButton : SelectableControl
     {
         public static readonly BindableProperty TextProperty =

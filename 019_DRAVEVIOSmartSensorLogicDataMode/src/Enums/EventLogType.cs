@@ -10,6 +10,10 @@ namespace DRAVEVIO.SmartSensor.Logic.DataModels.Enums
         Alarms = 2,
         Alerts = 3,
         Comment = 4,
+        /// <summary>
+        /// A sensor's disconnection; its title is its subtype's.
+        /// </summary>
+        Disconnect = 5,
         Maintenance = 8
     }
 }

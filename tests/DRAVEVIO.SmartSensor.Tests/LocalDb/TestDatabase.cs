@@ -53,8 +53,8 @@ namespace DRAVEVIO.SmartSensor.Tests.LocalDb
     }
 
     /// <summary>
-    /// Runs main-thread work at once, runs timers on the thread pool and lists the loaded
-    /// assemblies; nothing else is used here.
+    /// Runs main-thread work at once, runs timers and the animation ticker on the thread pool, gives
+    /// one font size for every named size and lists the loaded assemblies; nothing else is used here.
     /// </summary>
     internal class TestPlatformServices : IPlatformServices
     {
@@ -63,10 +63,10 @@ namespace DRAVEVIO.SmartSensor.Tests.LocalDb
         public string RuntimePlatform => Device.Android;
         public void BeginInvokeOnMainThread(Action action) => action();
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
-        public Ticker CreateTicker() => throw new NotSupportedException();
+        public Ticker CreateTicker() => new TestTicker();
         public string GetHash(string input) => throw new NotSupportedException();
         public string GetMD5Hash(string input) => throw new NotSupportedException();
-        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => throw new NotSupportedException();
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => 14;
         public Color GetNamedColor(string name) => throw new NotSupportedException();
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
         public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
@@ -74,5 +74,14 @@ namespace DRAVEVIO.SmartSensor.Tests.LocalDb
         public void StartTimer(TimeSpan interval, Func<bool> callback) => Task.Delay(interval).ContinueWith(_ => { if (callback()) StartTimer(interval, callback); });
         public void QuitApplication() => throw new NotSupportedException();
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => throw new NotSupportedException();
+    }
+
+    internal class TestTicker : Ticker
+    {
+        private Timer _timer;
+
+        protected override void EnableTimer() => _timer = new Timer(_ => SendSignals(16), null, 16, 16);
+
+        protected override void DisableTimer() => _timer?.Dispose();
     }
 }

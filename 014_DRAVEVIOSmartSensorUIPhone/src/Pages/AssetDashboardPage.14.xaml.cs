@@ -31,8 +31,8 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
         {
             // A card type whose template property was never set also resolves to null.
             return (item as DashboardCard)?.Type == DashboardCardType.Event ? EventTemplate
-                : (item as DashboardCard)?.Type == DashboardCardType.HealthParameters ? HealthParametersTemplate
-                : (item as DashboardCard)?.Type == DashboardCardType.OperationalParameters ? OperationalParametersTemplate
+                : (item as DashboardCard)?.Type == DashboardCardType.HealthParameter ? HealthParametersTemplate
+                : (item as DashboardCard)?.Type == DashboardCardType.OperationalParameter ? OperationalParametersTemplate
                 : (item as DashboardCard)?.Type == DashboardCardType.Asset ? AssetTemplate
                 : (item as DashboardCard)?.Type == DashboardCardType.Sensor ? SensorTemplate
                 : (item as DashboardCard)?.Type == DashboardCardType.History ? HistoryTemplate
