@@ -2,7 +2,6 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
     
     
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	[global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Pages/HelpPage.xaml")]
 	public partial class HelpPage : global::DRAVEVIO.SmartSensor.UI.Phone.Pages.Base.PageBase, global::DRAVEVIO.SmartSensor.Logic.Contracts.Views.IHelpPage, global::DRAVEVIO.SmartSensor.Logic.Contracts.Views.IPage {
         
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]

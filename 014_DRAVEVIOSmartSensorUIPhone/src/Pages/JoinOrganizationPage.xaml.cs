@@ -101,9 +101,9 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 
         private async void OnOpenOrganizationClicked(object sender, EventArgs e)
         {
-            var orgaHistoryPopup = MenuPopup.Create(_viewModel.OrganizationHistory, OnOrganizationItemSelected, horzontalAlignment:LayoutOptions.Start);
-            // autoHide closes the popup on an outside tap, so no selection is a valid outcome.
-            await PopupManager.Current.ShowPopupAsync(orgaHistoryPopup, popupImage, PopupRelativePosition.BelowAndRightAligned, autoHide:true);
+            var orgaHistoryPopup = MenuPopup.Create(_viewModel.OrganizationHistory, OnOrganizationItemSelected, horizontalOptions:LayoutOptions.Start);
+            // The menu closes on an outside tap, so no selection is a valid outcome.
+            await PopupManager.Current.ShowPopupAsync(orgaHistoryPopup, popupImage, PopupRelativePosition.BelowAndRightAligned);
         }
 
         private void OnEntryCompleted(object sender, EventArgs e)

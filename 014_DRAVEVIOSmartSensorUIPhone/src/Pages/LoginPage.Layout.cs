@@ -6,6 +6,17 @@ using Controls = WELLATO.XForms.Controls;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
 	public partial class LoginPage : PageBase, ILoginPage, IPage {
+		private Grid userNameContainer;
+		private Controls.Entry userName;
+		private Controls.ContentControl userNameClose;
+		private Controls.Image userErrorImage;
+		private Grid passwordContainer;
+		private Controls.Entry password;
+		private Controls.ContentControl passwordClose;
+		private Controls.ContentControl showPasswordImage;
+		private Controls.Image passErrorImage;
+		private ScrollView scroll;
+
 		private void InitializeComponent() {
 			var resources = new ResourceDictionary();
 			Resources = resources;

@@ -37,6 +37,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 
         #region Popups
 
+        private static readonly ILocalization _localization = DependencyService.Get<ILocalization>();
         private Popups.EntryErrorPopup _emptyUserNamePopup;
         private Popups.EntryErrorPopup _wrongUserNamePopup;
         private Popups.EntryErrorPopup _emptyPassPopup;

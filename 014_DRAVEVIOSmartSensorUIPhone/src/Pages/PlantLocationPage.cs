@@ -11,11 +11,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
     
     
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	[global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Pages/PlantLocationPage.xaml")]
 	public partial class PlantLocationPage : global::DRAVEVIO.SmartSensor.UI.Phone.Pages.Base.PageBase, global::DRAVEVIO.SmartSensor.Logic.Contracts.Views.IPlantLocationPage, global::DRAVEVIO.SmartSensor.Logic.Contracts.Views.IPage {
-        
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
-        private global::Xamarin.Forms.Grid plantMap;
         
         public PlantLocationPage() : 
                 base(typeof(DRAVEVIO.SmartSensor.Logic.ViewModels.PlantLocationViewModel), true) {
@@ -123,7 +119,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
                         mapControl.NativeMap.NavigateTo(plantCenterPoint);
 
                         // Centres the map on the pin before showing that plant's assets.
-                        ViewModel.Commands[nameof(PlantLocationViewModel.ShowPlantAssets)].Execute(plantId);
+                        ViewModel.Commands["ShowPlantAssets"].Execute(plantId);
                     }
                 }
             };

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 {
-    [XamlFilePath("Views/NoSensorView.xaml")]
     public partial class NoSensorView : ContentView
     {
         /// <summary>
