@@ -18,6 +18,15 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
         public AssetDashboardPage() : base(typeof(AssetDashboardViewModel), true)
         {
 			InitializeComponent();
+			// The card templates are built in code: each gets this page as root and the
+			// carousel's ancestors, nearest first, as parentValues.
+			var parentValues = new object[] { cardSelector, carouselView, mainLayout, this };
+			cardSelector.EventTemplate = new DataTemplate(LoadEventLogsTemplate);
+			cardSelector.HealthParametersTemplate = new DataTemplate(CreateHealthParametersView);
+			cardSelector.OperationalParametersTemplate = new DataTemplate(new OperationalParametersTemplate { root = this, parentValues = parentValues }.LoadDataTemplate);
+			cardSelector.AssetTemplate = new DataTemplate(new AssetDetailsTemplate { root = this, parentValues = parentValues }.LoadDataTemplate);
+			cardSelector.SensorTemplate = new DataTemplate(new SensorSlideTemplate { root = this, parentValues = parentValues }.LoadDataTemplate);
+			cardSelector.HistoryTemplate = new DataTemplate(new hc { root = this, parentValues = parentValues }.LoadDataTemplate);
 			// Subscribes for the life of the page; it is never removed here.
 			ViewModel.PropertyChanged += OnPropertyChanged;
         }

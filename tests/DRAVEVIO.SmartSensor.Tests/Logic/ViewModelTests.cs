@@ -420,7 +420,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             _cloud.Session.AuthSession = session;
         }
 
-        private static async Task Eventually(Func<bool> condition)
+        internal static async Task Eventually(Func<bool> condition)
         {
             for (var waited = 0; !condition(); waited += 50)
             {
