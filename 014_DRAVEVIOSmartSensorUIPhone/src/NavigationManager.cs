@@ -10,6 +10,8 @@ using DRAVEVIO.SmartSensor.UI.Phone.Pages;
 using DRAVEVIO.SmartSensor.UI.Phone.Pages.Base;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(DRAVEVIO.SmartSensor.UI.Phone.NavigationManager))]
+
 namespace DRAVEVIO.SmartSensor.UI.Phone
 {
     /// <summary>

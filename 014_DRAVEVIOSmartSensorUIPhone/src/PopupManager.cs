@@ -20,6 +20,8 @@ using DRAVEVIO.SmartSensor.UI.Phone.Views;
 using DRAVEVIO.SmartSensor.UI.Phone.Popups;
 using DRAVEVIO.SmartSensor.Logic.DataModels.SensorFeatureModels;
 
+[assembly: Dependency(typeof(DRAVEVIO.SmartSensor.UI.Phone.PopupManager))]
+
 namespace DRAVEVIO.SmartSensor.UI.Phone
 {
     public class PopupManager : IPopupManager

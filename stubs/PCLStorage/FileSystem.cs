@@ -1,6 +1,6 @@
 // Stand-in for the PCLStorage package: the app's local storage folder and its files, handed on to
-// System.IO. The local storage is the folder DRAVEVIO.SmartSensor in this user's local application
-// data folder.
+// System.IO. The local storage is the folder named by the environment variable DRAVEVIO_DATA_FOLDER,
+// or else the folder DRAVEVIO.SmartSensor in this user's local application data folder.
 using System;
 using System.IO;
 using System.Threading;
@@ -56,7 +56,7 @@ namespace PCLStorage
 
         private class DiskFileSystem : IFileSystem
         {
-            public IFolder LocalStorage { get; } = new DiskFolder(System.IO.Path.Combine(
+            public IFolder LocalStorage { get; } = new DiskFolder(Environment.GetEnvironmentVariable("DRAVEVIO_DATA_FOLDER") ?? System.IO.Path.Combine(
                 Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
                 "DRAVEVIO.SmartSensor"));
 

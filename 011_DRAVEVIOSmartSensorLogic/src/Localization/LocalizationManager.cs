@@ -7,6 +7,8 @@ using System.Reflection;
 using System.Resources;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(DRAVEVIO.SmartSensor.Logic.Localization.LocalizationManager))]
+
 namespace DRAVEVIO.SmartSensor.Logic.Localization
 {
     /// <summary>

@@ -12,6 +12,8 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DRAVEVIO.SmartSensor.Logic.Log.Logger))]
+
 namespace DRAVEVIO.SmartSensor.Logic.Log
 {
     /// <summary>

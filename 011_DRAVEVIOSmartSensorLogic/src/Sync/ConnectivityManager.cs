@@ -2,6 +2,8 @@ using DRAVEVIO.SmartSensor.Logic.Contracts;
 using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DRAVEVIO.SmartSensor.Logic.Sync.ConnectivityManager))]
+
 namespace DRAVEVIO.SmartSensor.Logic.Sync
 {
     /// <summary>

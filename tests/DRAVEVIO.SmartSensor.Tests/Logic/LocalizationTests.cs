@@ -50,7 +50,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
         private static LocalizationManager NewLocalizationManager(string preferredLanguage)
         {
-            Device.PlatformServices = new TestPlatformServices();
+            Forms.Init();
             DependencyService.RegisterSingleton<ILocalStorage>(new MemoryStorage { ["PreferredLanguage"] = preferredLanguage });
             return new LocalizationManager();
         }

@@ -2,6 +2,7 @@ using System;
 using DRAVEVIO.SmartSensor.Logic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
+using DRAVEVIO.SmartSensor.Host.Platform;
 using DRAVEVIO.SmartSensor.Tests.LocalDb;
 using DRAVEVIO.SmartSensor.Tests.Network;
 using DRAVEVIO.SmartSensor.Tests.Sdk;
@@ -26,12 +27,12 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         private static readonly Lazy<bool> Initialized = new Lazy<bool>(() =>
         {
             TestDatabase.Init();
-            Device.PlatformServices = new TestPlatformServices();
+            Forms.Init();
             DependencyService.RegisterSingleton<ILogger>(new TestLogger());
             DependencyService.RegisterSingleton<ILocalization>(new TestLocalization());
             DependencyService.RegisterSingleton<ILocalStorage>(new LocalizationTests.MemoryStorage());
             DependencyService.RegisterSingleton<IDeviceParameters>(new TestDeviceParameters());
-            DependencyService.RegisterSingleton<IPlatformFeatures>(new TestPlatformFeatures());
+            DependencyService.RegisterSingleton<IPlatformFeatures>(new PlatformFeatures());
             DependencyService.RegisterSingleton(Screen.Of<ICrashAnalytics>(out _));
             DependencyService.RegisterSingleton(Screen.Of<IRemoteNotification>(out _));
             DependencyService.RegisterSingleton(Screen.Of<IPopupManager>(out var popups));
@@ -58,19 +59,5 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         public string GetModel() => "Test";
         public string GetOsType() => "Android";
         public string GetAppStoreName() => "Test";
-    }
-
-    /// <summary>
-    /// Bluetooth and location are on.
-    /// </summary>
-    internal class TestPlatformFeatures : IPlatformFeatures
-    {
-        public void OpenTimeSettings() { }
-        public void CloseApplication() { }
-        public bool IsBluetoothActive() => true;
-        public bool ActivateBluetooth() => true;
-        public bool IsLocationActive() => true;
-        public bool ActivateLocation() => true;
-        public bool IsVibrationActivationEnabled() => false;
     }
 }

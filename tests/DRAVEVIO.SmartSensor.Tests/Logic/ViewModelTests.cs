@@ -40,7 +40,6 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         public ViewModelTests(CloudFixture cloud)
         {
             TestLogic.Init();
-            Device.PlatformServices = new TestPlatformServices();
             _cloud = cloud;
             _cloud.Connectivity.IsOnline = true;
             _popups = TestLogic.Popups;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using CloudService;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
@@ -16,7 +15,6 @@ using DRAVEVIO.SmartSensor.Logic.Network.Error;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace DRAVEVIO.SmartSensor.Tests.Network
@@ -67,7 +65,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
             var blobEndpoint = line.Substring(line.IndexOf("http://", StringComparison.Ordinal)).Trim();
             Environment.SetEnvironmentVariable("DRAVEVIO_STORAGE_CONNECTION_STRING", $"DefaultEndpointsProtocol=http;{StorageAccount};BlobEndpoint={blobEndpoint}/devstoreaccount1;");
 
-            Device.PlatformServices = DispatchProxy.Create<IPlatformServices, TestPlatform>();
+            Forms.Init();
             DependencyService.RegisterSingleton<ILogger>(new TestLogger());
             DependencyService.RegisterSingleton<ILocalization>(new TestLocalization());
             DependencyService.RegisterSingleton<IConnectivityManager>(Connectivity);
@@ -120,28 +118,6 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
     [CollectionDefinition("Cloud")]
     public class CloudCollection : ICollectionFixture<CloudFixture>
     {
-    }
-
-    /// <summary>
-    /// The Xamarin.Forms platform part the client uses: the UI thread is the caller's, and the
-    /// assemblies are those loaded.
-    /// </summary>
-    public class TestPlatform : DispatchProxy
-    {
-        protected override object Invoke(MethodInfo targetMethod, object[] args)
-        {
-            switch (targetMethod.Name)
-            {
-                case nameof(IPlatformServices.BeginInvokeOnMainThread):
-                    ((Action)args[0])();
-                    return null;
-                case nameof(IPlatformServices.GetAssemblies):
-                    return AppDomain.CurrentDomain.GetAssemblies();
-                case "get_" + nameof(IPlatformServices.IsInvokeRequired):
-                    return false;
-            }
-            throw new NotSupportedException(targetMethod.Name);
-        }
     }
 
     public class TestSessionStore : ISessionStore

@@ -1,12 +1,10 @@
 using System;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Localization;
-using DRAVEVIO.SmartSensor.Tests.LocalDb;
 using DRAVEVIO.SmartSensor.Tests.Logic;
 using DRAVEVIO.SmartSensor.Tests.Network;
 using DRAVEVIO.SmartSensor.UI.Phone;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace DRAVEVIO.SmartSensor.Tests.UI
@@ -23,7 +21,7 @@ namespace DRAVEVIO.SmartSensor.Tests.UI
 
         public TestApp()
         {
-            Device.PlatformServices = new TestPlatformServices();
+            Forms.Init();
             // Run by themselves, these have no cloud tests before them to hand the logic theirs.
             if (DependencyService.Get<IConnectivityManager>() == null)
             {
@@ -32,7 +30,6 @@ namespace DRAVEVIO.SmartSensor.Tests.UI
             TestLogic.Init();
             _screen = DependencyService.Get<IPopupManager>();
             _keys = DependencyService.Get<ILocalization>();
-            DependencyService.RegisterSingleton<ISystemResourcesProvider>(new TestSystemResources());
             DependencyService.RegisterSingleton<ILocalization>(new LocalizationManager());
             DependencyService.RegisterSingleton<IPopupManager>(Popups = new PopupManager());
             Application.Current = new App(false);
@@ -44,11 +41,6 @@ namespace DRAVEVIO.SmartSensor.Tests.UI
         {
             DependencyService.RegisterSingleton(_screen);
             DependencyService.RegisterSingleton(_keys);
-        }
-
-        private class TestSystemResources : ISystemResourcesProvider
-        {
-            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
         }
     }
 

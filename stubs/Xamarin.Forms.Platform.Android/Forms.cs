@@ -1,0 +1,104 @@
+// Stand-in for the Xamarin.Forms platform part that a phone's renderer assembly supplies
+// (Forms.Init of Xamarin.Forms.Platform.Android): Device's platform services with a main thread,
+// timers and the animation ticker, the phone idiom, and the system resources Application reads.
+// Nothing is drawn: a view measures as empty and there is no browser, so an address to open is
+// written to the console. The main thread is the one that runs Forms.Run, until Forms.Quit (or
+// Application.Quit); before a thread runs it, work for the main thread runs where it is handed in.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms.Internals;
+
+namespace Xamarin.Forms
+{
+    public static class Forms
+    {
+        private static readonly BlockingCollection<Action> MainQueue = new BlockingCollection<Action>();
+
+        private static Thread _mainThread;
+
+        public static void Init()
+        {
+            Device.PlatformServices = new PlatformServices();
+            Device.SetIdiom(TargetIdiom.Phone);
+            DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResources());
+        }
+
+        /// <summary>
+        /// Makes the calling thread the main thread and runs the work handed to it until Quit.
+        /// </summary>
+        public static void Run()
+        {
+            _mainThread = Thread.CurrentThread;
+            foreach (var action in MainQueue.GetConsumingEnumerable())
+            {
+                action();
+            }
+        }
+
+        public static void Quit() => MainQueue.CompleteAdding();
+
+        private static void BeginInvokeOnMainThread(Action action)
+        {
+            if (_mainThread == null)
+            {
+                action();
+            }
+            else if (!MainQueue.IsAddingCompleted)
+            {
+                MainQueue.Add(action);
+            }
+        }
+
+        private class PlatformServices : IPlatformServices
+        {
+            private static readonly HttpClient Http = new HttpClient();
+
+            public bool IsInvokeRequired => _mainThread != null && Thread.CurrentThread != _mainThread;
+            public OSAppTheme RequestedTheme => OSAppTheme.Unspecified;
+            public string RuntimePlatform => Device.Android;
+            public void BeginInvokeOnMainThread(Action action) => Forms.BeginInvokeOnMainThread(action);
+            public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+            public Ticker CreateTicker() => new TimerTicker();
+            public string GetHash(string input) => GetMD5Hash(input);
+            public string GetMD5Hash(string input) => string.Concat(MD5.HashData(Encoding.UTF8.GetBytes(input)).Select(b => b.ToString("x2")));
+            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => 14;
+            public Color GetNamedColor(string name) => Color.Default;
+            public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Http.GetStreamAsync(uri, cancellationToken);
+            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public void OpenUriAction(Uri uri) => Console.WriteLine($"open {uri}");
+            public void QuitApplication() => Quit();
+            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest();
+
+            public void StartTimer(TimeSpan interval, Func<bool> callback) =>
+                Task.Delay(interval).ContinueWith(_ => Forms.BeginInvokeOnMainThread(() =>
+                {
+                    if (callback())
+                    {
+                        StartTimer(interval, callback);
+                    }
+                }));
+        }
+
+        private class TimerTicker : Ticker
+        {
+            private Timer _timer;
+
+            protected override void EnableTimer() => _timer = new Timer(_ => BeginInvokeOnMainThread(() => SendSignals(16)), null, 16, 16);
+
+            protected override void DisableTimer() => _timer?.Dispose();
+        }
+
+        private class SystemResources : ISystemResourcesProvider
+        {
+            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+        }
+    }
+}
