@@ -21,7 +21,6 @@ namespace DRAVEVIO.SmartSensor.Host
             HostPlatform.Register();
             ConnectivitySdk.Init();
             var app = new App(false);
-            Application.Current = app;
             Console.CancelKeyPress += (sender, e) =>
             {
                 e.Cancel = true;

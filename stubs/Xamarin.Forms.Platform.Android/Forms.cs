@@ -1,17 +1,13 @@
 // Stand-in for the Xamarin.Forms platform part that a phone's renderer assembly supplies
 // (Forms.Init of Xamarin.Forms.Platform.Android): Device's platform services with a main thread,
 // timers and the animation ticker, the phone idiom, and the system resources Application reads.
-// Nothing is drawn: a view measures as empty and there is no browser, so an address to open is
-// written to the console. The main thread is the one that runs Forms.Run, until Forms.Quit (or
+// Nothing is drawn: a view measures as empty, no image is loaded, and there is no browser, so an
+// address to open is written to the console. The main thread is the one that runs Forms.Run, until Forms.Quit (or
 // Application.Quit); before a thread runs it, work for the main thread runs where it is handed in.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
-using System.Linq;
-using System.Net.Http;
 using System.Reflection;
-using System.Security.Cryptography;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms.Internals;
@@ -59,19 +55,17 @@ namespace Xamarin.Forms
 
         private class PlatformServices : IPlatformServices
         {
-            private static readonly HttpClient Http = new HttpClient();
-
             public bool IsInvokeRequired => _mainThread != null && Thread.CurrentThread != _mainThread;
             public OSAppTheme RequestedTheme => OSAppTheme.Unspecified;
             public string RuntimePlatform => Device.Android;
             public void BeginInvokeOnMainThread(Action action) => Forms.BeginInvokeOnMainThread(action);
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
             public Ticker CreateTicker() => new TimerTicker();
-            public string GetHash(string input) => GetMD5Hash(input);
-            public string GetMD5Hash(string input) => string.Concat(MD5.HashData(Encoding.UTF8.GetBytes(input)).Select(b => b.ToString("x2")));
+            public string GetHash(string input) => throw new NotSupportedException();
+            public string GetMD5Hash(string input) => throw new NotSupportedException();
             public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => 14;
             public Color GetNamedColor(string name) => Color.Default;
-            public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Http.GetStreamAsync(uri, cancellationToken);
+            public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
             public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
             public void OpenUriAction(Uri uri) => Console.WriteLine($"open {uri}");
             public void QuitApplication() => Quit();
