@@ -2,8 +2,10 @@
 // (Forms.Init of Xamarin.Forms.Platform.Android): Device's platform services with a main thread,
 // timers and the animation ticker, the phone idiom, and the system resources Application reads.
 // Nothing is drawn: a view measures as empty, no image is loaded, and there is no browser, so an
-// address to open is written to the console. The main thread is the one that runs Forms.Run, until Forms.Quit (or
-// Application.Quit); before a thread runs it, work for the main thread runs where it is handed in.
+// address to open is written to the console. The main thread is the one that runs Forms.Run,
+// until Forms.Quit (or Application.Quit); before a thread runs it, work for the main thread runs
+// where it is handed in, one piece at a time as on a main thread (animations and their ticker
+// among them).
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -17,6 +19,8 @@ namespace Xamarin.Forms
     public static class Forms
     {
         private static readonly BlockingCollection<Action> MainQueue = new BlockingCollection<Action>();
+
+        private static readonly object MainLock = new object();
 
         private static Thread _mainThread;
 
@@ -45,7 +49,10 @@ namespace Xamarin.Forms
         {
             if (_mainThread == null)
             {
-                action();
+                lock (MainLock)
+                {
+                    action();
+                }
             }
             else if (!MainQueue.IsAddingCompleted)
             {
@@ -55,7 +62,7 @@ namespace Xamarin.Forms
 
         private class PlatformServices : IPlatformServices
         {
-            public bool IsInvokeRequired => _mainThread != null && Thread.CurrentThread != _mainThread;
+            public bool IsInvokeRequired => _mainThread == null ? !Monitor.IsEntered(MainLock) : Thread.CurrentThread != _mainThread;
             public OSAppTheme RequestedTheme => OSAppTheme.Unspecified;
             public string RuntimePlatform => Device.Android;
             public void BeginInvokeOnMainThread(Action action) => Forms.BeginInvokeOnMainThread(action);
