@@ -95,7 +95,8 @@ namespace WELLATO.XForms.Controls
 
 		/// <summary>
 		/// Siblings are the SelectableControls in the parent layout, or in the enclosing items view
-		/// when hosted in a ViewCell. Any other parent yields an empty sequence, never null.
+		/// when hosted in a ViewCell that is in one (a cell gets its binding context before its
+		/// parent). Any other parent yields an empty sequence, never null.
 		/// </summary>
 		private IEnumerable<SelectableControl> GetSiblings()
 		{
@@ -104,7 +105,7 @@ namespace WELLATO.XForms.Controls
 			{
 				siblings = (Parent as Xamarin.Forms.Layout<Xamarin.Forms.View>).Children.OfType<SelectableControl>();
 			}
-			else if (Parent is Xamarin.Forms.ViewCell)
+			else if (Parent is Xamarin.Forms.ViewCell && Parent.Parent is Xamarin.Forms.ItemsView<Xamarin.Forms.Cell>)
 			{
 				siblings = GetSiblingsFromItemsView(Parent.Parent as Xamarin.Forms.ItemsView<Xamarin.Forms.Cell>);
 			}

@@ -12,8 +12,8 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
         public TutorialPage()
             : base(typeof (TutorialViewModel), true)
         {
-            // Builds the carousel, whose commands bind through x:Reference self to this page's
-            // BindingContext.
+            // Builds the carousel, whose commands bind through x:Reference tutorialPage to this
+            // page's BindingContext.
             InitializeComponent();
             // AllowBack is cleared after the XAML is built, leaving the carousel's skip and done
             // commands as the way out of the tutorial.

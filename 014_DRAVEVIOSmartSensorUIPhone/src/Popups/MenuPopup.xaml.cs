@@ -93,13 +93,14 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
             switch (tappedItem.Type)
             {
                 case MenuItemType.Item:
+                case MenuItemType.Selectable:
                     // Setting the flag before closing makes any later item tap during the close
                     // animation return early.
                     this._isClosed = true;
                     this.Close();
 
-                    // Items and separators close the menu even when disabled; only enabled ones
-                    // are reported, after the close has started.
+                    // Items and selectable entries close the menu even when disabled; only enabled
+                    // ones are reported, after the close has started.
                     if (tappedItem.IsEnabled)
                     {
                         this.OnItemSelected?.Invoke(tappedItem);

@@ -40,7 +40,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
        {
           // The text is read before the command runs and cleared after, so the comment is posted
           // even when it is empty.
-          var enteredText = (sender as Entry).Text;
+          var enteredText = (sender as Xamarin.Forms.Entry).Text;
 
           var request = new EventLogCommentRequest()
           {
@@ -50,7 +50,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 
           this.PostCommentCommand.Execute(request);
 
-          (sender as Entry).Text = "";
+          (sender as Xamarin.Forms.Entry).Text = "";
        }
 
        private void OnLogEntryLostFocus(object sender, EventArgs e)

@@ -1,18 +1,29 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CarouselView.FormsPlugin.Abstractions;
+using DRAVEVIO.SmartSensor.Logic.Configurations;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
+using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Model.Dashboard;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using DRAVEVIO.SmartSensor.Tests.Logic;
+using DRAVEVIO.SmartSensor.UI.Phone;
 using DRAVEVIO.SmartSensor.UI.Phone.Pages;
+using DRAVEVIO.SmartSensor.UI.Phone.Popups;
 using DRAVEVIO.SmartSensor.UI.Phone.Views;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
+using Entry = Xamarin.Forms.Entry;
 using Label = Xamarin.Forms.Label;
+using MenuItem = DRAVEVIO.SmartSensor.UI.Phone.Views.MenuItem;
 
 namespace DRAVEVIO.SmartSensor.Tests.UI
 {
@@ -57,6 +68,73 @@ namespace DRAVEVIO.SmartSensor.Tests.UI
             Assert.Equal("NM-24-000999", cards[DashboardCardType.Asset].Descendants().OfType<Label>().Single(l => l.AutomationId == "SerialNumberValueLabel").Text);
             var sensorRows = cards[DashboardCardType.Sensor].Descendants().OfType<ListView>().Single().TemplatedItems;
             Assert.Contains(sensorRows, row => ((ViewCell)row).View.Descendants().OfType<Label>().Any(l => l.Text?.Trim() == "S-ui-dashboard"));
+        }
+
+        [Fact]
+        public void TheAssetListsFilterMenu_OpensWithAllAssetsChosen_AndFilters()
+        {
+            new NavigationManager().SetMainPage<IAssetListPage>(new AssetListViewModel.Parameters { IsLaunchedByNotification = true });
+            var page = (AssetListPage)TestApp.ShownPage;
+            var list = (AssetListViewModel)page.ViewModel;
+
+            TestApp.Tap(page, "AssetListFilterImage");
+            var menu = PopupNavigation.Instance.PopupStack.OfType<MenuPopup>().Single();
+            var rows = menu.Descendants().OfType<ListView>().Single().TemplatedItems.Select(cell => (MenuItem)((ViewCell)cell).View).ToList();
+            Assert.True(rows.Single(r => r.DataSource.Id == (int)MenuFilterAction.AllAssets).IsSelected);
+            var favourites = rows.Single(r => r.DataSource.Id == (int)MenuFilterAction.Favorites);
+            favourites.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(favourites);
+            list.OnDestroy();
+
+            Assert.True(list.IsFilterItemSelected);
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+        }
+
+        [Fact]
+        public async Task TheBackArrow_DoesWhatThePhonesBackKeyDoes()
+        {
+            TestLogic.Pages.Calls.Clear();
+
+            TestApp.Tap(new SettingsPage(), "NavigationBackButton");
+
+            await TestLogic.Pages.Until("GoBackAsync");
+        }
+
+        [Fact]
+        public void TheUnitsChosenInTheTutorial_AreStoredWhenItIsDone()
+        {
+            var storage = DependencyManager.Resolve<ILocalStorage>();
+            storage.PutData("UserSawTutorial", false);
+            var page = new TutorialPage();
+            var tutorial = (TutorialViewModel)page.ViewModel;
+            tutorial.OnCreate(null);
+            var carousel = page.Descendants().OfType<DRAVEVIO.SmartSensor.UI.Phone.Views.CarouselView>().Single();
+            var unitsStep = (View)carousel.PageTemplate.CreateContent();
+            unitsStep.BindingContext = tutorial.TutorialSteps.Single(s => s.ShowUnitStandartSelection);
+
+            TestApp.Tap(unitsStep, "tutorialImperialRadioButtonId");
+            TestApp.Tap(carousel, "DoneButtonId");
+
+            Assert.Equal(MeasurementUnitStandard.Imperial, storage.GetData<MeasurementUnitStandard>("MeasurementUnitStandard"));
+            storage.PutData("SaveTutorialSettings", false);
+        }
+
+        [Fact]
+        public void AnEventsComment_IsPostedWhenEntered()
+        {
+            EventLogCommentRequest posted = null;
+            var view = new EventView
+            {
+                EventLog = new EventLogResponse { EventLogIDList = new List<long> { 7 } },
+                PostCommentCommand = new Command<EventLogCommentRequest>(comment => posted = comment)
+            };
+            new ViewCell { View = view };
+            var entry = view.Descendants().OfType<Entry>().Single();
+
+            entry.Text = "Bearing noise checked";
+            entry.SendCompleted();
+
+            Assert.Equal(("Bearing noise checked", 7L), (posted.Comment, posted.EventLogID));
+            Assert.Equal("", entry.Text);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Localization;
 using DRAVEVIO.SmartSensor.Tests.Logic;
@@ -36,6 +37,20 @@ namespace DRAVEVIO.SmartSensor.Tests.UI
         }
 
         public PopupManager Popups { get; }
+
+        /// <summary>
+        /// The page on top of the app's navigation, as NavigationManager shows it.
+        /// </summary>
+        public static Page ShownPage => ((NavigationPage)((MasterDetailPage)Application.Current.MainPage).Detail).CurrentPage;
+
+        /// <summary>
+        /// Taps the view of the given automation id within the root, as the user would.
+        /// </summary>
+        public static void Tap(Element root, string automationId)
+        {
+            var view = root.Descendants().OfType<View>().Single(v => v.AutomationId == automationId);
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+        }
 
         public void Dispose()
         {

@@ -64,6 +64,14 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages.Base
                 throw new NotSupportedException("ViewModel must be set and must be IPageViewModel");
             }
             BindingContext = ViewModel;
+            // The navigation bar's back arrow does what the phone's back key does.
+            DescendantAdded += (sender, e) =>
+            {
+                if (e.Element is Views.NavigationBar bar)
+                {
+                    bar.OnBackButonClick += () => { PerformBack(); return true; };
+                }
+            };
             
             NavigationPage.SetHasNavigationBar(this, false);
             Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(this, true);
