@@ -1,14 +1,19 @@
 // Stand-in for the Xamarin.Forms platform part that a phone's renderer assembly supplies
 // (Forms.Init of Xamarin.Forms.Platform.Android): Device's platform services with a main thread,
 // timers and the animation ticker, the phone idiom, and the system resources Application reads.
-// Nothing is drawn: a view measures as empty, no image is loaded, and there is no browser, so an
-// address to open is written to the console. The main thread is the one that runs Forms.Run,
-// until Forms.Quit (or Application.Quit); before a thread runs it, work for the main thread runs
-// where it is handed in, one piece at a time as on a main thread (animations and their ticker
-// among them).
+// Pages appear and disappear as the renderers send it: a page appears when it is shown (the
+// application's main page, a master-detail page's menu and detail, a navigation page's top page)
+// and disappears when it no longer is. Nothing is drawn: a view measures as empty, no image is
+// loaded, and there is no browser, so an address to open is written to the console. The main
+// thread is the one that runs Forms.Run, until Forms.Quit (or Application.Quit); before a thread
+// runs it, work for the main thread runs where it is handed in, one piece at a time as on a main
+// thread (animations and their ticker among them).
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
@@ -99,7 +104,56 @@ namespace Xamarin.Forms
 
         private class SystemResources : ISystemResourcesProvider
         {
-            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+            /// <summary>
+            /// Asked for by each application as it is made; its pages are then shown.
+            /// </summary>
+            public IResourceDictionary GetSystemResources()
+            {
+                new Renderer(Application.Current);
+                return new ResourceDictionary();
+            }
+        }
+
+        /// <summary>
+        /// Sends Appearing to the pages an application comes to show and Disappearing to those it
+        /// no longer shows, whenever its main page, a shown master-detail page's menu or detail, or
+        /// a shown navigation page's top page changes.
+        /// </summary>
+        private class Renderer
+        {
+            private readonly Application _application;
+
+            private List<Page> _shown = new List<Page>();
+
+            public Renderer(Application application)
+            {
+                _application = application;
+                application.PropertyChanged += OnPageChanged;
+            }
+
+            private void OnPageChanged(object sender, PropertyChangedEventArgs e)
+            {
+                if (e.PropertyName is nameof(Application.MainPage) or nameof(FlyoutPage.Flyout) or nameof(FlyoutPage.Detail)
+                    or nameof(NavigationPage.CurrentPage))
+                {
+                    var shown = Shown(_application.MainPage).ToList();
+                    _shown.Except(shown).Reverse().ToList().ForEach(page =>
+                    {
+                        page.PropertyChanged -= OnPageChanged;
+                        page.SendDisappearing();
+                    });
+                    shown.Except(_shown).ToList().ForEach(page =>
+                    {
+                        page.PropertyChanged += OnPageChanged;
+                        page.SendAppearing();
+                    });
+                    _shown = shown;
+                }
+            }
+
+            private static IEnumerable<Page> Shown(Page page) => page == null ? Enumerable.Empty<Page>() : new[] { page }.Concat(
+                page is NavigationPage navigation ? Shown(navigation.CurrentPage) :
+                page is FlyoutPage flyout ? Shown(flyout.Flyout).Concat(Shown(flyout.Detail)) : Enumerable.Empty<Page>());
         }
     }
 }

@@ -1,8 +1,15 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
+using DRAVEVIO.SmartSensor.Logic.ViewModels;
+using DRAVEVIO.SmartSensor.Tests.Logic;
+using DRAVEVIO.SmartSensor.UI.Phone;
+using DRAVEVIO.SmartSensor.UI.Phone.Pages;
 using DRAVEVIO.SmartSensor.UI.Phone.Pages.Base;
 using Xamarin.Forms;
 using Xunit;
+using ZXing.Net.Mobile.Forms;
 
 namespace DRAVEVIO.SmartSensor.Tests.UI
 {
@@ -33,6 +40,30 @@ namespace DRAVEVIO.SmartSensor.Tests.UI
                 Assert.Same(page.ViewModel, page.BindingContext);
                 Assert.True(page.Content != null, pageInterface.Name);
             }
+        }
+
+        [Fact]
+        public async Task ThePageShown_Appears_SoTheBarcodePageScansUntilItIsLeft()
+        {
+            var navigation = new NavigationManager();
+            string scanned = null;
+            navigation.SetMainPage<IAboutPage>(null);
+            Environment.SetEnvironmentVariable("DRAVEVIO_SCANNER_TEXT", "MA=7&SN=NM-24-000117");
+            try
+            {
+                await navigation.GoPageAsync<IBarcodeScanPage>(new BarcodeScanParameters { ScanEndAction = code => scanned = code }, null);
+                await ViewModelTests.Eventually(() => scanned != null);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DRAVEVIO_SCANNER_TEXT", null);
+            }
+            var scanner = TestApp.ShownPage.Descendants().OfType<ZXingScannerView>().Single();
+            await navigation.GoBackAsync();
+
+            Assert.Equal("MA=7&SN=NM-24-000117", scanned);
+            Assert.False(scanner.IsScanning);
+            Assert.IsType<AboutPage>(TestApp.ShownPage);
         }
     }
 }
