@@ -114,12 +114,6 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
 
         private async void OnOkTapped(object sender, EventArgs e)
         {
-            // The result and reset choice are stored before validation, so if the popup is then
-            // dismissed without OK after a failed check, the callback still reports Ok.
-            _result = DialogResult.Ok;
-            // IsSelected is nullable here; .Value throws if the control has no selection state.
-            _resetSensor = reset_sensor.IsSelected.Value;
-
             if (this.SelectedReason == null)
             {
                 await PopupManager.Current.ShowMessageAsync(_localization.GetString("Error_DeleteSelectReason"));
@@ -134,6 +128,9 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
                 return;
             }
 
+            _result = DialogResult.Ok;
+            // IsSelected is nullable here; .Value throws if the control has no selection state.
+            _resetSensor = reset_sensor.IsSelected.Value;
             this.Close();
         }
 

@@ -1,6 +1,11 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using CloudService;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using DRAVEVIO.SmartSensor.Tests.Logic;
@@ -43,6 +48,52 @@ namespace DRAVEVIO.SmartSensor.Tests.UI
             Assert.Equal("CANCEL", new Lgg { Text = "Button_Cancel", IsUpper = true }.ProvideValue(null));
         }
 
+        [Fact]
+        public async Task OkInTheDeleteAssetPopupWithoutAReason_DeletesNothing()
+        {
+            var asset = new AssetExtendedResponse { AssetID = 1, AssetName = "Cooling water motor", SensorType = SensorType.SmartSensor, FirmwareVersion = "4.1.0" };
+            await new DeleteAssetUseCase(Screen.Of<IApiInvoker>(out var api), Screen.Of<INavigationManager>(out _), _app.Popups, DependencyService.Get<ILocalization>())
+                .ExecuteAsync(new DeleteAssetUseCase.Parameter { Asset = asset });
+
+            // The reason check's message closes the delete popup.
+            await Answer<DeleteAssetPopup>("PopupOkButton");
+            await Answer<DialogPopup>("PopupOkButton");
+
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.Empty(api.Calls);
+        }
+
+        [Fact]
+        public async Task AnEventIsSavedWithTheFirstSubtypeOfTheServersPackageDrop_EachShownByItsText()
+        {
+            var subtypes = CloudState.Load(Path.Combine(AppContext.BaseDirectory, "seed.json")).PackageDrop.assetTypes
+                .SelectMany(t => t.eventLogSubTypes.Values.SelectMany(s => s))
+                .Select(s => new EventLogSubTypeResponse { EventLogSubTypeID = s.eventLogSubTypeID, EventLogSubTypeName = s.eventLogSubTypeName }).ToList();
+            (DialogResult, string, int) saved = default;
+            await _app.Popups.ShowAddEventPopupAsync(subtypes, (result, description, subtype) => saved = (result, description, subtype));
+            var popup = Assert.IsType<AddEventPopup>(PopupNavigation.Instance.PopupStack.Single());
+
+            Assert.DoesNotContain(popup.ItemList, item => item.Label == null);
+            popup.DescriptionMessage = "Bearings greased";
+            await Answer<AddEventPopup>("DeleteOkButton");
+            Assert.Equal((DialogResult.Ok, "Bearings greased", subtypes[0].EventLogSubTypeID), saved);
+        }
+
+        /// <summary>
+        /// Waits for a popup of the given type on top, taps its given button as the user would, and
+        /// waits for it to close.
+        /// </summary>
+        private static async Task Answer<TPopup>(string button)
+            where TPopup : Page
+        {
+            await ViewModelTests.Eventually(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is TPopup);
+            var popup = PopupNavigation.Instance.PopupStack.Last();
+            var closed = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            popup.Disappearing += (s, e) => closed.TrySetResult(true);
+            TestApp.Tap(popup, button);
+            await closed.Task;
+        }
+
         /// <summary>
         /// Asks to delete the account, with the app's confirmation dialog, and taps the given button
         /// of it; gives the API calls the use case makes.
@@ -52,12 +103,7 @@ namespace DRAVEVIO.SmartSensor.Tests.UI
             var useCase = new DeleteUserUseCase(Screen.Of<IApiInvoker>(out var api), Screen.Of<ISessionStore>(out _),
                 Screen.Of<INavigationManager>(out _), _app.Popups, DependencyService.Get<ILocalization>());
             await useCase.ExecuteAsync();
-            var dialog = Assert.IsType<DialogPopup>(PopupNavigation.Instance.PopupStack.Single());
-            var tapped = new TaskCompletionSource<bool>();
-            dialog.Disappearing += (s, e) => tapped.TrySetResult(true);
-            var buttonView = dialog.Descendants().OfType<ButtonView>().Single(b => b.AutomationId == button);
-            ((TapGestureRecognizer)buttonView.GestureRecognizers.Single()).SendTapped(buttonView);
-            await tapped.Task;
+            await Answer<DialogPopup>(button);
             return api;
         }
     }
