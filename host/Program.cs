@@ -1,7 +1,10 @@
 using System;
 using DRAVEVIO.SmartSensor.Host.Platform;
 using DRAVEVIO.SmartSensor.Host.Sdk;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Logic.Utils;
 using DRAVEVIO.SmartSensor.UI.Phone;
+using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
@@ -11,7 +14,8 @@ namespace DRAVEVIO.SmartSensor.Host
     /// Starts the app on this machine as the Android project's MainActivity does on a phone: the
     /// Xamarin.Forms platform, the platform services, the SDK, then the app, whose main thread
     /// runs here until the app is closed (or Ctrl+C). Nothing is drawn: each page or popup the app
-    /// shows is written to the console.
+    /// shows is written to the console. A notification's data (JSON), which FirebaseMessagingService
+    /// puts in the intent that starts MainActivity, is the first argument here.
     /// </summary>
     public static class Program
     {
@@ -20,7 +24,12 @@ namespace DRAVEVIO.SmartSensor.Host
             Forms.Init();
             HostPlatform.Register();
             ConnectivitySdk.Init();
-            var app = new App(false);
+            var notification = args.Length > 0 ? JsonConvert.DeserializeObject<NotificationData>(args[0]) : null;
+            var app = new App(notification != null);
+            if (notification != null)
+            {
+                NotificationUtils.RequestNotificationProcess(app, notification);
+            }
             Console.CancelKeyPress += (sender, e) =>
             {
                 e.Cancel = true;

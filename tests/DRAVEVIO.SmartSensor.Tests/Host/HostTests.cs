@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -7,8 +8,10 @@ using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Configurations;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Platform;
 using DRAVEVIO.SmartSensor.Tests.Network;
+using Newtonsoft.Json;
 using WELLATO.XForms.Controls.Contracts;
 using Xamarin.Forms;
 using Xunit;
@@ -17,37 +20,26 @@ namespace DRAVEVIO.SmartSensor.Tests.Host
 {
     /// <summary>
     /// The example host's Main, as the README starts it, against the stand-in server of the cloud
-    /// tests and with a fresh data folder. It runs in a load context of its own, so its
+    /// tests and with a data folder of its own. It runs in a load context of its own, so its
     /// Xamarin.Forms, DependencyService and app are its own and not those the other tests set up.
     /// </summary>
     [Collection("Cloud")]
     public class HostTests
     {
-        private readonly HostContext _host = new HostContext();
+        private readonly CloudFixture _cloud;
+        private HostContext _host;
 
         public HostTests(CloudFixture cloud)
         {
+            _cloud = cloud;
         }
 
         [Fact]
         public async Task ANewUserSeesTheSplashPageThenTheUserAgreementWithEveryServiceInPlace()
         {
             Environment.SetEnvironmentVariable("DRAVEVIO_DATA_FOLDER", Path.Combine(Path.GetTempPath(), "dravevio-host-" + Guid.NewGuid().ToString("N")));
-            var main = HostType("DRAVEVIO.SmartSensor.Host.Program", "DRAVEVIO.SmartSensor.Host").GetMethod("Main");
-            var running = Task.Factory.StartNew(() => main.Invoke(null, new object[] { new string[0] }), TaskCreationOptions.LongRunning);
-
-            string page = null, popup = null;
-            for (var waited = 0; popup != "UserAgreementPopup"; waited += 100)
-            {
-                Assert.False(running.IsCompleted, running.Exception?.ToString());
-                Assert.True(waited < 30000, $"Shown: {page}, {popup}");
-                await Task.Delay(100);
-                dynamic app = HostType(typeof(Application)).GetProperty(nameof(Application.Current)).GetValue(null);
-                page = (app?.MainPage?.Detail?.CurrentPage as object)?.GetType().Name;
-                dynamic popups = HostType("Rg.Plugins.Popup.Services.PopupNavigation", "Rg.Plugins.Popup").GetProperty("Instance").GetValue(null);
-                popup = popups.PopupStack.Count > 0 ? (popups.PopupStack[popups.PopupStack.Count - 1] as object).GetType().Name : null;
-            }
-            Assert.Equal("SplashLoadingPage", page);
+            var (pages, running) = await StartAsync(new string[0], (page, popup) => popup == "UserAgreementPopup");
+            Assert.Equal(new[] { "SplashLoadingPage" }, pages);
 
             var get = HostType(typeof(DependencyService)).GetMethods().Single(m => m.Name == nameof(DependencyService.Get) && m.IsGenericMethod);
             var resolve = HostType(typeof(DependencyManager)).GetMethod(nameof(DependencyManager.Resolve));
@@ -68,6 +60,65 @@ namespace DRAVEVIO.SmartSensor.Tests.Host
                 Assert.True(get.MakeGenericMethod(HostType(service)).Invoke(null, new object[] { DependencyFetchTarget.GlobalInstance }) != null, service.Name);
             }
 
+            await QuitAsync(running);
+        }
+
+        [Fact]
+        public async Task ASignedInUserStartedByAnAlarmsNotificationSeesTheSplashPageThenItsAssetsDashboard()
+        {
+            var dataFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "dravevio-host-" + Guid.NewGuid().ToString("N"))).FullName;
+            Environment.SetEnvironmentVariable("DRAVEVIO_DATA_FOLDER", dataFolder);
+            Assert.Null(await _cloud.LoginAsync());
+            // Signed in, with the start-up choices made; a start of its own syncs the assets into the
+            // local database, where the notification's asset is looked up.
+            File.WriteAllText(Path.Combine(dataFolder, "local-storage.json"), JsonConvert.SerializeObject(new
+            {
+                _cloud.Session.AuthSession, AcceptUserAgreement = true, PreferredLanguage = "en", UserSawChinaLaw = true, UserSawTutorial = true
+            }));
+            var (_, running) = await StartAsync(new string[0], (page, popup) => page?.GetType().Name == "AssetListPage" && page.BindingContext.Assets.Count > 0);
+            await QuitAsync(running);
+
+            // The notification's data as FirebaseMessagingService builds it and puts it in the intent.
+            var alarm = NotificationData.Build(new Dictionary<string, string> { ["type"] = "3", ["assetID"] = "1", ["userID"] = "1" });
+            dynamic dashboard = null;
+            (var pages, running) = await StartAsync(new[] { JsonConvert.SerializeObject(alarm) }, (page, popup) => (dashboard = page)?.GetType().Name == "AssetDashboardPage");
+            Assert.Equal("SplashLoadingPage", pages[0]);
+            Assert.Equal(1, (int)dashboard.BindingContext.SelectedAsset.AssetID);
+            await QuitAsync(running);
+        }
+
+        /// <summary>
+        /// Runs the host's Main with the arguments in a load context of its own until it shows what
+        /// the condition looks for (the current page, the popup on top); gives the pages it showed.
+        /// </summary>
+        private async Task<(List<string> Pages, Task Running)> StartAsync(string[] args, Func<dynamic, string, bool> shows)
+        {
+            _host = new HostContext();
+            var main = HostType("DRAVEVIO.SmartSensor.Host.Program", "DRAVEVIO.SmartSensor.Host").GetMethod("Main");
+            var running = Task.Factory.StartNew(() => main.Invoke(null, new object[] { args }), TaskCreationOptions.LongRunning);
+            var pages = new List<string>();
+            for (var until = DateTime.UtcNow.AddSeconds(30); ;)
+            {
+                Assert.False(running.IsCompleted, running.Exception?.ToString());
+                await Task.Delay(10);
+                dynamic app = HostType(typeof(Application)).GetProperty(nameof(Application.Current)).GetValue(null);
+                var page = (object)app?.MainPage?.Detail?.CurrentPage;
+                dynamic popups = HostType("Rg.Plugins.Popup.Services.PopupNavigation", "Rg.Plugins.Popup").GetProperty("Instance").GetValue(null);
+                var popup = popups.PopupStack.Count > 0 ? (popups.PopupStack[popups.PopupStack.Count - 1] as object).GetType().Name : null;
+                if (page != null && page.GetType().Name != pages.LastOrDefault())
+                {
+                    pages.Add(page.GetType().Name);
+                }
+                Assert.True(DateTime.UtcNow < until, $"Shown: {string.Join(", ", pages)}, {popup}");
+                if (shows(page, popup))
+                {
+                    return (pages, running);
+                }
+            }
+        }
+
+        private async Task QuitAsync(Task running)
+        {
             HostType("Xamarin.Forms.Forms", "Xamarin.Forms.Platform.Android").GetMethod("Quit").Invoke(null, null);
             await running.WaitAsync(TimeSpan.FromSeconds(30));
         }
