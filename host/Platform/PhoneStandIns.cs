@@ -1,9 +1,10 @@
 // Plain stand-ins for the phone-only services the Android project hands the app: this machine
 // has no browser, mail app, vibrator, screen rotation, soft keyboard, crash-report or push
-// service. What would open or send something writes it to the console instead; the others do
-// nothing. Bluetooth and location count as on (the Bluetooth stack is the Plugin.BLE stand-in,
-// the position the Plugin.Geolocator one); a machine can't wake a sensor by vibrating, so sensors
-// are activated by flipping. Closing the app ends the host's main loop.
+// service. What would open, send or vibrate something writes it to the console instead; the
+// others do nothing. Bluetooth and location count as on (the Bluetooth stack is the Plugin.BLE
+// stand-in, the position the Plugin.Geolocator one), and vibration activation as available, as on
+// a phone with a vibrator: a sensor can be activated by vibrating as well as by flipping. Closing
+// the app ends the host's main loop.
 using System;
 using System.Collections.Generic;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Configurations;
@@ -21,7 +22,7 @@ namespace DRAVEVIO.SmartSensor.Host.Platform
         public bool ActivateBluetooth() => true;
         public bool IsLocationActive() => true;
         public bool ActivateLocation() => true;
-        public bool IsVibrationActivationEnabled() => false;
+        public bool IsVibrationActivationEnabled() => true;
     }
 
     public class BrowserService : IBrowserService

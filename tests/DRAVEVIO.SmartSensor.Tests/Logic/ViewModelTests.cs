@@ -256,6 +256,34 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         [Fact]
+        public async Task ASmartSensorsQrCode_OffersVibrationAndFlipping_AndVibratingActivatesTheSensor()
+        {
+            await SignInAsync();
+            DependencyService.RegisterSingleton(Screen.Of<IVibrationService>(out var vibrator));
+            var activate = new ActivateSensorViewModel();
+            activate.Commands["ReadQRCode"].Execute(null);
+            await _pages.Until("GoPageAsync<IBarcodeScanPage>");
+            ((BarcodeScanParameters)_pages.ArgsOf["GoPageAsync<IBarcodeScanPage>"][0]).QRCode = "DRAVEVIO/S1234-ABCD";
+            activate.OnStart();
+            await _pages.Until("GoPageAsync<IActivationMethodSelectionPage>");
+            var selection = new ActivationMethodSelectionViewModel();
+            selection.OnCreate(_pages.ArgsOf["GoPageAsync<IActivationMethodSelectionPage>"][0]);
+            Assert.True(selection.IsVibrationEnabled && selection.IsFlipEnabled);
+
+            selection.Commands["SelectVibration"].Execute(null);
+            selection.Commands["Done"].Execute(null);
+            await _pages.Until("GoPageAsync<IVibrationActivationPage>");
+            var activation = new ActivationViewModel();
+            activation.OnCreate(_pages.ArgsOf["GoPageAsync<IVibrationActivationPage>"][0]);
+            activation.OnStart();
+            activation.Commands["Vibrate"].Execute(null);
+            await Eventually(() => activation.IsConnected);
+            await _pages.Until("ReturnPageAsync<IAssetListPage>");
+
+            Assert.Equal(new[] { "StartVibration", "StopVibration" }, vibrator.Calls);
+        }
+
+        [Fact]
         public async Task SpareParts_CanBeSearchedFromTheStart()
         {
             await SignInAsync();
