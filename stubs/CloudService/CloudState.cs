@@ -81,6 +81,11 @@ namespace CloudService
 
         #endregion
 
+        /// <summary>
+        /// The unit group the app converts by formula (011 ConversionUtils).
+        /// </summary>
+        public const int TemperatureUnitGroupID = 4;
+
         private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions(JsonSerializerDefaults.Web);
 
         public static CloudState Load(string seedPath)
@@ -162,6 +167,44 @@ namespace CloudService
                 healthCode = open.Contains(EventLogType.Alarms) ? AssetHealthStatus.Critical
                     : open.Contains(EventLogType.Alerts) ? AssetHealthStatus.Weak : AssetHealthStatus.Healthy
             };
+        }
+
+        /// <summary>
+        /// The newest online firmware of the sensor's type above the version the sensor runs, as
+        /// the update the app offers; none, when there is no such firmware (the app downloads the
+        /// file of every update it is given, DownloadFirmwareUseCase).
+        /// </summary>
+        public FirmwareUpdateResponseDTO FirmwareUpdate(Sensor sensor)
+        {
+            var update = Firmware.Select(f => f.Summary)
+                .Where(f => f.sensorType.sensorTypeID == sensor?.SensorTypeID && f.firmwareState == FirmwareState.Online && ParseVersion(f.firmwareVersion) > ParseVersion(sensor.FirmwareVersion))
+                .OrderBy(f => ParseVersion(f.firmwareVersion)).LastOrDefault();
+            return update == null ? null : new FirmwareUpdateResponseDTO { updateAvailable = true, updateFirmwareID = update.firmwareID, updateFirmwareVersion = update.firmwareVersion };
+        }
+
+        private static Version ParseVersion(string version)
+        {
+            return Version.TryParse(version, out var parsed) ? parsed : new Version();
+        }
+
+        /// <summary>
+        /// A value stored in SI as the US customary unit of its group has it: temperature by its
+        /// formula (the group the app converts so, 011 ConversionUtils), the others by the unit's
+        /// rate, SI per unit.
+        /// </summary>
+        public object InUsCustomaryUnit(object value, int? measurementUnitGroupID)
+        {
+            if (!(value is double number) || measurementUnitGroupID == null)
+            {
+                return value;
+            }
+            if (measurementUnitGroupID == TemperatureUnitGroupID)
+            {
+                return number * 9 / 5 + 32;
+            }
+            var rate = MeasurementUnits.FirstOrDefault(g => g.measurementUnitGroup.measurementUnitGroupID == measurementUnitGroupID)?.measurementUnits
+                .FirstOrDefault(u => u.measurementUnitStandard == MeasurementUnitStandard.Imperial)?.measurementUnitConversionRate;
+            return rate > 0 ? number / (double)rate.Value : number;
         }
 
         /// <summary>
@@ -402,6 +445,7 @@ namespace CloudService
                 assetProperties = state.PropertyValues(AssetTypeID, Properties),
                 labels = Labels,
                 assetPictures = Pictures,
+                firmwareUpdate = state.FirmwareUpdate(sensor),
                 measurements = state.MeasurementTypes(ConfigurationProfileID)
                     .Select(type => (type, last: state.Measurements.Where(m => m.AssetID == AssetID && m.MeasurementTypeCode == type.measurementTypeCode).OrderBy(m => m.Created).LastOrDefault()))
                     .Where(t => t.last != null)
@@ -462,6 +506,15 @@ namespace CloudService
                 properties = Properties,
                 subscription = Subscription
             };
+        }
+
+        /// <summary>
+        /// Whether the sensor has a subscription other than the basic (free) one, in its period:
+        /// the measurement values over a period are for such sensors only.
+        /// </summary>
+        public bool IsSubscribed(DateTime now)
+        {
+            return Subscription != null && !Subscription.isBasicSubscription && Subscription.startDate <= now && !(Subscription.endDate <= now);
         }
 
         public void Decommission()

@@ -1,6 +1,7 @@
 // Stand-in for the cloud service the app talks to (see the README): measurements uploaded from the
 // sensors of assets (the values read and the trend records) and their values over a period. An
-// upload older than the newest one stored is refused with 412, as the app reads it (020
+// upload older than the newest one stored is refused with 412, and the values over a period of an
+// asset whose sensor has no subscription with 405 (not subscribed), as the app reads them (020
 // Utils/ErrorUtils.cs).
 using System;
 using System.Collections.Generic;
@@ -41,7 +42,9 @@ namespace CloudService
                 }
             });
 
-            // measurementTypes: type ids, comma separated; from and to: round-trip ("o") times.
+            // measurementTypes: type ids, comma separated; from and to: round-trip ("o") times. The
+            // values are in US customary units, which the trend page converts from
+            // (TrendDataViewModel).
             signedIn.MapGet("/Measurement", (int assetID, string measurementTypes, string from, string to, CloudState state) =>
             {
                 var typeIDs = (measurementTypes ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
@@ -54,6 +57,10 @@ namespace CloudService
                 end = end.ToUniversalTime();
                 lock (state)
                 {
+                    if (state.Sensors.FirstOrDefault(s => s.AssetID == assetID)?.IsSubscribed(DateTime.UtcNow) != true)
+                    {
+                        return SecurityRoutes.Error(StatusCodes.Status405MethodNotAllowed, "The asset's sensor has no subscription.");
+                    }
                     return Results.Ok(state.MeasurementTypes().Where(t => typeIDs.Contains(t.measurementTypeID.ToString(CultureInfo.InvariantCulture))).Select(t => new MeasurementsResponseDTO
                     {
                         measurementTypeID = t.measurementTypeID,
@@ -65,7 +72,7 @@ namespace CloudService
                         measurements = state.Measurements
                             .Where(m => m.AssetID == assetID && m.MeasurementTypeCode == t.measurementTypeCode && m.Created >= start && m.Created <= end)
                             .OrderBy(m => m.Created)
-                            .Select(m => new MeasurementValueResponseDTO { measurementValue = m.TypedValue, measurementCreated = m.Created }).ToList()
+                            .Select(m => new MeasurementValueResponseDTO { measurementValue = state.InUsCustomaryUnit(m.TypedValue, t.measurementUnitGroup?.measurementUnitGroupID), measurementCreated = m.Created }).ToList()
                     }).ToList());
                 }
             });

@@ -23,6 +23,12 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         /// </summary>
         public ConcurrentDictionary<string, object[]> AnswerTo { get; } = new ConcurrentDictionary<string, object[]>();
 
+        /// <summary>
+        /// Answers for one method given after the call has returned, as a user answers a popup
+        /// the app waits for.
+        /// </summary>
+        public ConcurrentDictionary<string, object[]> AnswerLaterTo { get; } = new ConcurrentDictionary<string, object[]>();
+
         public ConcurrentQueue<string> Calls { get; } = new ConcurrentQueue<string>();
 
         /// <summary>
@@ -55,10 +61,19 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             ArgsOf[name] = args;
             Calls.Enqueue(string.Join(" ", args.OfType<string>().Prepend(name)));
             var closed = args.OfType<Delegate>().LastOrDefault();
-            var answer = AnswerTo.TryGetValue(method.Name, out var given) ? given : Answer;
+            var later = AnswerLaterTo.TryGetValue(method.Name, out var given);
+            var answer = later || AnswerTo.TryGetValue(method.Name, out given) ? given : Answer;
+            void Close() => closed?.DynamicInvoke(answer.Take(closed.GetType().GetMethod("Invoke").GetParameters().Length).ToArray());
             if (answer != null)
             {
-                closed?.DynamicInvoke(answer.Take(closed.GetType().GetMethod("Invoke").GetParameters().Length).ToArray());
+                if (later)
+                {
+                    Task.Run(Close);
+                }
+                else
+                {
+                    Close();
+                }
             }
 
             var type = method.ReturnType;

@@ -87,7 +87,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             var asset = new AssetExtendedResponse
             {
                 UniqueID = Guid.NewGuid().ToString(), AssetName = "Mixer motor", PlantID = 1, PlantUniqueID = "plant-riverside", OrganizationID = 1,
-                DeviceID = "S5678-EFGH", SensorType = SensorType.SmartSensor, AssetType = AssetTypeId.Motor, ConfigurationProfileID = 1, FirmwareVersion = "4.1.0",
+                DeviceID = "S5678-EFGH", SensorType = SensorType.SmartSensor, AssetType = AssetTypeId.Motor, ConfigurationProfileID = 1, FirmwareVersion = "9.0",
                 Sensor = new SensorDetailsResponse { SensorIdentifier = "S5678-EFGH", Features = new List<SensorFeatureValueRequest>() }
             };
 
@@ -131,6 +131,8 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             var uploaded = await LoadMeasurementsAsync(asset);
             Assert.True(_cloud.State.Assets.Single(a => a.AssetID == 1).LastMeasurementOn > DateTime.UtcNow.AddHours(-2));
             Assert.Contains(_cloud.State.Measurements, m => m.AssetID == 1 && m.MeasurementTypeCode == "LineFrequency" && m.Created > DateTime.UtcNow.AddHours(-2));
+            // The asset's newest values, as the dashboard shows them, are those uploaded.
+            Assert.Equal(new[] { "SkinTemp", "OverallVibration" }, (await ServerAssetAsync("asset-cooling-motor")).Measurements.Where(m => m.TimeStamp > DateTime.UtcNow.AddHours(-2)).Select(m => m.MeasurementTypeCode));
             // Another phone uploads newer measurements.
             _cloud.State.Assets.Single(a => a.AssetID == 1).LastMeasurementOn = DateTime.UtcNow.AddHours(1);
             var refused = await LoadMeasurementsAsync(stale);

@@ -11,6 +11,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
@@ -63,6 +64,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             _session.OnSessionChanged -= OnSessionChanged;
             _popups.Answer = null;
             _popups.AnswerTo.Clear();
+            _popups.AnswerLaterTo.Clear();
         }
 
         [Fact]
@@ -315,6 +317,65 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
             await Eventually(() => trend.HistoricalDataFirst.Count == 2 && trend.HistoricalDataSecond.Count == 2);
             Assert.Equal(new DateTime(2026, 12, 2, 8, 0, 0), trend.HistoricalDataSecond.Last().CreatedOn.ToUniversalTime());
+            // In the user's units, °C and mm/s, as the seed holds them.
+            Assert.Equal(new[] { 41.5, 43.0, 4.8, 5.6 }, trend.HistoricalDataSecond.Concat(trend.HistoricalDataFirst).Select(p => p.Value));
+        }
+
+        [Fact]
+        public async Task TheTrendData_OfASensorWithoutSubscription_IsRefused()
+        {
+            var dashboard = await OpenDashboardAsync("asset-fan-motor");
+            await Eventually(() => dashboard.MenuItems.Any());
+
+            dashboard.Commands["ShowTrendData"].Execute(null);
+            await _pages.Until("GoPageAsync<ITrendDataPage>");
+            dashboard.OnStop();
+            new TrendDataViewModel().OnCreate(_pages.ArgsOf["GoPageAsync<ITrendDataPage>"][0]);
+
+            await _popups.Until("ShowMessageAsync Title_TrendData Text_InvalidSubscription");
+            await _pages.Until("GoBackAsync");
+        }
+
+        [Fact]
+        public async Task TheDashboardMenus_OfferWhatTheSensorsFirmwareHas()
+        {
+            var motor = await OpenDashboardAsync("asset-cooling-motor");
+            await Eventually(() => motor.MenuItems.Any());
+            motor.OnStop();
+            var pump = await OpenDashboardAsync("asset-intake-pump");
+            await Eventually(() => pump.MenuItems.Any());
+            pump.OnStop();
+
+            Assert.Subset(Offered(motor), new HashSet<MenuDashboardAction> { MenuDashboardAction.RetrieveRawData, MenuDashboardAction.ActivatePowerSaving,
+                MenuDashboardAction.SetMeasurementInterval, MenuDashboardAction.SetMeasuredCurrent, MenuDashboardAction.CalibrateSpeedDirection });
+            Assert.Subset(Offered(pump), new HashSet<MenuDashboardAction> { MenuDashboardAction.SetMasterSlaveSync, MenuDashboardAction.SetMeasurementInterval });
+        }
+
+        [Fact]
+        public async Task TheMotorsFirmwareUpdate_IsOffered_AndRunsToTheEnd()
+        {
+            _storage.Remove("UserFirmwareUpdatePostponeTimestamp");
+            var dashboard = await OpenDashboardAsync("asset-cooling-motor");
+            await _popups.Until("ShowMessageAsync Title_FirmwareUpdateAvailable");
+            await Eventually(() => dashboard.MenuItems.Any() && dashboard.SelectedAsset.SensorRange != SensorRange.OutOfRange);
+            _popups.AnswerTo.Clear();
+            // The sensor restarts into its new firmware and asks its passkey again.
+            _popups.AnswerLaterTo["ShowEnterPasswordPopupAsync"] = new object[] { DialogResult.Ok, "0" };
+
+            dashboard.Commands["MenuItemSelected"].Execute(dashboard.MenuItems.Single(m => m.Id == (int)MenuDashboardAction.UpdateFirmware && m.IsVisible));
+            await _pages.Until("GoPageAsync<IFirmwareUpdatePage>");
+            dashboard.OnStop();
+            var parameters = (FirmwareUpdateViewModel.Parameters)_pages.ArgsOf["GoPageAsync<IFirmwareUpdatePage>"][0];
+            await UpdateFirmwareAsync(parameters);
+            Assert.Equal("9.1", _cloud.State.Sensors.Single(s => s.SensorIdentifier == "S1234-ABCD").FirmwareVersion);
+
+            // Back to 9.0, which the other tests' sensor runs; the update checks first that the
+            // sensor runs 9.1 now.
+            parameters.Asset.FirmwareVersion = "9.1";
+            parameters.Asset.FirmwareUpdate = new FirmwareUpdateResponse { UpdateAvailable = true, UpdateFirmwareID = 10, UpdateFirmwareVersion = "9.0" };
+            await new DownloadFirmwareUseCase(_cloud.Invoker).ExecuteAsync(new DownloadFirmwareUseCase.Parameters { Assets = new[] { parameters.Asset } });
+            await UpdateFirmwareAsync(parameters);
+            Assert.Equal("9.0", _cloud.State.Sensors.Single(s => s.SensorIdentifier == "S1234-ABCD").FirmwareVersion);
         }
 
         [Fact]
@@ -368,6 +429,28 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
             Assert.Equal(Configuration.ApiUrl, about.BackendURL);
             Assert.Contains("ShowUserAgreementAsync", _popups.Calls);
+        }
+
+        /// <summary>
+        /// Runs the firmware update page to its end, answering its retry popups with Abort.
+        /// </summary>
+        private async Task UpdateFirmwareAsync(FirmwareUpdateViewModel.Parameters parameters)
+        {
+            // The phone has just read the sensor, with its passkey: there are no measurements to
+            // upload.
+            parameters.Asset.AuthenticationPassKey = "0";
+            parameters.Asset.LastMeasurementTimeStamp = DateTime.UtcNow;
+            _popups.Calls.Clear();
+            _popups.AnswerTo["ShowMessageAsync"] = new object[] { DialogResult.Cancel };
+            new FirmwareUpdateViewModel().OnCreate(parameters);
+            await _popups.Until("ShowMessageAsync FirmwareUpdate_");
+            Assert.Contains("ShowMessageAsync FirmwareUpdate_SuccessTitle FirmwareUpdate_Success Button_OK", _popups.Calls);
+        }
+
+        private static HashSet<MenuDashboardAction> Offered(AssetDashboardViewModel dashboard)
+        {
+            return dashboard.MenuItems.Cast<IMenuItemModel>().Concat(dashboard.MenuItems.Where(m => m.SubItems != null).SelectMany(m => m.SubItems))
+                .Where(m => m.IsVisible).Select(m => (MenuDashboardAction)m.Id).ToHashSet();
         }
 
         /// <summary>

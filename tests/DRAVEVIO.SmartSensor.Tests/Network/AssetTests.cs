@@ -88,7 +88,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
         }
 
         [Fact]
-        public async Task MeasurementOlderThanStored_IsRefused_NewerIsTrended()
+        public async Task MeasurementOlderThanStored_IsRefused_NewerIsStored()
         {
             await _cloud.LoginAsync();
             var now = DateTime.UtcNow;
@@ -98,17 +98,50 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
                 AssetID = 3,
                 AssetUniqueID = "asset-fan-motor",
                 MeasurementTakenOn = takenOn,
-                CumulativeData = new List<MeasurementDataField> { new MeasurementDataField { MeasurementTypeCode = "SkinTemperature", Value = temperature } }
+                CumulativeData = new List<MeasurementDataField> { new MeasurementDataField { MeasurementTypeCode = "SkinTemp", Value = temperature } }
             };
 
             var newer = await _cloud.InvokeAsync(MeasurementApi.PostMeasurementData(Measurement(now, "38.5")));
             var older = await _cloud.InvokeAsync(MeasurementApi.PostMeasurementData(Measurement(now.AddHours(-1), "37.0")));
-            var trend = await _cloud.InvokeAsync(MeasurementApi.GetMeasurementsValue(3, "1", now.AddDays(-1), now.AddDays(1)));
 
             Assert.Null(newer.Error);
             Assert.Equal(ApiErrorCode.PreconditionFailed, older.Error.ErrorCode);
             Assert.Equal("Text_NewerMeasurementsCloud", older.Error.Message);
-            Assert.Equal(38.5, Convert.ToDouble(Assert.Single(Assert.Single(trend.Result).Measurements).MeasurementValue));
+            Assert.Equal(new[] { "38.5" }, _cloud.State.Measurements.Where(m => m.AssetID == 3 && m.MeasurementTypeCode == "SkinTemp").Select(m => m.Value));
+        }
+
+        /// <summary>
+        /// The trend page converts the values from US customary units (TrendDataViewModel); the
+        /// fan motor's sensor has no subscription. Seed: the cooling motor's 41.5 and 43.0 °C,
+        /// 4.8 and 5.6 mm/s.
+        /// </summary>
+        [Fact]
+        public async Task MeasurementValues_AreInUsCustomaryUnits_ForASubscribedSensorOnly()
+        {
+            await _cloud.LoginAsync();
+            var from = new DateTime(2026, 11, 30, 0, 0, 0, DateTimeKind.Utc);
+
+            var values = await _cloud.InvokeAsync(MeasurementApi.GetMeasurementsValue(CoolingMotorId, "1,2", from, from.AddDays(3)));
+            var unsubscribed = await _cloud.InvokeAsync(MeasurementApi.GetMeasurementsValue(3, "1,2", from, from.AddDays(3)));
+
+            Assert.Equal(new[] { 106.7, 109.4, Math.Round(4.8 / 25.4, 4), Math.Round(5.6 / 25.4, 4) }, values.Result.SelectMany(t => t.Measurements).Select(m => Math.Round(Convert.ToDouble(m.MeasurementValue), 4)));
+            Assert.Equal(ApiErrorCode.InvalidSubscription, unsubscribed.Error.ErrorCode);
+        }
+
+        /// <summary>
+        /// Seed: SmartSensor firmware 9.0 and 9.1, pump firmware 2.4; the fan motor's SmartSensor
+        /// and the pump's sensor run 9.0 and 2.4.
+        /// </summary>
+        [Fact]
+        public async Task AnAssetsFirmwareUpdate_IsTheNewestOnlineFirmwareAboveItsSensorsVersion()
+        {
+            await _cloud.LoginAsync();
+
+            var fan = await _cloud.InvokeAsync(AssetApi.GetAsset(3));
+            var pump = await _cloud.InvokeAsync(AssetApi.GetAsset(2));
+
+            Assert.Equal((true, 11, "9.1"), (fan.Result.FirmwareUpdate.UpdateAvailable, fan.Result.FirmwareUpdate.UpdateFirmwareID, fan.Result.FirmwareUpdate.UpdateFirmwareVersion));
+            Assert.Null(pump.Result.FirmwareUpdate);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
 using DRAVEVIO.SmartSensor.Logic.DataModels;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
@@ -133,10 +134,10 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
             Assert.Equal(3.584, packageDrop.Bearings.Single(b => b.BearingNo == "6205").Manufacturers.Single().BPFO);
             Assert.Equal(AppConfigKey.EnableQueryProductInformation, packageDrop.Configurations[0].Type);
             Assert.Equal(2, packageDrop.SensorTypes.Single(s => s.SensorTypeId == SensorType.SmartSensor).ConfigurationProfiles[0].MeasurementTypes.Count);
-            Assert.Equal(new[] { 10, 20 }, firmwares.Select(f => f.FirmwareID).OrderBy(id => id));
+            Assert.Equal(new[] { 10, 11, 20 }, firmwares.Select(f => f.FirmwareID).OrderBy(id => id));
             Assert.Equal(SensorType.Pump, firmwares.Single(f => f.FirmwareID == 20).SensorType);
-            Assert.Equal("SkinTemperature", firmwareDetails.Single(d => d.FirmwareID == 10).MeasurementTypes[0].MeasurementTypeCode);
-            Assert.Equal(2, firmwareDetails.Count);
+            Assert.Equal("SkinTemp", firmwareDetails.Single(d => d.FirmwareID == 10).MeasurementTypes[0].MeasurementTypeCode);
+            Assert.Equal(3, firmwareDetails.Count);
             Assert.Equal(3, profile.UserMeasurementUnits.Count);
             Assert.Equal("°F", units.Single(g => g.MeasurementUnitGroupName == "Temperature").MeasurementUnits.Single(u => u.MeasurementUnitStandard == MeasurementUnitStandard.Imperial).MeasurementUnitSymbol);
             Assert.Equal(new[] { "Dana Demo (private)", "Demo Plant Services" }, organizations.Select(o => o.OrganizationName));
@@ -153,7 +154,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
 
             Assert.Equal(new[] { "Motor", "Pump" }, assetTypes.Result.Select(t => t.AssetTypeName));
             Assert.Equal(10, file.Result.FirmwareId);
-            Assert.Equal("SMARTSENSOR FIRMWARE 4.2.0", System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(file.Result.FirmwareContent)));
+            Assert.Equal("9.0", OtauUtils.DecodeFileHeader(Convert.FromBase64String(file.Result.FirmwareContent)).FirmwareVersion);
             // Not found is not 404, which the app reads as "update the app".
             Assert.Equal(ApiErrorCode.Other, missing.Error.ErrorCode);
             Assert.Equal("There is no such firmware.", missing.Error.Message);
@@ -173,7 +174,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
             var profile = await _cloud.InvokeAsync(UserProfileApi.GetUserProfile());
 
             Assert.Equal("de", profile.Result.UserLanguage.LanguageCode);
-            Assert.Equal("°F", profile.Result.UserMeasurementUnits.Single(u => u.MeasurementUnitGroupID == 1).MeasurementUnitSymbol);
+            Assert.Equal("°F", profile.Result.UserMeasurementUnits.Single(u => u.MeasurementUnitGroupID == 4).MeasurementUnitSymbol);
             Assert.Equal("mm/s", profile.Result.UserMeasurementUnits.Single(u => u.MeasurementUnitGroupID == 2).MeasurementUnitSymbol);
         }
 
