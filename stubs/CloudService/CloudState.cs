@@ -53,6 +53,11 @@ namespace CloudService
 
         public List<ActivationCode> ActivationCodes { get; set; }
 
+        /// <summary>
+        /// The subscription of a sensor without a paid one: the basic (free) one.
+        /// </summary>
+        public SensorActiveSubscriptionResponseDTO BasicSubscription { get; set; }
+
         public List<EventLogResponseDTO> EventLogs { get; set; }
 
         public List<Measurement> Measurements { get; set; }
@@ -180,6 +185,18 @@ namespace CloudService
                 .Where(f => f.sensorType.sensorTypeID == sensor?.SensorTypeID && f.firmwareState == FirmwareState.Online && ParseVersion(f.firmwareVersion) > ParseVersion(sensor.FirmwareVersion))
                 .OrderBy(f => ParseVersion(f.firmwareVersion)).LastOrDefault();
             return update == null ? null : new FirmwareUpdateResponseDTO { updateAvailable = true, updateFirmwareID = update.firmwareID, updateFirmwareVersion = update.firmwareVersion };
+        }
+
+        /// <summary>
+        /// The sensor's subscription as the app reads it (DashboardMenuManager,
+        /// ReplaceSensorUseCase): the basic one when it has none, and whether unused activation
+        /// codes are left.
+        /// </summary>
+        public SensorActiveSubscriptionResponseDTO SubscriptionOf(Sensor sensor)
+        {
+            var subscription = Copy<SensorActiveSubscriptionResponseDTO>(sensor.Subscription ?? BasicSubscription);
+            subscription.hasAvailableSubscriptions = ActivationCodes.Any(c => c.UsedFor == null);
+            return subscription;
         }
 
         private static Version ParseVersion(string version)
@@ -438,7 +455,8 @@ namespace CloudService
                 lastSyncTimeStamp = LastMeasurementOn,
                 sensorTypeID = sensor?.SensorTypeID ?? 0,
                 sensorIdentifier = sensor?.SensorIdentifier,
-                assetGroupID = AssetGroupID,
+                // No group is 0, as the app reads it (TransferAssetViewModel, AssetListViewModel).
+                assetGroupID = AssetGroupID ?? 0,
                 assetGroupName = state.AssetGroups.FirstOrDefault(g => g.AssetGroupID == AssetGroupID)?.AssetGroupName,
                 assetResponsibleID = AssetResponsibleID,
                 assetResponsibleName = state.Users.FirstOrDefault(u => u.UserID == AssetResponsibleID)?.UserName,
@@ -462,7 +480,7 @@ namespace CloudService
                         measurementValue = t.last.TypedValue,
                         isVisible = true
                     }).ToList(),
-                sensor = sensor?.ToDetails() ?? new SensorDetailsResponseDTO()
+                sensor = sensor?.ToDetails(state) ?? new SensorDetailsResponseDTO()
             };
         }
     }
@@ -495,16 +513,17 @@ namespace CloudService
         /// </summary>
         public string PassKey { get; set; }
 
-        public SensorDetailsResponseDTO ToDetails()
+        public SensorDetailsResponseDTO ToDetails(CloudState state)
         {
             return new SensorDetailsResponseDTO
             {
                 sensorIdentifier = SensorIdentifier,
+                hardware = new HardwareRevisionResponseDTO { hardwareRevisionName = Revision },
                 firmwareVersion = FirmwareVersion,
                 commissioningDate = CommissioningDate,
                 features = Features,
                 properties = Properties,
-                subscription = Subscription
+                subscription = state.SubscriptionOf(this)
             };
         }
 

@@ -41,7 +41,8 @@ namespace CloudService
                     return Results.Ok();
                 }));
 
-            // With a serial number, the asset properties are the nameplate of that product.
+            // With a serial number, the asset properties are the nameplate of that product; without
+            // one, those of the sensor's asset (the nameplate a replacing sensor gets).
             signedIn.MapGet("/Sensors/{sensorID}", (string sensorID, int sensorTypeID, CloudState state, string assetSerialNumber = null) =>
                 WithSensor(state, sensorID, sensorTypeID, sensor =>
                 {
@@ -68,8 +69,9 @@ namespace CloudService
                         organization = asset == null ? null : state.GetOrganization(asset.OrganizationID),
                         sensorType = new SensorTypeDTO { sensorTypeID = sensor.SensorTypeID, sensorTypeName = state.PackageDrop.sensorTypes.FirstOrDefault(t => t.sensorTypeID == sensor.SensorTypeID)?.name },
                         properties = sensor.Properties,
-                        subscription = sensor.Subscription,
-                        assetProperties = product == null ? null : state.PropertyValues(assetTypeID, product.Nameplate)
+                        subscription = state.SubscriptionOf(sensor),
+                        assetProperties = product != null ? state.PropertyValues(assetTypeID, product.Nameplate)
+                            : asset == null ? null : state.PropertyValues(assetTypeID, asset.Properties)
                     });
                 }));
 
@@ -95,10 +97,9 @@ namespace CloudService
                         startDate = DateTime.UtcNow,
                         endDate = DateTime.UtcNow.AddMonths(code.Months),
                         activationCode = code.Code,
-                        isBasicSubscription = code.SubscriptionLevel?.id == (int)SubscriptionType.Basic,
-                        hasAvailableSubscriptions = state.ActivationCodes.Any(c => c.UsedFor == null)
+                        isBasicSubscription = code.SubscriptionLevel?.id == (int)SubscriptionType.Basic
                     };
-                    return Results.Ok(sensor.Subscription);
+                    return Results.Ok(state.SubscriptionOf(sensor));
                 }
             });
 

@@ -237,7 +237,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             await Eventually(() => scan.NearbyDevices.Count >= 5);
             scan.OnStop();
 
-            Assert.Equal(new[] { "10004711", "12345678901", "A1-0A1B2C3D4E", "CM1234ABCD", "CP1234ABCD" }, scan.NearbyDevices.Select(d => d.Name).OrderBy(n => n));
+            Assert.Equal(new[] { "10004711", "A1-0A1B2C3D4E", "CM1234ABCD", "CP1234ABCD", "S5678-EFGH" }, scan.NearbyDevices.Select(d => d.Name).OrderBy(n => n));
         }
 
         [Fact]
@@ -257,6 +257,46 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             Assert.DoesNotContain(_pages.Calls, c => c.StartsWith("GoPageAsync<IAddAssetPage>", StringComparison.Ordinal));
         }
 
+        /// <summary>
+        /// The Edwin, a bearing sensor, as the SmartSensor is commissioned (the scan, the add asset
+        /// page and the nameplate page).
+        /// </summary>
+        [Fact]
+        public async Task AFreeSensorOfASecondFamily_IsCommissioned()
+        {
+            await SignInAsync();
+            await SynchronizeAsync();
+            _popups.AnswerLaterTo["ShowEnterPasswordPopupAsync"] = new object[] { DialogResult.Ok, "0" };
+            var scan = new SensorScanViewModel();
+            scan.OnCreate(null);
+            scan.OnStart();
+            await Eventually(() => scan.NearbyDevices.Any(d => d.Name == "10004711"));
+
+            scan.Commands["PairCommand"].Execute(scan.NearbyDevices.Single(d => d.Name == "10004711"));
+            await _pages.Until("GoPageAsync<IAddAssetPage>");
+            scan.OnStop();
+            var add = new AddAssetViewModel();
+            add.OnCreate(_pages.ArgsOf["GoPageAsync<IAddAssetPage>"][0]);
+            await Eventually(() => add.PlantList?.Count > 1);
+            add.Commands["SelectPlant"].Execute(add.PlantList.Single(p => p.Label == "Riverside pump station"));
+            add.AssetName = "Conveyor head pulley bearing";
+            add.Commands["Done"].Execute(null);
+            await _pages.Until("GoPageAsync<IEditNameplatePage>");
+            var nameplate = new EditNameplatePageViewModel();
+            nameplate.OnCreate(_pages.ArgsOf["GoPageAsync<IEditNameplatePage>"][0]);
+            await Eventually(() => nameplate.NameplateList != null);
+            nameplate.NameplateList.Single(n => n.PropertyType == "Bearing_PartNumber").ItemValue = "6205";
+            nameplate.Commands["OnDoneButtonClicked"].Execute(null);
+
+            var sensor = _cloud.State.Sensors.Single(s => s.SensorIdentifier == "10004711");
+            await Eventually(() => sensor.AssetID != null);
+            var asset = _cloud.State.FindAsset(sensor.AssetID.Value);
+            Assert.Equal(("Conveyor head pulley bearing", 3, 1), (asset.AssetName, asset.AssetTypeID, asset.OrganizationID));
+            // Free again, as the seed has it, for the other tests.
+            _cloud.State.Assets.Remove(asset);
+            sensor.Decommission();
+        }
+
         [Fact]
         public async Task SpareParts_CanBeSearchedFromTheStart()
         {
@@ -269,7 +309,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             await Eventually(() => spareParts.SparePartsList.Count == 3);
             spareParts.Commands["OnInputTextChanged"].Execute("bearing");
 
-            Assert.Equal(new[] { "6309-2Z/C3", "6209-2Z/C3" }, spareParts.SparePartsList.Select(p => p.PartCode));
+            Assert.Equal(new[] { "6309-2Z/C3", "6205-2Z/C3" }, spareParts.SparePartsList.Select(p => p.PartCode));
         }
 
         [Fact]
@@ -349,6 +389,121 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             Assert.Subset(Offered(motor), new HashSet<MenuDashboardAction> { MenuDashboardAction.RetrieveRawData, MenuDashboardAction.ActivatePowerSaving,
                 MenuDashboardAction.SetMeasurementInterval, MenuDashboardAction.SetMeasuredCurrent, MenuDashboardAction.CalibrateSpeedDirection });
             Assert.Subset(Offered(pump), new HashSet<MenuDashboardAction> { MenuDashboardAction.SetMasterSlaveSync, MenuDashboardAction.SetMeasurementInterval });
+        }
+
+        [Fact]
+        public async Task ASubscription_IsActivatedByAnUnusedCode_OnceOnly()
+        {
+            var pump = await OpenDashboardAsync("asset-intake-pump");
+            await Eventually(() => pump.MenuItems.Any());
+            var code = _cloud.State.ActivationCodes.First(c => c.UsedFor == null).Code;
+            Assert.Contains(MenuDashboardAction.ActivateSubscription, Offered(pump));
+
+            Choose(pump, MenuDashboardAction.ActivateSubscription);
+            await _pages.Until("GoPageAsync<IBarcodeScanPage>");
+            ((BarcodeScanParameters)_pages.ArgsOf["GoPageAsync<IBarcodeScanPage>"][0]).QRCode = code;
+            pump.OnStart();
+            await _popups.Until("ShowMessageAndAutoHideAsync Success_ActivateSubscription");
+            pump.OnStop();
+            await new ActivateSubscriptionUseCase(_cloud.Invoker, DependencyService.Get<IPopupManager>(), DependencyService.Get<ILocalization>())
+                .ExecuteAsync(new ActivateSubscriptionUseCase.Parameters { ActivationCode = code, SensorDetail = new SensorDetailsResponse { SensorIdentifier = "S5678-EFGH" } });
+
+            Assert.Equal(("Full", "P1234-ABCD"), (_cloud.State.Sensors.Single(s => s.SensorIdentifier == "P1234-ABCD").Subscription.subscriptionLevel.name, _cloud.State.ActivationCodes.Single(c => c.Code == code).UsedFor));
+            Assert.Contains("ShowMessageAsync Text_InvalidSubscription", _popups.Calls);
+        }
+
+        [Fact]
+        public async Task ASensorOutOfReach_IsReplacedByANearbyOne()
+        {
+            var fan = await OpenDashboardAsync("asset-fan-motor");
+            await Eventually(() => fan.MenuItems.Any());
+            _popups.AnswerTo.Clear();
+            _popups.AnswerLaterTo["ShowEnterPasswordPopupAsync"] = new object[] { DialogResult.Ok, "0" };
+
+            Choose(fan, MenuDashboardAction.ReplaceSensor);
+            await _pages.Until("GoPageAsync<ISensorScanPage>");
+            fan.OnStop();
+            var scan = new SensorScanViewModel();
+            scan.OnCreate(_pages.ArgsOf["GoPageAsync<ISensorScanPage>"][0]);
+            scan.OnStart();
+            await Eventually(() => scan.NearbyDevices.Any(d => d.Name == "S5678-EFGH"));
+            scan.Commands["PairCommand"].Execute(scan.NearbyDevices.Single(d => d.Name == "S5678-EFGH"));
+            await _popups.Until("ShowMessageAndAutoHideAsync Text_ReplaceSensorSuccess");
+            scan.OnStop();
+
+            var (replacing, replaced) = (_cloud.State.Sensors.Single(s => s.SensorIdentifier == "S5678-EFGH"), _cloud.State.Sensors.Single(s => s.SensorIdentifier == "S2468-ACEG"));
+            Assert.Equal((3, null), (replacing.AssetID, replaced.AssetID));
+            // As the seed has them, for the other tests.
+            (replacing.AssetID, replaced.AssetID) = (null, 3);
+        }
+
+        [Fact]
+        public async Task SyncSpeed_OnThePump_FindsTheDriveItsMaster()
+        {
+            var pump = await OpenDashboardAsync("asset-intake-pump");
+            await Eventually(() => pump.MenuItems.Any() && pump.SelectedAsset.SensorRange != SensorRange.OutOfRange);
+
+            Choose(pump, MenuDashboardAction.SetMasterSlaveSync);
+            await _pages.Until("GoPageAsync<ISensorScanPage>");
+            pump.OnStop();
+            var scan = new SensorScanViewModel();
+            scan.OnCreate(_pages.ArgsOf["GoPageAsync<ISensorScanPage>"][0]);
+            scan.OnStart();
+            await Eventually(() => scan.NearbyDevices.Any());
+            scan.OnStop();
+
+            Assert.Equal(new[] { "12345678901" }, scan.NearbyDevices.Select(d => d.Name));
+        }
+
+        [Fact]
+        public async Task AnAssetInNoGroup_IsTransferredToAUser()
+        {
+            await SignInAsync();
+            await SynchronizeAsync();
+            var transfer = new TransferAssetViewModel();
+
+            transfer.OnCreate(new TransferAssetParameters { Asset = await new AssetRepository().FindAsync(a => a.UniqueID == "asset-intake-drive") });
+            Assert.True(transfer.IsUserTransferEnabled);
+            transfer.TransferToUser = true;
+            transfer.UserEmail = "mia@example.com";
+            transfer.Commands["TransferCommand"].Execute(null);
+
+            await Eventually(() => _cloud.State.Assets.Single(a => a.UniqueID == "asset-intake-drive").AssetResponsibleID == 3);
+        }
+
+        [Fact]
+        public async Task AManagedUser_IsOfferedProductInfoAndSpareParts()
+        {
+            var motor = await OpenDashboardAsync("asset-cooling-motor", "mia@example.com", "mia12345");
+            await Eventually(() => motor.MenuItems.Any());
+            motor.OnStop();
+            var menu = new NavigationViewModel();
+
+            await Eventually(() => menu.IsQueryProductInformationEnabled);
+            Assert.Contains(MenuDashboardAction.SpareParts, Offered(motor));
+        }
+
+        [Fact]
+        public async Task TheMotorsInformationAndRegreasingPages_ListItsPropertiesAndTheBearingsToChooseFrom()
+        {
+            var motor = await OpenDashboardAsync("asset-cooling-motor");
+            await Eventually(() => motor.MenuItems.Any());
+            var pages = new List<EditNameplatePageViewModel>();
+
+            foreach (var action in new[] { MenuDashboardAction.EditInformation, MenuDashboardAction.RegreasingAdvice })
+            {
+                _pages.Calls.Clear();
+                Choose(motor, action);
+                await _pages.Until("GoPageAsync<IEditNameplatePage>");
+                pages.Add(new EditNameplatePageViewModel());
+                pages.Last().OnCreate(_pages.ArgsOf["GoPageAsync<IEditNameplatePage>"][0]);
+                await Eventually(() => pages.Last().NameplateList != null);
+            }
+            motor.OnStop();
+
+            Assert.Equal(new[] { "ShaftRotationType", "Nameplate_DSBearing", "Nameplate_NDSBearing" }, pages[0].NameplateList.Select(p => p.PropertyType));
+            Assert.Equal(new[] { "Nameplate_DSBearing", "Nameplate_NDSBearing", "Greasing_RatedTemp" }, pages[1].NameplateList.Select(p => p.PropertyType));
+            Assert.Equal(new[] { "6205", "6309" }, pages[1].NameplateList[0].ItemList.Select(i => i.Label));
         }
 
         [Fact]
@@ -449,17 +604,26 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
         private static HashSet<MenuDashboardAction> Offered(AssetDashboardViewModel dashboard)
         {
-            return dashboard.MenuItems.Cast<IMenuItemModel>().Concat(dashboard.MenuItems.Where(m => m.SubItems != null).SelectMany(m => m.SubItems))
-                .Where(m => m.IsVisible).Select(m => (MenuDashboardAction)m.Id).ToHashSet();
+            return MenuItems(dashboard).Where(m => m.IsVisible).Select(m => (MenuDashboardAction)m.Id).ToHashSet();
+        }
+
+        private static IEnumerable<IMenuItemModel> MenuItems(AssetDashboardViewModel dashboard)
+        {
+            return dashboard.MenuItems.Cast<IMenuItemModel>().Concat(dashboard.MenuItems.Where(m => m.SubItems != null).SelectMany(m => m.SubItems));
+        }
+
+        private void Choose(AssetDashboardViewModel dashboard, MenuDashboardAction action)
+        {
+            dashboard.Commands["MenuItemSelected"].Execute(MenuItems(dashboard).First(m => m.Id == (int)action));
         }
 
         /// <summary>
         /// Signs in, brings the assets into the local database as the asset list does, and opens
         /// an asset's dashboard; its firmware prompt is put off.
         /// </summary>
-        private async Task<AssetDashboardViewModel> OpenDashboardAsync(string uniqueId)
+        private async Task<AssetDashboardViewModel> OpenDashboardAsync(string uniqueId, string userName = CloudFixture.UserName, string password = CloudFixture.Password)
         {
-            await SignInAsync();
+            await SignInAsync(userName, password);
             await SynchronizeAsync();
             var dashboard = new AssetDashboardViewModel();
             _popups.AnswerTo["ShowMessageAsync"] = new object[] { DialogResult.Cancel };

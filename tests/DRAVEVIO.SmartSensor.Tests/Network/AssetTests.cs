@@ -163,6 +163,28 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
             Assert.Equal("Intake pump", Assert.Single(alarms.Result).AssetName);
         }
 
+        /// <summary>
+        /// Seed: the fan motor's SmartSensor (revision B) has no subscription; unused activation
+        /// codes are left.
+        /// </summary>
+        [Fact]
+        public async Task ASensor_HasItsHardware_TheBasicSubscriptionWithoutAPaidOne_AndItsAssetsNameplate()
+        {
+            await _cloud.LoginAsync();
+            var unused = _cloud.State.ActivationCodes.Where(c => c.UsedFor == null).ToList();
+
+            var fan = await _cloud.InvokeAsync(AssetApi.GetAsset(3));
+            var sensor = await _cloud.InvokeAsync(SensorApi.GetSensor("S2468-ACEG", SensorType.SmartSensor));
+            unused.ForEach(c => c.UsedFor = "S1234-ABCD");
+            var withoutCodes = await _cloud.InvokeAsync(SensorApi.GetSensor("S2468-ACEG", SensorType.SmartSensor));
+            unused.ForEach(c => c.UsedFor = null);
+
+            Assert.Equal("B", fan.Result.Sensor.Hardware.HardwareRevisionName);
+            Assert.Equal((true, true), (fan.Result.Sensor.Subscription.IsBasicSubscription, fan.Result.Sensor.Subscription.HasAvailableSubscriptions));
+            Assert.Equal((true, false), (sensor.Result.Subscription.IsBasicSubscription, withoutCodes.Result.Subscription.HasAvailableSubscriptions));
+            Assert.Equal("4", sensor.Result.AssetProperties.Single(p => p.AssetPropertyType == "Nameplate_Power").AssetPropertyValue);
+        }
+
         [Fact]
         public async Task UnknownSensor_IsSensorNotFound()
         {

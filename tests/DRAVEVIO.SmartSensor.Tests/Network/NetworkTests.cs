@@ -134,10 +134,10 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
             Assert.Equal(3.584, packageDrop.Bearings.Single(b => b.BearingNo == "6205").Manufacturers.Single().BPFO);
             Assert.Equal(AppConfigKey.EnableQueryProductInformation, packageDrop.Configurations[0].Type);
             Assert.Equal(2, packageDrop.SensorTypes.Single(s => s.SensorTypeId == SensorType.SmartSensor).ConfigurationProfiles[0].MeasurementTypes.Count);
-            Assert.Equal(new[] { 10, 11, 20 }, firmwares.Select(f => f.FirmwareID).OrderBy(id => id));
+            Assert.Equal(new[] { 10, 11, 20, 30, 40 }, firmwares.Select(f => f.FirmwareID).OrderBy(id => id));
             Assert.Equal(SensorType.Pump, firmwares.Single(f => f.FirmwareID == 20).SensorType);
             Assert.Equal("SkinTemp", firmwareDetails.Single(d => d.FirmwareID == 10).MeasurementTypes[0].MeasurementTypeCode);
-            Assert.Equal(3, firmwareDetails.Count);
+            Assert.Equal(5, firmwareDetails.Count);
             Assert.Equal(3, profile.UserMeasurementUnits.Count);
             Assert.Equal("°F", units.Single(g => g.MeasurementUnitGroupName == "Temperature").MeasurementUnits.Single(u => u.MeasurementUnitStandard == MeasurementUnitStandard.Imperial).MeasurementUnitSymbol);
             Assert.Equal(new[] { "Dana Demo (private)", "Demo Plant Services" }, organizations.Select(o => o.OrganizationName));
@@ -152,7 +152,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
             var file = await _cloud.InvokeAsync(FirmwareApi.GetFirmwareFile(10));
             var missing = await _cloud.InvokeAsync(FirmwareApi.GetFirmwareDetail(99));
 
-            Assert.Equal(new[] { "Motor", "Pump" }, assetTypes.Result.Select(t => t.AssetTypeName));
+            Assert.Equal(new[] { "Motor", "Pump", "Bearing", "Drive" }, assetTypes.Result.Select(t => t.AssetTypeName));
             Assert.Equal(10, file.Result.FirmwareId);
             Assert.Equal("9.0", OtauUtils.DecodeFileHeader(Convert.FromBase64String(file.Result.FirmwareContent)).FirmwareVersion);
             // Not found is not 404, which the app reads as "update the app".

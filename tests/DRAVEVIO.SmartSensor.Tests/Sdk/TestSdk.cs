@@ -21,6 +21,10 @@ namespace DRAVEVIO.SmartSensor.Tests.Sdk
     {
         private static readonly Lazy<bool> Initialized = new Lazy<bool>(() =>
         {
+            // One sensor of each family, as the stand-in has by default, and the seed's free
+            // SmartSensor.
+            Environment.SetEnvironmentVariable("BLE_SIMULATED_SENSORS",
+                "SmartSensor:S1234ABCD,SmartSensor:S5678EFGH,PumpSensor:P1234ABCD,Ambient:0A1B2C3D4E,CoMoMotor:CM1234ABCD,CoMoPump:CP1234ABCD,EcmDrive:DRAVEVIO12345678901,Edwin:10004711");
             ConnectivitySdk.Init();
             return true;
         });
