@@ -53,6 +53,11 @@ namespace CloudService
 
         public List<ActivationCode> ActivationCodes { get; set; }
 
+        /// <summary>
+        /// The subscription of a sensor without a paid one: the basic (free) one.
+        /// </summary>
+        public SensorActiveSubscriptionResponseDTO BasicSubscription { get; set; }
+
         public List<EventLogResponseDTO> EventLogs { get; set; }
 
         public List<Measurement> Measurements { get; set; }
@@ -80,6 +85,11 @@ namespace CloudService
         public List<AppLogRequestDTO> AppLogs { get; } = new List<AppLogRequestDTO>();
 
         #endregion
+
+        /// <summary>
+        /// The unit group the app converts by formula (011 ConversionUtils).
+        /// </summary>
+        public const int TemperatureUnitGroupID = 4;
 
         private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions(JsonSerializerDefaults.Web);
 
@@ -162,6 +172,56 @@ namespace CloudService
                 healthCode = open.Contains(EventLogType.Alarms) ? AssetHealthStatus.Critical
                     : open.Contains(EventLogType.Alerts) ? AssetHealthStatus.Weak : AssetHealthStatus.Healthy
             };
+        }
+
+        /// <summary>
+        /// The newest online firmware of the sensor's type above the version the sensor runs, as
+        /// the update the app offers; none, when there is no such firmware (the app downloads the
+        /// file of every update it is given, DownloadFirmwareUseCase).
+        /// </summary>
+        public FirmwareUpdateResponseDTO FirmwareUpdate(Sensor sensor)
+        {
+            var update = Firmware.Select(f => f.Summary)
+                .Where(f => f.sensorType.sensorTypeID == sensor?.SensorTypeID && f.firmwareState == FirmwareState.Online && ParseVersion(f.firmwareVersion) > ParseVersion(sensor.FirmwareVersion))
+                .OrderBy(f => ParseVersion(f.firmwareVersion)).LastOrDefault();
+            return update == null ? null : new FirmwareUpdateResponseDTO { updateAvailable = true, updateFirmwareID = update.firmwareID, updateFirmwareVersion = update.firmwareVersion };
+        }
+
+        /// <summary>
+        /// The sensor's subscription as the app reads it (DashboardMenuManager,
+        /// ReplaceSensorUseCase): the basic one when it has none, and whether unused activation
+        /// codes are left.
+        /// </summary>
+        public SensorActiveSubscriptionResponseDTO SubscriptionOf(Sensor sensor)
+        {
+            var subscription = Copy<SensorActiveSubscriptionResponseDTO>(sensor.Subscription ?? BasicSubscription);
+            subscription.hasAvailableSubscriptions = ActivationCodes.Any(c => c.UsedFor == null);
+            return subscription;
+        }
+
+        private static Version ParseVersion(string version)
+        {
+            return Version.TryParse(version, out var parsed) ? parsed : new Version();
+        }
+
+        /// <summary>
+        /// A value stored in SI as the US customary unit of its group has it: temperature by its
+        /// formula (the group the app converts so, 011 ConversionUtils), the others by the unit's
+        /// rate, SI per unit.
+        /// </summary>
+        public object InUsCustomaryUnit(object value, int? measurementUnitGroupID)
+        {
+            if (!(value is double number) || measurementUnitGroupID == null)
+            {
+                return value;
+            }
+            if (measurementUnitGroupID == TemperatureUnitGroupID)
+            {
+                return number * 9 / 5 + 32;
+            }
+            var rate = MeasurementUnits.FirstOrDefault(g => g.measurementUnitGroup.measurementUnitGroupID == measurementUnitGroupID)?.measurementUnits
+                .FirstOrDefault(u => u.measurementUnitStandard == MeasurementUnitStandard.Imperial)?.measurementUnitConversionRate;
+            return rate > 0 ? number / (double)rate.Value : number;
         }
 
         /// <summary>
@@ -395,13 +455,15 @@ namespace CloudService
                 lastSyncTimeStamp = LastMeasurementOn,
                 sensorTypeID = sensor?.SensorTypeID ?? 0,
                 sensorIdentifier = sensor?.SensorIdentifier,
-                assetGroupID = AssetGroupID,
+                // No group is 0, as the app reads it (TransferAssetViewModel, AssetListViewModel).
+                assetGroupID = AssetGroupID ?? 0,
                 assetGroupName = state.AssetGroups.FirstOrDefault(g => g.AssetGroupID == AssetGroupID)?.AssetGroupName,
                 assetResponsibleID = AssetResponsibleID,
                 assetResponsibleName = state.Users.FirstOrDefault(u => u.UserID == AssetResponsibleID)?.UserName,
                 assetProperties = state.PropertyValues(AssetTypeID, Properties),
                 labels = Labels,
                 assetPictures = Pictures,
+                firmwareUpdate = state.FirmwareUpdate(sensor),
                 measurements = state.MeasurementTypes(ConfigurationProfileID)
                     .Select(type => (type, last: state.Measurements.Where(m => m.AssetID == AssetID && m.MeasurementTypeCode == type.measurementTypeCode).OrderBy(m => m.Created).LastOrDefault()))
                     .Where(t => t.last != null)
@@ -418,7 +480,7 @@ namespace CloudService
                         measurementValue = t.last.TypedValue,
                         isVisible = true
                     }).ToList(),
-                sensor = sensor?.ToDetails() ?? new SensorDetailsResponseDTO()
+                sensor = sensor?.ToDetails(state) ?? new SensorDetailsResponseDTO()
             };
         }
     }
@@ -451,17 +513,27 @@ namespace CloudService
         /// </summary>
         public string PassKey { get; set; }
 
-        public SensorDetailsResponseDTO ToDetails()
+        public SensorDetailsResponseDTO ToDetails(CloudState state)
         {
             return new SensorDetailsResponseDTO
             {
                 sensorIdentifier = SensorIdentifier,
+                hardware = new HardwareRevisionResponseDTO { hardwareRevisionName = Revision },
                 firmwareVersion = FirmwareVersion,
                 commissioningDate = CommissioningDate,
                 features = Features,
                 properties = Properties,
-                subscription = Subscription
+                subscription = state.SubscriptionOf(this)
             };
+        }
+
+        /// <summary>
+        /// Whether the sensor has a subscription other than the basic (free) one, in its period:
+        /// the measurement values over a period are for such sensors only.
+        /// </summary>
+        public bool IsSubscribed(DateTime now)
+        {
+            return Subscription != null && !Subscription.isBasicSubscription && Subscription.startDate <= now && !(Subscription.endDate <= now);
         }
 
         public void Decommission()

@@ -11,6 +11,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
@@ -63,6 +64,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             _session.OnSessionChanged -= OnSessionChanged;
             _popups.Answer = null;
             _popups.AnswerTo.Clear();
+            _popups.AnswerLaterTo.Clear();
         }
 
         [Fact]
@@ -235,7 +237,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             await Eventually(() => scan.NearbyDevices.Count >= 5);
             scan.OnStop();
 
-            Assert.Equal(new[] { "10004711", "12345678901", "A1-0A1B2C3D4E", "CM1234ABCD", "CP1234ABCD" }, scan.NearbyDevices.Select(d => d.Name).OrderBy(n => n));
+            Assert.Equal(new[] { "10004711", "A1-0A1B2C3D4E", "CM1234ABCD", "CP1234ABCD", "S5678-EFGH" }, scan.NearbyDevices.Select(d => d.Name).OrderBy(n => n));
         }
 
         [Fact]
@@ -253,6 +255,46 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             scan.OnStop();
 
             Assert.DoesNotContain(_pages.Calls, c => c.StartsWith("GoPageAsync<IAddAssetPage>", StringComparison.Ordinal));
+        }
+
+        /// <summary>
+        /// The Edwin, a bearing sensor, as the SmartSensor is commissioned (the scan, the add asset
+        /// page and the nameplate page).
+        /// </summary>
+        [Fact]
+        public async Task AFreeSensorOfASecondFamily_IsCommissioned()
+        {
+            await SignInAsync();
+            await SynchronizeAsync();
+            _popups.AnswerLaterTo["ShowEnterPasswordPopupAsync"] = new object[] { DialogResult.Ok, "0" };
+            var scan = new SensorScanViewModel();
+            scan.OnCreate(null);
+            scan.OnStart();
+            await Eventually(() => scan.NearbyDevices.Any(d => d.Name == "10004711"));
+
+            scan.Commands["PairCommand"].Execute(scan.NearbyDevices.Single(d => d.Name == "10004711"));
+            await _pages.Until("GoPageAsync<IAddAssetPage>");
+            scan.OnStop();
+            var add = new AddAssetViewModel();
+            add.OnCreate(_pages.ArgsOf["GoPageAsync<IAddAssetPage>"][0]);
+            await Eventually(() => add.PlantList?.Count > 1);
+            add.Commands["SelectPlant"].Execute(add.PlantList.Single(p => p.Label == "Riverside pump station"));
+            add.AssetName = "Conveyor head pulley bearing";
+            add.Commands["Done"].Execute(null);
+            await _pages.Until("GoPageAsync<IEditNameplatePage>");
+            var nameplate = new EditNameplatePageViewModel();
+            nameplate.OnCreate(_pages.ArgsOf["GoPageAsync<IEditNameplatePage>"][0]);
+            await Eventually(() => nameplate.NameplateList != null);
+            nameplate.NameplateList.Single(n => n.PropertyType == "Bearing_PartNumber").ItemValue = "6205";
+            nameplate.Commands["OnDoneButtonClicked"].Execute(null);
+
+            var sensor = _cloud.State.Sensors.Single(s => s.SensorIdentifier == "10004711");
+            await Eventually(() => sensor.AssetID != null);
+            var asset = _cloud.State.FindAsset(sensor.AssetID.Value);
+            Assert.Equal(("Conveyor head pulley bearing", 3, 1), (asset.AssetName, asset.AssetTypeID, asset.OrganizationID));
+            // Free again, as the seed has it, for the other tests.
+            _cloud.State.Assets.Remove(asset);
+            sensor.Decommission();
         }
 
         [Fact]
@@ -295,7 +337,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             await Eventually(() => spareParts.SparePartsList.Count == 3);
             spareParts.Commands["OnInputTextChanged"].Execute("bearing");
 
-            Assert.Equal(new[] { "6309-2Z/C3", "6209-2Z/C3" }, spareParts.SparePartsList.Select(p => p.PartCode));
+            Assert.Equal(new[] { "6309-2Z/C3", "6205-2Z/C3" }, spareParts.SparePartsList.Select(p => p.PartCode));
         }
 
         [Fact]
@@ -343,6 +385,180 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
             await Eventually(() => trend.HistoricalDataFirst.Count == 2 && trend.HistoricalDataSecond.Count == 2);
             Assert.Equal(new DateTime(2026, 12, 2, 8, 0, 0), trend.HistoricalDataSecond.Last().CreatedOn.ToUniversalTime());
+            // In the user's units, °C and mm/s, as the seed holds them.
+            Assert.Equal(new[] { 41.5, 43.0, 4.8, 5.6 }, trend.HistoricalDataSecond.Concat(trend.HistoricalDataFirst).Select(p => p.Value));
+        }
+
+        [Fact]
+        public async Task TheTrendData_OfASensorWithoutSubscription_IsRefused()
+        {
+            var dashboard = await OpenDashboardAsync("asset-fan-motor");
+            await Eventually(() => dashboard.MenuItems.Any());
+
+            dashboard.Commands["ShowTrendData"].Execute(null);
+            await _pages.Until("GoPageAsync<ITrendDataPage>");
+            dashboard.OnStop();
+            new TrendDataViewModel().OnCreate(_pages.ArgsOf["GoPageAsync<ITrendDataPage>"][0]);
+
+            await _popups.Until("ShowMessageAsync Title_TrendData Text_InvalidSubscription");
+            await _pages.Until("GoBackAsync");
+        }
+
+        [Fact]
+        public async Task TheDashboardMenus_OfferWhatTheSensorsFirmwareHas()
+        {
+            var motor = await OpenDashboardAsync("asset-cooling-motor");
+            await Eventually(() => motor.MenuItems.Any());
+            motor.OnStop();
+            var pump = await OpenDashboardAsync("asset-intake-pump");
+            await Eventually(() => pump.MenuItems.Any());
+            pump.OnStop();
+
+            Assert.Subset(Offered(motor), new HashSet<MenuDashboardAction> { MenuDashboardAction.RetrieveRawData, MenuDashboardAction.ActivatePowerSaving,
+                MenuDashboardAction.SetMeasurementInterval, MenuDashboardAction.SetMeasuredCurrent, MenuDashboardAction.CalibrateSpeedDirection });
+            Assert.Subset(Offered(pump), new HashSet<MenuDashboardAction> { MenuDashboardAction.SetMasterSlaveSync, MenuDashboardAction.SetMeasurementInterval });
+        }
+
+        [Fact]
+        public async Task ASubscription_IsActivatedByAnUnusedCode_OnceOnly()
+        {
+            var pump = await OpenDashboardAsync("asset-intake-pump");
+            await Eventually(() => pump.MenuItems.Any());
+            var code = _cloud.State.ActivationCodes.First(c => c.UsedFor == null).Code;
+            Assert.Contains(MenuDashboardAction.ActivateSubscription, Offered(pump));
+
+            Choose(pump, MenuDashboardAction.ActivateSubscription);
+            await _pages.Until("GoPageAsync<IBarcodeScanPage>");
+            ((BarcodeScanParameters)_pages.ArgsOf["GoPageAsync<IBarcodeScanPage>"][0]).QRCode = code;
+            pump.OnStart();
+            await _popups.Until("ShowMessageAndAutoHideAsync Success_ActivateSubscription");
+            pump.OnStop();
+            await new ActivateSubscriptionUseCase(_cloud.Invoker, DependencyService.Get<IPopupManager>(), DependencyService.Get<ILocalization>())
+                .ExecuteAsync(new ActivateSubscriptionUseCase.Parameters { ActivationCode = code, SensorDetail = new SensorDetailsResponse { SensorIdentifier = "S5678-EFGH" } });
+
+            Assert.Equal(("Full", "P1234-ABCD"), (_cloud.State.Sensors.Single(s => s.SensorIdentifier == "P1234-ABCD").Subscription.subscriptionLevel.name, _cloud.State.ActivationCodes.Single(c => c.Code == code).UsedFor));
+            Assert.Contains("ShowMessageAsync Text_InvalidSubscription", _popups.Calls);
+        }
+
+        [Fact]
+        public async Task ASensorOutOfReach_IsReplacedByANearbyOne()
+        {
+            var fan = await OpenDashboardAsync("asset-fan-motor");
+            await Eventually(() => fan.MenuItems.Any());
+            _popups.AnswerTo.Clear();
+            _popups.AnswerLaterTo["ShowEnterPasswordPopupAsync"] = new object[] { DialogResult.Ok, "0" };
+
+            Choose(fan, MenuDashboardAction.ReplaceSensor);
+            await _pages.Until("GoPageAsync<ISensorScanPage>");
+            fan.OnStop();
+            var scan = new SensorScanViewModel();
+            scan.OnCreate(_pages.ArgsOf["GoPageAsync<ISensorScanPage>"][0]);
+            scan.OnStart();
+            await Eventually(() => scan.NearbyDevices.Any(d => d.Name == "S5678-EFGH"));
+            scan.Commands["PairCommand"].Execute(scan.NearbyDevices.Single(d => d.Name == "S5678-EFGH"));
+            await _popups.Until("ShowMessageAndAutoHideAsync Text_ReplaceSensorSuccess");
+            scan.OnStop();
+
+            var (replacing, replaced) = (_cloud.State.Sensors.Single(s => s.SensorIdentifier == "S5678-EFGH"), _cloud.State.Sensors.Single(s => s.SensorIdentifier == "S2468-ACEG"));
+            Assert.Equal((3, null), (replacing.AssetID, replaced.AssetID));
+            // As the seed has them, for the other tests.
+            (replacing.AssetID, replaced.AssetID) = (null, 3);
+        }
+
+        [Fact]
+        public async Task SyncSpeed_OnThePump_FindsTheDriveItsMaster()
+        {
+            var pump = await OpenDashboardAsync("asset-intake-pump");
+            await Eventually(() => pump.MenuItems.Any() && pump.SelectedAsset.SensorRange != SensorRange.OutOfRange);
+
+            Choose(pump, MenuDashboardAction.SetMasterSlaveSync);
+            await _pages.Until("GoPageAsync<ISensorScanPage>");
+            pump.OnStop();
+            var scan = new SensorScanViewModel();
+            scan.OnCreate(_pages.ArgsOf["GoPageAsync<ISensorScanPage>"][0]);
+            scan.OnStart();
+            await Eventually(() => scan.NearbyDevices.Any());
+            scan.OnStop();
+
+            Assert.Equal(new[] { "12345678901" }, scan.NearbyDevices.Select(d => d.Name));
+        }
+
+        [Fact]
+        public async Task AnAssetInNoGroup_IsTransferredToAUser()
+        {
+            await SignInAsync();
+            await SynchronizeAsync();
+            var transfer = new TransferAssetViewModel();
+
+            transfer.OnCreate(new TransferAssetParameters { Asset = await new AssetRepository().FindAsync(a => a.UniqueID == "asset-intake-drive") });
+            Assert.True(transfer.IsUserTransferEnabled);
+            transfer.TransferToUser = true;
+            transfer.UserEmail = "mia@example.com";
+            transfer.Commands["TransferCommand"].Execute(null);
+
+            await Eventually(() => _cloud.State.Assets.Single(a => a.UniqueID == "asset-intake-drive").AssetResponsibleID == 3);
+        }
+
+        [Fact]
+        public async Task AManagedUser_IsOfferedProductInfoAndSpareParts()
+        {
+            var motor = await OpenDashboardAsync("asset-cooling-motor", "mia@example.com", "mia12345");
+            await Eventually(() => motor.MenuItems.Any());
+            motor.OnStop();
+            var menu = new NavigationViewModel();
+
+            await Eventually(() => menu.IsQueryProductInformationEnabled);
+            Assert.Contains(MenuDashboardAction.SpareParts, Offered(motor));
+        }
+
+        [Fact]
+        public async Task TheMotorsInformationAndRegreasingPages_ListItsPropertiesAndTheBearingsToChooseFrom()
+        {
+            var motor = await OpenDashboardAsync("asset-cooling-motor");
+            await Eventually(() => motor.MenuItems.Any());
+            var pages = new List<EditNameplatePageViewModel>();
+
+            foreach (var action in new[] { MenuDashboardAction.EditInformation, MenuDashboardAction.RegreasingAdvice })
+            {
+                _pages.Calls.Clear();
+                Choose(motor, action);
+                await _pages.Until("GoPageAsync<IEditNameplatePage>");
+                pages.Add(new EditNameplatePageViewModel());
+                pages.Last().OnCreate(_pages.ArgsOf["GoPageAsync<IEditNameplatePage>"][0]);
+                await Eventually(() => pages.Last().NameplateList != null);
+            }
+            motor.OnStop();
+
+            Assert.Equal(new[] { "ShaftRotationType", "Nameplate_DSBearing", "Nameplate_NDSBearing" }, pages[0].NameplateList.Select(p => p.PropertyType));
+            Assert.Equal(new[] { "Nameplate_DSBearing", "Nameplate_NDSBearing", "Greasing_RatedTemp" }, pages[1].NameplateList.Select(p => p.PropertyType));
+            Assert.Equal(new[] { "6205", "6309" }, pages[1].NameplateList[0].ItemList.Select(i => i.Label));
+        }
+
+        [Fact]
+        public async Task TheMotorsFirmwareUpdate_IsOffered_AndRunsToTheEnd()
+        {
+            _storage.Remove("UserFirmwareUpdatePostponeTimestamp");
+            var dashboard = await OpenDashboardAsync("asset-cooling-motor");
+            await _popups.Until("ShowMessageAsync Title_FirmwareUpdateAvailable");
+            await Eventually(() => dashboard.MenuItems.Any() && dashboard.SelectedAsset.SensorRange != SensorRange.OutOfRange);
+            _popups.AnswerTo.Clear();
+            // The sensor restarts into its new firmware and asks its passkey again.
+            _popups.AnswerLaterTo["ShowEnterPasswordPopupAsync"] = new object[] { DialogResult.Ok, "0" };
+
+            dashboard.Commands["MenuItemSelected"].Execute(dashboard.MenuItems.Single(m => m.Id == (int)MenuDashboardAction.UpdateFirmware && m.IsVisible));
+            await _pages.Until("GoPageAsync<IFirmwareUpdatePage>");
+            dashboard.OnStop();
+            var parameters = (FirmwareUpdateViewModel.Parameters)_pages.ArgsOf["GoPageAsync<IFirmwareUpdatePage>"][0];
+            await UpdateFirmwareAsync(parameters);
+            Assert.Equal("9.1", _cloud.State.Sensors.Single(s => s.SensorIdentifier == "S1234-ABCD").FirmwareVersion);
+
+            // Back to 9.0, which the other tests' sensor runs; the update checks first that the
+            // sensor runs 9.1 now.
+            parameters.Asset.FirmwareVersion = "9.1";
+            parameters.Asset.FirmwareUpdate = new FirmwareUpdateResponse { UpdateAvailable = true, UpdateFirmwareID = 10, UpdateFirmwareVersion = "9.0" };
+            await new DownloadFirmwareUseCase(_cloud.Invoker).ExecuteAsync(new DownloadFirmwareUseCase.Parameters { Assets = new[] { parameters.Asset } });
+            await UpdateFirmwareAsync(parameters);
+            Assert.Equal("9.0", _cloud.State.Sensors.Single(s => s.SensorIdentifier == "S1234-ABCD").FirmwareVersion);
         }
 
         [Fact]
@@ -399,12 +615,43 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         /// <summary>
+        /// Runs the firmware update page to its end, answering its retry popups with Abort.
+        /// </summary>
+        private async Task UpdateFirmwareAsync(FirmwareUpdateViewModel.Parameters parameters)
+        {
+            // The phone has just read the sensor, with its passkey: there are no measurements to
+            // upload.
+            parameters.Asset.AuthenticationPassKey = "0";
+            parameters.Asset.LastMeasurementTimeStamp = DateTime.UtcNow;
+            _popups.Calls.Clear();
+            _popups.AnswerTo["ShowMessageAsync"] = new object[] { DialogResult.Cancel };
+            new FirmwareUpdateViewModel().OnCreate(parameters);
+            await _popups.Until("ShowMessageAsync FirmwareUpdate_");
+            Assert.Contains("ShowMessageAsync FirmwareUpdate_SuccessTitle FirmwareUpdate_Success Button_OK", _popups.Calls);
+        }
+
+        private static HashSet<MenuDashboardAction> Offered(AssetDashboardViewModel dashboard)
+        {
+            return MenuItems(dashboard).Where(m => m.IsVisible).Select(m => (MenuDashboardAction)m.Id).ToHashSet();
+        }
+
+        private static IEnumerable<IMenuItemModel> MenuItems(AssetDashboardViewModel dashboard)
+        {
+            return dashboard.MenuItems.Cast<IMenuItemModel>().Concat(dashboard.MenuItems.Where(m => m.SubItems != null).SelectMany(m => m.SubItems));
+        }
+
+        private void Choose(AssetDashboardViewModel dashboard, MenuDashboardAction action)
+        {
+            dashboard.Commands["MenuItemSelected"].Execute(MenuItems(dashboard).First(m => m.Id == (int)action));
+        }
+
+        /// <summary>
         /// Signs in, brings the assets into the local database as the asset list does, and opens
         /// an asset's dashboard; its firmware prompt is put off.
         /// </summary>
-        private async Task<AssetDashboardViewModel> OpenDashboardAsync(string uniqueId)
+        private async Task<AssetDashboardViewModel> OpenDashboardAsync(string uniqueId, string userName = CloudFixture.UserName, string password = CloudFixture.Password)
         {
-            await SignInAsync();
+            await SignInAsync(userName, password);
             await SynchronizeAsync();
             var dashboard = new AssetDashboardViewModel();
             _popups.AnswerTo["ShowMessageAsync"] = new object[] { DialogResult.Cancel };
