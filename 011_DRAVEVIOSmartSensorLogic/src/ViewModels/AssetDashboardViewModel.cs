@@ -782,6 +782,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             },
             SelectedAsset.SensorRange,
             true);
+
+            StartScanning();
         }
 
         /// <inheritdoc/>

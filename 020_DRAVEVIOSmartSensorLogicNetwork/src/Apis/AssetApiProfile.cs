@@ -47,8 +47,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
             CreateMap<AssetLabelAddRequest, AssetLabelAddRequestDTO>();
             CreateMap<SensorReplaceRequest, SensorReplaceRequestDTO>();
 
-            // Model -> Model: a copy of a cached asset, and an edit applied to such a copy.
-            CreateMap<AssetExtendedResponse, AssetExtendedResponse>();
+            // Model -> Model: a copy of a cached asset, and an edit applied to such a copy. The
+            // sensor's range is the phone's own scan, which a server copy doesn't carry.
+            CreateMap<AssetExtendedResponse, AssetExtendedResponse>().ForMember(a => a.SensorRange, o => o.Ignore());
             CreateMap<AssetExtendedResponse, EditAssetRequest>().ConvertUsing(new EditAssetRequestConverter());
             CreateMap<EditAssetRequest, AssetExtendedResponse>().ConvertUsing(new EditAssetRequestConverter());
         }

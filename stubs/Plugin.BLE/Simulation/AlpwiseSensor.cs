@@ -496,7 +496,9 @@ namespace Plugin.BLE.Simulation
 
                     break;
                 case 0x61:
-                    _authenticated = Aid != null && data.Skip(1).Take(16).SequenceEqual(Aid);
+                    // At its factory passkey the sensor has no AID: it takes the empty one, all zero.
+                    var aid = data.Skip(1).Take(16).ToArray();
+                    _authenticated = Aid != null ? aid.SequenceEqual(Aid) : Passkey == 0 && aid.All(b => b == 0);
                     SendAuth(!_authenticated, 1, null);
                     break;
                 case 0x65:

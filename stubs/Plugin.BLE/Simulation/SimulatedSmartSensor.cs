@@ -39,15 +39,15 @@ namespace Plugin.BLE.Simulation
                 case 12:
                     return Records(new[] { TrendRecord(Now) }, 16);
                 case 13:
-                    // The measured current the user enters becomes the calibrated current; the
-                    // sensor keeps its own estimate, slip and speed beside it.
+                    // The sensor keeps the measured current the user enters, and beside it its own
+                    // estimate of the current, slip and speed.
                     var motor = Motor();
                     var load = Load(Now);
                     _calibratedData = new byte[16];
                     using (var writer = new BinaryWriter(new MemoryStream(_calibratedData)))
                     {
-                        writer.Write(motor.Current * load);
                         writer.Write(BitConverter.ToSingle(parameter, 0));
+                        writer.Write(motor.Current * load);
                         writer.Write(motor.RatedSlip * load);
                         writer.Write(motor.Speed(load));
                     }

@@ -76,6 +76,16 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         [Fact]
+        public async Task WithoutAPasskey_ASensorAtItsFactoryPasskeyIsAuthenticatedWithTheEmptyAid()
+        {
+            var now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+            var callback = await LoadAsync(SensorTypeKey.Pump, PumpSensorDeviceType.Instance, "P1234-ABCD", p => p.LastMeasurementTimestamp = now, passkey: null);
+
+            Assert.True(callback.IsSuccessful, callback.Message);
+        }
+
+        [Fact]
         public async Task ASensorOutOfRangeEndsTheJobWithTheConnectionFailure()
         {
             var job = DependencyManager.ResolveKeyed<LoadMeasurements.ISdkJob>(SensorTypeKey.SmartSensor);

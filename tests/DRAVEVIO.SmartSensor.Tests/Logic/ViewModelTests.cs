@@ -9,11 +9,15 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Configurations;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
+using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
+using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using DRAVEVIO.SmartSensor.Tests.LocalDb;
@@ -360,6 +364,59 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         [Fact]
+        public async Task AnAidThePumpGave_ServesTheNextStart_WithoutAskingThePasskey()
+        {
+            var dashboard = await OpenDashboardAsync("asset-intake-pump");
+            await ChangePasskeyAsync(dashboard, "0000", "1234");
+            try
+            {
+                await LoadAsync(dashboard);
+                dashboard.OnStop();
+                _popups.AnswerTo["ShowEnterPasswordPopupAsync"] = null;
+                _pages.Calls.Clear();
+                dashboard = await OpenDashboardAsync("asset-intake-pump");
+                await LoadAsync(dashboard);
+
+                Assert.DoesNotContain("ShowEnterPasswordPopupAsync", _popups.Calls);
+                Assert.Equal(dashboard.SelectedAsset.AuthenticationID, _cloud.State.Sensors.Single(s => s.SensorIdentifier == "P1234-ABCD").Properties.Single(p => p.propertyKey == "AuthenticationID").propertyValue);
+            }
+            finally
+            {
+                dashboard.OnStop();
+                await ChangePasskeyAsync(dashboard, "1234", "0000");
+            }
+        }
+
+        [Fact]
+        public async Task MeasuredCurrent_IsWrittenAndReadBack_WithTheSensorInRangeAndItsAidKept()
+        {
+            var dashboard = await OpenDashboardAsync("asset-cooling-motor");
+            await ChangePasskeyAsync(dashboard, "0000", "1234");
+            _popups.AnswerTo["ShowSensorCalibratedDataPopupAsync"] = null;
+            _popups.AnswerTo["ShowEnterPasswordPopupAsync"] = null;
+            try
+            {
+                await SelectAsync(dashboard, MenuDashboardAction.SetMeasuredCurrent);
+                await _popups.Until("ShowSensorCalibratedDataPopupAsync");
+                ((SensorCalibratedData)_popups.ArgsOf["ShowSensorCalibratedDataPopupAsync"][0]).MeasuredCurrent = 31.5f;
+                ((DialogClosedEventHandler)_popups.ArgsOf["ShowSensorCalibratedDataPopupAsync"][1])(DialogResult.Ok);
+                await _popups.Until("ShowMessageAndAutoHideAsync Text_WriteMeasuredCurrentSuccess");
+                _popups.Calls.Clear();
+                dashboard.Commands["MenuItemSelected"].Execute(new MenuItemModel("", (int)MenuDashboardAction.SetMeasuredCurrent));
+                await Eventually(() => _popups.Calls.Any(c => c.StartsWith("Show", StringComparison.Ordinal)));
+
+                Assert.Equal("ShowSensorCalibratedDataPopupAsync", _popups.Calls.Last(c => c.StartsWith("Show", StringComparison.Ordinal)));
+                Assert.Equal(31.5f, ((SensorCalibratedData)_popups.ArgsOf["ShowSensorCalibratedDataPopupAsync"][0]).MeasuredCurrent);
+                ((DialogClosedEventHandler)_popups.ArgsOf["ShowSensorCalibratedDataPopupAsync"][1])(DialogResult.Cancel);
+            }
+            finally
+            {
+                dashboard.OnStop();
+                await ChangePasskeyAsync(dashboard, "1234", "0000");
+            }
+        }
+
+        [Fact]
         public void About_ShowsTheServer_AndTheLicenceAgreement()
         {
             var about = new AboutViewModel();
@@ -383,6 +440,38 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             dashboard.OnCreate(new AssetDashboardParameters(await new AssetRepository().FindAsync(a => a.UniqueID == uniqueId)));
             dashboard.OnStart();
             return dashboard;
+        }
+
+        /// <summary>
+        /// Picks a dashboard menu item once the dashboard's scan has found the sensor.
+        /// </summary>
+        private static async Task SelectAsync(AssetDashboardViewModel dashboard, MenuDashboardAction action)
+        {
+            await Eventually(() => dashboard.SelectedAsset.SensorRange != SensorRange.OutOfRange);
+            dashboard.Commands["MenuItemSelected"].Execute(new MenuItemModel("", (int)action));
+        }
+
+        /// <summary>
+        /// Loads the measurements from the dashboard's menu and waits for the message at the end.
+        /// </summary>
+        private async Task LoadAsync(AssetDashboardViewModel dashboard)
+        {
+            _popups.Calls.Clear();
+            await SelectAsync(dashboard, MenuDashboardAction.LoadMeasurements);
+            await _popups.Until("ShowMessageAsync Text_Measurement");
+        }
+
+        /// <summary>
+        /// Changes the sensor's passkey as the dashboard's menu does, the user typing the old and
+        /// the new one.
+        /// </summary>
+        private async Task ChangePasskeyAsync(AssetDashboardViewModel dashboard, string old, string passkey)
+        {
+            await Eventually(() => dashboard.SelectedAsset.SensorRange != SensorRange.OutOfRange);
+            _popups.AnswerTo["ShowChangePasswordPopupAsync"] = new object[] { DialogResult.Ok, old, passkey };
+            await new ChangePasswordUseCase(DependencyManager.Resolve<IApiInvoker>(), DependencyManager.Resolve<ILocalization>())
+                .ExecuteAsync(new ChangePasswordUseCase.Parameter { Asset = dashboard.SelectedAsset }, Screen.Of<ChangePasswordUseCase.ICallback>(out var changed));
+            await changed.Until("OnChangePasswordSuccess");
         }
 
         /// <summary>

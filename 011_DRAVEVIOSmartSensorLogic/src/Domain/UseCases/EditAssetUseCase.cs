@@ -53,7 +53,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                                      .OnSucces(async (AssetExtendedResponse assetResponse) =>
                                      {
                                          // Stored before the follow-ups so they work against the
-                                         // saved asset.
+                                         // saved asset, with the caller's authentication ID,
+                                         // which the sync sends to the server from there.
+                                         assetResponse.AuthenticationID = parameters.Asset.AuthenticationID;
                                          await _assetRepo.PutAsync(assetResponse);
                                          await DownloadFirmwareFileAsync(assetResponse);
 

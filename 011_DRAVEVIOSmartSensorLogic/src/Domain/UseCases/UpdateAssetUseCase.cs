@@ -66,12 +66,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 .OnSucces(async (asset) =>
                 {
                     // Copies only status fields onto the selected asset; the full server asset is
-                    // stored in the repository.
+                    // stored in the repository, with the selected asset's authentication ID, which
+                    // the sync sends to the server from there.
                     _selectedAsset.Measurements = asset.Measurements;
                     _selectedAsset.HealthStatus = asset.HealthStatus;
                     _selectedAsset.LastSyncTimeStamp = asset.LastSyncTimeStamp;
                     _selectedAsset.LastMeasurementTimeStamp = AssetUtils.GetLastMeasurementDateTime(asset);
 
+                    asset.AuthenticationID = _selectedAsset.AuthenticationID;
                     await _assetRepository.PutAsync(asset);
                 })
                 .OnFailure((ApiError apiError) =>
