@@ -387,32 +387,47 @@ namespace Plugin.BLE.Simulation
         }
 
         /// <summary>
-        /// Configuration image: magnetometer repetitions and alarm thresholds, zero-crossing byte,
-        /// accelerometer range and frequency, advertising interval, BLE timing, trend interval in
-        /// minutes, uptime and lifetime counters, CRC.
+        /// Configuration image: magnetometer repetitions and alarm thresholds, zero-crossing byte
+        /// (from firmware 9.0), accelerometer range and frequency, advertising interval, BLE timing,
+        /// trend interval in seconds (as the app reads it), uptime and lifetime counters, CRC.
         /// </summary>
         private byte[] DefaultConfig()
         {
-            var config = new byte[20];
+            var zeroCrossing = Version.TryParse(FirmwareVersion, out var version) && version >= new Version(9, 0);
+            var config = new byte[zeroCrossing ? 20 : 19];
             using (var writer = new BinaryWriter(new MemoryStream(config)))
             {
                 writer.Write((byte)0x1B);
-                writer.Write(new byte[] { 40, 40, 40, 1, 0x25 });
+                writer.Write(new byte[] { 40, 40, 40 });
+                if (zeroCrossing)
+                {
+                    writer.Write((byte)1);
+                }
+
+                writer.Write((byte)0x25);
                 writer.Write((short)1000);
                 writer.Write((60 << 2) | (60 << 17));
-                writer.Write((ushort)60);
+                writer.Write((ushort)3600);
                 writer.Write((short)((Now - RecordingStart) / 3600));
                 writer.Write((short)1);
             }
 
-            Crc16.Append(config, 18);
+            Crc16.Append(config, config.Length - 2);
             return config;
         }
 
         /// <summary>
-        /// The trend interval of the stored configuration, in seconds.
+        /// The trend interval of the stored configuration, in seconds: the word before the
+        /// counters and the CRC.
         /// </summary>
-        protected int TrendIntervalSeconds => 60 * BitConverter.ToUInt16(_config ?? DefaultConfig(), 12);
+        protected int TrendIntervalSeconds
+        {
+            get
+            {
+                var config = _config ?? DefaultConfig();
+                return BitConverter.ToUInt16(config, config.Length - 8);
+            }
+        }
 
         /// <summary>
         /// The stored trends newer than the time in the start parameter: one per trend interval

@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Configurations;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Configurations;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
@@ -168,6 +170,19 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             Assert.Contains(_cloud.State.Sensors.Single(s => s.SensorIdentifier == "S2468-ACEG").Features, f => f.featureKey == "PowerSavingConfiguration");
         }
 
+        [Fact]
+        public async Task ThePumpsMeasurementInterval_IsReadAndWritten()
+        {
+            await SignInAsync();
+            var asset = await ServerAssetAsync("asset-intake-pump");
+            asset.AuthenticationPassKey = "0";
+            await TestSdk.DiscoverAsync(PumpSensorDeviceType.Instance, "P1234-ABCD");
+
+            // Each run shows the interval read from the sensor and writes the next one.
+            Assert.Equal(60, await WriteMeasurementIntervalAsync(asset, 30));
+            Assert.Equal(30, await WriteMeasurementIntervalAsync(asset, 60));
+        }
+
         /// <summary>
         /// Registers the device, signs in and fetches the configuration data, as the login page
         /// does.
@@ -190,6 +205,26 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
                 .ExecuteAsync(new LoadMeasurementsUseCase.Parameter { Asset = asset, ShowErrorMessages = false }, callback);
             await loaded.Until("OnMeasurements");
             return loaded;
+        }
+
+        /// <summary>
+        /// Reads the sensor's configuration, and writes it with the interval the user sets in the
+        /// popup; returns the interval read.
+        /// </summary>
+        private async Task<double> WriteMeasurementIntervalAsync(AssetExtendedResponse asset, int minutes)
+        {
+            var popup = Screen.Of<IPopupManager>(out var screen);
+            screen.AnswerTo["ShowSensorConfigPopupAsync"] = null;
+            var callback = Screen.Of<WriteSensorConfigUseCase.ICallback>(out var written);
+            await new WriteSensorConfigUseCase(_cloud.Invoker, popup, _localization)
+                .ExecuteAsync(new WriteSensorConfigUseCase.Parameter { Asset = asset, ShowErrorMessages = false }, callback);
+            await screen.Until("ShowSensorConfigPopupAsync");
+            var config = (SensorConfigData)screen.ArgsOf["ShowSensorConfigPopupAsync"][0];
+            var read = config.MeasurementInterval.TotalMinutes;
+            config.MeasurementInterval = TimeSpan.FromMinutes(minutes);
+            ((DialogClosedEventHandler)screen.ArgsOf["ShowSensorConfigPopupAsync"][1])(DialogResult.Ok);
+            await written.Until("OnWriteConfigSuccess");
+            return read;
         }
 
         private async Task<AssetExtendedResponse> ServerAssetAsync(string uniqueId)
