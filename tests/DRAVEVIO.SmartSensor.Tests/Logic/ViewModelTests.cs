@@ -417,6 +417,23 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         [Fact]
+        public async Task Disconnect_EndsALoadThatWaitsForThePasskey()
+        {
+            var dashboard = await OpenDashboardAsync("asset-cooling-motor");
+            // An AID the sensor doesn't know: the load asks for the passkey.
+            dashboard.SelectedAsset.AuthenticationID = Convert.ToBase64String(Enumerable.Repeat((byte)7, 16).ToArray());
+            _popups.AnswerTo["ShowEnterPasswordPopupAsync"] = null;
+            await SelectAsync(dashboard, MenuDashboardAction.LoadMeasurements);
+            await _popups.Until("ShowEnterPasswordPopupAsync");
+
+            dashboard.Commands["MenuItemSelected"].Execute(new MenuItemModel("", (int)MenuDashboardAction.Disconnect));
+            dashboard.OnStop();
+
+            Assert.False(dashboard.SelectedAsset.IsCommunicating);
+            Assert.False(LoadMeasurementsUseCase.IsExecuting());
+        }
+
+        [Fact]
         public void About_ShowsTheServer_AndTheLicenceAgreement()
         {
             var about = new AboutViewModel();

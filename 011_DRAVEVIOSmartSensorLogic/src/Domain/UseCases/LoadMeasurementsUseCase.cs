@@ -103,6 +103,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         protected override void StopUseCase()
         {
             RemoveListener(_callback);
+            // A job waiting at the passkey popup has already ended without its end event, so
+            // disposing it ends nothing; cancelled, it sends its end, which ends this run.
+            SdkJob?.CancelAsync();
         }
 
         protected override void OnNotSupportedForAssetType()
