@@ -2,6 +2,7 @@
 // memory. It starts from the seed file; devices, sessions, assets, events, measurements and the
 // rest change as the app calls.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -93,9 +94,21 @@ namespace CloudService
 
         private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions(JsonSerializerDefaults.Web);
 
+        /// <summary>
+        /// The state of the seed file. A firmware file there holds its OTAU header and the start of
+        /// its image (the firmware version); the rest of the image, as long as the header gives it,
+        /// is filled with zeros here.
+        /// </summary>
         public static CloudState Load(string seedPath)
         {
-            return JsonSerializer.Deserialize<CloudState>(File.ReadAllText(seedPath), JsonOptions);
+            var state = JsonSerializer.Deserialize<CloudState>(File.ReadAllText(seedPath), JsonOptions);
+            foreach (var file in state.Firmware.Select(f => f.File).Where(f => f?.firmwareContent != null))
+            {
+                var content = Convert.FromBase64String(file.firmwareContent);
+                Array.Resize(ref content, Math.Max(content.Length, 16 + BinaryPrimitives.ReadInt32BigEndian(content.AsSpan(12))));
+                file.firmwareContent = Convert.ToBase64String(content);
+            }
+            return state;
         }
 
         /// <summary>

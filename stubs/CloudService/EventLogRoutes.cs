@@ -81,7 +81,7 @@ namespace CloudService
         /// <summary>
         /// The events of the assets, of one type (or all), without the closed ones if asked;
         /// grouped, the events of one asset with the same type, subtype, measurement type and
-        /// closed state come as one, the newest, that lists them all.
+        /// closed state come as one, the newest, that lists them all and all their comments.
         /// </summary>
         private static List<EventLogResponseDTO> Find(CloudState state, EventLogType type, bool? filterClosed, bool groupEvents, Func<Asset, bool> ofAsset)
         {
@@ -101,6 +101,7 @@ namespace CloudService
             var group = CloudState.Copy<EventLogResponseDTO>(events.OrderBy(e => e.eventLogCreatedOn).Last());
             group.eventLogIDList = events.Select(e => e.eventLogID).ToList();
             group.countOfEventLogs = group.eventLogIDList.Count;
+            group.comments = events.SelectMany(e => e.comments ?? new List<EventLogCommentResponseDTO>()).OrderBy(c => c.timeStamp).ToList();
             return group;
         }
 

@@ -867,7 +867,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 firmVerCardField.Value = parameters.Asset.FirmwareVersion;
 
                 // Remove Firmware Update menu itm if is is not available any more after update
-                if (!parameters.Asset.FirmwareUpdate.UpdateAvailable)
+                if (!(parameters.Asset.FirmwareUpdate?.UpdateAvailable ?? false))
                 {
                     _menuManager.RemoveMenuItem(MenuDashboardAction.UpdateFirmware);
                 }

@@ -176,15 +176,16 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                         {
                             int? measurementUnitGroupID = GetMeasurementUnitGroupID(measurementName);
 
-                            // Each value is converted from USCS to SI using the unit group of its
-                            // measurement type. The calibration offset is added after conversion,
-                            // so the offset is treated as an SI amount.
+                            // Each value is converted from USCS to the standard of the unit shown
+                            // (GetMeasurementUnit) using the unit group of its measurement type.
+                            // The calibration offset is added after conversion, so the offset is
+                            // treated as an amount in that unit.
                             var value = ParseUtils.ParseDouble(
                                             _measurementUnitUtils.GetConvertedValue(
                                                 item?.MeasurementValue?.ToString(),
                                                 unitGroupID: measurementUnitGroupID,
                                                 sourceStandard: MeasurementUnitStandard.Imperial,
-                                                targetStandard: MeasurementUnitStandard.Metric))
+                                                targetStandard: _measurementUnitUtils.GetUnitStandard(measurementUnitGroupID, GetMeasurementUnit(measurementName))))
                                             + ParseUtils.ParseDouble(item.MeasurementCalibration?.ToString());
 
                             // The value is rounded to the type's precision, with midpoints away

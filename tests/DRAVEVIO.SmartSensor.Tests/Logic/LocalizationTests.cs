@@ -23,6 +23,8 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             ILocalization localization = NewLocalizationManager("de");
 
             Assert.Equal("Cancel", localization.GetString("Button_Cancel"));
+            // The Settings row of the seed's temperature unit group.
+            Assert.Equal("Temperature", localization.GetString("MeasurementUnit_4"));
             Assert.Null(localization.GetString("No_Such_Key"));
             foreach (var language in new[] { "sv", "xx", "en" })
             {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using DRAVEVIO.DataTransferObjects.User;
 using DRAVEVIO.SmartSensor.Logic;
 using DRAVEVIO.SmartSensor.Logic.Configurations;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
@@ -16,6 +17,7 @@ using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
+using DRAVEVIO.SmartSensor.Logic.Model.Dashboard;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
 using DRAVEVIO.SmartSensor.Logic.Network.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Utils;
@@ -24,6 +26,7 @@ using DRAVEVIO.SmartSensor.Tests.LocalDb;
 using DRAVEVIO.SmartSensor.Tests.Network;
 using Xamarin.Forms;
 using Xunit;
+using DTOUnitStandard = DRAVEVIO.DataTransferObjects.Enumerations.MeasurementUnitStandard;
 
 namespace DRAVEVIO.SmartSensor.Tests.Logic
 {
@@ -209,6 +212,24 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         [Fact]
+        public async Task ACommentOnAGroupOfEvents_StaysAfterTheNextSync()
+        {
+            var dashboard = await OpenDashboardAsync("asset-cooling-motor");
+            IEnumerable<EventLogResponse> Events() => (IEnumerable<EventLogResponse>)dashboard.DashboardCards.Single(c => c.Type == DashboardCardType.Event).DataSource;
+            await Eventually(() => dashboard.DashboardCards.Any() && Events().Any(e => e.EventLogIDList?.Count == 2));
+            _popups.Calls.Clear();
+
+            // As the event's view posts it: to the group's first event.
+            dashboard.Commands["PostComment"].Execute(new EventLogCommentRequest { EventLogID = Events().Single(e => e.EventLogIDList?.Count == 2).EventLogIDList[0], Comment = "Coupling realigned" });
+            await _popups.Until("HideProgressAsync");
+            dashboard.OnStop();
+            await SynchronizeAsync();
+
+            var alerts = (await new EventRepository().FindAllAsync(e => e.AssetID == 1 && e.IsClosed == false)).Single(e => e.EventLogIDList?.Count == 2);
+            Assert.Contains(alerts.Comments, c => c.Comment == "Coupling realigned");
+        }
+
+        [Fact]
         public async Task AnAssetWhoseSensorIsOutOfReach_IsEditedWithoutItsNameplate()
         {
             var dashboard = await OpenDashboardAsync("asset-fan-motor");
@@ -373,8 +394,12 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         [Fact]
-        public async Task TheTrendData_ShowsBothSeriesOfThePeriodChosen()
+        public async Task TheTrendData_ShowsBothSeriesOfThePeriodChosen_InTheUsersUnits()
         {
+            var units = _cloud.State.Users.Single(u => u.UserName == CloudFixture.UserName).Profile.userMeasurementUnits;
+            units.Clear();
+            units.Add(new UserMeasurementUnitResponseDTO { measurementUnitGroupID = 4, measurementUnitStandard = DTOUnitStandard.Imperial, measurementUnitSymbol = "°F" });
+            units.Add(new UserMeasurementUnitResponseDTO { measurementUnitGroupID = 2, measurementUnitStandard = DTOUnitStandard.Metric, measurementUnitSymbol = "mm/s" });
             var dashboard = await OpenDashboardAsync("asset-cooling-motor");
             await Eventually(() => dashboard.MenuItems.Any());
 
@@ -388,8 +413,9 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
             await Eventually(() => trend.HistoricalDataFirst.Count == 2 && trend.HistoricalDataSecond.Count == 2);
             Assert.Equal(new DateTime(2026, 12, 2, 8, 0, 0), trend.HistoricalDataSecond.Last().CreatedOn.ToUniversalTime());
-            // In the user's units, °C and mm/s, as the seed holds them.
-            Assert.Equal(new[] { 41.5, 43.0, 4.8, 5.6 }, trend.HistoricalDataSecond.Concat(trend.HistoricalDataFirst).Select(p => p.Value));
+            // In the user's units, °F and mm/s; the seed holds 41.5 and 43.0 °C.
+            Assert.Equal(("°F", "mm/s"), (trend.SelectedUnitSecond, trend.SelectedUnitFirst));
+            Assert.Equal(new[] { 106.7, 109.4, 4.8, 5.6 }, trend.HistoricalDataSecond.Concat(trend.HistoricalDataFirst).Select(p => p.Value));
         }
 
         [Fact]
@@ -552,8 +578,11 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             await _pages.Until("GoPageAsync<IFirmwareUpdatePage>");
             dashboard.OnStop();
             var parameters = (FirmwareUpdateViewModel.Parameters)_pages.ArgsOf["GoPageAsync<IFirmwareUpdatePage>"][0];
-            await UpdateFirmwareAsync(parameters);
+            Assert.Equal(100, await UpdateFirmwareAsync(parameters));
             Assert.Equal("9.1", _cloud.State.Sensors.Single(s => s.SensorIdentifier == "S1234-ABCD").FirmwareVersion);
+            // The page closes: the sensor is up to date, so the dashboard no longer offers an update.
+            ((Action)_pages.ArgsOf["GoPageAsync<IFirmwareUpdatePage>"][1])();
+            Assert.DoesNotContain(MenuDashboardAction.UpdateFirmware, Offered(dashboard));
 
             // Back to 9.0, which the other tests' sensor runs; the update checks first that the
             // sensor runs 9.1 now.
@@ -587,7 +616,8 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             map.OnCreate(null);
             await Eventually(() => map.PlantList != null);
 
-            Assert.Equal(("Quay pumps", 3), (_cloud.State.Plants.Single(p => p.UniqueID == parameters.AddedPlantUniqueId).PlantName, _cloud.State.Plants.Single(p => p.UniqueID == parameters.AddedPlantUniqueId).IndustryTypeID));
+            var added = _cloud.State.Plants.Single(p => p.UniqueID == parameters.AddedPlantUniqueId);
+            Assert.Equal(("Quay pumps", 3, "72130"), (added.PlantName, added.IndustryTypeID, added.PinNumber));
             Assert.Equal(new[] { "Riverside pump station" }, map.PlantList.Select(p => p.PlantName));
         }
 
@@ -688,9 +718,10 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         /// <summary>
-        /// Runs the firmware update page to its end, answering its retry popups with Abort.
+        /// Runs the firmware update page to its end, answering its retry popups with Abort; gives
+        /// the highest progress the page showed.
         /// </summary>
-        private async Task UpdateFirmwareAsync(FirmwareUpdateViewModel.Parameters parameters)
+        private async Task<double> UpdateFirmwareAsync(FirmwareUpdateViewModel.Parameters parameters)
         {
             // The phone has just read the sensor, with its passkey: there are no measurements to
             // upload.
@@ -698,9 +729,13 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             parameters.Asset.LastMeasurementTimeStamp = DateTime.UtcNow;
             _popups.Calls.Clear();
             _popups.AnswerTo["ShowMessageAsync"] = new object[] { DialogResult.Cancel };
-            new FirmwareUpdateViewModel().OnCreate(parameters);
+            var update = new FirmwareUpdateViewModel();
+            var progress = 0.0;
+            update.PropertyChanged += (_, e) => progress = Math.Max(progress, update.UpdateProgressPercentage);
+            update.OnCreate(parameters);
             await _popups.Until("ShowMessageAsync FirmwareUpdate_");
             Assert.Contains("ShowMessageAsync FirmwareUpdate_SuccessTitle FirmwareUpdate_Success Button_OK", _popups.Calls);
+            return progress;
         }
 
         private static HashSet<MenuDashboardAction> Offered(AssetDashboardViewModel dashboard)

@@ -138,6 +138,18 @@ namespace DRAVEVIO.SmartSensor.Tests.UI
         }
 
         [Fact]
+        public void TheTypeFilter_ShowsNoCountUnderAllAssetTypes()
+        {
+            var popup = AssetFilterPopup.Create(null, null);
+
+            // As the asset list builds its type filter.
+            popup.ItemsSource = new[] { new AssetTypeItemModel(new AssetType { AssetTypeName = "All asset types" }, -1), new AssetTypeItemModel(new AssetType { AssetTypeName = "Motor" }, 2) };
+
+            var rows = popup.Descendants().OfType<ListView>().Single().TemplatedItems;
+            Assert.Equal(new[] { "All asset types", "Motor 2" }, rows.Select(row => string.Join(" ", ((ViewCell)row).View.Descendants().OfType<Label>().Where(l => l.IsVisible).Select(l => l.Text))));
+        }
+
+        [Fact]
         public async Task TheSensorScan_ListsTheSimulatedSensors()
         {
             var page = new SensorScanPage();

@@ -10,7 +10,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Mapping.Converters
 {
     /// <summary>
     /// Converts a plant response back into an add request, copying only the fields the add request
-    /// carries; PlantID, PinNumber and other response-only fields are dropped.
+    /// carries; PlantID and other response-only fields are dropped.
     /// </summary>
     internal class PlantAddRequestConverter : ITypeConverter<PlantResponse, PlantAddRequest>
     {
@@ -29,6 +29,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Mapping.Converters
                 Country = source.Country,
                 City = source.City,
                 Address = source.Address,
+                PinNumber = source.PinNumber,
                 LocationLatitude = source.LocationLatitude,
                 LocationLongitude = source.LocationLongitude,
                 SiteIdentifier = source.SiteIdentifier
