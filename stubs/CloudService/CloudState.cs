@@ -175,16 +175,29 @@ namespace CloudService
         }
 
         /// <summary>
-        /// Worst state of the assets: an open alarm is critical, an open alert weak.
+        /// Worst state of the assets: an open alarm is critical, an open alert weak; with a
+        /// measurement type, of that type's events only (a health parameter's state).
         /// </summary>
-        public HealthStatusDTO Health(IEnumerable<int> assetIDs)
+        public HealthStatusDTO Health(IEnumerable<int> assetIDs, string measurementTypeCode = null)
         {
-            var open = EventLogs.Where(e => assetIDs.Contains(e.assetID) && e.isClosed != true).Select(e => e.eventTypeID).ToList();
+            var open = EventLogs.Where(e => assetIDs.Contains(e.assetID) && e.isClosed != true && (measurementTypeCode == null || e.measurementTypeCode == measurementTypeCode))
+                .Select(e => e.eventTypeID).ToList();
             return new HealthStatusDTO
             {
                 healthCode = open.Contains(EventLogType.Alarms) ? AssetHealthStatus.Critical
                     : open.Contains(EventLogType.Alerts) ? AssetHealthStatus.Weak : AssetHealthStatus.Healthy
             };
+        }
+
+        /// <summary>
+        /// The measurement types the firmware the sensor runs flags as health parameters (its
+        /// details, as the app reads them too, FirmwareUtils); none for a firmware not listed.
+        /// </summary>
+        public HashSet<int> HealthParameterTypes(Sensor sensor)
+        {
+            return Firmware.Where(f => f.Summary.sensorType?.sensorTypeID == sensor?.SensorTypeID && f.Summary.firmwareVersion == sensor?.FirmwareVersion)
+                .SelectMany(f => f.Details?.measurementTypes ?? Enumerable.Empty<FirmwareMeasurementTypeResponseDTO>())
+                .Where(t => t.isHealthParameter).Select(t => t.measurementTypeID).ToHashSet();
         }
 
         /// <summary>
@@ -444,6 +457,7 @@ namespace CloudService
         public AssetExtendedResponseDTO ToResponse(CloudState state, User user)
         {
             var sensor = state.Sensors.FirstOrDefault(s => s.AssetID == AssetID);
+            var healthParameters = state.HealthParameterTypes(sensor);
             var plant = state.Plants.FirstOrDefault(p => p.PlantID == PlantID);
             var assetType = state.PackageDrop.assetTypes.First(t => t.assetTypeID == AssetTypeID);
             return new AssetExtendedResponseDTO
@@ -491,7 +505,9 @@ namespace CloudService
                         measurementTypeUnitGroupName = t.type.measurementUnitGroup?.measurementUnitGroupName,
                         timeStamp = t.last.Created,
                         measurementValue = t.last.TypedValue,
-                        isVisible = true
+                        isVisible = true,
+                        isHealthParameter = healthParameters.Contains(t.type.measurementTypeID),
+                        healthStatus = healthParameters.Contains(t.type.measurementTypeID) ? state.Health(new[] { AssetID }, t.type.measurementTypeCode) : null
                     }).ToList(),
                 sensor = sensor?.ToDetails(state) ?? new SensorDetailsResponseDTO()
             };

@@ -1096,12 +1096,13 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             await BluetoothUtils.InvokeBleOperationAsync(async () =>
             {
                 // The parameters are kept in a field so OnStart can react to IsSensorDataChanged
-                // when the scan page returns. The scan is limited to EcmDrive sensors.
+                // when the scan page returns. The scan is limited to SmartSensors: the master is
+                // the motor's SmartSensor, whose speed the pump's sensor takes.
                 _scanSensorParameters = new ScanSensorParameters()
                 {
                     AssetCurrent = SelectedAsset,
                     Title = Localization.GetString("Text_SyncSpeed"),
-                    FilterBySensorTypes = new[] { SensorType.EcmDrive },
+                    FilterBySensorTypes = new[] { SensorType.SmartSensor },
                     Action = ScanSensorParameters.ScanSensorAction.SyncMasterSlave
                 };
 

@@ -33,12 +33,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts.Utils
         }
 
         /// <summary>
-        /// The distance class of a received signal strength (RSSI, dBm): -65 and stronger is Close,
+        /// The distance class of a received signal strength (RSSI, dBm): 0, which the SDK's
+        /// DeviceManager sets on a device that has left, is OutOfRange; -65 and stronger is Close,
         /// down to -80 Medium, weaker Far.
         /// </summary>
         public static SensorRange GetSensorRangeFrom(int signalStrength)
         {
-            return signalStrength >= -65 ? SensorRange.Close : signalStrength >= -80 ? SensorRange.Medium : SensorRange.Far;
+            return signalStrength == 0 ? SensorRange.OutOfRange : signalStrength >= -65 ? SensorRange.Close : signalStrength >= -80 ? SensorRange.Medium : SensorRange.Far;
         }
 
         /// <summary>

@@ -30,6 +30,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Network.Apis
             CreateMap<HardwareRevisionResponseDTO, HardwareRevisionResponse>();
             CreateMap<SensorFeatureValueSimpleResponseDTO, SensorFeatureValueRequest>().ConvertUsing(new SensorFeatureValueResponseConverter());
             CreateMap<DataTransferObjects.Enumerations.AssetHealthStatus, DataModels.Enums.AssetHealthStatus>();
+            // A measurement's health status (AssetMeasurementResponseDTO.healthStatus).
+            CreateMap<DataTransferObjects.Measurement.HealthStatusDTO, HealthStatus>();
             CreateMap<KeyValueResponseDTO, KeyValueResponse>();
             CreateMap<SparePartItemDTO, SparePartResponse>();
             CreateMap<BearingDataResponseDTO, BearingDataResponse>();

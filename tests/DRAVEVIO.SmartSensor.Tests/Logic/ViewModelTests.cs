@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using DRAVEVIO.DataTransferObjects.User;
 using DRAVEVIO.SmartSensor.Logic;
@@ -227,6 +228,26 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
             var alerts = (await new EventRepository().FindAllAsync(e => e.AssetID == 1 && e.IsClosed == false)).Single(e => e.EventLogIDList?.Count == 2);
             Assert.Contains(alerts.Comments, c => c.Comment == "Coupling realigned");
+        }
+
+        [Fact]
+        public async Task TheDashboardsHealthCard_ListsTheHealthParameters_WithTheStateOfTheirOpenEvents()
+        {
+            var health = new List<List<(string, AssetHealthStatus)>>();
+            foreach (var uniqueId in new[] { "asset-cooling-motor", "asset-intake-pump" })
+            {
+                var dashboard = await OpenDashboardAsync(uniqueId);
+                List<(string, AssetHealthStatus)> card() => dashboard.DashboardCards.Where(c => c.Type == DashboardCardType.HealthParameter)
+                    .SelectMany(c => (IEnumerable<DashboardDataField>)c.DataSource).Select(f => (f.Name, f.Status)).ToList();
+                await Eventually(() => dashboard.DashboardCards.Count == 6 && card().Count == 2);
+                health.Add(card());
+                dashboard.OnStop();
+            }
+
+            // The open alerts on the motor's vibration make it weak, the open alarm on the pump's
+            // temperature critical, as the asset list shows them.
+            Assert.Equal(new[] { ("SkinTemp", AssetHealthStatus.Healthy), ("OverallVibration", AssetHealthStatus.Weak) }, health[0]);
+            Assert.Equal(new[] { ("PumpTemperature", AssetHealthStatus.Critical), ("OverallAccelerationVelocity", AssetHealthStatus.Healthy) }, health[1]);
         }
 
         [Fact]
@@ -495,21 +516,44 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         [Fact]
-        public async Task SyncSpeed_OnThePump_FindsTheDriveItsMaster()
+        public async Task SyncSpeed_OnThePump_TakesTheMotorsSmartSensorAsItsMaster()
         {
             var pump = await OpenDashboardAsync("asset-intake-pump");
             await Eventually(() => pump.MenuItems.Any() && pump.SelectedAsset.SensorRange != SensorRange.OutOfRange);
+            // The motor's sensor asks its passkey when the AID the app holds is one it no longer has.
+            _popups.AnswerLaterTo["ShowEnterPasswordPopupAsync"] = new object[] { DialogResult.Ok, "0" };
 
             Choose(pump, MenuDashboardAction.SetMasterSlaveSync);
             await _pages.Until("GoPageAsync<ISensorScanPage>");
             pump.OnStop();
+            var parameters = (ScanSensorParameters)_pages.ArgsOf["GoPageAsync<ISensorScanPage>"][0];
             var scan = new SensorScanViewModel();
-            scan.OnCreate(_pages.ArgsOf["GoPageAsync<ISensorScanPage>"][0]);
+            scan.OnCreate(parameters);
             scan.OnStart();
-            await Eventually(() => scan.NearbyDevices.Any());
+            await Eventually(() => scan.NearbyDevices.Any(d => d.Name == "S1234-ABCD"));
+            // The SmartSensors of the organization's assets only: not the drive, nor the pump's own.
+            Assert.All(scan.NearbyDevices.ToList(), d => Assert.Equal(SensorType.SmartSensor, d.SensorTypeKey.SensorType));
+            scan.Commands["PairCommand"].Execute(scan.NearbyDevices.Single(d => d.Name == "S1234-ABCD"));
+            await _popups.Until("ShowMessageAndAutoHideAsync Text_SyncSpeedSuccess");
+            await _pages.Until("GoBackAsync");
             scan.OnStop();
+            // The features are posted by the next sync.
+            await SynchronizeAsync();
 
-            Assert.Equal(new[] { "12345678901" }, scan.NearbyDevices.Select(d => d.Name));
+            string Feature(string sensor, string key) => _cloud.State.Sensors.Single(s => s.SensorIdentifier == sensor)
+                .Features.SingleOrDefault(f => f.featureKey == key)?.featureValue?.ToString();
+            try
+            {
+                Assert.True(parameters.IsSensorDataChanged);
+                Assert.Equal("true", Feature("S1234-ABCD", "EnableSpeedSync"), ignoreCase: true);
+                Assert.Equal(("7E:35:0E:48:53:A0", "S1234-ABCD"), (Feature("P1234-ABCD", "MasterMotorMAC"), Feature("P1234-ABCD", "MasterMotorSensorIdentifier")));
+            }
+            finally
+            {
+                // As the seed has them, for the other tests.
+                _cloud.State.Sensors.Single(s => s.SensorIdentifier == "S1234-ABCD").Features.RemoveAll(f => f.featureKey == "EnableSpeedSync");
+                _cloud.State.Sensors.Single(s => s.SensorIdentifier == "P1234-ABCD").Features.RemoveAll(f => f.featureKey.StartsWith("MasterMotor", StringComparison.Ordinal));
+            }
         }
 
         [Fact]
@@ -707,6 +751,30 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         [Fact]
+        public async Task ASensorThatLeavesAfterALoad_IsShownOutOfRange_AndTheNextLoadIsRefused()
+        {
+            var dashboard = await OpenDashboardAsync("asset-intake-pump");
+            try
+            {
+                await LoadAsync(dashboard);
+                SetAdvertising("P1234ABCD", false);
+
+                // The SDK drops a device 30 s after its last advertisement, checking every 5 s.
+                await Task.Delay(TimeSpan.FromSeconds(10));
+                await Eventually(() => dashboard.SelectedAsset.SensorRange == SensorRange.OutOfRange);
+                _popups.Calls.Clear();
+                dashboard.Commands["MenuItemSelected"].Execute(new MenuItemModel("", (int)MenuDashboardAction.LoadMeasurements));
+
+                await _popups.Until("ShowMessageAsync Text_RangeError");
+            }
+            finally
+            {
+                SetAdvertising("P1234ABCD", true);
+                dashboard.OnStop();
+            }
+        }
+
+        [Fact]
         public void About_ShowsTheServer_AndTheLicenceAgreement()
         {
             var about = new AboutViewModel();
@@ -736,6 +804,18 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             await _popups.Until("ShowMessageAsync FirmwareUpdate_");
             Assert.Contains("ShowMessageAsync FirmwareUpdate_SuccessTitle FirmwareUpdate_Success Button_OK", _popups.Calls);
             return progress;
+        }
+
+        /// <summary>
+        /// Takes a simulated sensor out of range (it neither advertises nor connects) or back; the
+        /// stand-in has no switch for it, so its device list is reached by reflection.
+        /// </summary>
+        private static void SetAdvertising(string advertisedName, bool advertising)
+        {
+            var ble = Plugin.BLE.CrossBluetoothLE.Current;
+            var devices = (IEnumerable<object>)ble.GetType().GetField("_devices", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ble);
+            var device = devices.Single(d => ((Plugin.BLE.Abstractions.Contracts.IDevice)d).Name == advertisedName);
+            device.GetType().GetProperty("IsAdvertising").SetValue(device, advertising);
         }
 
         private static HashSet<MenuDashboardAction> Offered(AssetDashboardViewModel dashboard)

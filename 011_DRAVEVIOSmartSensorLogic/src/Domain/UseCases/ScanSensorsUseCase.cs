@@ -50,8 +50,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         public async Task ExecuteAsync(Parameters parameters = null, ICallback callback = null)
         {
             // A second call while a scan is running is ignored; it does not replace the callback
-            // or the parameters.
-            if (_isScanning) return;
+            // or the parameters. A sensor job stops discovery in the SDK to free the radio
+            // (SdkJobBase) without telling this use case, so the SDK is asked too.
+            if (_isScanning && DeviceConstants.SupportedDeviceTypes.Any(_scanner.IsScanning)) return;
 
             _callback = callback;
             _parameters = parameters;
@@ -69,6 +70,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
                 await Task.Delay(1000);
 
+                // Registered once, also when a scan stopped by a sensor job starts again.
+                _scanner.RemoveDiscoveryListener(this);
                 _scanner.AddDiscoveryListener(this);
                 await _scanner.StartDiscoveryAsync(DeviceConstants.SupportedDeviceTypes);
 
