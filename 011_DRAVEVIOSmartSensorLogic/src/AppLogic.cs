@@ -55,6 +55,8 @@ namespace DRAVEVIO.SmartSensor.Logic
         public void OnConstruct(bool isLaunchedByNotification)
         {
             _isLaunchedByNotification = isLaunchedByNotification;
+            // A new app starts on its splash page, which hands over again.
+            IsSplashHandedOver = false;
         }
 
         public void OnCreate()
@@ -118,6 +120,12 @@ namespace DRAVEVIO.SmartSensor.Logic
         }
 
         public bool IsCreated { get; private set; }
+
+        /// <summary>
+        /// Set once the splash page has made the asset list the root page. A notification that
+        /// opens a page waits for it, so that page goes on top of the list and is not replaced by it.
+        /// </summary>
+        public bool IsSplashHandedOver { get; internal set; }
 
         #endregion
     }

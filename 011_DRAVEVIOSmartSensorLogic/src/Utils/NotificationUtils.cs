@@ -44,14 +44,15 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
          //wait for this initialization process to be complete
          if (!notificationData.IsSilentlyProcessable)
          {
-            // Polls every 25 ms with no upper bound; if the app logic is never created, this loop
-            // never ends.
-            while (!AppLogic.Current.IsCreated)
+            // Polls every 25 ms with no upper bound until the splash page has handed over to the
+            // asset list, which replaces the whole stack; signed out it never does, and the
+            // notification is not processed.
+            while (!AppLogic.Current.IsSplashHandedOver)
                await System.Threading.Tasks.Task.Delay(25);
          }
 
-         // Silently processable notifications skip the wait and run even before the app logic is
-         // created.
+         // Silently processable notifications skip the wait and run even before the splash page has
+         // handed over.
          await ProcessNotificationAsync(notificationData);
       }
 

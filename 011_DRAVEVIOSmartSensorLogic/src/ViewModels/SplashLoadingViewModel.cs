@@ -233,6 +233,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 var assetListParam = new AssetListViewModel.Parameters { IsLaunchedByNotification = _parameters?.IsLaunchedByNotification ?? false };
                 await Navigation.GoPageAsRootAsync<IAssetListPage>(assetListParam);
+                AppLogic.Current.IsSplashHandedOver = true;
             }
         }
 

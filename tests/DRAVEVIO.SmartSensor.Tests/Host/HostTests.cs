@@ -64,7 +64,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Host
         }
 
         [Fact]
-        public async Task ASignedInUserStartedByAnAlarmsNotificationSeesTheSplashPageThenItsAssetsDashboard()
+        public async Task ASignedInUserStartedByAnAlarmsNotificationSeesTheSplashPageThenItsAssetsDashboardOverTheAssetList()
         {
             var dataFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "dravevio-host-" + Guid.NewGuid().ToString("N"))).FullName;
             Environment.SetEnvironmentVariable("DRAVEVIO_DATA_FOLDER", dataFolder);
@@ -84,7 +84,23 @@ namespace DRAVEVIO.SmartSensor.Tests.Host
             (var pages, running) = await StartAsync(new[] { JsonConvert.SerializeObject(alarm) }, (page, popup) => (dashboard = page)?.GetType().Name == "AssetDashboardPage");
             Assert.Equal("SplashLoadingPage", pages[0]);
             Assert.Equal(1, (int)dashboard.BindingContext.SelectedAsset.AssetID);
+            // The splash page has handed over: the dashboard stays on top of the asset list.
+            await Task.Delay(TimeSpan.FromSeconds(2));
+            Assert.Equal(new[] { "AssetListPage", "AssetDashboardPage" }, Stack());
+            dashboard.SendBackButtonPressed();
+            await Logic.ViewModelTests.Eventually(() => Stack().SequenceEqual(new[] { "AssetListPage" }));
             await QuitAsync(running);
+        }
+
+        /// <summary>
+        /// The pages of the app's navigation, from its root to the page on top.
+        /// </summary>
+        private List<string> Stack()
+        {
+            dynamic app = HostType(typeof(Application)).GetProperty(nameof(Application.Current)).GetValue(null);
+            object navigation = app.MainPage.Detail.Navigation;
+            var stack = (IEnumerable<object>)HostType(typeof(INavigation)).GetProperty(nameof(INavigation.NavigationStack)).GetValue(navigation);
+            return stack.Select(p => p.GetType().Name).ToList();
         }
 
         /// <summary>

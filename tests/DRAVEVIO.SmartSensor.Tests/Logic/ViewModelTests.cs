@@ -386,10 +386,19 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         }
 
         [Fact]
-        public async Task AnAlarmNotification_OpensTheAssetsDashboard_OnceTheAppIsCreated()
+        public async Task AnAlarmNotification_OpensTheAssetsDashboard_OverTheAssetList_OnceTheSplashPageHasHandedOver()
         {
             await SignInAsync();
             await SynchronizeAsync();
+            // The start-up choices made; the newer app version the server offers is skipped.
+            foreach (var key in new[] { "AcceptUserAgreement", "UserSawChinaLaw", "UserSawTutorial" })
+            {
+                _storage.PutData(key, true);
+            }
+            _storage.PutData("PreferredLanguage", "en");
+            _storage.PutData("HostingLocation", HostingLocation.Global);
+            _popups.AnswerTo["ShowMessageAsync"] = new object[] { DialogResult.Cancel };
+            _pages.Calls.Clear();
 
             AppLogic.Current.OnConstruct(true);
             AppLogic.Current.OnCreate();
@@ -397,8 +406,13 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             {
                 ["type"] = ((int)NotificationType.LoadMeasurementsAlarm).ToString(), ["assetID"] = "2", ["body"] = "Intake pump: alarm"
             }));
+            await _pages.Until("SetMainPage<ISplashLoadingPage>");
+            await Task.Delay(500);
+            new SplashLoadingViewModel().OnCreate(_pages.ArgsOf["SetMainPage<ISplashLoadingPage>"][0]);
             await _pages.Until("GoPageAsync<IAssetDashboardPage>");
 
+            Assert.Equal(new[] { "SetMainPage<ISplashLoadingPage>", "GoPageAsRootAsync<IAssetListPage>", "GoPageAsync<IAssetDashboardPage>" }, _pages.Calls.Where(c => c.StartsWith("SetMainPage", StringComparison.Ordinal) || c.StartsWith("GoPage", StringComparison.Ordinal)));
+            Assert.True(((AssetListViewModel.Parameters)_pages.ArgsOf["GoPageAsRootAsync<IAssetListPage>"][0]).IsLaunchedByNotification);
             Assert.Equal("Intake pump", ((AssetDashboardParameters)_pages.ArgsOf["GoPageAsync<IAssetDashboardPage>"][0]).Asset.AssetName);
         }
 
