@@ -42,6 +42,8 @@ namespace Xamarin.Forms
         public static void Run()
         {
             _mainThread = Thread.CurrentThread;
+            // What the main thread awaits resumes on it, as on a phone.
+            SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
             foreach (var action in MainQueue.GetConsumingEnumerable())
             {
                 action();
@@ -63,6 +65,17 @@ namespace Xamarin.Forms
             {
                 MainQueue.Add(action);
             }
+        }
+
+        /// <summary>
+        /// The main thread's context while Forms.Run runs: what is posted to it (the rest of a
+        /// method that awaited on the main thread) is handed to the main thread's queue.
+        /// </summary>
+        private class MainThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => BeginInvokeOnMainThread(() => d(state));
+
+            public override SynchronizationContext CreateCopy() => this;
         }
 
         private class PlatformServices : IPlatformServices

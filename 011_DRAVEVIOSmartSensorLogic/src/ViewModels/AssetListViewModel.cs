@@ -258,8 +258,13 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private void OnTransferAssetDone(AssetExtendedResponse transferredAsset)
         {
-            UpdateAssetGroups();
-            UpdateAssets();
+            // The transfer ends on the API's worker thread; the lists are rebuilt on the main
+            // thread, as the repository's events are.
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+            {
+                UpdateAssetGroups();
+                UpdateAssets();
+            });
         }
 
         private async void CmdRefreshMasterData()
@@ -481,12 +486,20 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private async void UpdateAssetGroups()
         {
+            var organizationId = SessionStore.AuthSession.OrganizationID;
+            var isPrivateOrganization = SessionStore.AuthSession.IsPrivateOrganization;
+            // Only the first call picks a default, before it awaits: -1 when "All assets" exists,
+            // otherwise 0. Later rebuilds keep the user's choice.
+            _selectedAssetGroupId ??= isPrivateOrganization ? MyAssetGroupID : AllAssetGroupID;
+
+            // The stored groups are read first; the list is then cleared and filled with no await
+            // in between, so that two rebuilds at once cannot interleave.
+            var result = await _assetGroupRepo.FindAllAsync(p => p.OrganizationID == organizationId);
             AssetGroups.Clear();
 
-            var organizationId = SessionStore.AuthSession.OrganizationID;
             // Private organizations get no "All assets" entry. "My assets" then becomes the first
             // entry and the default selection.
-            if (!SessionStore.AuthSession.IsPrivateOrganization)
+            if (!isPrivateOrganization)
             {
                 var allAssetsGroup = new AssetGroupResponse
                     {
@@ -503,14 +516,6 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 };
             AssetGroups.Add(new AssetGroupItemModel(myAssetsGroup, Count(_allAssets, myAssetsGroup)));
 
-            if (!_selectedAssetGroupId.HasValue)
-            {
-                // Only the first call picks a default: -1 when "All assets" exists, otherwise 0.
-                // Later rebuilds keep the user's choice.
-                _selectedAssetGroupId = AssetGroups.First().Id;
-            }
-
-            var result = await _assetGroupRepo.FindAllAsync(p => p.OrganizationID == organizationId);
             // Stored groups are appended after the fixed entries, sorted by title. Each shows how
             // many cached assets belong to it.
             AssetGroups.AddAll(result.Select(n => new AssetGroupItemModel(n, Count(_allAssets, n))).OrderBy(n => n.Title));

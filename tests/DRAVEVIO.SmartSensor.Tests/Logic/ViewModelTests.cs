@@ -136,6 +136,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
         public async Task AnAccount_IsDeletedOnlyWhenConfirmed()
         {
             await SignInAsync("robin@example.com", "robin1234");
+            var robin = _cloud.State.Users.Single(u => u.UserName == "robin@example.com");
             var settings = new SettingsViewModel();
 
             _popups.Answer = new object[] { DialogResult.Cancel };
@@ -147,6 +148,8 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
             Assert.DoesNotContain(_cloud.State.Users, u => u.UserName == "robin@example.com");
             Assert.Null(_session.AuthSession);
+            // As the seed has it, for the other tests.
+            _cloud.State.Users.Add(robin);
         }
 
         [Fact]
@@ -586,6 +589,58 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             await Eventually(() => _cloud.State.Assets.Single(a => a.UniqueID == "asset-intake-drive").AssetResponsibleID == 3);
         }
 
+        /// <summary>
+        /// The drive, in no group, goes to a user of another organization (and leaves the list) or
+        /// to the group Hall A, from the transfer page the list's own asset reaches; the list's
+        /// group filter then has each group once, with its new count. Five times, as the list's
+        /// rebuilds race only now and then.
+        /// </summary>
+        [Theory]
+        [InlineData("robin@example.com", new[] { "MenuItem_AllAssets 3", "MenuItem_MyAssets 0", "Cooling circuit 1", "Hall A 2" })]
+        [InlineData("Hall A", new[] { "MenuItem_AllAssets 4", "MenuItem_MyAssets 0", "Cooling circuit 1", "Hall A 3" })]
+        public async Task ATransfer_LeavesEachGroupOnceInTheAssetListsFilter_WithItsCount(string to, string[] groups)
+        {
+            var drive = _cloud.State.Assets.Single(a => a.UniqueID == "asset-intake-drive");
+            var seed = (drive.OrganizationID, drive.PlantID, drive.AssetGroupID, drive.AssetResponsibleID);
+            await SignInAsync();
+            await SynchronizeAsync();
+            // Opened as from a notification, the list is built from the local database without a
+            // sync of its own.
+            var list = new AssetListViewModel();
+            list.OnCreate(new AssetListViewModel.Parameters { IsLaunchedByNotification = true });
+            try
+            {
+                for (var run = 0; run < 5; run++)
+                {
+                    await Eventually(() => Groups(list).SequenceEqual(new[] { "MenuItem_AllAssets 4", "MenuItem_MyAssets 1", "Cooling circuit 1", "Hall A 2" }));
+                    _popups.Calls.Clear();
+                    var transfer = new TransferAssetViewModel();
+                    transfer.OnCreate(new TransferAssetParameters { Asset = list.Assets.Single(a => a.UniqueID == "asset-intake-drive") });
+                    await Eventually(() => transfer.AssetGroups != null);
+                    transfer.TransferToUser = to.Contains('@');
+                    transfer.UserEmail = to;
+                    transfer.SelectedAssetGroup = transfer.AssetGroups.SingleOrDefault(g => g.AssetGroupName == to);
+                    transfer.Commands["TransferCommand"].Execute(null);
+                    await _popups.Until("ShowMessageAndAutoHideAsync SUCCESSTEXT_ASSETTRASFERTOUSER");
+
+                    // The list's rebuilds read the groups before this read, as the database takes
+                    // its calls one at a time in turn; they end at once after it.
+                    await new AssetGroupRepository().FindAllAsync(g => g.OrganizationID == 1);
+                    await Task.Delay(200);
+                    Assert.Equal(groups, Groups(list));
+                    (drive.OrganizationID, drive.PlantID, drive.AssetGroupID, drive.AssetResponsibleID) = seed;
+                    await SynchronizeAsync();
+                }
+            }
+            finally
+            {
+                list.OnDestroy();
+                // As the seed has it, for the other tests, on the server and on the phone.
+                (drive.OrganizationID, drive.PlantID, drive.AssetGroupID, drive.AssetResponsibleID) = seed;
+                await SynchronizeAsync();
+            }
+        }
+
         [Fact]
         public async Task AManagedUser_IsOfferedProductInfoAndSpareParts()
         {
@@ -830,6 +885,11 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             var devices = (IEnumerable<object>)ble.GetType().GetField("_devices", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ble);
             var device = devices.Single(d => ((Plugin.BLE.Abstractions.Contracts.IDevice)d).Name == advertisedName);
             device.GetType().GetProperty("IsAdvertising").SetValue(device, advertising);
+        }
+
+        private static List<string> Groups(AssetListViewModel list)
+        {
+            return list.AssetGroups.Select(g => $"{g.Title} {g.Description}").ToList();
         }
 
         private static HashSet<MenuDashboardAction> Offered(AssetDashboardViewModel dashboard)
