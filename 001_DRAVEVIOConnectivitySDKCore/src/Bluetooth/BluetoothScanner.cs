@@ -63,7 +63,7 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Bluetooth
 			var deviceConfigs = deviceTypes?.Select(d => ConfigResolver.GetDeviceConfig(d));
 
 			IsScanning = true;
-			_cancellation = new CancellationTokenSource();
+			var cancellation = _cancellation = new CancellationTokenSource();
 			// Completes when the adapter's scan ends or the token is cancelled.
 			await _bluetoothLE.Adapter.StartScanningForDevicesAsync(
 			    (IBleDevice device, out DeviceType deviceType) =>
@@ -73,8 +73,11 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Bluetooth
 			        return deviceConfig != null;
 			    },
 				_cancellation.Token);
-			// Resets the scanning state once the adapter's scan has ended.
-			await StopScanAsync();
+			// Resets the scanning state once the adapter's scan has ended, unless a newer scan has started.
+			if (_cancellation == cancellation)
+			{
+			    await StopScanAsync();
+			}
 		}
 
 		/// <summary>
