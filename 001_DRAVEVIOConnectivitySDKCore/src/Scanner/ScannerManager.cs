@@ -102,8 +102,9 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Scanner
                 // Resolved without a listener, so the listener already set on the scanner stays in
                 // place.
                 var scanTask = ScanTask.Resolve(error.CommunicationType);
-                // After an error, every device type on that communication type stops, but
-                // ScannerManager's own set still lists them, so IsScanning can still report true.
+                // After an error, every device type on that communication type stops, so they are
+                // also dropped from ScannerManager's own set.
+                _scanningDeviceTypes.RemoveWhere(d => Equals(d.GetCommunicationType(), error.CommunicationType));
                 await scanTask.StopScanForAllAsync();
             }
             catch { }
