@@ -41,25 +41,26 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Utils
         }
 
         /// <summary>
-        /// Start right after Stop is skipped while the old loop has not yet cleared IsRunning, so
-        /// this may not restart the timer.
+        /// Cancels the current loop and starts a new one without waiting for the old loop to end.
         /// </summary>
         public void Restart()
         {
             Stop();
+            IsRunning = false;
             Start();
         }
 
         private async Task RunTimer()
         {
+            var cancellation = _cancellation;
             try
             {
-                while (_cancellation.IsCancellationRequested == false)
+                while (cancellation.IsCancellationRequested == false)
                 {
-                    await Task.Delay(_interval, _cancellation.Token);
+                    await Task.Delay(_interval, cancellation.Token);
                     // Checked again so a cancellation that comes just as the delay finishes skips
                     // the tick.
-                    if (_cancellation.IsCancellationRequested)
+                    if (cancellation.IsCancellationRequested)
                     {
                         break;
                     }
@@ -72,7 +73,10 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Utils
             }
             finally
             {
-                IsRunning = false;
+                if (_cancellation == cancellation)
+                {
+                    IsRunning = false;
+                }
             }
         }
     }
