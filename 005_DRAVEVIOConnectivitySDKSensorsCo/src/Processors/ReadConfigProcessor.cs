@@ -33,6 +33,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Processors
             // A fresh collector per run, so bytes from an earlier read never mix into this one;
             // the collector is sized with 31.
             _collector = new ByteArrayCollector(31);
+            _sequenceNumber = 0;
 
             byte[] request = CoMoRequestFactory.BuildReadRequest((byte)HeaderReservedByte.Configuration, (byte)ConfigItem.Sensor);
             await Transporter.WriteAndListenNotifyUntilCompletedAsync(Addresses.OperationalConfigAddress, request, OnDataReceivedAsync, this);
