@@ -82,7 +82,6 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Processors
             return ProcessorTask.New<int, List<CoMoPumpTrendData>, IReadTrendListener, CoMoError>(processor).SetParameter(() => _request.LastMeasurementUnixTimeSeconds).IgnoreError(error => error.CommandErrorCode == CoMoErrorCode.NoTrendData).OnBegin(() => DispatchState(CoMoReadMeasurementEvents.ReadingTrendEvent)).OnSuccess(result =>
             {
                 _result.Trends = result;
-                Listeners.DispatchEvents(p => p.OnResult(_result));
             });
         }
 
