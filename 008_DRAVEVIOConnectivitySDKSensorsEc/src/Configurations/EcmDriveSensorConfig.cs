@@ -90,7 +90,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.EcmDrive.Configurations
                 // The two trailing bytes are parsed as a hex number. For example, the ASCII
                 // characters "7F" give 127.
                 string checkSum = System.Text.Encoding.UTF8.GetString(data, CheckSumIndex, 2);
-                return sum == Convert.ToInt32(checkSum, 16);
+                int parsedCheckSum;
+                return int.TryParse(checkSum, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out parsedCheckSum) && sum == parsedCheckSum;
             }
             return false;
         }
