@@ -33,6 +33,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.EcmDrive.Processors
 
         private ByteArrayCollector _packetCollector;
         private bool _sessionTimeout;
+        private uint _startTimestamp;
 
         /// <summary>
         /// Stays -1 until the first non-zero count arrives, so progress reports an unknown total
@@ -52,6 +53,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.EcmDrive.Processors
 
         protected override async Task<EcmDriveMeasurementsResponse> ExecuteAsync(uint timestamp)
         {
+            this._startTimestamp = timestamp;
             await this.ReadMeasurementNumberAsync(timestamp);
             // Completion is signalled from the read loop, from the zero-count branch, or from
             // OnFail and OnError. This waits for whichever comes first, and the later signals are
@@ -70,8 +72,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.EcmDrive.Processors
             if (timestamp == 0)
             {
                 // Zero means resume. The last collected record's timestamp becomes the new search
-                // start, or 0 if nothing has been collected yet.
-                timestamp = _records.LastOrDefault()?.Timestamp ?? 0;
+                // start, or the requested start if nothing has been collected yet.
+                timestamp = _records.LastOrDefault()?.Timestamp ?? this._startTimestamp;
             }
 
             var count = await this._readMeasurementsNumberProcessor.ExecuteCommandAsync(timestamp);
