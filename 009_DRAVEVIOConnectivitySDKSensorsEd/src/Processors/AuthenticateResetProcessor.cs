@@ -32,6 +32,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Processors
         protected override async Task<bool> ExecuteAsync(EdwinChangePassKey request)
         {
             _request = request;
+            _result = false;
             // If authentication with the old passkey fails, nothing is written and the result
             // stays false.
             if (await _authenticateProcessor.ExecuteCommandAsync(request.OldPassKey, false))
