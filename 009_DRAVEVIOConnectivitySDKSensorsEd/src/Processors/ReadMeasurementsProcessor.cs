@@ -39,6 +39,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Processors
             // Kept in a field because the task lambdas read it lazily when each step runs, not
             // when the steps are built.
             _request = request;
+            _edwinSettings = null;
 
             // Order matters: the firmware revision is copied into the request before the trend
             // read uses it, and the settings read must finish before the settings write, which
