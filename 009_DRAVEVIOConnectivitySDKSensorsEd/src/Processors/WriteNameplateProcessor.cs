@@ -25,6 +25,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Processors
 
         protected override async Task<bool> ExecuteAsync(EdwinNameplate nameplate)
         {
+            _result = false;
             var data = EdwinEncoder.EncodeWriteNameplate(nameplate);
             await Transporter.WriteToCharacteristicAsync(Characteristics.Nameplate, data, OnResultReceivedAsync, this);
             // False unless the write callback ran, so a caller can tell a confirmed write from an
