@@ -28,6 +28,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Processors
 
         protected override async Task<bool> ExecuteAsync(EdwinSettings settings)
         {
+            _result = false;
             // A null version means the revision could not be read, which is reported separately
             // from a revision that is too old.
             var version = await _readFirmwareRevisionProcessor.ExecuteCommandAsync();
