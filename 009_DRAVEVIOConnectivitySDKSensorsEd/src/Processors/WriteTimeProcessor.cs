@@ -23,6 +23,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Processors
 
         protected override async Task<bool> ExecuteAsync(long time)
         {
+            _result = false;
             var data = EdwinEncoder.EncodeRtc(time);
             await Transporter.WriteToCharacteristicAsync(Characteristics.RealTimeClock, data, OnResultReceivedAsync,
                 this);
