@@ -32,12 +32,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Utils
 
         /// <summary>
         /// Returns null when the asset is null, or the response or its trend list is null. An empty
-        /// trend list still yields a record with no trend data, but Max then throws because there
-        /// are no trends to take a time from.
+        /// trend list also returns null, because there are no trends to take a time from.
         /// </summary>
         public MeasurementData Map(AssetExtendedResponse asset, CoMoMotorMeasurementsResponse measurement)
         {
-            if (!CheckInputsValidity(asset, measurement))
+            if (!CheckInputsValidity(asset, measurement) || !measurement.Trends.Any())
             {
                 return null;
             }
