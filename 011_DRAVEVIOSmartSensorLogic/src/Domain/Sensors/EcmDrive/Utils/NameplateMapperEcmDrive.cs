@@ -56,7 +56,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.EcmDrive.Utils
             var sensorNameplate = nameplateData.SensorData as EcmDriveNameplate ?? new EcmDriveNameplate();
             
             sensorNameplate.PowerUnit = NameplateMapperHelpers.GetByteValue("ECM_PowerUnit", nameplateData);
-            sensorNameplate.PowerRating = NameplateMapperHelpers.GetFloatValue("ECM_PowerRating", nameplateData);
+            var powerRating = NameplateMapperHelpers.GetFloatValue("ECM_PowerRating", nameplateData);
+            sensorNameplate.PowerRating = sensorNameplate.PowerUnit == 1 ? (float)(powerRating * 1.341) : powerRating;
             sensorNameplate.MotorRatedFrequency = NameplateMapperHelpers.GetIntValue("ECM_RatedFrequency", nameplateData);
             sensorNameplate.MotorRatedVoltage = NameplateMapperHelpers.GetIntValue("ECM_RatedVoltage", nameplateData);
             sensorNameplate.MotorRatedCurrent = NameplateMapperHelpers.GetFloatValue("ECM_RatedCurrent", nameplateData);
@@ -68,7 +69,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.EcmDrive.Utils
 
         /// <summary>
         /// A power unit of 1 converts the rating, for example 10 becomes about 7.46. The reverse
-        /// map stores the converted figure back unchanged.
+        /// map converts the figure back before storing it.
         /// </summary>
         private double ConvertPowerRating(byte powerUnit, float powerRating)
         {
