@@ -32,6 +32,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs
         protected override async Task ExecuteJobAsync(Contracts.Jobs.ReadNameplate.Parameter parameter, ICallback callback = null)
         {
             _result = new Contracts.Jobs.ReadNameplate.Result();
+            _noNameplateSet = false;
 
             // The device ID is set before any step can fail, so even a failed result still names
             // the sensor.
