@@ -158,12 +158,16 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils
                  OrderBy(i => i.Label).ToList();
 
             // A stored sealed flag takes priority over the suggestion, but only if it parses as
-            // "true" or "false"; any other text falls back to the suggestion.
+            // "true" or "false" or is "0" or "1"; any other text falls back to the suggestion.
             var bearingSealed = GetValueOrDefault(assetPropertyType, nameplate, null);
             bool parsedValue;
             if (bearingSealed != null && bool.TryParse(bearingSealed, out parsedValue))
             {
                 model.IsSealed = parsedValue;
+            }
+            else if (bearingSealed == "0" || bearingSealed == "1")
+            {
+                model.IsSealed = bearingSealed == "1";
             }
             else
             {
