@@ -47,9 +47,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 {
                     if (result == DialogResult.Ok)
                     {
-                        // Comparing with false also treats a null label list as "already defined",
-                        // so no label is added when the list is null.
-                        if (input.Labels?.Contains(label,StringComparer.OrdinalIgnoreCase) != false)
+                        // Comparing with true lets a null label list through, so the first label can be added.
+                        if (input.Labels?.Contains(label,StringComparer.OrdinalIgnoreCase) == true)
                         {
                             await _popup.ShowMessageAsync(_localization.GetString("Error_AddLabel_AlreadyDefined"));
                         }
@@ -71,7 +70,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         {
             await _apiInvoker.InvokeAsync(AssetApi.AddLabelAsync(asset.AssetID, label).OnSucces(async(AssetLabelResponse response)=>{
 
-                var labels = asset.Labels;
+                var labels = asset.Labels ?? new List<string>();
                 labels.Add(response.LabelValue);
                 // A new list is assigned so the asset holds a fresh instance before it is stored.
                 asset.Labels = new List<string>(labels);
