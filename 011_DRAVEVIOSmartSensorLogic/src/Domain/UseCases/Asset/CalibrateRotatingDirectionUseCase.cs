@@ -149,10 +149,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Asset
         }
 
         /// <summary>
-        /// Success shows only an auto-hiding message; OnSpeedCalibrationSuccess is not called here.
+        /// Success notifies the callback, then shows an auto-hiding message.
         /// </summary>
         private void OnSuccess()
         {
+            _callback?.OnSpeedCalibrationSuccess();
             _popup.ShowMessageAndAutoHideAsync(null, _localization.GetString("Text_SpeedDirectionCalibrationSuccess"));
         }
 
