@@ -47,13 +47,18 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             _parameters = parameters;
             _callback = callback;
 
-            // ForceToApply skips the requirement check, but _connectionImprovement is assigned
-            // only inside IsRequiredAsync, so a forced run depends on an earlier call having set
-            // it.
+            // ForceToApply skips the requirement check; _connectionImprovement is then resolved
+            // here for the asset's sensor type.
             var executeImprovement = _parameters.ForceToApply;
             if (!executeImprovement)
             {
                 executeImprovement = await IsRequiredAsync(parameters.Asset);
+            }
+            else
+            {
+                executeImprovement = DependencyManager.IsSupported<IConnectionImprovementConfig>(parameters.Asset.SensorTypeKey);
+                if (executeImprovement)
+                    _connectionImprovement = DependencyManager.ResolveKeyed<IConnectionImprovementConfig>(parameters.Asset.SensorTypeKey);
             }
 
             if (executeImprovement)
