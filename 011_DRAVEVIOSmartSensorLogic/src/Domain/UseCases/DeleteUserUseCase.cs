@@ -41,8 +41,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 // Execute delete user
                 if (result == DialogResult.Ok)
                 {
-                    // The progress indicator is hidden only on success; the failure path shows the
-                    // error message without hiding it.
+                    // The progress indicator is hidden on success and on failure; the failure path
+                    // hides it before showing the error message.
                     await _popup.ShowProgressAsync();
 
                     await _apiInvoker.InvokeAsync(
@@ -59,6 +59,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                         })
                         .OnFailureAsync(async apiError =>
                         {
+                            await _popup.HideProgressAsync();
                             await _popup.ShowMessageAsync(apiError.Message);
                             callback?.OnDeleteUserError(apiError);
                         })
