@@ -89,6 +89,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
                 await _apiInvoker.InvokeAsync(UserApi.JoinOrganizationViaName(organizationNameRequest).OnSucces(organization => OnSuccess(organization)).OnFailure(async apiError =>
                 {
+                    await _popup.HideProgressAsync();
                     if (apiError.ErrorCode == Errors.OrganizationDoesNotExist)
                     {
                         if (isFromWizard)
@@ -117,6 +118,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
                 await _apiInvoker.InvokeAsync(UserApi.JoinOrganizationViaEmail(organizationEmailRequest).OnSucces(organization => OnSuccess(organization)).OnFailure(async apiError =>
                 {
+                    await _popup.HideProgressAsync();
                     if (apiError.ErrorCode == Errors.InvalidEmailAddress)
                     {
                         ShowInvalidEmailAddressDialog();
@@ -165,6 +167,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                     }
                 ).OnFailure(async apiError =>
                 {
+                    await _popup.HideProgressAsync();
                     if (apiError.ErrorCode == Errors.AdminCannotJoinPrivate)
                     {
                         ShowAdminCannotJoinPrivateDialog();
@@ -186,6 +189,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
         private async void OnCreateOrganizationFail(ApiError apiError)
         {
+            await _popup.HideProgressAsync();
             if (apiError.ErrorCode == Errors.OrganizationAlreadyExist)
             {
                 ShowOrganizationAlreadyExistsDialog();
