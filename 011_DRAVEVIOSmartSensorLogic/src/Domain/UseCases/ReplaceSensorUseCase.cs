@@ -257,9 +257,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 _parameters.NewSensor.FirmwareVersion = firmwareVersion;
             }
 
-            // The new sensor's firmware must not be older than the old sensor's, compared as
-            // strings. A null firmware version here would throw.
-            if (_parameters.NewSensor.FirmwareVersion.CompareTo(_parameters.OriginalAsset.FirmwareVersion) < 0)
+            // The new sensor's firmware must not be older than the old sensor's, compared part by
+            // part. A null firmware version here would throw.
+            if (CompareVersions(_parameters.NewSensor.FirmwareVersion, _parameters.OriginalAsset.FirmwareVersion) < 0)
             {
                 DispatchResult(false, _localization.GetString("Error_OldFirmware"));
                 return;
@@ -271,6 +271,26 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         public void OnFirmwareVersionReadFail(string message)
         {
             ShowRetryReadFirmwareDialog(message);
+        }
+
+        private static int CompareVersions(string first, string second)
+        {
+            var left = first.Split('.');
+            var right = second?.Split('.') ?? new string[0];
+            for (var i = 0; i < Math.Max(left.Length, right.Length); i++)
+            {
+                var l = i < left.Length ? left[i] : "0";
+                var r = i < right.Length ? right[i] : "0";
+                var result = int.TryParse(l, out var ln) && int.TryParse(r, out var rn)
+                    ? ln.CompareTo(rn)
+                    : string.Compare(l, r);
+                if (result != 0)
+                {
+                    return result;
+                }
+            }
+
+            return 0;
         }
 
         private async Task GetNameplate()
