@@ -81,9 +81,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 			if (!_isDeviceFound && changeType != SensorStautusChangeType.Exits)
 			{
                 _isDeviceFound = true;
-                // Stops the scan and cancels the timer before connecting, so the timeout no longer
+                // Stops the scan before connecting; the timer keeps running, so the timeout still
                 // applies to the connect attempts.
-                StopUseCase();
+                _scanSensorsUseCase.Stop();
 				await ConnectAsync();
 			}
 		}
@@ -108,6 +108,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
 			if (isSuccessful)
 			{
+				// The connection is made, so the timeout no longer applies.
+				_timer?.Cancel();
 				End(true);
 			}
 			else if (Parameters.Timeout.HasValue && !_timeOut)
