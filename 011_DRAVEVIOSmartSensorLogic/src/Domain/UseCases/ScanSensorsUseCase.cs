@@ -127,10 +127,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
         public void OnError(ScanError error)
         {
-            // Stop clears the callback, so the callback used here is already null and the error
-            // does not reach the caller.
+            // Stop clears the callback, so it is read before stopping and the error still reaches
+            // the caller.
+            var callback = _callback;
             Stop();
-            _callback?.OnScanError(error);
+            callback?.OnScanError(error);
         }
 
         //others
