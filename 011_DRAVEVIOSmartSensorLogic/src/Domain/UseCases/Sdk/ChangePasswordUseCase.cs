@@ -134,7 +134,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 				})
 				.OnFailure(resp =>
 				{
-					Callback?.OnChangePasswordFail(resp.Message);
+					DispatchFail(resp.Message);
 				}));
 			return success;
 		}
