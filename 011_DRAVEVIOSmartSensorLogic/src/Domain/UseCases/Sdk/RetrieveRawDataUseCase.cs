@@ -83,16 +83,16 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 		}
 
 		/// <summary>
-		/// These assume the popup is still open. After a cancel the reference is null.
+		/// These update the popup only while it is open. After a cancel the reference is null.
 		/// </summary>
 		void JobParameter.ICallback.OnReadRawDataProgress(int percentage)
 		{
-			_rawDataPopup.SetPercentage(percentage);
+			_rawDataPopup?.SetPercentage(percentage);
 		}
 
 		void JobParameter.ICallback.OnStatusChanged(string status)
 		{
-			_rawDataPopup.SetRawDataStatus(status);
+			_rawDataPopup?.SetRawDataStatus(status);
 		}
 
 		void AddFeatureUseCase.ICallback.OnAddSensorFeatureSuccess(System.Collections.Generic.List<SensorFeatureValueRequest> features)
