@@ -67,6 +67,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 			}
 			else
 			{
+				_powerSavingConfig = Parameters.PowerSavingConfig;
 				ExecuteJob();
 			}
 		}
