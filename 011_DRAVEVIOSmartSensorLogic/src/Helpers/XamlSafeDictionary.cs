@@ -35,7 +35,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Helpers
         {
             // Keys are converted with ToString(); two keys with the same text make ToDictionary
             // throw.
-            _dictionary = dictionary?.ToDictionary(p => p.Key.ToString(), p => p.Value);
+            _dictionary = dictionary?.ToDictionary(p => p.Key.ToString(), p => p.Value) ?? new Dictionary<string, V>();
         }
 
         #endregion Constructors
