@@ -63,9 +63,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Utils
             var taskType = ChangeLogTraslator.FindTask(changeLog);
 
             // Read on every build, not in the constructor, so a change of organization in the
-            // session reaches the next task built. Value throws if the session has no
-            // OrganizationID, even for tasks that never use it.
-            _organizationID = _sessionStore.AuthSession.OrganizationID.Value;
+            // session reaches the next task built. Only the tasks that use it read it, since Value
+            // throws if the session has no OrganizationID.
+            if (taskType == ChangeLogTask.GetPlant || taskType == ChangeLogTask.GetAssets
+                || taskType == ChangeLogTask.GetAssetGroups || taskType == ChangeLogTask.GetEvents)
+                _organizationID = _sessionStore.AuthSession.OrganizationID.Value;
 
             switch (taskType)
             {
