@@ -215,8 +215,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
 
         private void SetTakeResponsibilityVisibility(IEnumerable<MenuItemModel> menuItems)
         {
-            // AuthSession is dereferenced without a check. The property-change path reaches this
-            // method outside the session guard.
+            // The property-change path reaches this method outside the session guard, so without
+            // a session the item keeps its current state.
+            if (_sessionStore.AuthSession == null)
+            {
+                return;
+            }
+
             var isUserResponsible = this._asset.AssetResponsibleID == _sessionStore.AuthSession.UserId;            
             this.SetVisibility(MenuDashboardAction.TakeResponsibility, !isUserResponsible, menuItems);
         }
