@@ -123,7 +123,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         /// <summary>
         /// Returns null when the request fails or no firmware version parses. Otherwise true if the
-        /// version is at least 7.8, e.g. "7.10" parses as 7.1 and gives false.
+        /// version is at least 7.8, e.g. "7.10" is read as minor version ten and gives true.
         /// </summary>
         private async Task<bool?> IsFlippingSupportedAsync(string sensorID, SensorType sensorType)
         {
@@ -137,22 +137,40 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                                                  // parse.
                                                  if (sensor.FirmwareVersion != null)
                                                  {
-                                                     double firmwareVersion;
-                                                     if (ParseUtils.TryParseDouble(sensor?.FirmwareVersion, out firmwareVersion))
+                                                     bool firmwareSupported;
+                                                     if (TryIsFlippingVersion(sensor?.FirmwareVersion, out firmwareSupported))
                                                      {
-                                                         isFlippingSupported = firmwareVersion >= 7.8;
+                                                         isFlippingSupported = firmwareSupported;
                                                      }
                                                  }
                                                  else
                                                  {
-                                                     double baseFirmwareVersion;
-                                                     if (ParseUtils.TryParseDouble(sensor?.BaseFirmwareVersion, out baseFirmwareVersion))
+                                                     bool baseFirmwareSupported;
+                                                     if (TryIsFlippingVersion(sensor?.BaseFirmwareVersion, out baseFirmwareSupported))
                                                      {
-                                                         isFlippingSupported = baseFirmwareVersion >= 7.8;
+                                                         isFlippingSupported = baseFirmwareSupported;
                                                      }
                                                  }
                                              }));
             return isFlippingSupported;
+        }
+
+        private static bool TryIsFlippingVersion(string version, out bool supported)
+        {
+            Version parsed;
+            if (version != null && Version.TryParse(version, out parsed))
+            {
+                supported = parsed >= new Version(7, 8);
+                return true;
+            }
+            double number;
+            if (ParseUtils.TryParseDouble(version, out number))
+            {
+                supported = number >= 7.8;
+                return true;
+            }
+            supported = false;
+            return false;
         }
 
         private async void HandleQRCode()

@@ -677,8 +677,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         }
 
         /// <summary>
-        /// Cancelling is blocked only for pump assets whose sensor firmware parses to a value from
-        /// 8.1 to 8.5 inclusive. For example, 8.3 blocks cancel, while 8.0 or 8.6 allows it. Every
+        /// Cancelling is blocked only for pump assets whose sensor firmware is a version from 8.1
+        /// to 8.5 inclusive. For example, 8.3 blocks cancel, while 8.0, 8.6 or 8.10 allows it. Every
         /// other asset type may always cancel.
         /// </summary>
         private bool IsCancelAllowed()
@@ -687,8 +687,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             if (_parameters?.Asset?.AssetType == AssetTypeId.Pump)
             {
                 var fwVersion = _parameters?.Asset?.Sensor?.FirmwareVersion;
-                var fw = ParseUtils.ParseDouble(fwVersion);
-                return !(fw <= 8.5) || !(fw >= 8.1);
+                return !(Version.TryParse(fwVersion, out var fw) && fw <= new Version(8, 5) && fw >= new Version(8, 1));
             }
             return true;
         }
