@@ -116,8 +116,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         /// <summary>
         /// Scanning stops before connecting so that no second status change starts another Connect
-        /// while this one is awaiting. If no connection is returned, scanning restarts to try
-        /// again.
+        /// while this one is awaiting. If no connection is returned and the page is still started,
+        /// scanning restarts to try again.
         /// </summary>
         private async void Connect(Device device)
         {
@@ -135,7 +135,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
                 await Navigation.ReturnPageAsync<IAssetListPage>();
             }
-            else
+            else if (IsPageActive)
             {
                 StartScanning();
             }
