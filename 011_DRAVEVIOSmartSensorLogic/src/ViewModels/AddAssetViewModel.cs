@@ -418,8 +418,16 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     // is looked up in the local list first, and a SiteIdentifier in the nearby
                     // list. Either list can be null, for example when the plant list was never
                     // loaded or nearby sites were not fetched.
-                    _parameters.Plant = _localPlantsAndSites.FirstOrDefault(p => p.UniqueID == _selectedPlant.UniqueId)
-                        ?? _nearbySites.FirstOrDefault(p => p.SiteIdentifier == _selectedPlant.UniqueId);
+                    _parameters.Plant = _localPlantsAndSites?.FirstOrDefault(p => p.UniqueID == _selectedPlant.UniqueId)
+                        ?? _nearbySites?.FirstOrDefault(p => p.SiteIdentifier == _selectedPlant.UniqueId);
+                    if (_parameters.Plant == null)
+                    {
+                        // The chosen entry is in neither list any more, so the plant is chosen
+                        // again.
+                        _selectedPlant = null;
+                        await Popup.ShowMessageAsync(Localization.GetString("Dialog_Complete_All_Fields"), true, false);
+                        return;
+                    }
                 }
 
                 if (_parameters.Action == EditNameplateParameters.NameplateAction.EditAssetValues)
