@@ -25,6 +25,7 @@ namespace Plugin.Geolocator.Abstractions
         public string CountryName { get; set; }
         public string PostalCode { get; set; }
         public string AdminArea { get; set; }
+        public string Locality { get; set; }
         public string SubAdminArea { get; set; }
         public string SubLocality { get; set; }
         public string Thoroughfare { get; set; }

@@ -104,7 +104,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 if (result != null)
                 {
                     this.Plant.Address = GetAddressString(result);
-                    this.Plant.City = result.AdminArea;
+                    this.Plant.City = result.Locality;
                     this.Plant.Country = result.CountryName;
                     this.Plant.ZipCode = result.PostalCode;
                     // Invariant culture keeps a dot as the decimal separator, e.g. 48.85 instead
