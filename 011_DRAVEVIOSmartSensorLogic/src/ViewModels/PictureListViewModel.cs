@@ -25,6 +25,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         private readonly DeletePictureUseCase _deletePictureUseCase;
         private readonly UserProfileRepository _userProfileRepository;
         private readonly ICollection<DeletePictureUseCase.Parameter> _deletePictureRequests;
+        private readonly ICollection<PictureModel> _removedUnsavedPictures;
 
         private AssetPictureParameters _parameters;
         private PictureDetailParameters _pictureDetailParams;
@@ -40,6 +41,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             DefaultPictures = new ObservableCollection<PictureModel>();
             GalleryPictures = new ObservableCollection<PictureModel>();
             _deletePictureRequests = new List<DeletePictureUseCase.Parameter>();
+            _removedUnsavedPictures = new List<PictureModel>();
 
             Commands["Done"] = new Command(CmdDone);
             Commands["OpenCamera"] = new Command(CmdOpenCamera);
@@ -82,7 +84,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             // Pending additions, changes or queued deletions make back navigation ask for
             // confirmation instead of leaving.
-            if (GetNewOrUpdatedPictures().Any() || _deletePictureRequests.Any())
+            if (GetNewOrUpdatedPictures().Any() || _deletePictureRequests.Any() || _removedUnsavedPictures.Any())
             {
                 ShowCancelMessage();
                 return;
@@ -145,6 +147,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private async void SavePictures()
         {
+            _removedUnsavedPictures.Foreach(removed => _parameters.UnsavedPicturesResult.Remove(r => r.AssetPicture.UniqueId == removed.UniqueId));
             var newOrUpdatedPictures = GetNewOrUpdatedPictures();
             if (newOrUpdatedPictures.Any())
             {
@@ -364,7 +367,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             }
             else if (pictureToDelete.ConfirmedFullSizePictureContent != null)
             {
-                _parameters.UnsavedPicturesResult.Remove(r => r.AssetPicture.UniqueId == pictureToDelete.UniqueId);
+                _removedUnsavedPictures.Add(pictureToDelete);
             }
             
             GalleryPictures.Remove(pictureToDelete);
