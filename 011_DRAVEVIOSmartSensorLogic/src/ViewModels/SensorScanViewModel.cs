@@ -273,6 +273,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
 		private async void ExecuteAddAssetFlow(DeviceModel device)
 		{
+			_selectedConfigProfile = null;
 			await Popup.ShowProgressAsync();
 
 			// Any failure here restarts scanning, which also clears the pairing device and hides
