@@ -67,7 +67,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     foreach (var sparePart in response)
                     {
                         //Note: We need to replace every text contained between brackets and the brackets itself due to the variation of text received on the response.
-                        sparePart.ProductName = Regex.Replace(sparePart.ProductName, @"(\[.*\])", "");
+                        if (sparePart.ProductName != null)
+                            sparePart.ProductName = Regex.Replace(sparePart.ProductName, @"(\[.*\])", "");
 
                         _sparePartsList.Add(sparePart);
                     }
