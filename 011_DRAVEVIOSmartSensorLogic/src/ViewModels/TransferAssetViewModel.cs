@@ -116,6 +116,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         /// </summary>
         private async void CmdTransfer()
         {
+            if (_isTransferring)
+                return;
             _isTransferring = true;
 
             if (TransferToUser)
@@ -150,10 +152,11 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         private async Task TransferAsync(string tranferToUser = null, int? transferToGroup = null )
         {
             // When the network is unavailable this returns before the progress popup is shown, and
-            // _isTransferring stays set.
+            // _isTransferring is cleared.
             if (!Connectivity.IsNetworkAvailable())
             {
                 await Popup.ShowMessageAsync(Localization.GetString("Text_TransferAsset"), Localization.GetString("Error_NetworkNotAvailable"));
+                _isTransferring = false;
                 return;
             }
 
