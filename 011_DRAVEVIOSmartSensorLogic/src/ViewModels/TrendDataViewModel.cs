@@ -247,7 +247,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         private int? GetMeasurementUnitGroupID(string measurementName)
         {
             var measurementId = MeasurementTypes.FirstOrDefault(p => p.Label == measurementName)?.Id;
-            return _asset.Measurements.FirstOrDefault(p => p.MeasurementTypeID == measurementId)?.MeasurementTypeUnitGroupID;
+            return _asset.Measurements?.FirstOrDefault(p => p.MeasurementTypeID == measurementId)?.MeasurementTypeUnitGroupID;
         }
 
         private string GetMeasurementUnit(string measurementName)
