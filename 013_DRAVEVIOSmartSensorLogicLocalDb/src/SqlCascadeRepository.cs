@@ -73,7 +73,7 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb
       await InvokeQueryAsync(connection =>
       {
         // Find returns null for an unknown key, and that null is then passed to Delete and Map.
-        var itemDb = connection.Find<TDataDb>(key);
+        var itemDb = connection.FindWithChildren<TDataDb>(key, true);
         connection.Delete(itemDb, true);
         deletedItem = itemDb.Map<TData>();
       });
@@ -104,6 +104,7 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb
       await InvokeQueryAsync(connection =>
       {
         var itemDb = item.Map<TDataDb>();
+        connection.GetChildren(itemDb, true);
         connection.Delete(itemDb, true);
       });
 
@@ -162,7 +163,7 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb
           {
             // Rows are deleted one by one so that the cascade removes their children too; slower
             // than DeleteAll on large tables.
-            foreach (var item in connection.Table<TDataDb>())
+            foreach (var item in connection.GetAllWithChildren<TDataDb>(null, true))
             {
               connection.Delete(item, true);
             }

@@ -67,6 +67,21 @@ namespace SQLiteNetExtensions.Extensions
         }
 
         /// <summary>
+        /// Reads the row with the given primary key, with its related rows; null if there is none.
+        /// </summary>
+        public static T FindWithChildren<T>(this SQLiteConnection connection, object primaryKey, bool recursive = false)
+            where T : new()
+        {
+            var element = connection.Find<T>(primaryKey);
+            if (element != null)
+            {
+                connection.GetChildren(element, recursive);
+            }
+
+            return element;
+        }
+
+        /// <summary>
         /// Fills the relationship properties of the element from the database; with
         /// <paramref name="recursive" /> those of the related rows as well.
         /// </summary>
