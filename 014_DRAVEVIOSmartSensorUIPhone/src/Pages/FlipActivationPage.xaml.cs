@@ -58,8 +58,11 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
         }
         private void OnRemainTimeFinished(object sender, EventArgs e)
         {
-            // Timer expiry always shows the error screen, even if the connection succeeded just
-            // before.
+            // Timer expiry shows the error screen unless the success screen is already shown.
+            if (successScreen.IsVisible)
+            {
+                return;
+            }
             ShowErrorContent();
         }
 
@@ -78,8 +81,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
         {
             // Show/Hide contents
             flippingScreen.IsVisible = false;
-            // The error screen is not hidden here, so both could be visible if the timer had
-            // already run out.
+            errorScreen.IsVisible = false;
             successScreen.IsVisible = true;
         }
 
