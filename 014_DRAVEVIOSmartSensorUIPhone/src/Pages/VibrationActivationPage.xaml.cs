@@ -62,11 +62,15 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
         }
 
         /// <summary>
-        /// Reaching the end of the countdown counts as a failed activation and shows the error
-        /// screen.
+        /// Reaching the end of the countdown before the success screen is shown counts as a failed
+        /// activation and shows the error screen.
         /// </summary>
         private void OnRemainTimeFinished(object sender, EventArgs e)
         {
+            if (successScreen.IsVisible)
+            {
+                return;
+            }
             ShowErrorContent();
         }
     }
