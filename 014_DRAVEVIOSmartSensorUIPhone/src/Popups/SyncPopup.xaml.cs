@@ -103,7 +103,7 @@
                      y -= scroll.Height - 15;
                  }
  
-                 scroll.ScrollToAsync(scroll.ScrollX, scroll.ContentSize.Height, true);
+                 scroll.ScrollToAsync(scroll.ScrollX, y, true);
              }
          }
  
