@@ -13,6 +13,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 
         private int _initialTime;
         private int _remainedTime;
+        private int _timerGeneration;
         private static ILocalization _localization = DependencyService.Get<ILocalization>();
         public ActivationRemainTimeView()
         {
@@ -28,9 +29,10 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
             AbsoluteLayout.SetLayoutBounds(progressBoxView, new Rectangle(0, 0, 0, 1));
             remainTimeLabel.Text = string.Format(_localization.GetString("Text_SecondsLeft"), _remainedTime.ToString());
 
-            // Each StartTimer call adds another timer on the same fields, so the count drops
-            // faster.
-            Device.StartTimer(TimeSpan.FromSeconds(1), UpdateRemainedTime);
+            // Each StartTimer call starts a new timer; an earlier timer stops on its next
+            // tick.
+            var generation = ++_timerGeneration;
+            Device.StartTimer(TimeSpan.FromSeconds(1), () => generation == _timerGeneration && UpdateRemainedTime());
         }
 
         private bool UpdateRemainedTime()

@@ -14,6 +14,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
         private int _shouldWaitCount;
         private bool _shouldClose;
         private string _flipArrowSource;
+        private int _timerGeneration;
 
         public FlipAnimation()
         {
@@ -27,8 +28,10 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
             flipImage.Source = ImageSource.FromFile("flip_state_0.png");
             flipArrow.Source = "flip_arrow_0.png";
             animationText.Text = Localization.GetString("FlipAnimationText_0");
-            Device.StartTimer(TimeSpan.FromSeconds(1), SetUpAnimation);
-            Device.StartTimer(TimeSpan.FromSeconds(45), CloseAnimation);
+            // Each call starts new timers; the timers of an earlier call stop on their next tick.
+            var generation = ++_timerGeneration;
+            Device.StartTimer(TimeSpan.FromSeconds(1), () => generation == _timerGeneration && SetUpAnimation());
+            Device.StartTimer(TimeSpan.FromSeconds(45), () => generation == _timerGeneration && CloseAnimation());
         }
 
         /// <summary>

@@ -13,6 +13,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
         /// </summary>
         private int _animationCount;
         private bool _closeTimer;
+        private int _timerGeneration;
 
         public VibrationAnimation()
         {
@@ -21,8 +22,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 
         public void StartAnimation()
         {
-            // Reset before the timers start so a restart after a finished run keeps ticking; the
-            // 30 s close timer from an earlier call can still end it early.
+            // Reset before the timers start so a restart after a finished run keeps ticking.
             _closeTimer = false;
                 
             // Sets frame 0 at once so the lines don't sit at the XAML-bound position until the
@@ -30,10 +30,10 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
             AbsoluteLayout.SetLayoutBounds(animationLine_1, new Rectangle(0, 16, 92, 44));
             AbsoluteLayout.SetLayoutBounds(animationLine_2, new Rectangle(94, 106, 66, 31));
 
-            // Each call starts new timers without stopping old ones, so calling this twice makes
-            // the lines advance at double speed.
-            Device.StartTimer(TimeSpan.FromMilliseconds(250),  UpdateAnimation);
-            Device.StartTimer(TimeSpan.FromSeconds(30), CloseAnimation);
+            // Each call starts new timers; the timers of an earlier call stop on their next tick.
+            var generation = ++_timerGeneration;
+            Device.StartTimer(TimeSpan.FromMilliseconds(250), () => generation == _timerGeneration && UpdateAnimation());
+            Device.StartTimer(TimeSpan.FromSeconds(30), () => generation == _timerGeneration && CloseAnimation());
         }
 
         private bool UpdateAnimation()
