@@ -67,6 +67,8 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
             // for either FilterType.
             _filterName = Content.FindByName<Label>("filterName");
             _indicator = Content.FindByName<Image>("indicator");
+
+            OnCollectionChanged();
         }
 
         protected override void OnPropertyChanging([CallerMemberName] string propertyName = null)
