@@ -292,13 +292,15 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 
         private void OnBackClicked(object sender, System.EventArgs e)
         {
-            // Goes through PositionProperty, whose changed callback moves the carousel. The
-            // callback fires only when the value actually changes.
-            Position--;
+            // Steps from the page shown and moves the carousel directly, since the
+            // PositionProperty callback fires only when the value actually changes.
+            Position = PagePosition - 1;
+            SetPosition(Position);
         }
         private void OnNextClicked(object sender, System.EventArgs e)
         {
-            Position++;
+            Position = PagePosition + 1;
+            SetPosition(Position);
         }
 
         private void OnDoneClicked(object sender, System.EventArgs e)
