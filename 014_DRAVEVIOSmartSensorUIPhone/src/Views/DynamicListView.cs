@@ -54,6 +54,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
                 if (RowHeight > 0 && HeightRequest == (double)VisualElement.HeightRequestProperty.DefaultValue)
                 {
                     HeightRequest = 0d;
+                    OnCollectionChanged();
                 }
             }
         }
