@@ -58,11 +58,17 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
         protected override void OnParentSet()
         {
             base.OnParentSet();
-            // The layout is rebuilt each time a parent is attached; items are redrawn only on the
-            // next ItemsSource or collection change.
+            // The layout is rebuilt each time a parent is attached and the current items are redrawn
+            // into it.
             if (Parent != null)
             {
                 InitLayout();
+                if (ItemsSource is INotifyCollectionChanged attachedCollection)
+                {
+                    attachedCollection.CollectionChanged -= OnCollectionChanged;
+                    attachedCollection.CollectionChanged += OnCollectionChanged;
+                }
+                DisplayItems();
             }
             else if (ItemsSource is INotifyCollectionChanged observableCollection)
             {
