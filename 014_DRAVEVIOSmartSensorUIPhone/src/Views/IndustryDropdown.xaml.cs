@@ -50,7 +50,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 
 		void SetPosition(int n)
 		{
-			var position = ItemsSource.ElementAtOrDefault(n);
+			var position = ItemsSource?.ElementAtOrDefault(n);
 			if (position == null) return;
 			OnIndustrySelected(position);
 		}
