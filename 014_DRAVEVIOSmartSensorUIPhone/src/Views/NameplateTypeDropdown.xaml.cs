@@ -13,6 +13,8 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 		#region Properties
 		public event NameplateTypeSelectionEventHandler OnItemSelected;
 
+		private TapGestureRecognizer tapGestureRecognizer;
+
 		public static readonly BindableProperty TypeListProperty = BindableProperty.Create(
 			"TypeList", typeof(List<IMenuItemModel>), typeof(NameplateTypeDropdown), propertyChanged: (s, o, n) =>
 			{
@@ -72,6 +74,12 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 		#region Init Methods
 		private void InitList(List<IMenuItemModel> list)
 		{
+			if (tapGestureRecognizer != null)
+			{
+				GestureRecognizers.Remove(tapGestureRecognizer);
+				tapGestureRecognizer = null;
+			}
+
 			// A null or empty list hides both the name and the arrow.
 			if (list != null && list.Count > 0)
 			{
@@ -87,7 +95,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 					indicator.IsVisible = true;
 					groupName.IsVisible = true;
 
-					var tapGestureRecognizer = new TapGestureRecognizer();
+					tapGestureRecognizer = new TapGestureRecognizer();
 					tapGestureRecognizer.Tapped += (sender, e) =>
 					{
 						// The arrow flips before the popup is shown and is set back only in the
@@ -96,9 +104,8 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
 						OpenDropdown();
 					};
 					
-					// Each time the list changes while it holds two or more items, one more tap
-					// recognizer is added and none is removed, so a tap then opens one popup per
-					// list that was set.
+					// Each time the list changes the previous tap recognizer is removed, so a tap
+					// opens a single popup.
 					GestureRecognizers.Add(tapGestureRecognizer);
 				}
 			}
