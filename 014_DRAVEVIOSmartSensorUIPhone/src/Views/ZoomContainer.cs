@@ -43,7 +43,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
         void OnTapped(object sender, EventArgs e)
         {
             // Double tap toggles: if zoomed in it resets, otherwise it zooms to 4x around the
-            // centre. The pinch state is not updated here.
+            // centre. The pinch scale field is updated to match.
             if (Content.Scale > 1)
             {
                 RestoreScaleValues();
@@ -52,6 +52,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
             {
                 Content.AnchorX = Content.AnchorY = 0.5;
                 Content.ScaleTo(MaxScale, 250u, Easing.CubicInOut);
+                _currentScale = MaxScale;
             }
         }
 
