@@ -25,7 +25,7 @@ namespace WELLATO.XForms.Controls
 			typeof(int), typeof(CarouselControl), 0, BindingMode.TwoWay,
 			propertyChanged: (bindable, oldValue, newValue) => ((CarouselControl)bindable).UpdateSelectedItem());
 
-		public static readonly BindableProperty PaddingProperty = BindableProperty.Create(propertyName: "Padding", returnType: typeof(Thickness), declaringType: typeof(CarouselControl), defaultValue: 0,
+		public static readonly BindableProperty PaddingProperty = BindableProperty.Create(propertyName: "Padding", returnType: typeof(Thickness), declaringType: typeof(CarouselControl), defaultValue: new Thickness(0),
 			propertyChanged: (bindable, oldValue, newValue) => ((CarouselControl)bindable).UpdatePadding());
 
 		private bool _layingOutChildren;
