@@ -78,6 +78,9 @@ namespace WELLATO.XForms.Controls
 
 			// This layout owns the list's Header slot and replaces it with the stacked header
 			// views.
+			if (ReferenceEquals(ScrollableView.Header, _headerLayout))
+				return;
+
 			if (ScrollableView.Header != null)
 				throw new System.NotSupportedException("ScrollableView's Header could not be set");
 
