@@ -28,16 +28,21 @@ namespace WELLATO.XForms.Controls
 			typeof(ImageButton),
 			defaultValue: Aspect.AspectFit);
 
-		public Aspect ImageAspect { get; set; }
+		public Aspect ImageAspect
+		{
+			get { return (Aspect)GetValue(ImageAspectProperty); }
+			set { SetValue(ImageAspectProperty, value); }
+		}
 
 		private const string ResourcePath = "Resources/";
 
-		public string Text { get; set; }
+		public string Text { get { return base.Text; } set { base.Text = value; } }
 
 		protected override void OnPropertyChanged(string propertyName = null)
 		{
 			if (propertyName == ImageProperty.PropertyName
 				&& Device.OS == TargetPlatform.Windows
+				&& Image != null
 				&& Image.File != null
 				&& !Image.File.StartsWith(ResourcePath))
 			{
