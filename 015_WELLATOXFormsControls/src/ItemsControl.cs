@@ -50,6 +50,14 @@ namespace WELLATO.XForms.Controls
 			if (Parent != null)
 			{
 				InitLayout();
+
+				if (ItemsSource is INotifyCollectionChanged)
+				{
+					(ItemsSource as INotifyCollectionChanged).CollectionChanged -= OnCollectionChanged;
+					(ItemsSource as INotifyCollectionChanged).CollectionChanged += OnCollectionChanged;
+				}
+
+				DisplayItems();
 			}
             else
             {
@@ -97,7 +105,7 @@ namespace WELLATO.XForms.Controls
 				case NotifyCollectionChangedAction.Add:
 					// Appends at the end are added directly. Inserts anywhere else rebuild the
 					// whole list so view order matches the source.
-					if (e.NewStartingIndex == _children.Count)
+					if (e.NewStartingIndex == _children.Count && Content == _mainLayout)
 					{
 						AddItemsToLayout(e.NewItems?.Cast<object>().ToArray());
 					}
@@ -107,9 +115,10 @@ namespace WELLATO.XForms.Controls
 					}
 					break;
 				case NotifyCollectionChangedAction.Remove:
+				case NotifyCollectionChangedAction.Replace:
 					DisplayItems();
 					break;
-				// Reset empties the layout without rebuilding from ItemsSource. Move and Replace
+				// Reset empties the layout without rebuilding from ItemsSource. Move
 				// actions leave the layout unchanged.
 				case NotifyCollectionChangedAction.Reset:
 					await Task.Delay(1);
@@ -154,9 +163,9 @@ namespace WELLATO.XForms.Controls
 
 			if (ItemTapCommand != null)
 			{
-				// CanExecute receives the tapped view, while Execute receives its BindingContext,
+				// CanExecute and Execute both receive the tapped view's BindingContext,
 				// which is the item.
-				if (ItemTapCommand.CanExecute(sender))
+				if (ItemTapCommand.CanExecute(sender is BindableObject ? (sender as BindableObject).BindingContext : null))
 				{
 					if (sender is BindableObject)
 					{
