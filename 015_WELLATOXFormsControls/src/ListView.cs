@@ -90,7 +90,8 @@ namespace WELLATO.XForms.Controls
 
 		private void OnItemsSourceChanged(IEnumerable source)
 		{
-			ItemsSource = ConvertItemsSource(source);
+			_items = ConvertItemsSource(source);
+			ItemsSource = _items;
 		}
 
 		/// <summary>
