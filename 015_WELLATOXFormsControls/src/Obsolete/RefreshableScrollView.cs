@@ -24,7 +24,7 @@ namespace WELLATO.XForms.Controls.Obsolete
 
 		public static readonly BindableProperty RefreshingCommandProperty = BindableProperty.Create<RefreshableScrollView, ICommand>(p => p.RefreshingCommand, null, BindingMode.OneWay);
 
-		public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create<RefreshableScrollView, bool>(p => p.IsRefreshing, false, propertyChanged: (b, o, n) =>
+		public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create<RefreshableScrollView, bool>(p => p.IsRefreshing, false, BindingMode.TwoWay, propertyChanged: (b, o, n) =>
 		{
 			var rScrollView = b as RefreshableScrollView;
 
@@ -79,7 +79,7 @@ namespace WELLATO.XForms.Controls.Obsolete
 			// A pull gesture takes the same path as setting IsRefreshing to true.
 			_list.Refreshing += (s, e) =>
 			{
-				RefreshListView();
+				IsRefreshing = true;
 			};
 
 
