@@ -174,6 +174,7 @@ public class CoordinatorLayout : Grid
         {
             if (!CollapsedHeader.IsVisible)
             {
+                RowDefinitions[0].Height = new GridLength(CollapsedHeader.HeightRequest);
                 CollapsedHeader.IsVisible = true;
             }
 
