@@ -88,6 +88,7 @@ namespace WELLATO.XForms.Controls
         {
             _bar = new BoxView();
             Children.Add(_bar);
+            Display();
 			// The bar size depends on the grid's actual Width or Height, so it is recomputed
 			// whenever layout changes them.
 			SizeChanged += (s, e) => { SetValue (); };
