@@ -51,6 +51,8 @@ namespace WELLATO.XForms.Controls
                     }
                 });
 
+        public static readonly BindableProperty SelectedIndexProperty = SelectedIndexPropery;
+
         public static readonly BindableProperty SegmentTemplateProperty =
             BindableProperty.Create(
                 "SegmentTemplate",
@@ -215,19 +217,19 @@ namespace WELLATO.XForms.Controls
         }
 
         /// <summary>
-        /// Loops over the item count of Segments and indexes _segments in step, so both must have
-        /// the same length. An index outside the range, such as -1, leaves every segment in the
-        /// default colour.
+        /// Loops over the built segments in _segments. An index outside the range, such as -1,
+        /// leaves every segment in the default colour.
         /// </summary>
         private void SetSelectedItem(int selectedIndex)
         {
             if (Segments == null)
                 return;
 
-            for (int i = 0; i < Segments.Cast<object>().Count(); i++)
+            for (int i = 0; i < _segments.Count; i++)
             {
                 if (i == selectedIndex)
                 {
+                    _segments[i].IsSelected = true;
                     _segments[i].FillColor = SelectedSegmentColor;
 
                     var label = _segments[i].Content as Label;
@@ -238,6 +240,7 @@ namespace WELLATO.XForms.Controls
                 }
                 else
                 {
+                    _segments[i].IsSelected = false;
                     _segments[i].FillColor = DefaultSegmentColor;
 
                     var label = _segments[i].Content as Label;
