@@ -85,7 +85,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
         private ProcessorTask RestoreNameplate()
         {
             return ProcessorTask.New(new WriteNameplateProcessor(Transporter))
-                .ExecuteIf(() => _result.Nameplate.NoNameplateSet && _request.NameplateToBeRestored != null)
+                .ExecuteIf(() => _result.Nameplate?.NoNameplateSet == true && _request.NameplateToBeRestored != null)
                 .SetParameter(() => new PumpSensorNameplateWriteRequest
                 {
                     NameplateModel = _request.NameplateToBeRestored,
