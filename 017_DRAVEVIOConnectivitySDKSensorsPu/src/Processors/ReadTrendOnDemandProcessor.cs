@@ -38,6 +38,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
 
         protected override async Task<PumpSensorTrend> ExecuteAsync(PumpSensorTrendOnDemandRequest request)
         {
+            _error = null;
             //Read firmware in order to know the response size and to build correct measurement object for response
             _firmwareVersion = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync(null);
             if(_firmwareVersion == null)
@@ -76,7 +77,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
             // A count of zero is reported as an error and no data frame is requested.
             if (_expectedCount == 0)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.CommunicationError) { Code = SmartSensor.Constants.Errors.StartCommand.ErrorCodeDataSize0 });
+                _error = new CommandError(CommandErrorType.CommunicationError) { Code = SmartSensor.Constants.Errors.StartCommand.ErrorCodeDataSize0 };
             }
             else
             {
