@@ -41,6 +41,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
         protected override async Task<List<PumpSensorTrend>> ExecuteAsync(PumpSensorTrendRequest request)
         {
             _timestamp = request.Timestamp;
+            _error = null;
 
             //Read firmware in order to know the response size and to build correct trend object for response
             _firmwareVersion = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync(null);
@@ -82,7 +83,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
             _expectedCount = SmartSensorDecoder.DecodeDataSize(data[1], data[2]);
             if (_expectedCount == 0)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.CommunicationError) { Code = SmartSensor.Constants.Errors.StartCommand.ErrorCodeDataSize0 });
+                _error = new CommandError(CommandErrorType.CommunicationError) { Code = SmartSensor.Constants.Errors.StartCommand.ErrorCodeDataSize0 };
             }
             else
             {
