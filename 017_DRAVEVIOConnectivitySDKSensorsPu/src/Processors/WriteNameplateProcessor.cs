@@ -29,6 +29,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
         /// </summary>
         protected override async Task<bool> ExecuteAsync(PumpSensorNameplateWriteRequest request)
         {
+            _result = false;
             // A firmware version given in the request is used as is; otherwise it is read from the
             // sensor, because the nameplate size depends on it.
             string firmwareVersion = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync();
