@@ -52,6 +52,13 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             // Stop is sent after the whole exchange, including after a failed or empty read.
             await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
 
+            // A read that stopped early, on a response that added no bytes, leaves the config
+            // unset and is reported as error 138 (no data).
+            if (_tagConfig == null)
+            {
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = 138 });
+            }
+
             return _tagConfig;
         }
 
@@ -61,14 +68,19 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             // mixed in.
             _collector = new ByteArrayCollector(SensorParameters.GetTagConfigSize(_firmwareVersion));
 
-            // The loop keeps requesting until the collector is full, so a response that adds no
-            // bytes would make it repeat forever.
+            // The loop keeps requesting until the collector is full, and stops early when a
+            // response adds no bytes.
             while (!_collector.IsComplete())
             {
+                var received = _collector.GetRxCount();
                 // Each request passes the count of bytes received so far, cast to a byte, as the
                 // offset of the next chunk. Offsets above 255 would wrap.
                 var next = SmartSensorRequestFactory.BuildRequestFrame(2, 8, (byte)_collector.GetRxCount(), 0, 0);
                 await Transporter.WriteAndListenSingleNotifyAsync(next, OnResponseAsync, this, 3);
+                if (_collector.GetRxCount() == received)
+                {
+                    break;
+                }
             }
 
             return false;
