@@ -45,6 +45,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 		protected override async Task<byte[]> ExecuteAsync(bool isSmartSensor)
 		{			
 			_rawTrendSize = isSmartSensor ? 18444 : 12296;
+			_result = null;
 			byte[] mP1 = SmartSensorRequestFactory.BuildStartRaw(
 				6,
 				1); // Indicates the Start raw trend or Stop raw trend request.
