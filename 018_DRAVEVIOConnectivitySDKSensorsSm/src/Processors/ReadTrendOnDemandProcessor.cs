@@ -54,10 +54,12 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
         {
             // A nameplate or firmware version passed in the request skips the read from the
             // sensor.
+            _error = null;
             _nameplate = request.Nameplate ?? await _readNameplateProcessor.ExecuteCommandAsync();
             if (_nameplate == null)
             {
                 ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = 323});
+                return null;
             }
 
             _firmwareVersion = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync();
