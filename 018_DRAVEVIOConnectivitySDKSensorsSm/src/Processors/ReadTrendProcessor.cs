@@ -27,6 +27,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
         private short _expectedCount;
         private TrendDataCollector _collector;
         private CommandError _error;
+        private bool _restarted;
 
         public ReadTrendProcessor(BluetoothTransporter transporter) : base(transporter)
         {
@@ -38,6 +39,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
         {
             // Cleared per run so an error from a previous download does not fail this one.
             _error = null;
+            _restarted = false;
             _timestamp = request.Timestamp;
             _nameplate = request.Nameplate ?? await _readNameplateProcessor.ExecuteCommandAsync(null, false);
             if (_nameplate == null)
@@ -46,6 +48,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
                 {
                     Code = 323
                 });
+                return null;
             }
             _firmwareVersion = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync(null, false);
             if (_firmwareVersion == null)
@@ -54,6 +57,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
                 {
                     Code = 322
                 });
+                return null;
             }
 
             // A new list per run; the returned list is the one passed to listeners.
@@ -61,6 +65,10 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             var ackData = SmartSensorRequestFactory.BuildStartProcessed(2,
                 ByteUtils.ToLittleEndian(_timestamp));
             await Transporter.WriteAndListenSingleNotifyAsync(ackData, OnReadyAsync, this, 5);
+            if (_restarted)
+            {
+                return _measurements;
+            }
             // Stop is sent on success and on error alike, so the sensor leaves streaming mode.
             await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
             if (_error == null )
@@ -79,23 +87,23 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             _expectedCount = SmartSensorDecoder.DecodeDataSize(data[1], data[2]);
             if (_expectedCount == 0)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau)
+                _error = new CommandError(CommandErrorType.Lvdau)
                     {
                         Code = 138
-                    });
+                    };
             } 
             else if (_expectedCount == 720 && _timestamp != 0)
             {
                 await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
                 // This nested run overwrites the shared fields and raises its own end or error
-                // events; the outer run then sends a second stop and dispatches end again with the
-                // current list.
+                // events; the outer run then returns its list without a second stop or dispatch.
                 await ExecuteAsync(new SmartSensorTrendRequest()
                 {
                     Timestamp = 0,
                     Nameplate = _nameplate,
                     FirmwareVersion = _firmwareVersion
                 });
+                _restarted = true;
             }
             else
             {
