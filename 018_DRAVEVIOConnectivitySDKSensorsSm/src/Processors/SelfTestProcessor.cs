@@ -28,6 +28,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 
         protected override async Task<SmartSensorSelfTest> ExecuteAsync(SmartSensorSelfTestRequest request)
         {
+            _result = null;
             // A null request, or NewTest false, fetches the last self-test (type 0); only NewTest
             // true runs a new one (type 1).
             var type = (byte) ((request?.NewTest ?? false) ? 1 : 0);
