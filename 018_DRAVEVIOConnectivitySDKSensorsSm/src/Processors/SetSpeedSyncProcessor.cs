@@ -26,6 +26,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 
         protected override async Task<bool> ExecuteAsync(SmartSensorSpeedSync syncCommand)
         {
+            _success = false;
             var requestBytes = SmartSensorRequestFactory.BuildSpeedSyncRequest(syncCommand);
 
             // The handler returns false, so listening stops after the first notification; _success
