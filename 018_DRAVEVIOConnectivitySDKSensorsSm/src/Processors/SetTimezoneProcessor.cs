@@ -23,6 +23,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 
         protected override async Task<bool> ExecuteAsync(int secondsOffset)
         {
+            _success = false;
             var req = SmartSensorRequestFactory.BuildSetTimezone(secondsOffset);
             await Transporter.WriteAndListenSingleNotifyAsync(req, OnAckAsync, this, 0);
             // Stays false unless an acknowledgement notification arrived during the write.
