@@ -29,6 +29,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             // The float current is reordered to little-endian before it is placed in the start
             // request with command 13.
             var lvsCurrent = ByteUtils.ToLittleEndian(measuredCurrent);
+            _calibratedData = null;
 
             var request = SmartSensorRequestFactory.BuildStartProcessed(13, lvsCurrent);
             await Transporter.WriteAndListenSingleNotifyAsync(request, OnRequestAsync, this, 3);
