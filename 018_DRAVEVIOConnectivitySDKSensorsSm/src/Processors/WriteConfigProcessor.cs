@@ -29,10 +29,10 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             var firmware = await _readFirmwareProcessor.ExecuteCommandAsync(null, false);
             if (firmware == null)
             {
-                // When no firmware comes back, listeners get error code 0x142 and nothing is
-                // written, yet the method still returns true.
+                // When no firmware comes back, listeners get error code 0x142, nothing is
+                // written and the method returns false.
                 ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = 0x142 });
-                return true;
+                return false;
             }
 
             var data = SmartSensorEncoder.EncodeWriteTagConfig(config, firmware);
