@@ -112,6 +112,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Writers
             }
 
             _sequenceNumber = restartSequenceNumber;
+            _txSize = 18;
 
             // Each full package is 18 bytes, so this is the offset in the block where the restart
             // begins.
