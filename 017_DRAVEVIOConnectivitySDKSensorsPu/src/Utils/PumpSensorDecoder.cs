@@ -163,9 +163,9 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Utils
                 selfTest.AccNegativeDeflection = new[]
                 { reader.ReadInt16().ToLittleEndian(), reader.ReadInt16().ToLittleEndian(), reader.ReadInt16().ToLittleEndian()};
 
-                // Same 175.72 / 65536 - 46.85 conversion as trend skin temperature, but read as a
-                // signed 16-bit value.
-                selfTest.TempSi = 175.72f * reader.ReadInt16().ToLittleEndian() / 65536f - 46.85f;
+                // Same 175.72 / 65536 - 46.85 conversion as trend skin temperature, and read as an
+                // unsigned 16-bit value as well.
+                selfTest.TempSi = 175.72f * reader.ReadUInt16().ToLittleEndian() / 65536f - 46.85f;
                 // Each raw unit is half a degree above 23, so raw 4 gives 25.
                 selfTest.TempBmc = reader.ReadByte() * 0.5f + 23;
 

@@ -463,7 +463,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils
                 selfTest.AccPositiveDeflection = new short[] { ByteUtils.ToLittleEndian(brData.ReadInt16()), ByteUtils.ToLittleEndian(brData.ReadInt16()), ByteUtils.ToLittleEndian(brData.ReadInt16()) };
                 selfTest.AccNegativeDeflection = new short[] { ByteUtils.ToLittleEndian(brData.ReadInt16()), ByteUtils.ToLittleEndian(brData.ReadInt16()), ByteUtils.ToLittleEndian(brData.ReadInt16()) };
 
-                var tempSi = ByteUtils.ToLittleEndian(brData.ReadInt16());
+                var tempSi = ByteUtils.ToLittleEndian(brData.ReadInt16()) & 0xffff;
                 selfTest.TempSi = 175.72f * tempSi / 65536f - 46.85f;
 
                 var tempBmc = brData.ReadByte();
