@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 
 using DRAVEVIO.SmartSensor.Logic.Contracts.Utils;
@@ -206,7 +207,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
          featureKeySequenceNo = measuredCurrent?.FeatureKeySequenceNo ?? int.MaxValue;
          if (measuredCurrent != null)
          {
-            var measuredCurrentValue = ParseUtils.ParseFloat(measuredCurrent.FeatureValue?.ToString());
+            var measuredCurrentValue = ParseUtils.ParseFloat(Convert.ToString(measuredCurrent.FeatureValue, CultureInfo.InvariantCulture));
             // Zero is treated as "no valid reading", so a real reading of 0 is reported as null.
             if (measuredCurrentValue != 0) // Return only when Valid value is there in FV
                return measuredCurrentValue;

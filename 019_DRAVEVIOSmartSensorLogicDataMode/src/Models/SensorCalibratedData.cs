@@ -22,7 +22,7 @@ namespace DRAVEVIO.SmartSensor.Logic.DataModels.Models
                 // Parsed with invariant culture so a decimal point reads the same on every device;
                 // a missing feature or unparsable text yields 0.
                 float.TryParse(
-                    Find(p => p.FeatureKey == SensorFeatureConstants.MeasuredCurrent)?.FeatureValue.ToString(),
+                    Convert.ToString(Find(p => p.FeatureKey == SensorFeatureConstants.MeasuredCurrent)?.FeatureValue, CultureInfo.InvariantCulture),
                     NumberStyles.Number,
                     (IFormatProvider)CultureInfo.InvariantCulture,
                     out var value);
