@@ -232,8 +232,15 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
             var isCompleted = new TaskCompletionSource<bool>();
             Device.BeginInvokeOnMainThread(async () =>
             {
-                await func.Invoke();
-                isCompleted.TrySetResult(true);
+                try
+                {
+                    await func.Invoke();
+                    isCompleted.TrySetResult(true);
+                }
+                catch (Exception e)
+                {
+                    isCompleted.TrySetException(e);
+                }
             });
             await isCompleted.Task;
         }

@@ -467,13 +467,18 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
             // where it was queued.
             var isCompleted = new TaskCompletionSource<bool>();
 
-            // If func throws, the exception is raised inside the main-thread callback and
-            // isCompleted is never set, so the awaiting caller does not resume. Any code put in
-            // func should handle its own failures.
+            // If func throws, the exception is passed on to the awaiting caller.
             Device.BeginInvokeOnMainThread(async () =>
             {
-                await func();
-                isCompleted.TrySetResult(true);
+                try
+                {
+                    await func();
+                    isCompleted.TrySetResult(true);
+                }
+                catch (Exception e)
+                {
+                    isCompleted.TrySetException(e);
+                }
             });
             await isCompleted.Task;
         }

@@ -80,15 +80,23 @@ namespace DRAVEVIO.SmartSensor.Logic.Network
             // every sync and async handler has finished.
             Device.BeginInvokeOnMainThread(async () =>
             {
-                // Sync handlers run first, in the order they were added, then async handlers one
-                // after another.
-                _onSuccessList.Foreach((OnSuccess<TResult> p) => 
+                try
                 {
-                    p(result);
-                });
-                await _onSuccessAsyncList.ForeachAsync(async p => await p(result));
-                // If a handler throws, this line is skipped and the awaiting caller never resumes.
-                isCompleted.TrySetResult(true);
+                    // Sync handlers run first, in the order they were added, then async handlers one
+                    // after another.
+                    _onSuccessList.Foreach((OnSuccess<TResult> p) => 
+                    {
+                        p(result);
+                    });
+                    await _onSuccessAsyncList.ForeachAsync(async p => await p(result));
+                    isCompleted.TrySetResult(true);
+                }
+                catch (Exception e)
+                {
+                    // If a handler throws, the exception is passed on to the awaiting caller,
+                    // which reports it to the failure handlers.
+                    isCompleted.TrySetException(e);
+                }
             });
 
             await isCompleted.Task;
@@ -100,12 +108,22 @@ namespace DRAVEVIO.SmartSensor.Logic.Network
 
             Device.BeginInvokeOnMainThread(async () =>
             {
-                _onFailureList.Foreach((OnFailure p) =>
+                try
                 {
-                    p(apiError);
-                });
-                await _onFailureAsyncList.ForeachAsync(async p => await p(apiError));
-                isCompleted.TrySetResult(true);
+                    _onFailureList.Foreach((OnFailure p) =>
+                    {
+                        p(apiError);
+                    });
+                    await _onFailureAsyncList.ForeachAsync(async p => await p(apiError));
+                    isCompleted.TrySetResult(true);
+                }
+                catch (Exception e)
+                {
+                    // The failure is already being reported, so a handler that throws is logged
+                    // and the caller resumes, without the failure handlers running again.
+                    DependencyService.Get<ILogger>()?.Log(e.ToString(), LogLevel.Error);
+                    isCompleted.TrySetResult(true);
+                }
             });
 
             await isCompleted.Task;
