@@ -77,6 +77,15 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
             Assert.Contains(_cloud.State.Assets.Single(a => a.AssetID == 1).Labels, l => l.labelValue == "needs greasing");
             Assert.Contains("needs greasing", (await new AssetRepository().GetAssetById(1)).Labels);
+
+            // An asset added offline is stored without a label list: its first label is added too.
+            var fan = await ServerAssetAsync("asset-fan-motor");
+            fan.Labels = null;
+            popup = Screen.Of<IPopupManager>(out screen);
+            screen.Answer = new object[] { DialogResult.Ok, "belt checked" };
+            await new AddLabelUseCase(_cloud.Invoker, popup, _localization).ExecuteAsync(fan);
+            await screen.Until("HideProgressAsync");
+            Assert.Contains(_cloud.State.Assets.Single(a => a.AssetID == 3).Labels, l => l.labelValue == "belt checked");
             var added = _cloud.State.EventLogs.Single(e => e.eventDescription == "Bearings greased again");
             Assert.Equal((1, 8, 1), (added.assetID, (int)added.eventTypeID, added.eventLogSubtypeID));
         }
@@ -183,6 +192,45 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             // Each run shows the interval read from the sensor and writes the next one.
             Assert.Equal(60, await WriteMeasurementIntervalAsync(asset, 30));
             Assert.Equal(30, await WriteMeasurementIntervalAsync(asset, 60));
+        }
+
+        [Fact]
+        public async Task ScanAndConnect_FailsAtItsTimeout_OnlyWhileTheSensorRefusesThePasskey()
+        {
+            await SignInAsync();
+            var pump = await ServerAssetAsync("asset-intake-pump");
+            pump.AuthenticationPassKey = "0";
+            var motor = await ServerAssetAsync("asset-cooling-motor");
+            motor.AuthenticationID = null;
+            motor.AuthenticationPassKey = "4321";
+
+            // As the firmware update waits for the rebooted sensor; the passkey popup stays
+            // unanswered. The timeout of the first run has passed when the second one fails.
+            TestLogic.Popups.AnswerTo["ShowEnterPasswordPopupAsync"] = null;
+            try
+            {
+                var connected = await ScanAndConnectAsync(pump);
+                await connected.Until("OnConnectSuccess");
+                var refused = await ScanAndConnectAsync(motor);
+                await refused.Until("OnConnectFail");
+
+                Assert.Equal(new[] { "OnConnectSuccess" }, connected.Calls);
+                Assert.Equal(new[] { "OnConnectFail" }, refused.Calls);
+            }
+            finally
+            {
+                TestLogic.Popups.AnswerTo.TryRemove("ShowEnterPasswordPopupAsync", out _);
+            }
+        }
+
+        private async Task<Screen> ScanAndConnectAsync(AssetExtendedResponse asset)
+        {
+            var callback = Screen.Of<ScanAndConnectSensorUseCase.ICallback>(out var screen);
+            await new ScanAndConnectSensorUseCase(_cloud.Invoker).ExecuteAsync(new ScanAndConnectSensorUseCase.Parameter
+            {
+                Asset = asset, ShowErrorMessages = false, Timeout = TimeSpan.FromSeconds(5)
+            }, callback);
+            return screen;
         }
 
         /// <summary>

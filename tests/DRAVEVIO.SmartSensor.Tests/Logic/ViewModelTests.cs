@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -794,6 +795,17 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
                 Assert.Equal("ShowSensorCalibratedDataPopupAsync", _popups.Calls.Last(c => c.StartsWith("Show", StringComparison.Ordinal)));
                 Assert.Equal(31.5f, ((SensorCalibratedData)_popups.ArgsOf["ShowSensorCalibratedDataPopupAsync"][0]).MeasuredCurrent);
                 ((DialogClosedEventHandler)_popups.ArgsOf["ShowSensorCalibratedDataPopupAsync"][1])(DialogResult.Cancel);
+                // The same on a phone whose language writes a decimal comma.
+                var culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    Assert.Equal(31.5f, ((SensorCalibratedData)_popups.ArgsOf["ShowSensorCalibratedDataPopupAsync"][0]).MeasuredCurrent);
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
             }
             finally
             {

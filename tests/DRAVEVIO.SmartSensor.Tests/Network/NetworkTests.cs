@@ -194,6 +194,26 @@ namespace DRAVEVIO.SmartSensor.Tests.Network
         }
 
         [Fact]
+        public async Task AHandlerThatThrows_LetsTheCallEnd_AndTheFailureHandlersRunOnce()
+        {
+            var failures = 0;
+            var succeeded = _cloud.Invoker.InvokeAsync(AuthApi.GetUTCTime()
+                .OnSucces(_ => throw new InvalidOperationException("success handler"))
+                .OnFailure(_ => failures++));
+            var failed = _cloud.Invoker.InvokeAsync(AuthApi.Login(new DeviceLoginRequest { Username = CloudFixture.UserName, Password = "wrong", DeviceUid = CloudFixture.DeviceUid })
+                .OnFailure(_ =>
+                {
+                    failures++;
+                    throw new InvalidOperationException("failure handler");
+                }));
+
+            var ended = Task.WhenAll(succeeded, failed);
+            Assert.Same(ended, await Task.WhenAny(ended, Task.Delay(TimeSpan.FromSeconds(10))));
+            await ended;
+            Assert.Equal(2, failures);
+        }
+
+        [Fact]
         public async Task Offline_SyncableCallWritesChangeLog_OtherCallsFail()
         {
             await _cloud.LoginAsync();

@@ -73,6 +73,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Sdk
 
             Assert.Empty(listener.Errors);
             Assert.Same(response, listener.Result);
+            Assert.Equal(1, listener.Results);
             Assert.Equal("VX-40", response.Nameplate.Model);
             Assert.Equal(PumpType.ChannelPump, response.Nameplate.Type);
             Assert.Equal(6, response.Nameplate.NoOfBlades);
@@ -118,13 +119,18 @@ namespace DRAVEVIO.SmartSensor.Tests.Sdk
         {
             public List<CoMoError> Errors { get; } = new List<CoMoError>();
             public TResponse Result { get; private set; }
+            public int Results { get; private set; }
             public TResponse UpToDate { get; private set; }
 
             public void OnAuthenticateSuccess() { }
             public void OnConfigRead(CoMoTagConfig config) { }
             public void OnConfigWrite() { }
             public void OnNameplateWriteSuccess() { }
-            public void OnResult(TResponse result) => Result = result;
+            public void OnResult(TResponse result)
+            {
+                Result = result;
+                Results++;
+            }
             public void OnResultUpToDate(TResponse measurements) => UpToDate = measurements;
             public void OnBatteryRead(float batteryVoltage) { }
             public void OnEvent(FlowEventType eventType, object payload = null) { }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core;
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
@@ -96,6 +97,34 @@ namespace DRAVEVIO.SmartSensor.Tests.Sdk
             scanner.Scanning = false;
             manager.PutDeviceData(Device.Create(new BleDevice(Guid.NewGuid(), "S2", -50), new UnknownDeviceType()));
             Assert.Equal(3, listener.Events.Count);
+        }
+
+        [Fact]
+        public async Task APeriodicTaskRestartedWhileItRunsKeepsTicking()
+        {
+            // As the notification watchdog, started on the main thread where its loop resumes, is
+            // restarted by each notification.
+            var ticks = 0;
+            var task = new PeriodicTask(TimeSpan.FromMilliseconds(200), () => ticks++);
+            var context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new MainThread());
+            try
+            {
+                task.Start();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+            task.Restart();
+            await Task.Delay(700);
+            task.Stop();
+
+            Assert.InRange(ticks, 2, 4);
+        }
+
+        private class MainThread : SynchronizationContext
+        {
         }
 
         private class UnknownDeviceType : DeviceType

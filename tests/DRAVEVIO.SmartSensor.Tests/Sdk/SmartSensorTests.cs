@@ -5,10 +5,12 @@ using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Connection;
 using DRAVEVIO.Connectivity.SDK.Core.Connection.Command;
 using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Configurations;
+using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Utils;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Commands;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Configurations;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
 using Xunit;
 
 namespace DRAVEVIO.SmartSensor.Tests.Sdk
@@ -57,6 +59,17 @@ namespace DRAVEVIO.SmartSensor.Tests.Sdk
             // The simulated motor runs at 50 to 80 % of its rated power.
             Assert.InRange(trend.Overload, 45, 85);
             Assert.Equal(0, trend.Health);
+        }
+
+        [Fact]
+        public void ASelfTestsSiliconTemperatureAbove41DegreesIsReadUnsigned()
+        {
+            // Raw 0x9000, as a sensor at about 52 °C sends it.
+            var selfTest = new byte[58];
+            selfTest[14] = 0x90;
+
+            Assert.Equal(51.99, SmartSensorDecoder.BuildSelfTest(selfTest, "9.0").TempSi, 2);
+            Assert.Equal(51.99, PumpSensorDecoder.BuildSelfTest(selfTest).TempSi, 2);
         }
 
         [Fact]
