@@ -5,7 +5,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using Model = DRAVEVIO.SmartSensor.Logic.DataModels.Models;
-using Model2 = DRAVEVIO.SmartSensor.Logic.Contracts.Model;
+using ContractsModel = DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using Response = DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using SensorFeatureModel = DRAVEVIO.SmartSensor.Logic.DataModels.SensorFeatureModels;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
@@ -37,14 +37,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts
         Task<IPopup> ShowMessageAndAutoHideAsync(string title, string message,
             DialogClosedEventHandler closedCallback = default(DialogClosedEventHandler), TimeSpan? autoHideTime = null);
 
-        Task ShowDeleteAssetPopupAsync(string assetName, bool isResetVisible, IEnumerable<Model2.IMenuItemModel> reasons,
+        Task ShowDeleteAssetPopupAsync(string assetName, bool isResetVisible, IEnumerable<ContractsModel.IMenuItemModel> reasons,
             DeleteAssetClosedEventHandler closedCallback = default(DeleteAssetClosedEventHandler));
 
         /// <summary>
         /// The returned handle lets the sync flow report completion or cancel auto-hide on the same
         /// popup.
         /// </summary>
-        Task<ISyncPopup> ShowSyncPopupAsync(IEnumerable<Model2.ISyncPopupItemModel> syncPopupItems);
+        Task<ISyncPopup> ShowSyncPopupAsync(IEnumerable<ContractsModel.ISyncPopupItemModel> syncPopupItems);
 
         /// <summary>
         /// The validator is called with the edited config and returns false with an error message
@@ -68,7 +68,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts
 
         Task ShowChinaLawPopupAsync(DialogClosedEventHandler closedCallback = default(DialogClosedEventHandler));
 
-        Task ShowLanguageSelectorPopupAsync(List<Model2.IMenuItemModel> languages, PreferedLanguaeClosedEventHandler closedCallback = default(PreferedLanguaeClosedEventHandler));
+        Task ShowLanguageSelectorPopupAsync(List<ContractsModel.IMenuItemModel> languages, PreferedLanguaeClosedEventHandler closedCallback = default(PreferedLanguaeClosedEventHandler));
 
         Task ShowSpeedRotationDirectionPopupAsync(RotationDirectionEventHandler closedCallback = default(RotationDirectionEventHandler));
 

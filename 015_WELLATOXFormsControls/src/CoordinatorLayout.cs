@@ -13,15 +13,15 @@ namespace WELLATO.XForms.Controls
 		public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create("IsRefreshing",
 			typeof(bool), typeof(CoordinatorLayout), false, BindingMode.Default,
 			propertyChanged: (bindable, oldValue, newValue) => {
-				var carouselView = (CoordinatorLayout)bindable;
+				var layout = (CoordinatorLayout)bindable;
 				// newValue arrives boxed as object, hence the parse of its text.
 				if (bool.Parse(newValue.ToString()))
 				{
-					carouselView.StartRefreshing();
+					layout.StartRefreshing();
 				}
 				else
 				{
-					carouselView.FinishRefreshing();
+					layout.FinishRefreshing();
 				}
 		    });
 
@@ -145,17 +145,17 @@ namespace WELLATO.XForms.Controls
 
 		private void OnHeaderSizeChanged()
 		{
-			var methaderCount = 0;
+			var leadingHeaderCount = 0;
 			if (this.ExpandedHeader != null)
-				methaderCount++;
+				leadingHeaderCount++;
 			if (this.RefreshingView != null)
-				methaderCount++;
+				leadingHeaderCount++;
 
 			_scrollLimit = _headerLayout.Height;
 			// The leading RefreshingView and ExpandedHeader count toward the limit, and the rest
 			// are subtracted. With a height of 300 and children of 0, 200, 50 and 50, the limit is
 			// 300 - 100 = 200.
-			for (var i = methaderCount; i < _headerLayout.Children.Count; i++)
+			for (var i = leadingHeaderCount; i < _headerLayout.Children.Count; i++)
 				_scrollLimit -= _headerLayout.Children[i].Height;
 
 			OnScrolled(_scrollOffset);

@@ -13,7 +13,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
 
     public partial class AssetDashboardPage : PageBase,  IAssetDashboardPage {
 
-        private sealed partial class hc {
+        private sealed partial class HistoryTemplate {
             internal object[] parentValues;
             internal AssetDashboardPage root;
 

@@ -26,7 +26,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 			cardSelector.OperationalParametersTemplate = new DataTemplate(new OperationalParametersTemplate { root = this, parentValues = parentValues }.LoadDataTemplate);
 			cardSelector.AssetTemplate = new DataTemplate(new AssetDetailsTemplate { root = this, parentValues = parentValues }.LoadDataTemplate);
 			cardSelector.SensorTemplate = new DataTemplate(new SensorSlideTemplate { root = this, parentValues = parentValues }.LoadDataTemplate);
-			cardSelector.HistoryTemplate = new DataTemplate(new hc { root = this, parentValues = parentValues }.LoadDataTemplate);
+			cardSelector.HistoryTemplate = new DataTemplate(new HistoryTemplate { root = this, parentValues = parentValues }.LoadDataTemplate);
 			// Subscribes for the life of the page; it is never removed here.
 			ViewModel.PropertyChanged += OnPropertyChanged;
         }

@@ -108,11 +108,11 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Popups
 
         private void OnPasswordEdit(object sender, PropertyChangedEventArgs e)
         {
-            var text = (Entry)sender;
+            var entry = (Entry)sender;
 
             // Writing Text raises TextChanged again. The second pass finds no non-digits, so it
             // does not loop. Together with MaxLength="4", this leaves at most four digits.
-            text.Text = _nonNumericRegex.Replace(text.Text, "");
+            entry.Text = _nonNumericRegex.Replace(entry.Text, "");
         }
 
         /// <summary>

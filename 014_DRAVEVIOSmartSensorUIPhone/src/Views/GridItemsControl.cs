@@ -136,9 +136,9 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
         {
             if (items == null || ItemTemplate == null) return;
 
-            foreach (var teItem in items)
+            foreach (var item in items)
             {
-                AddItemToLayout(teItem);
+                AddItemToLayout(item);
             }
         }
 

@@ -132,11 +132,8 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
         {
             await arrow.FadeTo(0);
 
-            var aup = _arrowUp.Value;
-            var ard = _arrowDown.Value;
-
             // Up when selected, which shows the list as open; down otherwise.
-            arrow.Source = DataSource.IsSelected ? aup : ard;
+            arrow.Source = DataSource.IsSelected ? _arrowUp.Value : _arrowDown.Value;
 
             await arrow.FadeTo(1);
         }

@@ -41,13 +41,13 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 		protected override async Task<SmartSensorNameplate> ExecuteAsync(object data)
 		{
 			/// 1. Start processing the instruction 
-			byte[] mP1 = SmartSensorRequestFactory.BuildStartProcessed(
+			byte[] request = SmartSensorRequestFactory.BuildStartProcessed(
 				4,
 				0); //reserved parameter.
 			// The single notify reply drives OnReadyAsync, which runs the whole block exchange, so
 			// _nameplate is final once this await returns.
 			await Transporter.WriteAndListenSingleNotifyAsync(
-				mP1,
+				request,
 				OnReadyAsync,
 				this,
 				5);
@@ -82,12 +82,12 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 			_collector = new ByteArrayCollector(179);
 
 			/// 3. **Step 5/6 request from PC** 
-			byte[] mP1 = SmartSensorRequestFactory.BuildRequestFrame(
+			byte[] request = SmartSensorRequestFactory.BuildRequestFrame(
 				2,
 				4);
 			// Blocks keep arriving while OnResponseAsync returns true.
 			await Transporter.WriteAndListenNotifyUntilCompletedAsync(
-				mP1,
+				request,
 				OnResponseAsync,
 				this,
 				3);

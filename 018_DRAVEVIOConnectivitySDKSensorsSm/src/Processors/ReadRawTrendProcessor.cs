@@ -46,13 +46,13 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 		{			
 			_rawTrendSize = isSmartSensor ? 18444 : 12296;
 			_result = null;
-			byte[] mP1 = SmartSensorRequestFactory.BuildStartRaw(
+			byte[] request = SmartSensorRequestFactory.BuildStartRaw(
 				6,
 				1); // Indicates the Start raw trend or Stop raw trend request.
 			// OnReadyAsync runs the whole block exchange, so the stop frame below is sent only
 			// after collection ends or is refused.
 			await Transporter.WriteAndListenSingleNotifyAsync(
-				mP1,
+				request,
 				OnReadyAsync,
 				this,
 				5);
@@ -81,12 +81,12 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 				_rawDataCollector = new ByteArrayCollector(_rawTrendSize);
 
 				/// Request read raw trend
-				byte[] mP1 = SmartSensorRequestFactory.BuildRequestFrame(
+				byte[] request = SmartSensorRequestFactory.BuildRequestFrame(
 					1,
 					6);
 				// Keeps listening while OnResponseAsync returns true, once per block.
 				await Transporter.WriteAndListenNotifyUntilCompletedAsync(
-					mP1,
+					request,
 					OnResponseAsync,
 					this,
 					3);
