@@ -5,9 +5,11 @@ using DRAVEVIO.Connectivity.SDK.Core.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Utils;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Lvdau;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Errors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
 
 namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
@@ -26,7 +28,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
 
         protected override async Task<PumpSensorCumulative> ExecuteAsync(object data)
         {
-            var startRequest = SmartSensorRequestFactory.BuildStartProcessed((byte) 0x01, 0x00);
+            var startRequest = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.CumulativeRead, 0x00);
 
             await Transporter.WriteAndListenSingleNotifyAsync(startRequest, OnReadyAsync, this, 5);
 
@@ -45,7 +47,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
 
         private async Task<bool> OnReadyAsync(byte[] data)
         {
-            var getResponse = SmartSensorRequestFactory.BuildRequestFrame((byte) CommandOperation.Read, (byte)0x01);
+            var getResponse = SmartSensorRequestFactory.BuildRequestFrame((byte) CommandOperation.Read, FrameProcessedId.CumulativeRead);
             await Transporter.WriteAndListenSingleNotifyAsync(getResponse, OnResponseAsync, this, 3);
             // Returning false stops listening after this single notification.
             return false;
@@ -70,7 +72,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Processors
             else
             {
                 // Code 309 reports a checksum mismatch; _cumulative is left unset.
-                ThrowErrorEvents(new CommandError(CommandErrorType.Generic) { Code = 309 });
+                ThrowErrorEvents(new CommandError(CommandErrorType.Generic) { Code = ErrorLvdau.ChecksumFailed });
             }
 
             return false;

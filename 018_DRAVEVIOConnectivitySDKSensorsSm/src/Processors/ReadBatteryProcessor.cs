@@ -11,6 +11,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Collectors;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Errors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
 
 namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
@@ -47,7 +48,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 
             if (dataSize == 0)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = 138 });
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = ErrorLvdau.EmptyData });
             }
             else
             {

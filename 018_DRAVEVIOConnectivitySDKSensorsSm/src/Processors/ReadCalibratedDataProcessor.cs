@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Communication;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Lvdau;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
@@ -33,7 +34,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 
         protected override async Task<SmartSensorCalibratedData> ExecuteAsync(object data)
         {
-            var request = SmartSensorRequestFactory.BuildStartProcessed(14, 0f);
+            var request = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.ReadCalibratedData, 0f);
             await Transporter.WriteAndListenSingleNotifyAsync(request, OnResponseAsync, this, 3);
 
             // _data stays null when no response arrived and error 320 was not reported. In that

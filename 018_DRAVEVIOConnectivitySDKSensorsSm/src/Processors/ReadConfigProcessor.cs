@@ -5,11 +5,13 @@ using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Communication;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
 using DRAVEVIO.Connectivity.SDK.Core.Utils;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Lvdau;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Errors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
 
 namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
@@ -42,12 +44,12 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             // still-unset config is returned.
             if (_firmwareVersion == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = 322 });
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = ErrorLvdau.ReadFirmwareFail });
                 return _tagConfig;
             }
 
 
-            var request = SmartSensorRequestFactory.BuildStartProcessed(8, 0);
+            var request = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.ConfigRead, 0);
             await Transporter.WriteAndListenSingleNotifyAsync(request, OnReadyAsync, this, 5);
             // Stop is sent after the whole exchange, including after a failed or empty read.
             await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
@@ -56,7 +58,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             // unset and is reported as error 138 (no data).
             if (_tagConfig == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = 138 });
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = ErrorLvdau.EmptyData });
             }
 
             return _tagConfig;
@@ -75,7 +77,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
                 var received = _collector.GetRxCount();
                 // Each request passes the count of bytes received so far, cast to a byte, as the
                 // offset of the next chunk. Offsets above 255 would wrap.
-                var next = SmartSensorRequestFactory.BuildRequestFrame(2, 8, (byte)_collector.GetRxCount(), 0, 0);
+                var next = SmartSensorRequestFactory.BuildRequestFrame(2, FrameProcessedId.ConfigRead, (byte)_collector.GetRxCount(), 0, 0);
                 await Transporter.WriteAndListenSingleNotifyAsync(next, OnResponseAsync, this, 3);
                 if (_collector.GetRxCount() == received)
                 {

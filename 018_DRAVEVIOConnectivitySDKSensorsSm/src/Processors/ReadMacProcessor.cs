@@ -1,6 +1,7 @@
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Communication;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Lvdau;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
@@ -39,7 +40,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
         protected override async Task<String> ExecuteAsync(Object data)
         {
             // build start in response mode command
-            var startProcessedBytes = SmartSensorRequestFactory.BuildStartProcessed((byte)6, 0);
+            var startProcessedBytes = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.MacRead, 0);
 
             // write command and listen for response with data listener to the first notification listener
             await Transporter.WriteAndListenSingleNotifyAsync(startProcessedBytes, OnReadyAsync, this, 5);
@@ -57,7 +58,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
         private async Task<Boolean> OnReadyAsync(Byte[] data)
         {
             // Uses the same command byte, 6, as the start command in ExecuteAsync.
-            var macBytes = SmartSensorRequestFactory.BuildRequestFrame((byte)CMD_IN.REQUEST, (byte)6);
+            var macBytes = SmartSensorRequestFactory.BuildRequestFrame((byte)CMD_IN.REQUEST, FrameProcessedId.MacRead);
 
             // Awaited so that ExecuteAsync returns _mac only after this response handler has
             // finished.

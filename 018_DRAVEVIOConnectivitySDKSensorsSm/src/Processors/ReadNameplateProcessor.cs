@@ -5,10 +5,12 @@ using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Connection;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
 using DRAVEVIO.Connectivity.SDK.Core.Utils;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Lvdau;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Errors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
 
 namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
@@ -42,7 +44,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 		{
 			/// 1. Start processing the instruction 
 			byte[] request = SmartSensorRequestFactory.BuildStartProcessed(
-				4,
+				FrameProcessedId.NameplateRead,
 				0); //reserved parameter.
 			// The single notify reply drives OnReadyAsync, which runs the whole block exchange, so
 			// _nameplate is final once this await returns.
@@ -84,7 +86,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 			/// 3. **Step 5/6 request from PC** 
 			byte[] request = SmartSensorRequestFactory.BuildRequestFrame(
 				2,
-				4);
+				FrameProcessedId.NameplateRead);
 			// Blocks keep arriving while OnResponseAsync returns true.
 			await Transporter.WriteAndListenNotifyUntilCompletedAsync(
 				request,
@@ -129,7 +131,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 			/// sensor software 3 (SS3) can be used except a sensor init is done beforehand. 
 			/// In every case a valid nameplate is set by the sensor init process.
 			
-			if (commandError.Code == 0x138)
+			if (commandError.Code == ErrorLvdau.NameplateNotSet)
 			{
 				// The placeholder nameplate keeps _nameplate non-null so ExecuteAsync still
 				// reports OnNoNameplateSet.

@@ -8,6 +8,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Errors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
 
 namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
@@ -70,7 +71,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 			// available and is reported as error code 138.
 			if (SmartSensorDecoder.DecodeDataSize(data[1], data[2]) == 0)
 			{
-				ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = 138 });
+				ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = ErrorLvdau.EmptyData });
 			}
 			else
 			{

@@ -8,6 +8,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models.Characteristics;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Collectors;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Errors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Utils;
@@ -58,14 +59,14 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             _nameplate = request.Nameplate ?? await _readNameplateProcessor.ExecuteCommandAsync();
             if (_nameplate == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = 323});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = ErrorLvdau.ReadNameplateFail});
                 return null;
             }
 
             _firmwareVersion = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync();
             if (_firmwareVersion == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = 322});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = ErrorLvdau.ReadFirmwareFail});
             }
             var writeData = SmartSensorRequestFactory.BuildTrendOnDemand((int) Lvdau.OnDemand);
             await Transporter.WriteAndListenSingleNotifyAsync(writeData, OnReadyAsync, this, 5);
@@ -96,7 +97,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             _expectedCount = SmartSensorDecoder.DecodeDataSize(data[1], data[2]);
             if (_expectedCount == 0)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = 138});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = ErrorLvdau.EmptyData});
             }
             else
             {
@@ -121,7 +122,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             // data.
             if (senquenceNumber != _collector.GetNextSequenceNumber())
             {
-                _error = new CommandError(CommandErrorType.Lvdau) { Code = 315 };
+                _error = new CommandError(CommandErrorType.Lvdau) { Code = ErrorLvdau.SequenceMismatch };
                 return Task.FromResult(false);
             }
 

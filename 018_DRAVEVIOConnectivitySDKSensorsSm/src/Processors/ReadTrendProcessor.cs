@@ -1,11 +1,13 @@
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
 using DRAVEVIO.Connectivity.SDK.Core.Utils;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Lvdau;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Collectors;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Errors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
 using System;
 using System.Collections.Generic;
@@ -46,7 +48,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             {
                 ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau)
                 {
-                    Code = 323
+                    Code = ErrorLvdau.ReadNameplateFail
                 });
                 return null;
             }
@@ -55,14 +57,14 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             {
                 ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau)
                 {
-                    Code = 322
+                    Code = ErrorLvdau.ReadFirmwareFail
                 });
                 return null;
             }
 
             // A new list per run; the returned list is the one passed to listeners.
             _measurements = new List<SmartSensorTrend>();
-            var ackData = SmartSensorRequestFactory.BuildStartProcessed(2,
+            var ackData = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.TrendRead,
                 ByteUtils.ToLittleEndian(_timestamp));
             await Transporter.WriteAndListenSingleNotifyAsync(ackData, OnReadyAsync, this, 5);
             if (_restarted)
@@ -89,7 +91,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             {
                 _error = new CommandError(CommandErrorType.Lvdau)
                     {
-                        Code = 138
+                        Code = ErrorLvdau.EmptyData
                     };
             } 
             else if (_expectedCount == 720 && _timestamp != 0)
@@ -110,7 +112,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
                 Listeners.DispatchEvents(p => { p.OnTrendStart(_expectedCount); });
 
                 _collector = new TrendDataCollector(_firmwareVersion, _expectedCount);
-                var cmd = SmartSensorRequestFactory.BuildRequestFrame(2, 2);
+                var cmd = SmartSensorRequestFactory.BuildRequestFrame(2, FrameProcessedId.TrendRead);
                 await Transporter.WriteAndListenNotifyUntilCompletedAsync(cmd, OnResponseAsync, this, 3);
             }
             // False stops listening for further ready notifications after this single reply.
@@ -126,7 +128,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             {
                 _error = new CommandError(CommandErrorType.Lvdau)
                 {
-                    Code = 315
+                    Code = ErrorLvdau.SequenceMismatch
                 };
                 // Returning false ends the notify loop; the error is raised after the stop command
                 // is sent.

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Lvdau;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
@@ -23,7 +24,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 
         protected override async Task<string> ExecuteAsync(object startParameter)
         {
-            byte[] request = SmartSensorRequestFactory.BuildStartProcessed(0x0A, 0);
+            byte[] request = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.UidRead, 0);
 
             // The started command answers with a single notification, and the poll is sent only
             // from its handler, so the ID is read after the sensor is ready.
@@ -36,7 +37,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
         private async Task<bool> OnReadyAsync(byte[] data)
         {
             // poll command id equals to 10
-            byte[] pollCommand = SmartSensorRequestFactory.BuildRequestFrame(2, 10);
+            byte[] pollCommand = SmartSensorRequestFactory.BuildRequestFrame(2, FrameProcessedId.UidRead);
             await Transporter.WriteAndListenSingleNotifyAsync(pollCommand, OnResponseAsync, this, 3);
 
             // Returning false stops listening after this one notification.

@@ -9,6 +9,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Collectors;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Errors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
 
 namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
@@ -39,7 +40,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 
             if (_firmwareVersion == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = 322});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = ErrorLvdau.ReadFirmwareFail});
                 // _result is still null here; the listeners get error 322 instead of a result.
                 return _result;
             }

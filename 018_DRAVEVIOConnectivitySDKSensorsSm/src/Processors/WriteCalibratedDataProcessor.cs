@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
 using DRAVEVIO.Connectivity.SDK.Core.Utils;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Lvdau;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
@@ -31,7 +32,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             var lvsCurrent = ByteUtils.ToLittleEndian(measuredCurrent);
             _calibratedData = null;
 
-            var request = SmartSensorRequestFactory.BuildStartProcessed(13, lvsCurrent);
+            var request = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.WriteCalibratedData, lvsCurrent);
             await Transporter.WriteAndListenSingleNotifyAsync(request, OnRequestAsync, this, 3);
 
             // Stop is sent even when no notification came, so _calibratedData can be null on

@@ -1,9 +1,11 @@
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Lvdau;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Base;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Errors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Writers;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils;
 using System.Threading.Tasks;
@@ -31,13 +33,13 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             {
                 // When no firmware comes back, listeners get error code 0x142, nothing is
                 // written and the method returns false.
-                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = 0x142 });
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = ErrorLvdau.ReadFirmwareFail });
                 return false;
             }
 
             var data = SmartSensorEncoder.EncodeWriteTagConfig(config, firmware);
             _configWriter = new ConfigWriter(data);
-            var req = SmartSensorRequestFactory.BuildStartProcessed(9, 0);
+            var req = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.ConfigWrite, 0);
             // The start request's notification triggers streaming of the encoded configuration
             // chunks.
             await Transporter.WriteAndListenSingleNotifyAsync(req, OnRequestAsync, this, 2);

@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Lvdau;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
@@ -31,7 +32,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
 
             // The sensor's single notification to this start request triggers the whole chunked
             // write.
-            var requestData = SmartSensorRequestFactory.BuildStartProcessed(5, 0);
+            var requestData = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.NameplateWrite, 0);
             await Transporter.WriteAndListenSingleNotifyAsync(requestData, OnRequestAsync, this, 2);
             // Stays false unless the stop request was sent, including when the start gets no
             // reply.

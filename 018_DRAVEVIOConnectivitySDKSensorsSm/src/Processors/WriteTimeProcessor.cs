@@ -4,6 +4,7 @@ using DRAVEVIO.Connectivity.SDK.Core.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.Communication;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
 using DRAVEVIO.Connectivity.SDK.Core.Utils;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Lvdau;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Models;
@@ -30,7 +31,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             // seconds. The int cast holds only seconds up to int.MaxValue.
             var timestampInSeconds = ByteUtils.ToLittleEndian((int) (timestampInMillis/1000));
 
-            var requestBytes = SmartSensorRequestFactory.BuildStartProcessed((byte) 3, timestampInSeconds);
+            var requestBytes = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.TimeWrite, timestampInSeconds);
 
             // When the sensor reports ready, the handler sends a stop and marks success. Without
             // that notification the result stays false and no success event is raised.
