@@ -431,7 +431,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
         {
             var screenHeight = ViewUtils.GetScreenHeight();
             var bottomSpace = screenHeight - y;
-            var popupHeight = (double)popup.GetPopupHeight();
+            var popupHeight = popup.GetPopupHeight();
             // If the popup is taller than the space below y, it is moved up by the overflow. For
             // example, with a screen height of 800, y = 700 and a popup 300 high, the offset is
             // 200, so y becomes 500. It is never moved above NavigationBar.HeightDefined.

@@ -29,16 +29,16 @@ namespace WELLATO.XForms.Controls
 				switch (strArray.Length)
 				{
 					case 1:
-						if (double.TryParse(strArray[0], NumberStyles.Number, (IFormatProvider)CultureInfo.InvariantCulture, out x))
-							return (object)new CornerRadius(x);
+						if (double.TryParse(strArray[0], NumberStyles.Number, CultureInfo.InvariantCulture, out x))
+							return new CornerRadius(x);
 						break;
 					case 2:
-						if (double.TryParse(strArray[0], NumberStyles.Number, (IFormatProvider)CultureInfo.InvariantCulture, out x) && double.TryParse(strArray[1], NumberStyles.Number, (IFormatProvider)CultureInfo.InvariantCulture, out y))
-							return (object)new CornerRadius(x, x, y, y);
+						if (double.TryParse(strArray[0], NumberStyles.Number, CultureInfo.InvariantCulture, out x) && double.TryParse(strArray[1], NumberStyles.Number, CultureInfo.InvariantCulture, out y))
+							return new CornerRadius(x, x, y, y);
 						break;
 					case 4:
-						if (double.TryParse(strArray[0], NumberStyles.Number, (IFormatProvider)CultureInfo.InvariantCulture, out x) && double.TryParse(strArray[1], NumberStyles.Number, (IFormatProvider)CultureInfo.InvariantCulture, out y) && (double.TryParse(strArray[2], NumberStyles.Number, (IFormatProvider)CultureInfo.InvariantCulture, out x2) && double.TryParse(strArray[3], NumberStyles.Number, (IFormatProvider)CultureInfo.InvariantCulture, out y2)))
-							return (object)new CornerRadius(x, y, x2, y2);
+						if (double.TryParse(strArray[0], NumberStyles.Number, CultureInfo.InvariantCulture, out x) && double.TryParse(strArray[1], NumberStyles.Number, CultureInfo.InvariantCulture, out y) && (double.TryParse(strArray[2], NumberStyles.Number, CultureInfo.InvariantCulture, out x2) && double.TryParse(strArray[3], NumberStyles.Number, CultureInfo.InvariantCulture, out y2)))
+							return new CornerRadius(x, y, x2, y2);
 						break;
 				}
 			}

@@ -32,8 +32,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             Plant = new PlantLocationModel();
             _packageDropRepo = new PackageDropRepository();
 
-            Commands["Done"] = new Command((Action)(CmdDone));
-            Commands["SelectIndustry"] = new Command<IMenuItemModel>((Action<IMenuItemModel>)(CmdSelectIndustry));
+            Commands["Done"] = new Command(CmdDone);
+            Commands["SelectIndustry"] = new Command<IMenuItemModel>(CmdSelectIndustry);
         }
 
         public override void OnCreate(object navigationData)

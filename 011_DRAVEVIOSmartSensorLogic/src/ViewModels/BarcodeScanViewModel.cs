@@ -12,7 +12,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         public BarcodeScanViewModel()
         {
-            Commands["SendActivationCode"] = new Command<string>((Action<string>)(this.CmdSendActivationCode));
+            Commands["SendActivationCode"] = new Command<string>(this.CmdSendActivationCode);
         }
 
         public override void OnCreate(object navigationData)

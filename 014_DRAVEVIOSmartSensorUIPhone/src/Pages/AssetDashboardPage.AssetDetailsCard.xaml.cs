@@ -52,7 +52,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
                 var serialNumberTitleLabel = new WELLATO.XForms.Controls.Label();
                 // The title is resolved once, when the template is built, rather than bound. A
                 // language change does not update labels that already exist.
-                serialNumberTitleLabel.Text = (string)((IMarkupExtension)new Markups.Lgg { Text = "Title_SerialNumber" }).ProvideValue(null);
+                serialNumberTitleLabel.Text = (string)new Markups.Lgg { Text = "Title_SerialNumber" }.ProvideValue(null);
                 serialNumberTitleLabel.HorizontalOptions = LayoutOptions.Center;
                 serialNumberTitleLabel.Style = (Style)FindResource("DataFieldTitleLabelStyle");
                 serialNumberTitleLabel.AutomationId = "SerialNumberTextLabel";

@@ -45,10 +45,9 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
             layout.Padding = new Thickness(0d, 0d, 0d, 35d);
 
             var titleLabel = new WELLATO.XForms.Controls.Label();
-            var titleText = new Lgg { Text = "Title_HealthParameters" };
             // Resolves the localized title once, at build time; passing null works only if Lgg
             // ignores the service provider, and the text will not follow a later language change.
-            titleLabel.Text = (string)((IMarkupExtension)titleText).ProvideValue(null);
+            titleLabel.Text = (string)new Lgg { Text = "Title_HealthParameters" }.ProvideValue(null);
             // Looks in page resources first, then application resources; a missing key yields
             // null, which clears the style instead of throwing.
             titleLabel.Style = (Style)FindResource("TitleStyle");

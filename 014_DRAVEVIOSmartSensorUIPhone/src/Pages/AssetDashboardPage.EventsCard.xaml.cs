@@ -48,7 +48,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 
             var titleLabel = new WELLATO.XForms.Controls.Label
             {
-                Text = (string)((IMarkupExtension)new Lgg { Text = "Title_EventLogs" }).ProvideValue(null),
+                Text = (string)new Lgg { Text = "Title_EventLogs" }.ProvideValue(null),
                 Style = (Style)findResource("TitleStyle"),
                 AutomationId = "EventLogTitleLabel"
             };
@@ -91,7 +91,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 
             var emptyTitleLabel = new WELLATO.XForms.Controls.Label
             {
-                Text = (string)((IMarkupExtension)new Lgg { Text = "Card_NoReport" }).ProvideValue(null),
+                Text = (string)new Lgg { Text = "Card_NoReport" }.ProvideValue(null),
                 Style = (Style)findResource("SecondaryTitleStyle"),
                 AutomationId = "NoEventLogTitleLabel"
             };
@@ -99,7 +99,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 
             var emptyDescriptionLabel = new WELLATO.XForms.Controls.Label
             {
-                Text = (string)((IMarkupExtension)new Lgg { Text = "Card_NoReportBodyEvents" }).ProvideValue(null),
+                Text = (string)new Lgg { Text = "Card_NoReportBodyEvents" }.ProvideValue(null),
                 Style = (Style)findResource("LihgtSecondaryTitleStyle"),
                 AutomationId = "NoEventLogDescriptionLabel"
             };

@@ -67,7 +67,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages {
 
             private Label CreateLabel(string automationId, string textKey, string styleKey) {
                 var label = new Label {
-                    Text = (string)((IMarkupExtension)new Lgg { Text = textKey }).ProvideValue(null),
+                    Text = (string)new Lgg { Text = textKey }.ProvideValue(null),
                     Style = (Style)FindResource(styleKey)
                 };
                 label.AutomationId = automationId;

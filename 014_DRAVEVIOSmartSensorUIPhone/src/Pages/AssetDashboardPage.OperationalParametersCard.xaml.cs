@@ -31,7 +31,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 
                 var titleLabel = new Controls.Label
                 {
-                    Text = (string)((IMarkupExtension)new Lgg { Text = "Title_OperationalParameters" }).ProvideValue(null),
+                    Text = (string)new Lgg { Text = "Title_OperationalParameters" }.ProvideValue(null),
                     Style = (Style)FindResource("TitleStyle"),
                     HorizontalTextAlignment = TextAlignment.Center,
                     AutomationId = "OperationalParamsTitleLabel"

@@ -25,7 +25,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
 
                 var titleLabel = new WELLATO.XForms.Controls.Label
                 {
-                    Text = (string)((IMarkupExtension)new Lgg { Text = "Title_Sensor" }).ProvideValue(null),
+                    Text = (string)new Lgg { Text = "Title_Sensor" }.ProvideValue(null),
                     Style = (Xamarin.Forms.Style)FindStaticResource("TitleStyle"),
                     AutomationId = "SensorTitleLabel"
                 };

@@ -126,7 +126,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
                     var showMoreLabel = new Label();
                     // The text is resolved once, when the row is built, with no service provider,
                     // so it does not change for rows that already exist.
-                    showMoreLabel.Text = (string)((IMarkupExtension)new Lgg { Text = "Text_ShowMore" }).ProvideValue(null);
+                    showMoreLabel.Text = (string)new Lgg { Text = "Text_ShowMore" }.ProvideValue(null);
                     showMoreLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding(
                         "Detail",
                         converter: (IValueConverter)FindResource("IsInitialized")));

@@ -30,7 +30,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
         static string Translate(string key)
         {
             // Passes no service provider, so Lgg must resolve the text from the key alone.
-            return (string)((IMarkupExtension)new Lgg { Text = key }).ProvideValue(null);
+            return (string)new Lgg { Text = key }.ProvideValue(null);
         }
 
         void InitializeComponent()

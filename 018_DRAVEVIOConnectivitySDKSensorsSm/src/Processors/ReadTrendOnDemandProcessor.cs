@@ -117,7 +117,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
         /// </summary>
         private Task<bool> OnResponseAsync(byte[] data)
         {
-            var senquenceNumber = (short) ByteUtils.ToLittleEndian(BitConverter.ToInt16(data, 1));
+            var senquenceNumber = ByteUtils.ToLittleEndian(BitConverter.ToInt16(data, 1));
             // A frame out of order stops the listen with error 315 instead of collecting mixed
             // data.
             if (senquenceNumber != _collector.GetNextSequenceNumber())

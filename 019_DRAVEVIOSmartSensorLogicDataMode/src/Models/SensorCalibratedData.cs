@@ -24,7 +24,7 @@ namespace DRAVEVIO.SmartSensor.Logic.DataModels.Models
                 float.TryParse(
                     Convert.ToString(Find(p => p.FeatureKey == SensorFeatureConstants.MeasuredCurrent)?.FeatureValue, CultureInfo.InvariantCulture),
                     NumberStyles.Number,
-                    (IFormatProvider)CultureInfo.InvariantCulture,
+                    CultureInfo.InvariantCulture,
                     out var value);
 
                 return value;
