@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using DRAVEVIO.SmartSensor.Logic.Constants;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.DataModels.Enums;
@@ -166,7 +167,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             double number;
             if (ParseUtils.TryParseDouble(version, out number))
             {
-                supported = number >= 7.8;
+                supported = number >= AssetConstants.MinFlipEnabledFirmware;
                 return true;
             }
             supported = false;

@@ -1361,7 +1361,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 {
                     Name = Localization.GetString("Item_MeasuredCurrent"),
                     Value = SensorFeatureUtils.GetMeasuredCurrent(SelectedAsset, out measuredCurrentSeqNumber) ?? "-",
-                    Metric = _measurementUnitUtils.GetUnitSymbol(9),
+                    Metric = _measurementUnitUtils.GetUnitSymbol(MeasurementUnitUtils.AmpereUnitGroupId),
                     Format = "F1",
                     SequenceNo = measuredCurrentSeqNumber
                 });

@@ -112,7 +112,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Pages
             mainDataItemField.StyleId = "dataField";
             mainDataItemField.Margin = (Thickness)FindResource("DataFieldItemMargin");
             // Opaque white background, set in code rather than taken from a style.
-            mainDataItemField.BackgroundColor = Color.FromRgba(1.0, 1.0, 1.0, 1.0);
+            mainDataItemField.BackgroundColor = Color.White;
             mainDataItemField.Content = mainDataItemGrid;
 
             mainDataItemGrid.HorizontalOptions = LayoutOptions.Center;

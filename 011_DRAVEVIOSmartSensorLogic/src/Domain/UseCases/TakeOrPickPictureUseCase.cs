@@ -1,3 +1,4 @@
+using DRAVEVIO.SmartSensor.Logic.Constants;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.Utils;
@@ -103,7 +104,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                     MediaFile mediaFile = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
                     {
                         PhotoSize = PhotoSize.MaxWidthHeight,
-                        MaxWidthHeight = 1920,
+                        MaxWidthHeight = PictureConstants.MaxSupportedWidthHeight,
                         SaveToAlbum = false
                     });
 
@@ -130,7 +131,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                     MediaFile mediaFile = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
                     {
                         PhotoSize = PhotoSize.MaxWidthHeight,
-                        MaxWidthHeight = 1920
+                        MaxWidthHeight = PictureConstants.MaxSupportedWidthHeight
                     });
 
                     await DispatchImageAsync(mediaFile);

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using DRAVEVIO.Connectivity.SDK.Core.Contracts;
 using DRAVEVIO.Connectivity.SDK.Core.Utils;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Constants.Otau;
 
 namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Writers
 {
@@ -42,8 +43,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Writers
             _txTotal = 0;
 
             // The first 16 bytes of the input are skipped and are not part of the streamed image.
-            _firmwareStream = new MemoryStream(dataToWrite.Skip(16).ToArray());
-            _blockSize = 4608;
+            _firmwareStream = new MemoryStream(dataToWrite.Skip(Otau.FileHeaderSize).ToArray());
+            _blockSize = Otau.FileBlockSize;
         }
 
         public byte[] StreamNext()
@@ -105,18 +106,18 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Writers
 
             _blockStream = new MemoryStream(_blockBytes);
 
-            var discard = new byte[18];
+            var discard = new byte[Otau.MaxPayload];
             for (var i = 0; i < restartSequenceNumber; i++)
             {
-                _blockStream.Read(discard, 0, 18);
+                _blockStream.Read(discard, 0, Otau.MaxPayload);
             }
 
             _sequenceNumber = restartSequenceNumber;
-            _txSize = 18;
+            _txSize = Otau.MaxPayload;
 
             // Each full package is 18 bytes, so this is the offset in the block where the restart
             // begins.
-            _txPackageCount = restartSequenceNumber*18;
+            _txPackageCount = restartSequenceNumber*Otau.MaxPayload;
         }
 
         public void Close()
@@ -136,7 +137,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Writers
 
             _txTotalBlockCount += readLength;
 
-            _txSize = 18;
+            _txSize = Otau.MaxPayload;
             _sequenceNumber = 0;
             _txPackageCount = 0;
 
@@ -151,7 +152,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors.Writers
         {
             // Shortens the final package to what is left in the block. With 784 bytes, 43 packages
             // of 18 are followed by one of 10.
-            if ((_blockSize - _txPackageCount) < 18)
+            if ((_blockSize - _txPackageCount) < Otau.MaxPayload)
             {
                 _txSize = _blockSize - _txPackageCount;
             }
