@@ -88,7 +88,7 @@ namespace CloudService
         #endregion
 
         /// <summary>
-        /// The unit group the app converts by formula (011 ConversionUtils).
+        /// The unit group the app converts by formula (the app logic's ConversionUtils).
         /// </summary>
         public const int TemperatureUnitGroupID = 4;
 
@@ -232,7 +232,7 @@ namespace CloudService
 
         /// <summary>
         /// A value stored in SI as the US customary unit of its group has it: temperature by its
-        /// formula (the group the app converts so, 011 ConversionUtils), the others by the unit's
+        /// formula (the group the app converts so, its ConversionUtils), the others by the unit's
         /// rate, SI per unit.
         /// </summary>
         public object InUsCustomaryUnit(object value, int? measurementUnitGroupID)

@@ -1,8 +1,8 @@
 // Stand-in for the cloud service the app talks to (see the README): measurements uploaded from the
 // sensors of assets (the values read and the trend records) and their values over a period. An
 // upload older than the newest one stored is refused with 412, and the values over a period of an
-// asset whose sensor has no subscription with 405 (not subscribed), as the app reads them (020
-// Utils/ErrorUtils.cs).
+// asset whose sensor has no subscription with 405 (not subscribed), as the app reads them (the REST
+// client's Utils/ErrorUtils.cs).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

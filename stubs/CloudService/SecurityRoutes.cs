@@ -1,7 +1,7 @@
 // Stand-in for the cloud service the app talks to (see the README): device registration, sign-in,
 // session refresh, the server clock and the app version check, and the session every other call
 // needs. Errors carry {message}, which the app shows; the status codes are those the app reads
-// (020 Utils/ErrorUtils.cs: 401 not signed in, 410 session expired, 404 app update required).
+// (the app's Utils/ErrorUtils.cs: 401 not signed in, 410 session expired, 404 app update required).
 using System;
 using System.Linq;
 using System.Threading.Tasks;

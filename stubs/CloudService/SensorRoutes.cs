@@ -1,6 +1,6 @@
 // Stand-in for the cloud service the app talks to (see the README): sensors by identifier and
 // type, their features, subscription (activated by a code), authentication ID and pass key. The
-// status codes are those the app reads (020 Utils/ErrorUtils.cs): 409 an unknown sensor, 405 an
+// status codes are those the app reads (its Utils/ErrorUtils.cs): 409 an unknown sensor, 405 an
 // activation code that isn't good.
 using System;
 using System.Linq;
@@ -17,8 +17,8 @@ namespace CloudService
     public static class SensorRoutes
     {
         /// <summary>
-        /// The sensor property the app reads the authentication ID from (019
-        /// SensorPropertyConstants.AuthenticationID).
+        /// The sensor property the app reads the authentication ID from (the data
+        /// models' SensorPropertyConstants.AuthenticationID).
         /// </summary>
         private const string AuthenticationID = "AuthenticationID";
 

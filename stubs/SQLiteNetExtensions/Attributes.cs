@@ -1,5 +1,5 @@
 // Stand-in for the SQLiteNetExtensions package (not served by the package registry): the
-// relationship attributes that the local database models (013) put on their properties.
+// relationship attributes that the local database models put on their properties.
 using System;
 using SQLite;
 

@@ -1,5 +1,5 @@
 // Stand-in for the SQLiteNetExtensions package (not served by the package registry): the extension
-// methods on sqlite-net's SQLiteConnection that the local database (013) calls. They write, read and
+// methods on sqlite-net's SQLiteConnection that the local database calls. They write, read and
 // delete the rows related through the attributes in Attributes.cs, using sqlite-net for each row.
 using System;
 using System.Collections;
