@@ -60,7 +60,6 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
             if (_nameplate == null)
             {
                 ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = ErrorLvdau.ReadNameplateFail});
-                return null;
             }
 
             _firmwareVersion = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync();

@@ -50,7 +50,6 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
                 {
                     Code = ErrorLvdau.ReadNameplateFail
                 });
-                return null;
             }
             _firmwareVersion = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync(null, false);
             if (_firmwareVersion == null)
@@ -59,7 +58,6 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Processors
                 {
                     Code = ErrorLvdau.ReadFirmwareFail
                 });
-                return null;
             }
 
             // A new list per run; the returned list is the one passed to listeners.
