@@ -28,17 +28,14 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Utils
                     //Bits 0,1: Retrofit and Editable Parameters
                     //Bits 2,3: Selected motor config
                     //Bits 4-7: Selected motor type
-                    byte editable = 1;
-                    // The retrofit bit, the editable bit and the selected configuration value 1
-                    // are written as fixed values, so whatever those fields hold on the nameplate
-                    // is not written.
-                    bool retrofit = true;
-                    bool editableB = true;
+                    byte editable = nameplate.SelectedMotorConfig;
+                    // The retrofit bit, the editable bit and the selected configuration are
+                    // written as the nameplate holds them, so a round trip keeps them.
+                    bool retrofit = nameplate.Retrofit == 1;
+                    bool editableB = nameplate.Editable == 1;
                     byte motorConfigByte = 0x00;
                     ByteUtils.SetBitValue(ref motorConfigByte, 0, retrofit);
                     ByteUtils.SetBitValue(ref motorConfigByte, 1, editableB);
-                    // The value 1 in the two-bit field at bit 2 selects MotorConfig1 when it is
-                    // decoded again.
                     ByteUtils.SetBitsValue(ref motorConfigByte, 2, 2, editable);
                     // Only the low four bits of MotorType fit in this field.
                     ByteUtils.SetBitsValue(ref motorConfigByte, 4, 4, (byte)nameplate.MotorType);

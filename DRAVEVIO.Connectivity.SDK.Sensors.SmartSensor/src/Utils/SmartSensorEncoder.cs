@@ -20,11 +20,11 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Utils
                     // takes 40 bytes, serial 20, each bearing name 10.
                     binWriter.Write(StringUtils.StringToBytes(nameplate.MotorName, 40, "-"));
                     binWriter.Write(StringUtils.StringToBytes(nameplate.SerialNumber, 20, "-"));
-                    // Outlet voltage and both connection flags are written with fixed values here,
-                    // not taken from the nameplate.
-                    byte line1OutletVoltage = 1;
-                    bool line4LStar = true;
-                    bool line4LDelta = true;
+                    // Outlet voltage and both connection flags are the nameplate's selected
+                    // configuration, retrofit and editable values, so a round trip keeps them.
+                    byte line1OutletVoltage = nameplate.SelectedMotorConfig;
+                    bool line4LStar = nameplate.Retrofit == 1;
+                    bool line4LDelta = nameplate.Editable == 1;
                     byte line4 = 0;
                     // Bit 0 is the star flag, bit 1 delta, bits 2-3 outlet voltage and bits 4-7
                     // motor type, so motor type must fit in 4 bits.

@@ -36,7 +36,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Sdk
             var nameplate = new CoMoMotorNameplate
             {
                 MotorName = "Line 3 fan", SerialNumber = "M-4711", MotorType = MotorType.Synchronous, DsBearing = "6312",
-                MotorConfig1 = motorConfig, MotorConfig2 = new CoMoMotorConfiguration(), MotorConfig3 = new CoMoMotorConfiguration()
+                MotorConfig1 = motorConfig, MotorConfig2 = motorConfig, MotorConfig3 = new CoMoMotorConfiguration(), SelectedMotorConfig = 2, Editable = 1
             };
             Assert.True(await connection.ExecuteCommandAsync(CoMoMotorCommands.WriteNameplate, nameplate, listener));
 
@@ -51,6 +51,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Sdk
             Assert.Equal(MotorType.Synchronous, response.Nameplate.MotorType);
             Assert.Equal("6312", response.Nameplate.DsBearing);
             Assert.Equal(22, response.Nameplate.MotorConfig1.Power);
+            Assert.Equal((2, 0, 1), (response.Nameplate.SelectedMotorConfig, response.Nameplate.Retrofit, response.Nameplate.Editable));
             Assert.InRange(response.Trends.Count(), 48, 49);
             var trend = response.Trends.Last();
             Assert.Equal(50, trend.LineFrequency);

@@ -39,6 +39,8 @@ namespace DRAVEVIO.SmartSensor.Tests.Sdk
 
             var nameplate = new SmartSensorNameplate { MotorName = "Line 3 fan", SerialNumber = "M-4711" };
             nameplate.MotorConfig1 = new SmartSensorMotorConfig { Power = 22, LineFrequency = 50, Voltage = 400, Current = 40, Speed = 1470, PowerFactor = 0.85f };
+            nameplate.MotorConfig2 = nameplate.MotorConfig1;
+            nameplate.SelectedMotorConfig = 2;
             Assert.True(await connection.ExecuteCommandAsync(SmartSensorCommands.WriteNameplate, nameplate, listener));
 
             var request = new SmartSensorMeasurementsRequest { CurrentUnixTimeMillis = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
@@ -51,6 +53,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Sdk
             Assert.Equal("Line 3 fan", response.Nameplate.MotorName);
             Assert.Equal("M-4711", response.Nameplate.SerialNumber);
             Assert.Equal(22, response.Nameplate.MotorConfig1.Power);
+            Assert.Equal(2, response.Nameplate.SelectedMotorConfig);
             Assert.Equal(24, response.Cumulative.OperatingTime);
             Assert.InRange(response.Trends.Count(), 24, 25);
             var trend = response.Trends.Last();
