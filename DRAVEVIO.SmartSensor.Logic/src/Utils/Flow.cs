@@ -30,11 +30,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
 
         public void Next()
         {
-            // End is called on the previous task only when another task follows, so the last
-            // task's OnEnd never runs.
+            // The previous task ends before the next one starts or the flow succeeds.
+            _currentTask?.End();
             if (_taskQueue.Any())
             {
-                _currentTask?.End();
                 _currentTask = _taskQueue.Dequeue();
                 InvokeCurrentTask();
             }

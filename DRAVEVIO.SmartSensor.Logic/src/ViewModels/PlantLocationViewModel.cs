@@ -88,9 +88,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         /// </summary>
         private void OnAssetRepositoryModified(LocalDb.RepositoryModifyAction action, IEnumerable<AssetExtendedResponse> elements)
         {
-            // Each modification overwrites the flag, so a later non-delete change clears an
-            // earlier delete before OnStart checks it.
-            _isAssetDeleted = (action == LocalDb.RepositoryModifyAction.Remove);
+            // A later non-delete change keeps an earlier delete until OnStart checks it.
+            _isAssetDeleted |= (action == LocalDb.RepositoryModifyAction.Remove);
         }
 
         /// <summary>

@@ -66,13 +66,13 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private async void InitSettings()
         {
+            _isSaved = false;
             // Settings already holds rows when the page is created again, so loading returns early
             // to keep the user's unsaved toggles and avoid duplicate unit rows.
             if (Settings.Any())
             {
                 return;
             }
-            _isSaved = false;
             var measurementGroups = await _measurementUnitRepo.GetAllAsync();
             var userProfile = await _userProfileRepo.GetUserProfileAsync();
             var unitMeasures = userProfile?.UserMeasurementUnits;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Configurations;
@@ -16,6 +17,8 @@ using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Network.Apis;
 using DRAVEVIO.SmartSensor.Logic.Sync;
+using DRAVEVIO.SmartSensor.Logic.Sync.Tasks;
+using DRAVEVIO.SmartSensor.Logic.Utils;
 using DRAVEVIO.SmartSensor.Tests.LocalDb;
 using DRAVEVIO.SmartSensor.Tests.Network;
 using DRAVEVIO.SmartSensor.Tests.Sdk;
@@ -168,17 +171,35 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
                 Features = new List<SensorFeatureValueRequest> { new SensorFeatureValueRequest { FeatureKey = "PowerSavingConfiguration", FeatureValue = "{}", TimeStamp = DateTime.UtcNow } }
             };
 
+            // A feature of a sensor that the server doesn't know (409), and a plant.
+            var motor = await new AssetRepository().FindAsync(a => a.UniqueID == "asset-cooling-motor");
+            var refused = new SensorFeatureRequest
+            {
+                UniqueId = motor.UniqueID, SensorIdentifier = "S0000-0000",
+                Features = new List<SensorFeatureValueRequest> { new SensorFeatureValueRequest { FeatureKey = "PowerSavingConfiguration", FeatureValue = "{}", TimeStamp = DateTime.UtcNow } }
+            };
+            var plant = new PlantResponse { UniqueID = Guid.NewGuid().ToString(), PlantName = "Harbour pumps " + Guid.NewGuid(), OrganizationID = 1 };
+
             _cloud.Connectivity.IsOnline = false;
             screen.Answer = new object[] { DialogResult.Ok, "Fan belt tightened", 1 };
             await new AddEventUseCase(_cloud.Invoker, popup, _localization).ExecuteAsync(new AddEventUseCase.Parameter { Asset = asset });
             await screen.Until("ShowMessageAndAutoHideAsync Text_AddEventSuccess");
             await new AddFeatureUseCase(_cloud.Invoker).ExecuteAsync(new AddFeatureUseCase.Parameters { Asset = asset, Feature = feature });
+            await new AddFeatureUseCase(_cloud.Invoker).ExecuteAsync(new AddFeatureUseCase.Parameters { Asset = motor, Feature = refused });
+            await new AddPlantUseCase(_cloud.Invoker, _localization).ExecuteAsync(plant);
             Assert.DoesNotContain(_cloud.State.EventLogs, e => e.eventDescription == "Fan belt tightened");
+            // As a sync that has lost the network runs the plant's task.
+            await new AddPlantSyncTask(_cloud.Invoker, new PlantRepository(), new ChangeLog { EntityId = plant.UniqueID }, _localization).ExecuteAsync();
+            Assert.NotNull(await new PlantRepository().FindAsync(p => p.UniqueID == plant.UniqueID));
             _cloud.Connectivity.IsOnline = true;
+            // As the sync runs the refused feature's task, before it gets the assets again.
+            await new AddSensorFeatureSyncTask(_cloud.Invoker, new AssetRepository(), new SensorFeatureRepository(), new ChangeLog { EntityId = motor.UniqueID }, _localization).ExecuteAsync();
+            Assert.DoesNotContain((await new AssetRepository().FindAsync(a => a.UniqueID == motor.UniqueID)).Sensor.Features, f => f.FeatureKey == "PowerSavingConfiguration");
             await engine.StartAsync();
 
             Assert.Equal(3, _cloud.State.EventLogs.Single(e => e.eventDescription == "Fan belt tightened").assetID);
             Assert.Contains(_cloud.State.Sensors.Single(s => s.SensorIdentifier == "S2468-ACEG").Features, f => f.featureKey == "PowerSavingConfiguration");
+            Assert.Contains(_cloud.State.Plants, p => p.UniqueID == plant.UniqueID);
         }
 
         [Fact]
@@ -220,6 +241,60 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             finally
             {
                 TestLogic.Popups.AnswerTo.TryRemove("ShowEnterPasswordPopupAsync", out _);
+            }
+        }
+
+        [Fact]
+        public async Task APictureRequestThatThrows_LetsTheNextOneRun()
+        {
+            var picture = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("DRAVEVIO_MEDIA_PICTURE", picture);
+            try
+            {
+                var callback = new PictureCallback();
+                var useCase = new TakeOrPickPictureUseCase(Screen.Of<IPopupManager>(out _), _localization);
+                var pick = new TakeOrPickPictureParameters { RequestType = TakeOrPickRequestType.PickPicture };
+
+                await Assert.ThrowsAsync<InvalidDataException>(() => useCase.ExecuteAsync(pick, callback));
+                await useCase.ExecuteAsync(pick, callback);
+                useCase.Stop();
+
+                Assert.Equal(2, callback.Calls);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DRAVEVIO_MEDIA_PICTURE", null);
+                File.Delete(picture);
+            }
+        }
+
+        [Fact]
+        public void AFlowEndsItsLastTask_BeforeItSucceeds()
+        {
+            var steps = new List<string>();
+            Flow flow = null;
+            flow = Flow.CreateFlow(
+                FlowTask.New(() => flow.Next()).OnEnd(() => steps.Add("first ended")),
+                FlowTask.New(() => flow.Next()).OnEnd(() => steps.Add("last ended")));
+
+            flow.Start(() => steps.Add("succeeded"));
+
+            Assert.Equal(new[] { "first ended", "last ended", "succeeded" }, steps);
+        }
+
+        /// <summary>
+        /// Takes the picture only the second time.
+        /// </summary>
+        private class PictureCallback : TakeOrPickPictureUseCase.ICallback
+        {
+            public int Calls { get; private set; }
+
+            public void OnImageLoadSuccess(byte[] imageData)
+            {
+                if (++Calls == 1)
+                {
+                    throw new InvalidDataException();
+                }
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -170,6 +171,11 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
 
             var profile = _cloud.State.Users.Single(u => u.UserName == CloudFixture.UserName).Profile;
             await Eventually(() => profile.useReducedSizeForPictures);
+            // The page opened again on the same view model saves again.
+            settings.OnCreate(null);
+            settings.UseHighResolutionPicture = true;
+            settings.OnStop();
+            await Eventually(() => !profile.useReducedSizeForPictures);
             Assert.Equal("de", profile.userLanguage.languageCode);
             Assert.Equal(imperial ? 2 : 1, (int)profile.userMeasurementUnits.Single(u => u.measurementUnitGroupID == unit.MeasurementUnitID).measurementUnitStandard);
         }
@@ -207,13 +213,20 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             dashboard.Commands["AddNewEvent"].Execute(null);
             await _popups.Until("ShowMessageAndAutoHideAsync Text_AddEventSuccess");
             var added = _cloud.State.EventLogs.Single(e => e.eventDescription == "Fan cover rattles");
+            // What the history card shows of the dismissed event when it gets there.
+            string[] commentsInHistory = null;
+            await Eventually(() => dashboard.DashboardCards.Any(c => c.Type == DashboardCardType.History));
+            var history = (ObservableCollection<EventLogResponse>)dashboard.DashboardCards.Single(c => c.Type == DashboardCardType.History).DataSource;
+            history.CollectionChanged += (sender, e) => commentsInHistory ??= e.NewItems?.OfType<EventLogResponse>().FirstOrDefault(ev => ev.EventLogIDList?.Contains(added.eventLogID) == true)?.Comments.Select(c => c.Comment).ToArray();
             _popups.AnswerTo["ShowMessageAsync"] = new object[] { DialogResult.Ok };
             dashboard.Commands["DismissEventLog"].Execute(new EventLogCommentRequest { EventLogID = added.eventLogID, Comment = "Cover fastened" });
+            await Eventually(() => commentsInHistory != null);
             dashboard.OnStop();
 
             var asset = _cloud.State.Assets.Single(a => a.UniqueID == "asset-cooling-motor");
             await Eventually(() => asset.FavouriteOf.Contains(1) && added.isClosed == true);
             Assert.Contains(added.comments, c => c.comment == "Cover fastened");
+            Assert.Contains("Cover fastened", commentsInHistory);
         }
 
         [Fact]
@@ -733,6 +746,17 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             var added = _cloud.State.Plants.Single(p => p.UniqueID == parameters.AddedPlantUniqueId);
             Assert.Equal(("Quay pumps", 3, "72130"), (added.PlantName, added.IndustryTypeID, added.PinNumber));
             Assert.Equal(new[] { "Riverside pump station" }, map.PlantList.Select(p => p.PlantName));
+
+            // An asset deleted on another page, then another change there: the map loads the assets again.
+            await SynchronizeAsync();
+            var repository = new AssetRepository();
+            var asset = await repository.FindAsync(a => a.UniqueID == "asset-fan-motor");
+            await repository.DeleteAsync(asset);
+            await repository.PutAsync(asset);
+            _popups.Calls.Clear();
+            map.OnStart();
+            await _popups.Until("HideProgressAsync");
+            map.OnDestroy();
         }
 
         [Fact]

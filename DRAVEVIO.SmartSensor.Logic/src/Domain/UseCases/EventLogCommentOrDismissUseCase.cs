@@ -110,14 +110,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
         private async Task FinishWithSuccessAsync()
         {
-            // The callback runs before the local comment list and repository are updated.
-            _callback?.Invoke();
+            // The callback runs after the local comment list and repository are updated.
             if (!string.IsNullOrEmpty(_parameters.EventLogComment?.Comment))
             {
                 var comment = BuildComment();
                 _parameters.EventLog.Comments.Add(comment);
             }
             await _eventRepository.PutAsync(_parameters.EventLog);
+            _callback?.Invoke();
         }
 
         private EventLogCommentResponse BuildComment()

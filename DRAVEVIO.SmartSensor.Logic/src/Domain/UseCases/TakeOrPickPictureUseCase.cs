@@ -56,18 +56,22 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             _callback = callback;
 
             _isBusy = true;
-            if (_parameters.RequestType == TakeOrPickRequestType.TakePicture)
+            try
             {
-                await TakePictureAsync();
+                if (_parameters.RequestType == TakeOrPickRequestType.TakePicture)
+                {
+                    await TakePictureAsync();
+                }
+                else if (_parameters.RequestType == TakeOrPickRequestType.PickPicture)
+                {
+                    await PickPictureAsync();
+                }
             }
-            else if (_parameters.RequestType == TakeOrPickRequestType.PickPicture)
+            finally
             {
-                await PickPictureAsync();
+                // Cleared also when an awaited step throws, so later requests still run.
+                _isBusy = false;
             }
-
-            // Only cleared after a normal finish; if any awaited step throws, the flag stays set
-            // and later requests are ignored.
-            _isBusy = false;
         }
 
         /// <summary>

@@ -30,15 +30,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
                 return;
             }
             
-            // The local row is removed before the call is made. On success the server's version is
-            // stored in its place, but on failure or no network the plant is no longer stored
-            // locally.
-            await _plantRepository.DeleteAsync(addPlant);
+            // The local row is replaced by the server's version only on success; on failure or no
+            // network the plant stays stored locally.
             string jobName = string.Format(_localization.GetString("Sync_AddPlant"), addPlant.PlantName);
             await InvokeApiAsync(jobName,
                 PlantApi.AddPlant(addPlant)
                     .OnSuccesAsync(async response =>
                     {
+                        await _plantRepository.DeleteAsync(addPlant);
                         await _plantRepository.PutAsync(response);
                     }));
         }

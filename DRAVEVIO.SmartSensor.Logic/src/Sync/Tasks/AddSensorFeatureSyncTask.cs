@@ -42,8 +42,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
             var result = await InvokeApiAsync(jobName,
                 SensorApi.PostSensorFeatures(featureRequest));
 
-            // On failure the requested features are removed from the in-memory asset's sensor
-            // feature list. The asset is not written back to the repository here.
+            // On failure the requested features are removed from the asset's sensor feature list,
+            // and the asset is stored again.
             if (result == SyncResult.Fail)
             {
                 if (asset?.Sensor?.Features != null)
@@ -52,6 +52,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
                     {
                         asset.Sensor.Features.Remove(feature);
                     }
+                    await _assetRepository.PutAsync(asset);
                 }
             }
 
