@@ -6,6 +6,7 @@ using DRAVEVIO.SmartSensor.Logic.DataModels.Responses;
 using WELLATO.XForms.Controls;
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -149,13 +150,13 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Views
     {
        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // The bound value only gates whether a request is built. The comment text comes from
-            // the converter parameter, and a non-string parameter gives a null Comment.
+            // The request is for the bound event. The comment text comes from the converter
+            // parameter, and a non-string parameter gives a null Comment.
             if (value != null)
                 return new EventLogCommentRequest()
                 {
                     Comment = parameter as string,
-                    EventLogID = 12321
+                    EventLogID = (value as EventLogResponse)?.EventLogIDList?.FirstOrDefault() ?? -1
                 };
             return null;
         }

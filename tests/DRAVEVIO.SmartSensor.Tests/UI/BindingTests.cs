@@ -135,6 +135,8 @@ namespace DRAVEVIO.SmartSensor.Tests.UI
 
             Assert.Equal(("Bearing noise checked", 7L), (posted.Comment, posted.EventLogID));
             Assert.Equal("", entry.Text);
+            var request = (EventLogCommentRequest)((IValueConverter)view.Resources["EventLogRequestConverter"]).Convert(view.EventLog, null, "Noise gone", null);
+            Assert.Equal(7L, request.EventLogID);
         }
 
         [Fact]
