@@ -278,7 +278,7 @@ namespace DRAVEVIO.SmartSensor.Tests.Logic
             dashboard.OnStop();
             var edit = new AddAssetViewModel();
             edit.OnCreate(_pages.ArgsOf["GoPageAsync<IAddAssetPage>"][0]);
-            await Eventually(() => edit.PlantList?.Count > 1);
+            await Eventually(() => edit.SelectedPlantIndex > 0);
             edit.Commands["SelectPlant"].Execute(edit.PlantList[edit.SelectedPlantIndex]);
             edit.AssetName = "Ventilation fan motor, hall B";
             edit.Commands["Done"].Execute(null);
